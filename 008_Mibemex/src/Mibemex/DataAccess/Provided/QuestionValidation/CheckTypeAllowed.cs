@@ -1,0 +1,7 @@
+namespace Mibemex.DataAccess.Provided.QuestionValidation
+{
+    /// <summary>
+    /// Takes no arguments and returns whether a type is allowed.
+    /// </summary>
+    public delegate bool CheckTypeAllowed();
+}

@@ -1,0 +1,10 @@
+namespace Mibemex.UIControls
+{
+    /// <summary>
+    /// Implementers reset their contents in clearem.
+    /// </summary>
+    public interface iClearable
+    {
+        void clearem();
+    }
+}
