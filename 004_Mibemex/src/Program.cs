@@ -1,0 +1,7 @@
+namespace Mibemex
+{
+    static class Program
+    {
+        static void Main() { }
+    }
+}
