@@ -3,10 +3,6 @@ using System.Collections.Generic;
 using System.Data.Entity;
 using System.Transactions;
 
-using Mibemex.Data;
-using Mibemex.Data.Runtime;
-using Mibemex.Runtime;
-using OfficeServer.WorkFlows;
 using Mibemex;
 using Mibemex.DataAccess.Office;
 using System.ComponentModel.DataAnnotations.Schema;

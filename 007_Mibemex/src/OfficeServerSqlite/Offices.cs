@@ -39,7 +39,9 @@ namespace OfficeServerSqlite
         /// Lower-case revision and revisionDate are pass-throughs to Revision and RevisionDate, so
         /// both spellings read and write the same stored value.
         /// </summary>
+        [System.ComponentModel.DataAnnotations.Schema.NotMapped]
         public int revision { get => Revision; set => Revision = value; }
+        [System.ComponentModel.DataAnnotations.Schema.NotMapped]
         public Nullable<System.DateTime> revisionDate { get => RevisionDate; set => RevisionDate = value; }
         /// <summary>
         /// Collections start as empty HashSets so a new office can have children added before it is
