@@ -1556,8 +1556,8 @@ namespace Garrirex_11
                     if (problem_min || problem_max)
                     {
                         DialogInfo _DialogInfo = new DialogInfo();
-                        _DialogInfo.DlgType = DialogType.Info;
-                        _DialogInfo.DlgButtons = DialogButtons.Ok;
+                        _DialogInfo.DlgType = DialogType.Information;
+                        _DialogInfo.DlgButtons = DialogButtons.OK;
                         _DialogInfo.DlgTitle = "Import Error";
                         // Chooses the message for values only under 0, only over the limit, or
                         // both.

@@ -1535,7 +1535,7 @@ namespace Mibemex.Business
                         DlgButtons = DialogButtons.OK,
                         DlgMessage = $"The office merge has completed.{Environment.NewLine}To ensure that others are using the most up-to-date information, consider updating other stations with a new export from this office where applicable.",
                         DlgTitle = "Office Merge Complete",
-                        DlgType = Mibemex.Dialog.DialogInfo.DialogType.information,
+                        DlgType = Mibemex.Dialog.DialogInfo.DialogType.Information,
                     });
                     _workingImage.CloseWorkingImage();
                     frmError.ShowDialog(frmParent);
@@ -1554,7 +1554,7 @@ namespace Mibemex.Business
                     DlgMessage = message,
                     DlgReason = "The Office did not merge.",
                     DlgTitle = "Error writing to SQL Server",
-                    DlgType = Mibemex.Dialog.DialogInfo.DialogType.error,
+                    DlgType = Mibemex.Dialog.DialogInfo.DialogType.Error,
                 });
                 frmErrorComm.e = ex;
                 frmErrorComm.ShowDialog(frmParent);

@@ -1,4 +1,3 @@
-using Mibemex.Licensing.Ini;
 
 namespace Mibemex.Licensing.Editor
 {

@@ -1,5 +1,4 @@
 using System;
-using Mibemex.Licensing.Ini;
 namespace Mibemex.Licensing.Mibemex
 {
     class Mibemex : clsInformation

@@ -170,7 +170,7 @@ namespace Mibemex.Business.Management
             {
                 DialogInfo dlg_info = new DialogInfo { 
                     DlgButtons = DialogButtons.None,
-                    DlgType = DialogType.ERROR, DlgTitle = "Error Deleting Requesting Provider", 
+                    DlgType = DialogType.Error, DlgTitle = "Error Deleting Requesting Provider", 
                   DlgReason = "The Requesting Provider was not deleted.", 
                   DlgMessage = "Please check your read/write permissions or your network connection." };
                 Mibemex.Dialog.frmError frm_error = new Mibemex.Dialog.frmError(dlg_info) { e = ex };

@@ -101,7 +101,7 @@ namespace Mibemex.Business.Management
 				Console.WriteLine(ex.InnerException);
 				frmError obj = new frmError(new DialogInfo
 				{
-					DlgButtons = DialogButtons.Ok,
+					DlgButtons = DialogButtons.OK,
 					DlgType = DialogType.Error,
 					DlgTitle = "Error Loading Specialties",
 					DlgReason = "Unable to display Specialties.",
@@ -146,7 +146,7 @@ namespace Mibemex.Business.Management
 			{
 				frmError obj = new frmError(new DialogInfo
 				{
-					DlgButtons = DialogButtons.Ok,
+					DlgButtons = DialogButtons.OK,
 					DlgType = DialogType.Error,
 					DlgTitle = "Error Deleting Specialty",
 					DlgReason = "The Specialty was not deleted.",
@@ -223,7 +223,7 @@ namespace Mibemex.Business.Management
 				affectedIDs = null;
 				frmError obj = new frmError(new DialogInfo
 				{
-					DlgButtons = DialogButtons.Ok,
+					DlgButtons = DialogButtons.OK,
 					DlgType = DialogType.Error,
 					DlgTitle = "Error Saving Payor",
 					DlgReason = "The Payor did not save or update.",
@@ -346,7 +346,7 @@ namespace Mibemex.Business.Management
 				affectedIDs = null;
 				frmError errorForm = new frmError(new DialogInfo
 				{
-					DlgButtons = DialogButtons.Ok,
+					DlgButtons = DialogButtons.OK,
 					DlgType = DialogType.Error,
 					DlgTitle = "Error Saving Payors",
 					DlgReason = "The Payors did not update.",
@@ -450,7 +450,7 @@ namespace Mibemex.Business.Management
 				Console.WriteLine(ex.InnerException);
 				frmError obj = new frmError(new DialogInfo
 				{
-					DlgButtons = DialogButtons.Ok,
+					DlgButtons = DialogButtons.OK,
 					DlgType = DialogType.Error,
 					DlgTitle = "Error Loading Payors",
 					DlgReason = "Unable to display Payors.",
@@ -563,7 +563,7 @@ namespace Mibemex.Business.Management
 			{
 				frmError obj = new frmError(new DialogInfo
 				{
-					DlgButtons = DialogButtons.Ok,
+					DlgButtons = DialogButtons.OK,
 					DlgType = DialogType.Error,
 					DlgTitle = "Error Deleting Payor",
 					DlgReason = "The Payor was not deleted.",

@@ -62,7 +62,7 @@ namespace Mibemex.Business.Management
                     LogManagement(cbo_Schedules.SelectedItem, "Fee Schedule");
                     SaveMangementLog(this.SelectedUser, "Exported", "Fee Schedule");
 
-                    var dlg_Error = new Dialog.frmError(new DialogInfo() { DlgButtons = DialogButtons.OK, DlgTitle = "Exporting Fee Schedule Completed.", DlgReason = "Exporting Fee Schedule Completed.", DlgMessage = "", DlgType = Dialog.DialogInfo.DialogType.INFORMATION });
+                    var dlg_Error = new Dialog.frmError(new DialogInfo() { DlgButtons = DialogButtons.OK, DlgTitle = "Exporting Fee Schedule Completed.", DlgReason = "Exporting Fee Schedule Completed.", DlgMessage = "", DlgType = Dialog.DialogInfo.DialogType.Information });
                     // The working image is closed before the dialog is shown, so that it does not
                     // sit over the modal completion message.
                     cls_LoadingImage.CloseWorkingImage();

@@ -94,7 +94,7 @@ namespace Mibemex.Business.Management
                     }
                     SaveMangementLog(this.SelectedUser, "Exported", "Note Macro");
 
-                    var dlg_Error = new Dialog.frmError(new DialogInfo() { DlgButtons = DialogButtons.OK, DlgTitle = "Exporting Note Macros Completed.", DlgReason = "Exporting Note Macros Completed.", DlgMessage = "", DlgType = Dialog.DialogInfo.DialogType.INFORMATION });
+                    var dlg_Error = new Dialog.frmError(new DialogInfo() { DlgButtons = DialogButtons.OK, DlgTitle = "Exporting Note Macros Completed.", DlgReason = "Exporting Note Macros Completed.", DlgMessage = "", DlgType = Dialog.DialogInfo.DialogType.Information });
                     cls_LoadingImage.CloseWorkingImage();
                     dlg_Error.ShowDialog(parentForm);
                 }
@@ -338,7 +338,7 @@ namespace Mibemex.Business.Management
             // selectMacro to choose what to select next.
             if (txt_MacroName.Text.Trim().Length == 0) {
                 //throw an error about missing parameters
-                var dt_Error = new Dialog.frmError(new DialogInfo() { DlgTitle = "Note Macro", DlgReason = "The Note Macro must have a name.", DlgMessage = "Enter a name for the Note Macro.", DlgButtons = DialogButtons.OK, DlgType = DialogType.ERROR });
+                var dt_Error = new Dialog.frmError(new DialogInfo() { DlgTitle = "Note Macro", DlgReason = "The Note Macro must have a name.", DlgMessage = "Enter a name for the Note Macro.", DlgButtons = DialogButtons.OK, DlgType = DialogType.Error });
                 cls_LoadingImage.CloseWorkingImage();
                 dt_Error.ShowDialog(parentForm);
                 return null;
@@ -425,8 +425,8 @@ namespace Mibemex.Business.Management
                 var dlgComplete = new DialogInfo();
                 dlgComplete.DlgTitle = "Duplicate Note Macro Name";
                 dlgComplete.DlgMessage = "";
-                dlgComplete.DlgButtons = DialogButtons.YESNO;
-                dlgComplete.DlgType = Dialog.DialogInfo.DialogType.INFORMATION;
+                dlgComplete.DlgButtons = DialogButtons.YesNo;
+                dlgComplete.DlgType = Dialog.DialogInfo.DialogType.Information;
                 // The duplicate dialog offers Yes to open the existing macro and No to go back to
                 // the user's own data. Null is returned in either case, so nothing is saved.
                 if (dupe.Archive) {

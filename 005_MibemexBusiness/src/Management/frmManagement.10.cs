@@ -64,7 +64,7 @@ namespace Mibemex.Business.Management
                 DialogInfo dlgInfo = new DialogInfo();
                 dlgInfo.DlgType = DialogType.Error;
                 dlgInfo.DlgTitle = "Mibemex";
-                dlgInfo.DlgButtons = DialogButtons.Ok;
+                dlgInfo.DlgButtons = DialogButtons.OK;
                 frmError dlgError = new frmError(dlgInfo);
 
                 // A 404 that carries lastError means the request never reached the server. It is
@@ -230,7 +230,7 @@ namespace Mibemex.Business.Management
                         DlgTitle = "Duplicate Fee Schedule",
                         DlgReason = "Fee schedule already exists.",
                         DlgMessage = "Please delete or rename the fee schedule:\n " + feeScheduleName + "\nOr choose a different fee schedule to download.",
-                        DlgButtons = DialogButtons.Ok,
+                        DlgButtons = DialogButtons.OK,
                         DlgType = DialogType.Warning
                     });
 
@@ -255,7 +255,7 @@ namespace Mibemex.Business.Management
                     }
                     catch (Exception ex)
                     {
-                        DialogInfo dlg = new DialogInfo() { DlgButtons = DialogButtons.Ok };
+                        DialogInfo dlg = new DialogInfo() { DlgButtons = DialogButtons.OK };
                         // Only SqlException is reported as a permission or network problem. Any
                         // other failure while saving is reported as "not found".
                         if (ex is System.Data.SqlClient.SqlException)
@@ -311,7 +311,7 @@ namespace Mibemex.Business.Management
 
                     frmError error = new frmError(new DialogInfo()
                     {
-                        DlgButtons = DialogButtons.Ok,
+                        DlgButtons = DialogButtons.OK,
                         DlgTitle = "Fee Schedule Not Found",
                         DlgReason = "There was an error retrieving the fee schedule. Please try again.\n If you continue to have problems please contact Mibemex Support at 800-555-0100 or send an email to support@feeserver.example.",
                         DlgType = DialogType.Error
@@ -330,7 +330,7 @@ namespace Mibemex.Business.Management
                 // The user did not select a Medicare area, quarter, or year.
                 frmError error = new frmError(new DialogInfo()
                 {
-                    DlgButtons = DialogButtons.Ok,
+                    DlgButtons = DialogButtons.OK,
                     DlgTitle = "Invalid Selection",
                     DlgReason = "Please select a year, quarter, and locality",
                     DlgType = DialogType.Error
@@ -517,7 +517,7 @@ namespace Mibemex.Business.Management
                                 {
                                     frmError FSComplete = new frmError(new DialogInfo()
                                     {
-                                        DlgButtons = DialogButtons.Ok,
+                                        DlgButtons = DialogButtons.OK,
                                         DlgTitle = "Error Sending Fee Schedule",
                                         DlgReason = "The Fee Schedule did not Send.",
                                         DlgMessage = "Please select a Fee Schedule to send.",
@@ -592,7 +592,7 @@ namespace Mibemex.Business.Management
                         }
                         frmError FSComplete2 = new frmError(new DialogInfo()
                         {
-                            DlgButtons = DialogButtons.Ok,
+                            DlgButtons = DialogButtons.OK,
                             DlgTitle = "Sending Fee Schedule",
                             DlgReason = "Sending Fee Schedule Completed.",
                             DlgMessage = "",
@@ -618,7 +618,7 @@ namespace Mibemex.Business.Management
                 clsManagement.ClearManagementLog();
                 frmError error = new frmError(new DialogInfo()
                 {
-                    DlgButtons = DialogButtons.Ok,
+                    DlgButtons = DialogButtons.OK,
                     DlgTitle = "Error Sending Fee Schedule",
                     DlgReason = "The Fee Schedule did not Send.",
                     DlgMessage = "Please check your read/write permissions or your network connection.",
@@ -782,7 +782,7 @@ namespace Mibemex.Business.Management
                             // shows the copies.
                             LoadData();
                             dlgInfo = new DialogInfo();
-                            dlgInfo.DlgButtons = DialogButtons.Ok;
+                            dlgInfo.DlgButtons = DialogButtons.OK;
                             dlgInfo.DlgTitle = "Copying Fee Schedule(s)";
                             dlgInfo.DlgReason = "Copying Fee Schedule(s) Completed.";
                             dlgInfo.DlgMessage = "";
@@ -814,7 +814,7 @@ namespace Mibemex.Business.Management
                 clsManagement.ClearManagementLog();
                 frmError error = new frmError(new DialogInfo()
                 {
-                    DlgButtons = DialogButtons.Ok,
+                    DlgButtons = DialogButtons.OK,
                     DlgTitle = "Error Copying Fee Schedule(s)",
                     DlgReason = "The Fee Schedule(s) did not Copy.",
                     DlgMessage = "Please check your read/write permissions or your network connection.",

@@ -149,7 +149,7 @@ namespace Mibemex.Business.Management
 									DlgTitle = "Import Note Macro(s)",
 									DlgReason = "Note Macro [" + macroName + "] Exists",
 									DlgMessage = "Would you like to overwrite the existing Note Macro?",
-									DlgType = DialogType.QUESTION,
+									DlgType = DialogType.Question,
 								};
 
 								cls_LoadingImage.CloseWorkingImage();
@@ -342,7 +342,7 @@ namespace Mibemex.Business.Management
 							DlgTitle = messages.Item1,
 							DlgReason = messages.Item2,
 							DlgMessage = "",
-							DlgType = DialogType.ERROR,
+							DlgType = DialogType.Error,
 						};
 
 						cls_LoadingImage.CloseWorkingImage();
@@ -355,7 +355,7 @@ namespace Mibemex.Business.Management
 						{
 							DlgTitle = "No Note Macros Imported",
 							DlgReason = (!skipOverwriteAll && !cancelOverwriteAll) ? "The file you attempted to import from has no Note Macros." : "There are no Note Macros to import that don't already exist in the current office.",
-							DlgType = DialogType.QUESTION,
+							DlgType = DialogType.Question,
 						};
 
 						cls_LoadingImage.CloseWorkingImage();
@@ -376,7 +376,7 @@ namespace Mibemex.Business.Management
 							DlgTitle = "Importing Note Macro(s)",
 							DlgReason = "Importing Note Macro(s) Completed.",
 							DlgMessage = "",
-							DlgType = DialogType.QUESTION
+							DlgType = DialogType.Question
 						};
 
 						cls_LoadingImage.CloseWorkingImage();
@@ -404,7 +404,7 @@ namespace Mibemex.Business.Management
 							}
 
 							dialogInfo.DlgReason += Environment.NewLine + "Point values should be a whole number between 0 and 100";
-							dialogInfo.DlgType = DialogType.QUESTION;
+							dialogInfo.DlgType = DialogType.Question;
 
 							cls_LoadingImage.CloseWorkingImage();
 							dialogResult = new frmError(dialogInfo).ShowDialog(this);
@@ -430,7 +430,7 @@ namespace Mibemex.Business.Management
 					DlgTitle = "Error Importing Note Macro(s)",
 					DlgReason = "There was problem with the contents of the import file.",
 					DlgMessage = importException.Message,
-					DlgType = DialogType.ERROR
+					DlgType = DialogType.Error
 				});
 				customerSiteCodeMessageDialog.e = importException;
 				cls_LoadingImage.CloseWorkingImage();
@@ -445,7 +445,7 @@ namespace Mibemex.Business.Management
 					DlgTitle = "Error Importing Note Macro(s)",
 					DlgReason = "The Note Macro(s) did not Import.",
 					DlgMessage = "Please check your read/write permission to the file and that it is not open in any other program.",
-					DlgType = DialogType.ERROR
+					DlgType = DialogType.Error
 				});
 				customerSiteCodeMessageDialog.e = ex;
 				cls_LoadingImage.CloseWorkingImage();
@@ -460,7 +460,7 @@ namespace Mibemex.Business.Management
 					DlgTitle = "Error Importing Note Macro(s)",
 					DlgReason = "The Note Macro(s) did not Import.",
 					DlgMessage = "Please check your read/write permissions or your network connection.",
-					DlgType = DialogType.ERROR
+					DlgType = DialogType.Error
 				});
 				customerSiteCodeMessageDialog.e = e1;
 				cls_LoadingImage.CloseWorkingImage();
@@ -563,7 +563,7 @@ namespace Mibemex.Business.Management
                     DlgButtons = DialogButtons.YesNo,
                     DlgTitle = String.Format("Delete {0} Risk Element{1}?", rowCount, rowCount > 1 ? "s" : ""),
                     DlgMessage = "Are you sure you want to delete the selected risk element(s)?",
-                    DlgType = DialogType.WARNING,
+                    DlgType = DialogType.Warning,
                 });
 
                 if (_frmError.ShowDialog(this) == DialogResult.Yes)
@@ -662,7 +662,7 @@ namespace Mibemex.Business.Management
                             DlgTitle = "Send Risk Element(s)",
                             DlgReason = "Send Risk Element(s)",
                             DlgMessage = "Would you like to send only the selected Risk Element(s)?",
-                            DlgType = DialogType.QUESTION,
+                            DlgType = DialogType.Question,
                         });
 
                         dialogResult = _frmError.ShowDialog(this);
@@ -741,7 +741,7 @@ namespace Mibemex.Business.Management
                                                     DlgTitle = "Send Risk Element(s)",
                                                     DlgReason = "Risk Element [" + _RiskElement.RiskDescription + "] Exists",
                                                     DlgMessage = "Would you like to overwrite the existing Risk Element?",
-                                                    DlgType = DialogType.QUESTION,
+                                                    DlgType = DialogType.Question,
                                                 });
 
                                                 cls_LoadingImage.CloseWorkingImage();
@@ -826,7 +826,7 @@ namespace Mibemex.Business.Management
                                 DlgTitle = "Sending Risk Element(s)",
                                 DlgReason = "Sending Risk Element(s) Completed.",
                                 DlgMessage = "",
-                                DlgType = DialogType.QUESTION
+                                DlgType = DialogType.Question
                             });
 
                             cls_LoadingImage.CloseWorkingImage();
@@ -849,7 +849,7 @@ namespace Mibemex.Business.Management
                     DlgTitle = "Error Sending Risk Element(s)",
                     DlgReason = "The Risk Element(s) did not Send.",
                     DlgMessage = "Please check your read/write permissions or your network connection.",
-                    DlgType = DialogType.ERROR
+                    DlgType = DialogType.Error
                 });
                 _frmError.e = ex;
                 cls_LoadingImage.CloseWorkingImage();

@@ -197,7 +197,7 @@ namespace Mibemex.Business.Management
                      DlgReason = "The Fee Schedule report is empty.",
                      DlgMessage = "Select a Fee Schedule and code range first.",
                      DlgButtons = Mibemex.Dialog.DialogInfo.DialogButtons.OK,
-                     DlgType = Mibemex.Dialog.DialogInfo.DialogType.Info
+                     DlgType = Mibemex.Dialog.DialogInfo.DialogType.Information
                  });
                 errorForm.ShowDialog(this);
                 return;

@@ -119,7 +119,7 @@ namespace Mibemex.Business.Management
                                             dialogInfo.DlgTitle = "Copy Patient(s)";
                                             dialogInfo.DlgReason = "Patient [" + source.PatientID + "] Exists";
                                             dialogInfo.DlgMessage = "Would you like to overwrite the existing Patient?";
-                                            dialogInfo.DlgType = DialogType.INFO;
+                                            dialogInfo.DlgType = DialogType.Information;
                                             frmError frmError = new frmError(dialogInfo);
 
                                             cls_LoadingImage.CloseWorkingImage();
@@ -247,7 +247,7 @@ namespace Mibemex.Business.Management
                                 dialogInfo.DlgReason = "There are no Patients to copy that don't already exist in the current office.";
                             }
 
-                            dialogInfo.DlgType = DialogType.INFO;
+                            dialogInfo.DlgType = DialogType.Information;
                             frmError errorDialog = new frmError(dialogInfo);
                             cls_LoadingImage.CloseWorkingImage();
                             DialogResult dlgResult = errorDialog.ShowDialog(this);
@@ -264,7 +264,7 @@ namespace Mibemex.Business.Management
                             dialogInfo.DlgTitle = "Copying Patient(s)";
                             dialogInfo.DlgReason = "Copying Patient(s) Completed.";
                             dialogInfo.DlgMessage = "";
-                            dialogInfo.DlgType = DialogType.INFO;
+                            dialogInfo.DlgType = DialogType.Information;
                             frmError errorDialog = new frmError(dialogInfo);
                             cls_LoadingImage.CloseWorkingImage();
                             DialogResult dlgResult = errorDialog.ShowDialog(this);
@@ -299,7 +299,7 @@ namespace Mibemex.Business.Management
                             DlgTitle = "Error Copying Patient(s)",
                             DlgReason = "The Patient(s) did not Copy.",
                             DlgMessage = "Please check your read/write permissions or your network connection.",
-                            DlgType = DialogType.ERROR
+                            DlgType = DialogType.Error
 
                         }
                     ) { e = e };
@@ -478,7 +478,7 @@ namespace Mibemex.Business.Management
                             dialogInfo.DlgTitle = "Import Patient(s)";
                             dialogInfo.DlgReason = "Patient [" + patientID + "] Exists";
                             dialogInfo.DlgMessage = "Would you like to overwrite the existing Patient?";
-                            dialogInfo.DlgType = DialogType.INFO;
+                            dialogInfo.DlgType = DialogType.Information;
                             frmError frmError = new frmError(dialogInfo);
 
                             cls_LoadingImage.CloseWorkingImage();
@@ -612,7 +612,7 @@ namespace Mibemex.Business.Management
                         dialogInfo.DlgTitle = messageInfo.Item1;
                         dialogInfo.DlgReason = messageInfo.Item2;
                         dialogInfo.DlgMessage = "";
-                        dialogInfo.DlgType = DialogType.ERROR;
+                        dialogInfo.DlgType = DialogType.Error;
                         frmError frmError = new frmError(dialogInfo);
                         cls_LoadingImage.CloseWorkingImage();
 
@@ -636,7 +636,7 @@ namespace Mibemex.Business.Management
                             dialogInfo.DlgReason = "There are no Patients to import that don't already exist in the current office.";
                         }
 
-                        dialogInfo.DlgType = DialogType.INFO;
+                        dialogInfo.DlgType = DialogType.Information;
                         frmError frmError = new frmError(dialogInfo);
                         cls_LoadingImage.CloseWorkingImage();
 
@@ -657,7 +657,7 @@ namespace Mibemex.Business.Management
                         dialogInfo.DlgTitle = "Importing Patient(s)";
                         dialogInfo.DlgReason = "Importing Patient(s) Completed.";
                         dialogInfo.DlgMessage = "";
-                        dialogInfo.DlgType = DialogType.INFO;
+                        dialogInfo.DlgType = DialogType.Information;
                         frmError frmError = new frmError(dialogInfo);
 
                         cls_LoadingImage.CloseWorkingImage();
@@ -693,7 +693,7 @@ namespace Mibemex.Business.Management
                         DlgTitle = "Error Importing Patient(s)",
                         DlgReason = "There was problem with the contents of the import file.",
                         DlgMessage = match.Message,
-                        DlgType = DialogType.ERROR
+                        DlgType = DialogType.Error
 
                     }
                 ) { e = match };
@@ -719,7 +719,7 @@ namespace Mibemex.Business.Management
                             DlgTitle = "Error Importing Patient(s)",
                             DlgReason = "The Patient(s) did not Import.",
                             DlgMessage = "Please check that the file is not open in any other programs.",
-                            DlgType = DialogType.ERROR
+                            DlgType = DialogType.Error
 
                         }
                     ) { e = s };
@@ -746,7 +746,7 @@ namespace Mibemex.Business.Management
                             DlgTitle = "Error Importing Patient(s)",
                             DlgReason = "The Patient(s) did not Import.",
                             DlgMessage = "Please check your read/write permissions or your network connection.",
-                            DlgType = DialogType.ERROR
+                            DlgType = DialogType.Error
 
                         }
                     ) { e = e };

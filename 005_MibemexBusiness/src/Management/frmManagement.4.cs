@@ -77,7 +77,7 @@ namespace Mibemex.Business.Management
                         diRorDY.DlgTitle = "Send Provider(s)";
                         diRorDY.DlgReason = "Send Provider(s)";
                         diRorDY.DlgMessage = "Would you like to send only the selected Providers?";
-                        diRorDY.DlgType = DialogType.WARNING;
+                        diRorDY.DlgType = DialogType.Warning;
                         frmError frmRorDY = new frmError(diRorDY);
                         System.Windows.Forms.DialogResult resultRorDY = frmRorDY.ShowDialog(this);
 
@@ -189,7 +189,7 @@ namespace Mibemex.Business.Management
                                                 diRorDYA.DlgTitle = "Send Attending Provider(s)";
                                                 diRorDYA.DlgReason = "Attending Provider [" + pID + "] Exists";
                                                 diRorDYA.DlgMessage = "Would you like to overwrite the existing Attending Provider?";
-                                                diRorDYA.DlgType = DialogType.WARNING;
+                                                diRorDYA.DlgType = DialogType.Warning;
                                                 frmError frmRorDYA = new frmError(diRorDYA);
                                                 // The working image is closed before the prompt so
                                                 // the dialog is not covered, and it is shown again
@@ -517,7 +517,7 @@ namespace Mibemex.Business.Management
                                 {
                                     diROK.DlgReason = "There are no Attending Providers to send that don't already exist in the target office.";
                                 }
-                                diROK.DlgType = DialogType.WARNING;
+                                diROK.DlgType = DialogType.Warning;
                                 frmError frmROK = new frmError(diROK);
                                 cls_LoadingImage.CloseWorkingImage();
                                 resultRorDY = frmROK.ShowDialog(this);
@@ -529,7 +529,7 @@ namespace Mibemex.Business.Management
                                 diROK.DlgTitle = "Sending Attending Provider(s)";
                                 diROK.DlgReason = "Sending Attending Provider(s) Completed.";
                                 diROK.DlgMessage = "";
-                                diROK.DlgType = DialogType.WARNING;
+                                diROK.DlgType = DialogType.Warning;
                                 frmError frmROK = new frmError(diROK);
                                 cls_LoadingImage.CloseWorkingImage();
                                 resultRorDY = frmROK.ShowDialog(this);
@@ -549,7 +549,7 @@ namespace Mibemex.Business.Management
                 // exception still keep their changes.
                 clsManagement.ClearManagementLog();
 
-                frmError frm = new frmError(new DialogInfo() { DlgButtons = DialogButtons.OK, DlgTitle = "Error Sending Attending Provider(s)", DlgReason = "The Attending Provider(s) did not Send.", DlgMessage = "Please check your read/write permissions or your network connection.", DlgType = DialogType.ERROR });
+                frmError frm = new frmError(new DialogInfo() { DlgButtons = DialogButtons.OK, DlgTitle = "Error Sending Attending Provider(s)", DlgReason = "The Attending Provider(s) did not Send.", DlgMessage = "Please check your read/write permissions or your network connection.", DlgType = DialogType.Error });
                 frm.e = e;
                 cls_LoadingImage.CloseWorkingImage();
                 frm.ShowDialog(this);

@@ -572,7 +572,7 @@ namespace Mibemex.Business.Management
                 dlgInfo.DlgTitle = "Error Copying Provider(s)";
                 dlgInfo.DlgReason = "The Provider(s) did not Copy.";
                 dlgInfo.DlgMessage = "Please check your read/write permissions or your network connection.";
-                dlgInfo.DlgType = DialogType.ERROR;
+                dlgInfo.DlgType = DialogType.Error;
                 Dialog.frmError frm = new Dialog.frmError(dlgInfo);
                 frm.e = ex;
                 this.cls_LoadingImage.CloseWorkingImage();
@@ -610,7 +610,7 @@ namespace Mibemex.Business.Management
             var existingOfficeSpecialty = comparables.Where(s => s.SpecialtyID == receivingOfficeSpecialtyID).FirstOrDefault();
 
             DialogInfo.DialogInfo dlgInfo = new DialogInfo.DialogInfo();
-            dlgInfo.DlgButtons = DialogButtons.YESNOCANCEL;
+            dlgInfo.DlgButtons = DialogButtons.YesNoCancel;
             dlgInfo.DlgTitle = "Copy Specialty";
             dlgInfo.DlgReason = "Specialty Number " + existingSourceSpecialty.SpecialtyNumber + " - " + existingSourceSpecialty.Specialty +
                 "\nAlready Exists as \nSpecialty Number " + existingOfficeSpecialty.SpecialtyNumber + " - " + existingOfficeSpecialty.Specialty;

@@ -87,7 +87,7 @@ namespace Mibemex.Business.Management
                                         info.DlgTitle = "Copy Resident(s)";
                                         info.DlgReason = $"Resident [{newResident.ResidentID}] Exists";
                                         info.DlgMessage = $"Would you like to overwrite the existing Resident?";
-                                        info.DlgType = DialogType.INFORMATION;
+                                        info.DlgType = DialogType.Information;
 
                                         frmError error = new frmError(info);
                                         // The working image is closed before each modal prompt so
@@ -181,7 +181,7 @@ namespace Mibemex.Business.Management
                                 else { info.DlgReason = $"The office you attempted to copy from has no Residents."; }
                             }
                             else { info.DlgReason = $"There are no Residents to copy that don't already exist in the current office."; }
-                            info.DlgType = DialogType.INFORMATION;
+                            info.DlgType = DialogType.Information;
 
                             frmError error = new frmError(info);
                             cls_LoadingImage.CloseWorkingImage();
@@ -196,7 +196,7 @@ namespace Mibemex.Business.Management
                             info.DlgTitle = "Copying Resident(s)";
                             info.DlgReason = $"Copying Resident(s) Completed.";
                             info.DlgMessage = $"";
-                            info.DlgType = DialogType.INFORMATION;
+                            info.DlgType = DialogType.Information;
 
                             frmError error = new frmError(info);
                             cls_LoadingImage.CloseWorkingImage();
@@ -224,7 +224,7 @@ namespace Mibemex.Business.Management
                 info.DlgTitle = $"Error Copying Resident(s)";
                 info.DlgReason = "The Resident(s) did not Copy.";
                 info.DlgMessage = $"Please check your read/write permissions or your network connection.";
-                info.DlgType = DialogType.ERROR;
+                info.DlgType = DialogType.Error;
                 frmError frmErr = new frmError(info);
                 frmErr.e = eGeneric;
                 cls_LoadingImage.CloseWorkingImage();
@@ -306,7 +306,7 @@ namespace Mibemex.Business.Management
                             info.DlgTitle = "Import Resident(s)";
                             info.DlgReason = $"Resident [{id}] Exists";
                             info.DlgMessage = $"Would you like to overwrite the existing Resident?";
-                            info.DlgType = DialogType.INFORMATION;
+                            info.DlgType = DialogType.Information;
 
                             frmError error = new frmError(info);
                             cls_LoadingImage.CloseWorkingImage();
@@ -409,7 +409,7 @@ namespace Mibemex.Business.Management
                             DlgTitle = hadErrorMessage.Item1,
                             DlgReason = hadErrorMessage.Item2,
                             DlgMessage = "",
-                            DlgType = DialogType.ERROR
+                            DlgType = DialogType.Error
                         };
                         frmError validationError = new frmError(invalidInfo);
                         cls_LoadingImage.CloseWorkingImage();
@@ -426,7 +426,7 @@ namespace Mibemex.Business.Management
                             info.DlgReason = $"The file you attempted to import from has no Residents.";
                         }
                         else { info.DlgReason = $"There are no Residents to import that don't already exist in the current office."; }
-                        info.DlgType = DialogType.INFORMATION;
+                        info.DlgType = DialogType.Information;
 
                         frmError error = new frmError(info);
                         cls_LoadingImage.CloseWorkingImage();
@@ -444,7 +444,7 @@ namespace Mibemex.Business.Management
                         info.DlgTitle = "Importing Resident(s)";
                         info.DlgReason = $"Importing Resident(s) Completed.";
                         info.DlgMessage = $"";
-                        info.DlgType = DialogType.INFORMATION;
+                        info.DlgType = DialogType.Information;
 
                         frmError error = new frmError(info);
                         cls_LoadingImage.CloseWorkingImage();
@@ -461,7 +461,7 @@ namespace Mibemex.Business.Management
                 info.DlgTitle = $"Error Importing Resident(s)";
                 info.DlgReason = "There was problem with the contents of the import file.";
                 info.DlgMessage = iEx.Message;
-                info.DlgType = DialogType.ERROR;
+                info.DlgType = DialogType.Error;
                 frmError frmErr = new frmError(info);
                 frmErr.e = iEx;
                 cls_LoadingImage.CloseWorkingImage();
@@ -475,7 +475,7 @@ namespace Mibemex.Business.Management
                 info.DlgTitle = $"Error Importing Resident(s)";
                 info.DlgReason = "The Resident(s) did not Import.";
                 info.DlgMessage = $"Please check your read/write permission to the file and that it is not open in any other program.";
-                info.DlgType = DialogType.ERROR;
+                info.DlgType = DialogType.Error;
                 frmError frmErr = new frmError(info);
                 frmErr.e = sysEx;
                 cls_LoadingImage.CloseWorkingImage();
@@ -489,7 +489,7 @@ namespace Mibemex.Business.Management
                 info.DlgTitle = $"Error Importing Resident(s)";
                 info.DlgReason = "The Resident(s) did not Import.";
                 info.DlgMessage = $"Please check your read/write permissions or your network connection.";
-                info.DlgType = DialogType.ERROR;
+                info.DlgType = DialogType.Error;
                 frmError frmErr = new frmError(info);
                 frmErr.e = eGeneric;
                 cls_LoadingImage.CloseWorkingImage();
@@ -551,7 +551,7 @@ namespace Mibemex.Business.Management
                 cls_LoadingImage.CloseWorkingImage();
                 DialogInfo info = new DialogInfo();
                 info.DlgButtons = DialogButtons.OK;
-                info.DlgType = DialogType.WARNING;
+                info.DlgType = DialogType.Warning;
                 info.DlgTitle = $"Error Saving Resident";
                 info.DlgReason = "The Resident must have an ID.";
                 info.DlgMessage = $"Please enter an ID for the Resident.";
@@ -593,7 +593,7 @@ namespace Mibemex.Business.Management
             // 1 row "Delete 1 Resident?".
             info.DlgTitle = $"Delete {selected} Resident{((selected > 1) ? "s" : "")}?";
             info.DlgMessage = $"Are you sure you want to delete the selected resident(s)?";
-            info.DlgType = DialogType.WARNING;
+            info.DlgType = DialogType.Warning;
 
             frmError error = new frmError(info);
             DialogResult decision = error.ShowDialog(this);

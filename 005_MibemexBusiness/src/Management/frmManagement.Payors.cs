@@ -315,7 +315,7 @@ public partial class frmManagement
                                 {
                                     frmError dlgExists = new(new DialogInfo()
                                     {
-                                        DlgButtons = DialogButtons.YesYesToAllNoNoToAllCancel,
+                                        DlgButtons = DialogButtons.YesNoYesToAllNoToAllCancel,
                                         DlgTitle = "Copy Payor(s)",
                                         DlgReason = "Payor [" + source.PayorID + "] Exists",
                                         DlgMessage = "Would you like to overwrite the exiting Payor?",

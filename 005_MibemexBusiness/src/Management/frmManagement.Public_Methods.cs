@@ -294,7 +294,7 @@ namespace Mibemex.Business.Management
                             else
                             {
                                 objDialogInfo = new DialogInfo();
-                                objDialogInfo.DlgButtons = DialogButtons.Ok;
+                                objDialogInfo.DlgButtons = DialogButtons.OK;
                                 objDialogInfo.DlgTitle = "Sending Note Macro(s)";
                                 objDialogInfo.DlgReason = "Sending Note Macro(s) Completed.";
                                 objDialogInfo.DlgMessage = "";
@@ -321,7 +321,7 @@ namespace Mibemex.Business.Management
                 clsManagement.ClearManagementLog();
                 frmError frmErrorDlg = new frmError(new DialogInfo
                 {
-                    DlgButtons = DialogButtons.Ok,
+                    DlgButtons = DialogButtons.OK,
                     DlgTitle = "Error Sending Note Macro(s)",
                     DlgReason = "The Note Macro(s) did not Send.",
                     DlgMessage = "Please check your read/write permissions or your network connection.",
@@ -557,7 +557,7 @@ namespace Mibemex.Business.Management
                             // appears.
                             LoadData();
                             objDialogInfo = new DialogInfo();
-                            objDialogInfo.DlgButtons = DialogButtons.Ok;
+                            objDialogInfo.DlgButtons = DialogButtons.OK;
                             objDialogInfo.DlgTitle = "Copying Note Macro(s)";
                             objDialogInfo.DlgReason = "Copying Note Macro(s) Completed.";
                             objDialogInfo.DlgMessage = "";
@@ -590,7 +590,7 @@ namespace Mibemex.Business.Management
                 clsManagement.ClearManagementLog();
                 frmError frmErrorDlg = new frmError(new DialogInfo
                 {
-                    DlgButtons = DialogButtons.Ok,
+                    DlgButtons = DialogButtons.OK,
                     DlgTitle = "Error Copying Note Macro(s)",
                     DlgReason = "The Note Macro(s) did not Copy.",
                     DlgMessage = "Please check your read/write permissions or your network connection.",

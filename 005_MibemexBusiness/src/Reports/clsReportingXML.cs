@@ -232,7 +232,7 @@ namespace Mibemex.Business.Reports
             catch (Exception ex)
             {
                 DialogInfo d = new DialogInfo();
-                d.DlgButtons = DialogButtons.Ok;
+                d.DlgButtons = DialogButtons.OK;
                 d.DlgTitle = "Error Saving Report Layout";
                 d.DlgReason = "The Report Layout did not save.";
                 // Shows the inner error's text only when the outer message points to an inner

@@ -562,7 +562,7 @@ namespace Mibemex.Business.Reports.Reporting
 
                                     frmError errorbox = new frmError(new DialogInfo
                                     {
-                                        DlgButtons = DialogButtons.Ok,
+                                        DlgButtons = DialogButtons.OK,
                                         DlgTitle = "File Already Open.",
                                         DlgMessage = "This Excel file is already open.  Please close Excel and run the report again."
                                     });
@@ -626,7 +626,7 @@ namespace Mibemex.Business.Reports.Reporting
                             {
                                 var dlgbox = new frmError(new DialogInfo
                                 {
-                                    DlgButtons = DialogButtons.Ok,
+                                    DlgButtons = DialogButtons.OK,
                                     DlgTitle = "Problem Saving File.",
                                     DlgMessage = "The file cannot be saved to this location. Make sure that the disk you want to save the file on is not full, write-protected, or damaged."
 

@@ -36,7 +36,7 @@ namespace Mibemex.DataAccess
                         }
                     }
                     DialogInfo info = new DialogInfo();
-                    info.DlgButtons = DialogButtons.Yes_No;
+                    info.DlgButtons = DialogButtons.YesNo;
                     info.DlgTitle = "Duplicate " + table + " Names" + " (" + name + "#" + id + ")";
                     info.DlgMessage = "Another " + table + " has been found with the name \"" + name +
                                       "\", but with a different ID (\"" + tmpId +

@@ -81,8 +81,8 @@ namespace Mibemex.DataAccess.User_Login
                 }
                 frmError dlg_Password = new frmError(new DialogInfo()
                 {
-                    DlgButtons = DialogButtons.Okay,
-                    DlgType = DialogType.Info,
+                    DlgButtons = DialogButtons.OK,
+                    DlgType = DialogType.Information,
                     DlgTitle = "Password Updated Successfully",
                     DlgReason = "Password has been saved.",
                     DlgMessage = ""
@@ -94,7 +94,7 @@ namespace Mibemex.DataAccess.User_Login
                 SaveUserLog(false, 0);
                 frmError dlg_Password = new frmError(new DialogInfo()
                 {
-                    DlgButtons = DialogButtons.Okay,
+                    DlgButtons = DialogButtons.OK,
                     DlgType = DialogType.Error,
                     DlgTitle = "Error Saving User",
                     DlgReason = "The Password was not saved.",
