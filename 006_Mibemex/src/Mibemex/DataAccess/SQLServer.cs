@@ -42,7 +42,7 @@ namespace Mibemex.DataAccess
                 sql_ConnectionString.Password = Password;
             }
 
-            new ConnectionStringParameters(connectionTimeout: true).ApplySettings(sql_ConnectionString);
+            new ConnectionStringParameters(true).ApplySettings(sql_ConnectionString);
 
             sql_Connection = new SqlConnection(sql_ConnectionString.ConnectionString);
             sql_Connection.Open();

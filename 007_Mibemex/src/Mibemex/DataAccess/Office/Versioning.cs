@@ -7,7 +7,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using static Mibemex.DataConversion;
-using static Mibemex.DataManageriTL;
 
 namespace Mibemex.DataAccess.Office
 {
@@ -28,7 +27,7 @@ namespace Mibemex.DataAccess.Office
 					myprog.ShowDialog();
 				});
 				thrd.Start();
-				var cmd = getCommand(connection, "select count(*) as max from feeschedules;");
+				var cmd = getCommand("select count(*) as max from feeschedules;", connection);
 				var reader = cmd.ExecuteReader();
 				// Repacked data is collected first and written only after the reader is closed,
 				// since the updates run on the same connection.
@@ -40,7 +39,7 @@ namespace Mibemex.DataAccess.Office
 
 				if (max > 0)
 				{
-					cmd = getCommand(connection, "select * from feeschedules;");
+					cmd = getCommand("select * from feeschedules;", connection);
 					reader = cmd.ExecuteReader();
 					while (reader.Read())
 					{
@@ -84,7 +83,7 @@ namespace Mibemex.DataAccess.Office
 				max = xrows.Count;
 				foreach(var id in xrows.Keys)
 				{
-					cmd = getCommand(connection, "update feeschedules set FeeScheduleData=@feesched where FeeScheduleID=@feeschedid");
+					cmd = getCommand("update feeschedules set FeeScheduleData=@feesched where FeeScheduleID=@feeschedid", connection);
 					cmd.Parameters.AddWithValue("@feesched", xrows[id]);
 					cmd.Parameters.AddWithValue("@feeschedid", id);
 					cmd.ExecuteNonQuery();

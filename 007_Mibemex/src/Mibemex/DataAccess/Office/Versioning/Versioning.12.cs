@@ -8,7 +8,6 @@ using System.Security.Principal;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
-using itl;
 
 namespace Mibemex.DataAccess.Office.Versioning {
 	public partial class Versioning {

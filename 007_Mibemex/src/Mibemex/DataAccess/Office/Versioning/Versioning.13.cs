@@ -1,11 +1,10 @@
-using Mibemex.ITL;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 
 namespace Mibemex.DataAccess.Office.Versioning
 {
-    public class Versioning
+    public partial class Versioning
     {
         private String build32(SqlConnection connection)
         {

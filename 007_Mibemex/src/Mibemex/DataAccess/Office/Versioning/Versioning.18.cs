@@ -1,18 +1,12 @@
-using Mibemex.DataAccess.Office.Local;
-using Mibemex.DataAccess.Office.MultipleDBContext;
-using Mibemex.DataAccess.Office.MultipleDBContext.OfficeData;
-using Mibemex.DataL.LogData;
-using Mibemex.Sharp.Utilities;
 using System;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Windows.Forms;
 using System.Data.SQLite;
-using Mibemex.DataAccess.Office.MultipleDBContext.DataManipulation;
 
 namespace Mibemex.DataAccess.Office.Versioning
 {
-    public class Versioning
+    public partial class Versioning
     {
         /// <summary>
         /// Builds database version build61

@@ -1,6 +1,3 @@
-using Mibemex.DataAccess.Office.OfficeExports;
-using Mibemex.DataAccess.UserBase.Exceptions;
-using Mibemex.DataAccess.UserBase.Users;
 using System;
 using System.Data.SqlClient;
 using System.Linq;

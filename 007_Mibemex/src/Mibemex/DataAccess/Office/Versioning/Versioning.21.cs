@@ -8,7 +8,7 @@ using System.Windows.Forms;
 
 namespace Mibemex.DataAccess.Office.Versioning
 {
-    public class Versioning
+    public partial class Versioning
     {
         private void build62Sub1(SqlConnection connection)
         {

@@ -3,7 +3,7 @@ using System.Linq;
 
 namespace Mibemex.DataAccess.Office.Versioning
 {
-    public class Versioning
+    public partial class Versioning
     {
         /// <summary>
         /// The connection has to be open already, and no other transaction can be pending on it.

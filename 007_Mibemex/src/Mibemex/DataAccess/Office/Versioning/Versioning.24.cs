@@ -1,6 +1,5 @@
 using System;
 using System.Data.SqlClient;
-using Mibemex.LibraryAccess;
 
 
 namespace Mibemex.DataAccess.Office.Versioning

@@ -1,4 +1,3 @@
-using Mibemex.Libraries;
 using System;
 using System.ComponentModel;
 using System.Data.SqlClient;

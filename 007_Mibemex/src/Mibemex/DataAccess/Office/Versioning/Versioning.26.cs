@@ -5,12 +5,8 @@ using System.Windows.Forms;
 using System.Data.SQLite;
 using System.Transactions;
 using System.Security.Policy;
-using Mibemex.DataAccess.Office.Note.ProcedureNote;
-using Mibemex.DataAccess.Office.Note.ProcedureNote.Extensions;
 using System.Windows.Forms.VisualStyles;
 using System.Runtime.InteropServices.ComTypes;
-using static Mibemex.DataAccess.Office.SharedTypes;
-using Mibemex.DataAccess.Office.Misc;
 
 namespace Mibemex.DataAccess.Office.Versioning
 {

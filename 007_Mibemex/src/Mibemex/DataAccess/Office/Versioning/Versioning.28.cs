@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 namespace Mibemex.DataAccess.Office.Versioning
 {
-    public class Versioning
+    public partial class Versioning
     {
         #region Build 75
         /// <summary>

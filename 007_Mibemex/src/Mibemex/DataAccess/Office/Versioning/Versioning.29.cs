@@ -6,7 +6,7 @@ namespace Mibemex.DataAccess.Office.Versioning
     /// <summary>
     /// Holds the schema upgrade steps for the office database.
     /// </summary>
-    public class Versioning
+    public partial class Versioning
     {
         /// <summary>
         /// Upgrades the schema to version 76. It adds level columns to VisitAMADecision and

@@ -7,7 +7,7 @@ namespace Mibemex.DataAccess.Office.Versioning
     /// Holds the schema upgrade steps. Each build step moves the database forward one version
     /// inside its own transaction.
     /// </summary>
-    public class Versioning
+    public partial class Versioning
     {
         #region Build 76 to 77 Changes
         /// <summary>

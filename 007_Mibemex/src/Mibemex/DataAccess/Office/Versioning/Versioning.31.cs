@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using itl;
 using System.Data.SqlClient;
 
 namespace Mibemex.DataAccess.Office.Versioning

@@ -2,10 +2,6 @@ using System;
 using System.Linq;
 using System.Data.SqlClient;
 
-using Mibemex.Data.Office.DataLayer;
-using Mibemex.Data.Office;
-using Mibemex.Data.Office.Parameters;
-using Mibemex.Common;
 using System.Collections.Generic;
 
 namespace Mibemex.DataAccess.Office.Versioning

@@ -1,9 +1,5 @@
-using Mibemex.DataAccess.Core;
-using Mibemex.DataAccess.Purchasing;
 using System.Data.SqlClient;
-using Mibemex.Common;
 using System.Collections.Generic;
-using AccessRecord = Mibemex.DataAccess.Core.AccessRecord;
 
 namespace Mibemex.DataAccess.Office.Versioning
 {

@@ -7,8 +7,6 @@ using System.Data.SQLite;
 using System.DirectoryServices;
 using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
-using Mibemex.Office.Versioning;
-using Mibemex.Common.FileIO.FileHashing;
 
 namespace Mibemex.DataAccess.Office.Versioning
 {

@@ -1,13 +1,3 @@
-using Mibemex.DataAccess.Classes;
-using Mibemex.DataAccess.Forms.SWs;
-using Mibemex.DataAccess.Office.Classes;
-using Mibemex.DataAccess.Office.Classes.GraphHelpers;
-using Mibemex.Database;
-using Mibemex.DataDevices;
-using Mibemex.DataEditor;
-using Mibemex.Debugging;
-using Mibemex.GUI;
-using ITL.Database;
 using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
@@ -15,10 +5,8 @@ using System.Data.SqlClient;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
-using static Mibemex.DataAccess.Office.Classes.Versioning;
 using System.Xml.Linq;
 using System.Xml.XPath;
-using Mibemex.Security;
 namespace Mibemex.DataAccess.Office.Versioning
 {
     public partial class Versioning

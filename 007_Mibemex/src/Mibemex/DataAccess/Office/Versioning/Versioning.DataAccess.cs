@@ -1,8 +1,5 @@
 using System.Data.SqlClient;
 using System.IO.Compression;
-using Mibemex.Office.Versioning;
-using Mibemex.Common.DataBinding;
-using Mibemex.Common.FileIO.FileHashing;
 using Microsoft.CSharp.RuntimeBinder;
 
 namespace Mibemex.DataAccess.Office.Versioning

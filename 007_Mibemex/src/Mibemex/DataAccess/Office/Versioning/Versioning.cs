@@ -1,13 +1,8 @@
 using System;
 using System.Linq;
 using System.Data.SqlClient;
-using itldae = global::Mibemex.DataAccess.Entity;
-using itldar = global::Mibemex.DataAccess.Reflection;
-using itldg = global::Mibemex.DataAccess.Office.Basic.General;
-using itldc = global::Mibemex.DataAccess.Common;
 using System.Linq.Expressions;
 using itlda = global::Mibemex.DataAccess;
-using itldap;
 using System.Transactions;
 
 namespace Mibemex.DataAccess.Office.Versioning

@@ -10,7 +10,6 @@ using Mibemex.Dialog;
 using Mibemex.Dialog.DialogInfo;
 using Mibemex.DataAccess.Downloader;
 using Mibemex.DataAccess.Provided;
-using Mibemex.Environment;
 using Cydario;
 
 namespace Mibemex.DataAccess.Office.Versioning {
