@@ -1,7 +1,49 @@
+using System;
+using System.Transactions;
+using System.Windows.Forms;
+using Mibemex.Licensing;
+
 namespace Mibemex
 {
-    static class Program
+    /// <summary>The start: session values, the licence gate, then the program behind it.</summary>
+    public static class Program
     {
-        static void Main() { }
+        [STAThread]
+        static void Main()
+        {
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            SetSessionValues();
+            new MibemexConfiguration().EnsureDefaultsSet();
+
+            var licence = new Licensing.Licensing();
+            if (!PassesLicenceGate(licence))
+                return;
+            Run(licence);
+        }
+
+        /// <summary>Session values that the code reads and nothing else writes.</summary>
+        public static void SetSessionValues()
+        {
+            MibemexVariables.SetData("isCitrix", (Environment.GetEnvironmentVariable("SESSIONNAME") ?? "").StartsWith("ICA", StringComparison.OrdinalIgnoreCase));
+            MibemexVariables.SetData("MibemexVersion", Application.ProductVersion);
+            MibemexVariables.SetData("TransactionOptions", new TransactionOptions { IsolationLevel = IsolationLevel.ReadCommitted, Timeout = TransactionManager.DefaultTimeout });
+        }
+
+        /// <summary>The licence check: the stored licence, else the activation screen. False ends the program.</summary>
+        public static bool PassesLicenceGate(Licensing.Licensing licence)
+        {
+            licence.LoadLicenseFromRegistry();
+            if (licence.VerifyMibemexInformation())
+                return true;
+            using (var activation = new frmActivation(licence))
+                return activation.ShowDialog() == DialogResult.OK;
+        }
+
+        /// <summary>What runs behind the licence gate.</summary>
+        public static void Run(Licensing.Licensing licence)
+        {
+            MibemexVariables.SetData("ProductID", licence.GetMibemexProductID());
+        }
     }
 }
