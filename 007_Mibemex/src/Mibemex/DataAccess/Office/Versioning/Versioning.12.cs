@@ -67,7 +67,7 @@ namespace Mibemex.DataAccess.Office.Versioning {
 					// Progress failures are swallowed so a form that is not yet shown or already
 					// closed cannot stop the upgrade.
 					try {
-						progressState.myprog.Invoke(new MethodInvoker(progressState.UpdateReadProgress));
+						progressState.myprog.Invoke(new MethodInvoker(progressState.ReportReadProgress));
 					} catch (Exception) {
 					}
 				}
@@ -79,7 +79,7 @@ namespace Mibemex.DataAccess.Office.Versioning {
 			while (progressState.myprog.IsHandleCreated == false) {
 				Thread.Sleep(50);
 			}
-			progressState.myprog.Invoke(new MethodInvoker(progressState.ResetProgress));
+			progressState.myprog.Invoke(new MethodInvoker(progressState.EndReadProgress));
 			// The write phase is measured against the records actually changed, not the procedure
 			// count read above.
 			progressState.max = ProceduresToUpdate.Count;
@@ -92,12 +92,12 @@ namespace Mibemex.DataAccess.Office.Versioning {
 				updateCommand.ExecuteNonQuery();
 				progressState.tot = progressState.tot + 1;
 				try {
-					progressState.myprog.Invoke(new MethodInvoker(progressState.UpdateWriteProgress));
+					progressState.myprog.Invoke(new MethodInvoker(progressState.ReportWriteProgress));
 				} catch (Exception) {
 				}
 			}
 			try {
-				progressState.myprog.Invoke(new MethodInvoker(progressState.CloseProgress));
+				progressState.myprog.Invoke(new MethodInvoker(progressState.EndWriteProgress));
 			} catch (Exception) {
 			}
 			visitCommand = "UPDATE DatabaseVersion SET Version='8.0';";

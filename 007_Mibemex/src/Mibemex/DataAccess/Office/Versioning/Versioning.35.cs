@@ -91,7 +91,7 @@ namespace Mibemex.DataAccess.Office.Versioning
 
             // Runs these statements as version 81, step 1, in list order, so the drop comes before
             // the create.
-            Versioning.RunCommands(conn, 81, 1, commands);
+            RunCommands(conn, 81, 1, commands);
         }
 
         private void build81Sub2(SqlConnection conn)
@@ -156,7 +156,7 @@ namespace Mibemex.DataAccess.Office.Versioning
 	                DELETE FROM UserOffices WHERE UserID = @UserID;
 	                DELETE FROM ReportOptions WHERE UserID = @UserID;
 	                DELETE FROM Users WHERE UserID = @UserID;");
-            Versioning.RunCommands(conn, 81, 2, commands);
+            RunCommands(conn, 81, 2, commands);
         }
 
         private void build81Sub3(SqlConnection conn)
@@ -198,7 +198,7 @@ namespace Mibemex.DataAccess.Office.Versioning
 
             // The timeouts map goes with the commands so the three index rebuilds get
             // INDEX_TIMEOUT.
-            Versioning.RunCommands(conn, 81, 3, commands, timeouts);
+            RunCommands(conn, 81, 3, commands, timeouts);
         }
 
         public void build82(SqlConnection conn)
@@ -207,7 +207,7 @@ namespace Mibemex.DataAccess.Office.Versioning
             // The column stays NOT NULL, so this statement fails if any existing row holds NULL.
             commands.Add("ALTER TABLE FeeSchedules ALTER COLUMN FeeScheduleName varchar(255) not null");
 
-            Versioning.RunCommands(conn, 82, 0, commands);
+            RunCommands(conn, 82, 0, commands);
         }
 
         public void build83(SqlConnection conn)
@@ -446,7 +446,7 @@ namespace Mibemex.DataAccess.Office.Versioning
 						END");
             // getAuditLogByVisitID is altered first, so its parameter list is in place when
             // getAuditLog's EXEC is altered to call it.
-            Versioning.RunCommands(conn, 83, 0, commands);
+            RunCommands(conn, 83, 0, commands);
         }
     }
 }

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 namespace Mibemex.DataAccess.Office.Versioning
 {
-    public class progress : Form
+    public partial class progress : Form
     {
         private System.ComponentModel.IContainer components;
         public ProgressBar progAmountComplete;
