@@ -76,22 +76,22 @@ namespace Mibemex.UIControls
                 Cursor.Current = Cursors.Default;
                 switch (result)
                 {
-                    case LoginResult.e_LoggedInSuccessfully:
+                    case LoginResult.Success:
                         userFound = true;
                         break;
-                    case LoginResult.e_AlreadyLoggedInAtSameLocation:
+                    case LoginResult.ConcurrentUserFail:
                         passwordFailure = true;
                         MessageBox.Show(this, "User is already logged in on another computer", "Mibemex Login", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                         break;
-                    case LoginResult.e_InvalidPassword:
+                    case LoginResult.PasswordFail:
                         passwordFailure = true;
                         MessageBox.Show(this, "The password entered was incorrect. Please enter the correct password or contact your Administrator.", "Mibemex Login", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         break;
-                    case LoginResult.e_UserLocked:
+                    case LoginResult.LockOut:
                         passwordFailure = true;
                         MessageBox.Show(this, "User Account Locked. Please contact your System Administrator.", "Mibemex Login",  MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                         break;
-                    case LoginResult.e_UnknownUser:
+                    case LoginResult.OtherFailure:
                         passwordFailure = true;
                         MessageBox.Show(this, "Login failed. Please contact your System Administrator.", "Mibemex Login",  MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                         break;
