@@ -15,12 +15,23 @@ namespace System.Windows.Forms
         /// </summary>
         public static void Suspend(this Control control)
         {
-            LockWindowUpdate(control.Handle);
+            try
+            {
+                LockWindowUpdate(control.Handle);
+            }
+            // Mono outside Windows has no LockWindowUpdate: drawing is then simply not frozen.
+            catch (EntryPointNotFoundException) { }
+            catch (DllNotFoundException) { }
         }
 
         public static void Resume(this Control control)
         {
-            LockWindowUpdate(IntPtr.Zero);
+            try
+            {
+                LockWindowUpdate(IntPtr.Zero);
+            }
+            catch (EntryPointNotFoundException) { }
+            catch (DllNotFoundException) { }
         }
     }
 }

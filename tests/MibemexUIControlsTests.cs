@@ -1,0 +1,197 @@
+using System;
+using System.Data;
+using System.Drawing;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Mibemex.UIControls;
+using Xunit;
+
+namespace Mibemex.Tests
+{
+    /// <summary>The shared controls and dialogs of 013 that the screens use.</summary>
+    public class MibemexUIControlsTests
+    {
+        [Fact]
+        public void FormSizerSavesAndRestoresASizeThroughTheRegistry()
+        {
+            FormSizer.IsEnabled = true;
+            using (var saved = new Form { Name = "frmSizerTest", StartPosition = FormStartPosition.Manual, Location = new Point(0, 0), Size = new Size(410, 290) })
+            {
+                FormSizer.SaveSize(saved);
+            }
+            using (var restored = new Form { Name = "frmSizerTest", StartPosition = FormStartPosition.Manual, Location = new Point(0, 0), Size = new Size(200, 150) })
+            {
+                FormSizer.LoadSize(restored);
+                Assert.Equal(new Size(410, 290), restored.Size);
+            }
+        }
+
+        [Fact]
+        public void FormSizerRestoresAMaximizedFormAndSavesNothingWhenDisabled()
+        {
+            FormSizer.IsEnabled = true;
+            using (var saved = new Form { Name = "frmSizerMax", WindowState = FormWindowState.Maximized })
+            {
+                FormSizer.SaveSize(saved);
+            }
+            using (var restored = new Form { Name = "frmSizerMax" })
+            {
+                FormSizer.LoadSize(restored);
+                Assert.Equal(FormWindowState.Maximized, restored.WindowState);
+            }
+
+            FormSizer.IsEnabled = false;
+            using (var saved = new Form { Name = "frmSizerOff", Size = new Size(410, 290) })
+            {
+                FormSizer.SaveSize(saved);
+            }
+            FormSizer.IsEnabled = true;
+            using (var restored = new Form { Name = "frmSizerOff", Size = new Size(200, 150) })
+            {
+                FormSizer.LoadSize(restored);
+                Assert.Equal(new Size(200, 150), restored.Size);
+            }
+        }
+
+        [Fact]
+        public void DebouncerRunsOnceAfterABurst()
+        {
+            int runs = 0;
+            using (var debouncer = new Debouncer(100, () => Interlocked.Increment(ref runs)))
+            {
+                for (int i = 0; i < 5; i++)
+                {
+                    debouncer.Invoke();
+                    Thread.Sleep(20);
+                }
+                Thread.Sleep(600);
+                Assert.Equal(1, runs);
+            }
+        }
+
+        [Fact]
+        public void DebouncerDisposedBeforeTheWaitEndsRunsNothing()
+        {
+            int runs = 0;
+            var debouncer = new Debouncer(200, () => Interlocked.Increment(ref runs));
+            debouncer.Invoke();
+            debouncer.Dispose();
+            Thread.Sleep(500);
+            Assert.Equal(0, runs);
+        }
+
+        [Fact]
+        public void NullableDateTimePickerKeepsAnEmptyValue()
+        {
+            using (var picker = new NullableDateTimePicker())
+            {
+                picker.Value = new DateTime(1980, 7, 4);
+                Assert.Equal("07/04/1980", picker.Text);
+                Assert.Equal(new DateTime(1980, 7, 4), picker.Value);
+
+                int changes = 0;
+                picker.ValueChanged += (s, e) => changes++;
+                picker.Value = null;
+                Assert.Equal(DateTime.MinValue, picker.Value);
+                Assert.Equal("  /  /    ", picker.Text);
+                Assert.Equal(1, changes);
+
+                // A date past the end of today is out of range, so it clears the field too.
+                picker.Value = DateTime.Today.AddDays(2);
+                Assert.Equal(DateTime.MinValue, picker.Value);
+            }
+        }
+
+        [Fact]
+        public void MultiDropDownReturnsThePickedItems()
+        {
+            var table = new DataTable();
+            table.Columns.Add("ProviderID", typeof(int));
+            table.Columns.Add("Name", typeof(string));
+            table.Rows.Add(1, "Adams");
+            table.Rows.Add(2, "Baker");
+            table.Rows.Add(3, "Clark");
+
+            using (var form = new Form())
+            {
+                var mdd = new MultiDropDown.MultiDropDown { NoFilterText = "All Providers" };
+                form.Controls.Add(mdd);
+                form.Show();
+                mdd.SetDataSource(table, "ProviderID", "Name");
+
+                int updates = 0;
+                mdd.SelectedUpdated += (s, e) => updates++;
+                mdd.SetSelectedItems("ProviderID", new[] { 1, 3 });
+                Assert.Equal(new[] { 1, 3 }, mdd.GetSelectedValues<int>());
+                Assert.Equal(new[] { "Adams", "Clark" }, mdd.GetSelectedDisplays<string>());
+                Assert.Equal("Adams; Clark", mdd.Text);
+                Assert.Equal(1, updates);
+
+                mdd.SetSelectedItems("ProviderID", new int[0]);
+                Assert.Empty(mdd.GetSelectedValues<int>());
+                Assert.Equal("All Providers", mdd.Text);
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void InputBoxReturnsTheTypedLine()
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Macro");
+                if (box == null) return;
+                timer.Stop();
+                box.Controls.OfType<TextBox>().Single().Text = "Follow-up in two weeks";
+                box.AcceptButton.PerformClick();
+            };
+            timer.Start();
+            string value = "";
+            DialogResult result = InputBox.Show(null, "Macro", "Name:", ref value, 50);
+            timer.Dispose();
+            Assert.Equal(DialogResult.OK, result);
+            Assert.Equal("Follow-up in two weeks", value);
+        }
+
+        [Fact]
+        public void ControlFreezerLetsTheCallerGoOnWhereWindowsCannotBeLocked()
+        {
+            using (var form = new Form())
+            {
+                var grid = new DataGridView();
+                grid.Columns.Add("Name", "Name");
+                form.Controls.Add(grid);
+                form.Show();
+                grid.Suspend();
+                grid.Rows.Add("Adams");
+                grid.Resume();
+                Assert.Single(grid.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow));
+            }
+        }
+
+        [Fact]
+        public void TabDrawingFillsTheSelectedTabMaroonAndHighlightsOthersByCondition()
+        {
+            using (var form = new Form())
+            using (var bitmap = new Bitmap(200, 40))
+            using (Graphics g = Graphics.FromImage(bitmap))
+            {
+                var tabs = new TabControl { DrawMode = TabDrawMode.OwnerDrawFixed };
+                tabs.TabPages.Add("Visits");
+                tabs.TabPages.Add("Notes");
+                form.Controls.Add(tabs);
+                form.Show();
+
+                var bounds = new Rectangle(0, 0, 80, 20);
+                clsTabControlDrawing.DrawTabControl(tabs, new DrawItemEventArgs(g, tabs.Font, bounds, 0, DrawItemState.Selected));
+                Assert.Equal(Color.Maroon.ToArgb(), bitmap.GetPixel(1, 1).ToArgb());
+
+                bounds = new Rectangle(100, 0, 80, 20);
+                clsTabControlDrawing.DrawTabControl(p => p.Text == "Notes", tabs, new DrawItemEventArgs(g, tabs.Font, bounds, 1, DrawItemState.None));
+                Assert.Equal(Color.Goldenrod.ToArgb(), bitmap.GetPixel(101, 1).ToArgb());
+            }
+        }
+    }
+}
