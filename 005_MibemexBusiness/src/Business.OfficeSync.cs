@@ -21,11 +21,7 @@ using Mibemex.DataAccess.Office.Pages;
 using Mibemex.DataAccess.Office.Points;
 using Mibemex.DataAccess.Office.FeeSchedules;
 using Mibemex.DataAccess.Office.Images;
-using Mibemex.DataAccess.Office.HcpcsCodeset;
-using Mibemex.DataAccess.Office.MedicareLclPricing;
-using Mibemex.DataAccess.Office.Cpt4Codeset;
 using Mibemex.DataAccess.Office.Versioning;
-using Mibemex.DataAccess.Office.ICD10_Codeset;
 using Mibemex.DataAccess.Office.Specialties;
 using Mibemex.DataAccess.Office.Patient;
 using Mibemex.DataAccess.Office.Attending_Provider;
@@ -35,13 +31,10 @@ using Mibemex.DataAccess.Office.Modifiers;
 using Mibemex.DataAccess.Office.NoteMacros;
 using Mibemex.DataAccess.Office.Payors;
 using Mibemex.DataAccess.Office.RiskElements;
-using Mibemex.DataAccess.DBContext;
 using Mibemex.DataAccess.Office.User;
-using Mibemex.DataAccess.Office.UserSecurityLevels;
 using Mibemex.DataAccess.Office.UserOffices;
 using Mibemex.DataAccess.Office.Audit_Trail;
 using Mibemex.DataAccess.Office.VisitMaster;
-using Mibemex.DataAccess.Office.ServiceTypes;
 using Mibemex.DataAccess.Office.VisitAuditPrep;
 
 namespace Mibemex.Business

@@ -1,9 +1,6 @@
 using System;
 using System.Windows.Forms;
 
-using Mibemex.DataAccess.Office.ConnectionStringTable;
-using Mibemex.DataAccess.Office.Staff;
-using Mibemex.DataAccess.Office.Doctor_Appointment;
 
 namespace Mibemex.Business
 {

@@ -9,7 +9,6 @@ using Mibemex.UIControls;
 using System.Text.RegularExpressions;
 using Mibemex.Business.Sync;
 using System.Security.Cryptography;
-using System.ServiceProcess;
 using Mibemex.DataAccess.Office.User;
 
 using Mibemex.DataAccess.Office;

@@ -3,7 +3,6 @@ using System.Xml.Linq;
 using Mibemex.DataAccess.Office.Audit_Trail;
 using Mibemex.DataAccess.Provided;
 using Mibemex.DataAccess.Office.VisitMaster;
-using Mibemex.Business.NonVisitData;
 
 namespace Mibemex.Business.Audit_Trail
 {

@@ -11,7 +11,6 @@ using Mibemex.Business.Calculator;
 using Mibemex.DataAccess.Office.VisitTrailblazerDecision;
 using Mibemex.DataAccess.Office.VisitCMSDecision;
 using Mibemex.DataAccess.Office.VisitMaster;
-using Mibemex.DataAccess.Office.Visits;
 using System.Drawing;
 using System.Text.RegularExpressions;
 

@@ -7,16 +7,10 @@ using System.Windows.Forms;
 
 using Mibemex.DataAccess.Office.Points;
 using Mibemex.DataAccess.Provided.ExamTypes;
-using Mibemex.Business.Associations;
-using Mibemex.DataAccess.Provided.Associations;
 using Mibemex.Business.Decision;
 using Mibemex.Business.History;
 using Mibemex.Business.Exam;
-using Mibemex.Business.HPI;
-using Mibemex.Business.Symmetry;
 using Mibemex.UIControls;
-using Mibemex.Core.TimeUse;
-using Mibemex.DataAccess.Provided.AMA;
 
 namespace Mibemex.Business.DocumentEditor
 {

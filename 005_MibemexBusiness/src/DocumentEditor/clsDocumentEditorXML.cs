@@ -11,9 +11,7 @@ using Mibemex.DataAccess.Office.NoteMacros;
 
 using Mibemex.Business.Exam;
 using Mibemex.Business.History;
-using Mibemex.Business.HPI;
 using Mibemex.Business.Decision;
-using Mibemex.Business.Symmetry;
 using Mibemex.UIControls;
 
 namespace Mibemex.Business.DocumentEditor

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Mibemex.DataAccess.Provided.Font;
 using Mibemex.DataAccess.Provided.ExamSystemAreas;
 using Mibemex.DataAccess.Provided.ExamElements;
 using Mibemex.DataAccess.Provided.ExamTypes;

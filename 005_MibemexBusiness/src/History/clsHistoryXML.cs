@@ -6,7 +6,6 @@ using System.Xml.Linq;
 using Mibemex.DataAccess.Provided.HistoryElements;
 using Mibemex.DataAccess.Provided.HistoryTypes;
 using Mibemex.DataAccess.Provided.HistoryCompletePFSH;
-using Mibemex.DataAccess.Shared.DynamicTemplate;
 using Mibemex.Properties;
 using System.Collections;
 using Mibemex.DataAccess.Provided.HistoryIntervalServices;

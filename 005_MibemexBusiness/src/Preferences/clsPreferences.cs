@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using System.Collections.Generic;
-using Mibemex.DataAccess.Provided.ProvidedData;
 using Mibemex.DataAccess.Office;
 using Mibemex.DataAccess.Office.PointPreferences;
 using Mibemex.DataAccess.Provided.ExamTypes;

@@ -7,7 +7,6 @@ using System.Drawing;
 using Mibemex.Business.Patient;
 using Mibemex.DataAccess.Provided.Questions;
 using Mibemex.Business.Calculator;
-using Mibemex.Business.Symmetry;
 
 using Mibemex.DataAccess.Provided.ServiceTypes;
 namespace Mibemex.Business.Questions

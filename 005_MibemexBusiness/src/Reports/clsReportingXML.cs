@@ -2,7 +2,6 @@ namespace Mibemex.Business.Reports
 {
     using Mibemex;
     using ReportsGenerator.DataLoading;
-    using ReportsGenerator.Reports;
     using System;
     using System.Collections;
     using System.Drawing;

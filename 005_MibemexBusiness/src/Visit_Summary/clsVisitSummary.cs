@@ -15,8 +15,6 @@ namespace Mibemex.Business.Visit_Summary
     using System.Text;
     using System.Windows.Forms;
     using System.Xml.Linq;
-    using Mibemex.Business.LoadingImage;
-    using Mibemex.DataAccess.Office.Divider_Settings;
     using Mibemex.DataAccess.Office.Attending_Provider;
     using Mibemex.DataAccess.Office;
     using Mibemex.DataAccess.Office.NoteMacros;
@@ -24,7 +22,6 @@ namespace Mibemex.Business.Visit_Summary
     using Mibemex.DataAccess.Office.User;
     using Mibemex.DataAccess.Office.VisitMaster;
     using Mibemex.DataAccess.Office.VisitSummaries;
-    using Mibemex.DataAccess.Office.VisitActivity;
     using Mibemex.DataAccess.Provided.CPTCodes;
     using System.Transactions;
     using Mibemex.Business.Reports.Reporting;
