@@ -70,4 +70,53 @@ namespace Microsoft.Office.Interop.Excel
         [return: MarshalAs(UnmanagedType.Interface)]
         Microsoft.Office.Interop.Excel.Workbook Open([In] [MarshalAs(UnmanagedType.BStr)] string Filename, [In] [Optional] [MarshalAs(UnmanagedType.Struct)] object UpdateLinks, [In] [Optional] [MarshalAs(UnmanagedType.Struct)] object ReadOnly, [In] [Optional] [MarshalAs(UnmanagedType.Struct)] object Format, [In] [Optional] [MarshalAs(UnmanagedType.Struct)] object Password, [In] [Optional] [MarshalAs(UnmanagedType.Struct)] object WriteResPassword, [In] [Optional] [MarshalAs(UnmanagedType.Struct)] object IgnoreReadOnlyRecommended, [In] [Optional] [MarshalAs(UnmanagedType.Struct)] object Origin, [In] [Optional] [MarshalAs(UnmanagedType.Struct)] object Delimiter, [In] [Optional] [MarshalAs(UnmanagedType.Struct)] object Editable, [In] [Optional] [MarshalAs(UnmanagedType.Struct)] object Notify, [In] [Optional] [MarshalAs(UnmanagedType.Struct)] object Converter, [In] [Optional] [MarshalAs(UnmanagedType.Struct)] object AddToMru, [In] [Optional] [MarshalAs(UnmanagedType.Struct)] object Local, [In] [Optional] [MarshalAs(UnmanagedType.Struct)] object CorruptLoad);
     }
+
+    /// <summary>
+    /// The creatable Excel application: "new Application()" creates the coclass below, which COM
+    /// starts through Excel's class ID.
+    /// </summary>
+    [ComImport]
+    [Guid("000208D5-0000-0000-C000-000000000046")]
+    [CoClass(typeof(ApplicationClass))]
+    [TypeIdentifier]
+    public interface Application : _Application
+    {
+    }
+
+    /// <summary>
+    /// Excel's class ID. Creating it fails where Excel is not installed.
+    /// </summary>
+    [ComImport]
+    [Guid("00024500-0000-0000-C000-000000000046")]
+    [ClassInterface(ClassInterfaceType.None)]
+    public class ApplicationClass
+    {
+    }
+
+    /// <summary>
+    /// What Workbooks.Open returns; SaveAs comes from _Workbook.
+    /// </summary>
+    [ComImport]
+    [Guid("000208DA-0000-0000-C000-000000000046")]
+    [TypeIdentifier]
+    public interface Workbook : _Workbook
+    {
+    }
+
+    /// <summary>
+    /// Excel's own file format codes; only the one the callers pass.
+    /// </summary>
+    [TypeIdentifier("00020813-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Excel.XlFileFormat")]
+    public enum XlFileFormat
+    {
+        xlOpenXMLWorkbook = 51,
+    }
+
+    [TypeIdentifier("00020813-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Excel.XlSaveAsAccessMode")]
+    public enum XlSaveAsAccessMode
+    {
+        xlNoChange = 1,
+        xlShared = 2,
+        xlExclusive = 3,
+    }
 }

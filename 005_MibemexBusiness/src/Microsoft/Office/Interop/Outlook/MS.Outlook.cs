@@ -63,4 +63,40 @@ namespace Microsoft.Office.Interop.Outlook
         [return: MarshalAs(UnmanagedType.Interface)]
         Attachment Add([In] [MarshalAs(UnmanagedType.Struct)] object Source, [In] [Optional] [MarshalAs(UnmanagedType.Struct)] object Type, [In] [Optional] [MarshalAs(UnmanagedType.Struct)] object Position, [In] [Optional] [MarshalAs(UnmanagedType.Struct)] object DisplayName);
     }
+
+    /// <summary>
+    /// The creatable Outlook application. Callers get it from the class ID 0006F03A and cast it here.
+    /// </summary>
+    [ComImport]
+    [Guid("00063001-0000-0000-C000-000000000046")]
+    [TypeIdentifier]
+    public interface Application : _Application
+    {
+    }
+
+    /// <summary>
+    /// What CreateItem(olMailItem) returns.
+    /// </summary>
+    [ComImport]
+    [Guid("00063034-0000-0000-C000-000000000046")]
+    [TypeIdentifier]
+    public interface MailItem : _MailItem
+    {
+    }
+
+    /// <summary>
+    /// What Attachments.Add returns. The callers use none of its members.
+    /// </summary>
+    [ComImport]
+    [Guid("00063007-0000-0000-C000-000000000046")]
+    [TypeIdentifier]
+    public interface Attachment
+    {
+    }
+
+    [TypeIdentifier("00062fff-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Outlook.OlItemType")]
+    public enum OlItemType
+    {
+        olMailItem = 0,
+    }
 }

@@ -108,4 +108,44 @@ namespace Microsoft.Office.Interop.Word
         wdExportCurrentPage = 2,
         wdExportFromTo = 3,
     }
+
+    /// <summary>
+    /// The creatable Word application. Callers get it from the class ID 000209FF and cast it here.
+    /// </summary>
+    [ComImport]
+    [Guid("00020970-0000-0000-C000-000000000046")]
+    [TypeIdentifier]
+    public interface Application : _Application
+    {
+    }
+
+    [ComImport]
+    [Guid("0002096B-0000-0000-C000-000000000046")]
+    [TypeIdentifier]
+    public interface _Document
+    {
+        /// <summary>
+        /// The three arguments are ref object; Type.Missing keeps Word's defaults.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+        [DispId(1105)]
+        void Close([In] [Optional] [MarshalAs(UnmanagedType.Struct)] ref object SaveChanges, [In] [Optional] [MarshalAs(UnmanagedType.Struct)] ref object OriginalFormat, [In] [Optional] [MarshalAs(UnmanagedType.Struct)] ref object RouteDocument);
+
+        /// <summary>
+        /// Writes the document as PDF or XPS to OutputFileName. Only the last argument is ref.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+        [DispId(568)]
+        void ExportAsFixedFormat([In] [MarshalAs(UnmanagedType.BStr)] string OutputFileName, [In] WdExportFormat ExportFormat, [In] bool OpenAfterExport, [In] WdExportOptimizeFor OptimizeFor, [In] WdExportRange Range, [In] int From, [In] int To, [In] WdExportItem Item, [In] bool IncludeDocProps, [In] bool KeepIRM, [In] WdExportCreateBookmarks CreateBookmarks, [In] bool DocStructureTags, [In] bool BitmapMissingFonts, [In] bool UseISO19005_1, [In] [Optional] [MarshalAs(UnmanagedType.Struct)] ref object FixedFormatExtClassPtr);
+    }
+
+    /// <summary>
+    /// What Documents.Open returns. Callers cast it to _Document.
+    /// </summary>
+    [ComImport]
+    [Guid("0002096B-0000-0000-C000-000000000046")]
+    [TypeIdentifier]
+    public interface Document : _Document
+    {
+    }
 }
