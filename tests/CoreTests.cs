@@ -68,6 +68,16 @@ namespace Mibemex.Tests
         }
 
         [Fact]
+        public void ThreadWaiterCountsDownTheThreadsItWaitedFor()
+        {
+            var waiter = new ThreadWaiter(100);
+            var thread = new System.Threading.Thread(() => { });
+            waiter.AddThreads(new[] { thread }, 1);
+            waiter.Wait(new[] { thread });
+            Assert.False(waiter.hasThreads);
+        }
+
+        [Fact]
         public void EncryptionDecryptsEveryFormItWrites()
         {
             foreach (Encryption.EncryptionReturnTypes form in Enum.GetValues(typeof(Encryption.EncryptionReturnTypes)))

@@ -562,7 +562,7 @@ namespace Mibemex.Licensing
                     newError.errorType = type.other;
                     activationErrors.Add(newError);
                 }
-                else if (ex.Message.Contains("DateTime.Parse"))
+                else if (ex is FormatException)
                 {
                     activationError newError;
                     newError.priorityLevel = 3;

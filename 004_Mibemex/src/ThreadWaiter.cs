@@ -82,9 +82,10 @@ namespace Mibemex
             for (int i = 0; i < thethreads.Length; i++)
             {
                 thethreads[i].Join(500);
-                if (thethreads.Contains(thethreads[i]))
+                if (threads.Contains(thethreads[i]))
                 {
                     threads.Remove(thethreads[i]);
+                    _numThreads -= 1;
                 }
             }
         }
