@@ -40,7 +40,9 @@ namespace Mibemex.Business.Administration
             // Each finished key moves the bar by an equal share. With 4 totals and Maximum 100,
             // each call adds 25.
             progressBar1.Increment((int)((float)1 / totals.Count * progressBar1.Maximum));
-            // Close is called only when Value exactly equals Maximum.
+            // The shares are rounded down (3 totals on 100 give 99), so the last key fills the bar.
+            if (theHashes.Count == 0)
+                progressBar1.Value = progressBar1.Maximum;
             if (progressBar1.Value == progressBar1.Maximum)
                 Close();
         }
