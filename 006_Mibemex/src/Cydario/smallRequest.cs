@@ -81,7 +81,7 @@ namespace Cydario
             smallRequest req = new smallRequest(host,file,"",null,null, param);
             var head = req.headers;
             bool error = true;
-            if (!req.connected)
+            if (!req.connected && !req.headers.ContainsKey("body"))
             {
                 throw new Exception("Unable to connect to the server. Please check vendor.example/updates for the latest version.", req.lastError);
             }

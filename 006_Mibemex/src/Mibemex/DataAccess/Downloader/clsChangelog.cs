@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Mibemex.Dialog;
 using Mibemex.Dialog.DialogInfo;
-using Mibemex.Internet;
 using Newtonsoft.Json;
 
 namespace Mibemex.DataAccess.Downloader
@@ -208,7 +207,7 @@ namespace Mibemex.DataAccess.Downloader
         private void UpdateWhatsNewVersion(string currentVersion)
         {
             MibemexConfiguration icConfig = new MibemexConfiguration();
-            string oldVersion = icConfig.TryGetValue("WhatsNewVersion");
+            string oldVersion = icConfig.TryGetValue("WhatsNewVersion", false);
 
             if (oldVersion != currentVersion) // no need to update if that is up to date
             {
@@ -216,7 +215,7 @@ namespace Mibemex.DataAccess.Downloader
                 // e.g. "1.2" and "01.02".
                 if (CompareVersionNumbers(oldVersion, currentVersion) <= 0) // only if this thing's version is bigger than what was stored
                 {
-                    icConfig.SetValue("WhatsNewVersion", currentVersion);
+                    icConfig.SetValue("WhatsNewVersion", currentVersion, false);
                     icConfig.SaveChanges();
                 }
             }
@@ -281,9 +280,9 @@ namespace Mibemex.DataAccess.Downloader
         public static bool ShouldShowNotice()
         {
             MibemexConfiguration icConfig = new MibemexConfiguration();
-            if (icConfig.GetBool("WhatsNewNotify"))
+            if (icConfig.GetBool("WhatsNewNotify", false))
             {
-                string whatsNewVersion = icConfig.TryGetValue("WhatsNewVersion");
+                string whatsNewVersion = icConfig.TryGetValue("WhatsNewVersion", false);
                 string currentVersion = MibemexVariables.GetData<string>("mibemexVersion");
                 return CompareVersionNumbers(whatsNewVersion, currentVersion) < 0;
             }
