@@ -79,6 +79,11 @@ namespace ProvidedServer
         public virtual DbSet<Specialties> Specialties { get; set; }
         public virtual DbSet<SubServiceTypes> SubServiceTypes { get; set; }
         public virtual DbSet<QuestionValidation> QuestionValidation { get; set; }
+        public virtual DbSet<ConsultQuestions> ConsultQuestions { get; set; }
+        public virtual DbSet<IncidentToQuestions> IncidentToQuestions { get; set; }
+        public virtual DbSet<TeachingPhysicianQuestions> TeachingPhysicianQuestions { get; set; }
+        public virtual DbSet<WelcomeToMedicareQuestions> WelcomeToMedicareQuestions { get; set; }
+        public virtual DbSet<PreventiveSplitVisitQuestions> PreventiveSplitVisitQuestions { get; set; }
     
         /// <summary>
         /// Calls the mapped function import getDianosisCode, spelled as mapped. A null argument

@@ -8,14 +8,13 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using Mibemex.Project.Configuration;
 
 namespace Mibemex.DataAccess.Provided {
   public class clsProvided {
     #region Constructors
     public clsProvided() {
-      Initialize(str_Path: MibemexVariables.GetData<string>(name: "ProvidedPath"), str_Database: MibemexVariables.GetData<string>(name: "ProvidedDatabase"),
-          str_Username: MibemexVariables.GetData<string>(name: "ProvidedUsername"), str_Password: MibemexVariables.GetData<string>(name: "ProvidedPassword"));
+      Initialize(str_Path: MibemexVariables.GetData<string>(_Key: "ProvidedPath"), str_Database: MibemexVariables.GetData<string>(_Key: "ProvidedDatabase"),
+          str_Username: MibemexVariables.GetData<string>(_Key: "ProvidedUsername"), str_Password: MibemexVariables.GetData<string>(_Key: "ProvidedPassword"));
     }
 
     public clsProvided(string str_Path, string str_Database, string str_Username, string str_Password) {
@@ -41,7 +40,7 @@ namespace Mibemex.DataAccess.Provided {
 
       // This reads the session value rather than any parameter, so the constructor that takes a
       // username and password still uses integrated security when that value is true.
-      if (MibemexVariables.GetData<bool>(name: "IsWindowsAuthentication")) {
+      if (MibemexVariables.GetData<bool>(_Key: "IsWindowsAuthentication")) {
         scsb_ConnectionString.IntegratedSecurity = true;
       } else {
         scsb_ConnectionString.UserID = str_Username;
@@ -49,7 +48,7 @@ namespace Mibemex.DataAccess.Provided {
       }
       
       // Shared connection settings are applied last, so they can override the values set above.
-      new ConnectionStringParameters(isBreakingAsyncCalls: false).ApplySettings(connectionStringBuilder: scsb_ConnectionString);
+      new ConnectionStringParameters(_IsOffice: false).ApplySettings(builder: scsb_ConnectionString);
 
       ecsb_ConnectionString.Provider = "System.Data.SqlClient";
       ecsb_ConnectionString.ProviderConnectionString = scsb_ConnectionString.ConnectionString;
@@ -69,7 +68,7 @@ namespace Mibemex.DataAccess.Provided {
       // nicely aligned with the NTFS clustersize. Cluster sizes greater than this are not used due to severe
       // fragmentation issues. Increasing packet size also reserves other ports for communication.
       if (UseCustomPacketSize) {
-        int int_PacketSize = DataConversion.ToInteger(value: new MibemexConfiguration().GetValue("PacketSize", false, false));
+        int int_PacketSize = DataConversion.ToInteger(_value: new MibemexConfiguration().GetValue("PacketSize", false, false));
         // Out-of-range values fall back to DEFAULT_LARGE_PACKET_SIZE (16 KB). A value of zero is
         // kept and means no Packet Size clause is added.
         if (int_PacketSize < 0 || int_PacketSize > 32) { int_PacketSize = DEFAULT_LARGE_PACKET_SIZE; }
@@ -82,7 +81,7 @@ namespace Mibemex.DataAccess.Provided {
       }
 
       ProvidedServer.efProvided ef_Provided = new ProvidedServer.efProvided(
-        nameOrConnectionString: ecsb_ConnectionString.ConnectionString
+        connectionString: ecsb_ConnectionString.ConnectionString
       );
       // With automatic change detection off, edits to entities are not saved unless changes are
       // detected explicitly.
@@ -106,7 +105,7 @@ namespace Mibemex.DataAccess.Provided {
         Builder.Password = ProvidedPassword;
       }
 
-      new ConnectionStringParameters(isBreakingAsyncCalls: false).ApplySettings(connectionStringBuilder: Builder);
+      new ConnectionStringParameters(_IsOffice: false).ApplySettings(builder: Builder);
 
       return Builder;
     }
@@ -117,18 +116,18 @@ namespace Mibemex.DataAccess.Provided {
     /// authentication.
     /// </summary>
     public static SqlConnectionStringBuilder GetSqlConnectionStringBuilder() {
-      if(MibemexVariables.DataExists(name: "ProvidedPath") &&
-         MibemexVariables.DataExists(name: "ProvidedDatabase") &&
-         MibemexVariables.DataExists(name: "IsWindowsAuthentication") &&
-         MibemexVariables.DataExists(name: "ProvidedUsername") &&
-         MibemexVariables.DataExists(name: "ProvidedPassword"))
+      if(MibemexVariables.DataExists(_Key: "ProvidedPath") &&
+         MibemexVariables.DataExists(_Key: "ProvidedDatabase") &&
+         MibemexVariables.DataExists(_Key: "IsWindowsAuthentication") &&
+         MibemexVariables.DataExists(_Key: "ProvidedUsername") &&
+         MibemexVariables.DataExists(_Key: "ProvidedPassword"))
       {
         return GetSqlConnectionStringBuilder(
-          ProvidedPath: MibemexVariables.GetData<string>(name: "ProvidedPath"),
-          ProvidedDatabase: MibemexVariables.GetData<string>(name: "ProvidedDatabase"),
-          isWindowsAuthentication: MibemexVariables.GetData<bool>(name: "IsWindowsAuthentication"),
-          ProvidedUserName: MibemexVariables.GetData<string>(name: "ProvidedUsername"),
-          ProvidedPassword: MibemexVariables.GetData<string>(name: "ProvidedPassword")
+          ProvidedPath: MibemexVariables.GetData<string>(_Key: "ProvidedPath"),
+          ProvidedDatabase: MibemexVariables.GetData<string>(_Key: "ProvidedDatabase"),
+          isWindowsAuthentication: MibemexVariables.GetData<bool>(_Key: "IsWindowsAuthentication"),
+          ProvidedUserName: MibemexVariables.GetData<string>(_Key: "ProvidedUsername"),
+          ProvidedPassword: MibemexVariables.GetData<string>(_Key: "ProvidedPassword")
         );
       } else {
         MibemexConfiguration Config = new MibemexConfiguration();
@@ -157,8 +156,8 @@ namespace Mibemex.DataAccess.Provided {
     /// returns true or false.
     /// </summary>
     public static bool? IsLocal(string path = null) {
-      if (path != null || MibemexVariables.DataExists(name: "ProvidedPath")) {
-        string str_Path = path ?? MibemexVariables.GetData<string>(name: "ProvidedPath");
+      if (path != null || MibemexVariables.DataExists(_Key: "ProvidedPath")) {
+        string str_Path = path ?? MibemexVariables.GetData<string>(_Key: "ProvidedPath");
 
         if (str_Path.StartsWith("127.0.0.1") || //local machine
             str_Path.ToLower().StartsWith("localhost") || //loopback to local machine
@@ -318,7 +317,7 @@ namespace Mibemex.DataAccess.Provided {
                   // the order of that list, not the order of the IDs.
                   foreach(var strID in ExamType.SystemAreaKey.Split(separator: ';')) {
                     using (ProvidedServer.efProvided ef_Provided2 = GetEntity()) {
-                      int int_SystemArea = DataConversion.ToInteger(value: strID);
+                      int int_SystemArea = DataConversion.ToInteger(_value: strID);
                       // First() throws when a key in SystemAreaKey has no matching ExamSystemAreas
                       // row. That includes an empty segment left by a trailing ';', because it
                       // converts to whatever DataConversion.ToInteger returns for an empty string.
@@ -480,7 +479,7 @@ namespace Mibemex.DataAccess.Provided {
 
                   foreach (var strID in ExamType.SystemAreaKey.Split(separator: ';')) {
                     using (ProvidedServer.efProvided ef_Provided2 = GetEntity()) {
-                      int int_SystemArea = DataConversion.ToInteger(value: strID);
+                      int int_SystemArea = DataConversion.ToInteger(_value: strID);
                       ProvidedServer.ExamSystemAreas qry_SystemArea = ef_Provided2.ExamSystemAreas.Where(predicate: s => s.SystemAreaID == int_SystemArea).First();
 
                       DataMenuItem mi_SystemArea = new DataMenuItem();

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
+using System.Data.Entity;
 using Mibemex.DataAccess.Provided.DiagnosisCodes;
 
 namespace Mibemex.DataAccess.Provided.DiagnosisCodes

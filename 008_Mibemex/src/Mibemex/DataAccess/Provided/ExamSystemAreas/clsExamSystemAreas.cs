@@ -87,7 +87,7 @@ namespace Mibemex.DataAccess.Provided.ExamSystemAreas {
                 foreach (ProvidedServer.ExamSystemAreas x in _ESA) {
                     // CopyProperties is used here, not the explicit operator, so what gets copied
                     // depends on that helper.
-                    _ESAData[i] = DataConversion.CopyProperties<clsExamSystemAreasData, ProvidedServer.ExamSystemAreas>(x);
+                    _ESAData[i] = DataConversion.CopyProperties<clsExamSystemAreasData, ProvidedServer.ExamSystemAreas>(x, true);
                     i++;
                 }
             }

@@ -1,4 +1,3 @@
-using Mibemex.Diagnostic;
 using System.Collections.Generic;
 
 namespace Mibemex.DataAccess.Provided.HistoryCompletePFSH {

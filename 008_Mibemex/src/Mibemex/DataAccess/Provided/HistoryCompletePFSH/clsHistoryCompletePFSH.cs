@@ -1,4 +1,3 @@
-using Mibemex.Diagnostic;
 using ProvidedServer;
 using System;
 using System.Collections.Generic;
@@ -113,7 +112,7 @@ namespace Mibemex.DataAccess.Provided.HistoryCompletePFSH {
                 int i = 0;
                 _CPData = new clsHistoryCompletePFSHData[_CP.Count()];
                 foreach (ProvidedServer.HistoryCompletePFSH x in _CP) {
-                    _CPData[i] = DataConversion.CopyProperties<clsHistoryCompletePFSHData, ProvidedServer.HistoryCompletePFSH>(x);
+                    _CPData[i] = DataConversion.CopyProperties<clsHistoryCompletePFSHData, ProvidedServer.HistoryCompletePFSH>(x, true);
                     i++;
                 }
             };

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Reflection;
-using Mibemex.Classes;
 using ProvidedServer;
 using Mibemex.DataAccess.Provided;
 using Mibemex.DataAccess.Provided.MedicalNecessityQuestions;

@@ -5,7 +5,6 @@ using System.Linq;
 using ProvidedServer;
 using System.Data;
 using System.Reflection;
-using Mibemex.DataAccess.Misc;
 using Mibemex.DataAccess.Provided.ServiceTypes;
 
 namespace Mibemex.DataAccess.Provided.Service_Types
