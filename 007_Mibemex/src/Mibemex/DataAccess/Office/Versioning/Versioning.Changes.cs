@@ -152,6 +152,72 @@ namespace Mibemex.DataAccess.Office.Versioning
         }
 
         /// <summary>
+        /// Runs a T-SQL script file (batches split on GO lines) against the Provided database, or
+        /// the office database when isProvided is false. With saveScript the script is not run but
+        /// saved where the user chooses, to run it by hand. Returns true when every batch ran.
+        /// </summary>
+        public static bool RunDatabaseScript(bool isProvided, out bool scriptSaved, string scriptFile, bool saveScript, Form parentForm)
+        {
+            scriptSaved = false;
+            if (saveScript)
+            {
+                using (SaveFileDialog dialog = new SaveFileDialog())
+                {
+                    dialog.FileName = System.IO.Path.GetFileName(scriptFile);
+                    dialog.Filter = "SQL Script (*.sql)|*.sql";
+                    if (dialog.ShowDialog(parentForm) == DialogResult.OK)
+                    {
+                        System.IO.File.Copy(scriptFile, dialog.FileName, true);
+                        scriptSaved = true;
+                    }
+                }
+                return false;
+            }
+
+            string[] batches = Regex.Split(System.IO.File.ReadAllText(scriptFile), @"^\s*GO\s*;?\s*$", RegexOptions.Multiline | RegexOptions.IgnoreCase);
+
+            SqlConnection connection;
+            if (isProvided)
+            {
+                SqlConnectionStringBuilder builder = Provided.clsProvided.GetSqlConnectionStringBuilder();
+                if (builder == null) return false;
+                connection = new SqlConnection(builder.ConnectionString);
+                connection.Open();
+            }
+            else
+            {
+                SQLServer office = new SQLServer(MibemexVariables.GetData<bool>("IsWindowsAuthentication"));
+                office.Path = MibemexVariables.GetData<string>("OfficePath");
+                office.Database = MibemexVariables.GetData<string>("OfficeDatabase");
+                office.Username = MibemexVariables.GetData<string>("OfficeUsername");
+                office.Password = MibemexVariables.GetData<string>("OfficePassword");
+                office.OpenConnection();
+                connection = office.sql_Connection;
+            }
+
+            try
+            {
+                using (connection)
+                {
+                    foreach (string batch in batches.Where(b => !string.IsNullOrWhiteSpace(b)))
+                    {
+                        using (SqlCommand command = new SqlCommand(batch, connection))
+                        {
+                            command.CommandTimeout = INDEX_TIMEOUT;
+                            command.ExecuteNonQuery();
+                        }
+                    }
+                }
+                return true;
+            }
+            catch (Exception err)
+            {
+                Mibemex.Dialog.frmError.logException(err);
+                return false;
+            }
+        }
+
+        /// <summary>
         /// Writes the version row with the command of the step, so it is part of the step's
         /// transaction.
         /// </summary>

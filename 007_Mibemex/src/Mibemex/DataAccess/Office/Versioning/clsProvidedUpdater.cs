@@ -241,9 +241,9 @@ namespace Mibemex.DataAccess.Office.Versioning {
                             return false;
                         } else {
                             bool scriptSaved;
-                            ExecutionFailed = Versioning.RunDatabaseScript(true, out scriptSaved, latestFileName, false, ParentForm);
+                            ExecutionFailed = !Versioning.RunDatabaseScript(true, out scriptSaved, latestFileName, false, ParentForm);
                             ScriptSaved = scriptSaved;
-                            return ExecutionFailed;
+                            return !ExecutionFailed;
                         }
                     }
                     else
