@@ -24,6 +24,7 @@ using NonVisualDrawingProperties = DocumentFormat.OpenXml.Drawing.Pictures.NonVi
 using NonVisualPictureDrawingProperties = DocumentFormat.OpenXml.Drawing.Pictures.NonVisualPictureDrawingProperties;
 using BlipFill = DocumentFormat.OpenXml.Drawing.Pictures.BlipFill;
 using ShapeProperties = DocumentFormat.OpenXml.Drawing.Pictures.ShapeProperties;
+using Anchor = DocumentFormat.OpenXml.Drawing.Wordprocessing.Anchor;
 
 namespace ReportsGenerator.WordReports
 {
@@ -54,7 +55,7 @@ namespace ReportsGenerator.WordReports
                         string customID = "";
                         // Each page gets its own image part. The relationship id taken from it is
                         // what AddPage embeds.
-                        ImagePart imagePart1 = mainDocumentPart1.AddNewPart<ImagePart>("image/jpg");
+                        ImagePart imagePart1 = mainDocumentPart1.AddImagePart(ImagePartType.Jpeg);
                         customID = mainDocumentPart1.GetIdOfPart(imagePart1);
                         GeneratePageImagePart(imagePart1, page.base64Page);
                         pageHeight = page.pageHeight;

@@ -538,14 +538,14 @@ namespace ReportsGenerator.WordReports
             body.Append(WordParagraphs.GenerateSummaryCommentsTitle());
             body.Append(WordParagraphs.GenerateSummaryCommentsParagraph(this.baseReportData.summaryComments));
         }
-        protected TableCell CreateSummaryTableCell(string text, Boolean isHeader, int span, string width, Boolean alternateHeader = false, Boolean includeAsterisk = false, JustificationValues Justify = JustificationValues.Center, int LIndent = 0)
+        protected TableCell CreateSummaryTableCell(string text, Boolean boldTitle, int colSpan, string minWidth, Boolean alternateHeader = false, Boolean showRedAstrisk = false, JustificationValues Justify = JustificationValues.Center, int LIndent = 0)
         {
             //used for statistics
             //creates the default style for all Standard Tables
             //centers the text in the cell
             //Spans one row
 
-            var tableCell = WordTables.GenerateStandardCell(width, span);
+            var tableCell = WordTables.GenerateStandardCell(minWidth, colSpan);
             var para = WordParagraphs.GenerateStandardParagraph("240", "0", "20");
             para.ParagraphProperties.Justification = new Justification() { Val = Justify };
             // KeepNext and KeepLines keep each cell's paragraph with the following one, so summary
@@ -559,10 +559,10 @@ namespace ReportsGenerator.WordReports
             }
 
             Run cellRun;
-            if (isHeader)
+            if (boldTitle)
             {
                 // Alternate headers are drawn in red instead of the standard dark blue.
-                cellRun = WordReportParts.GenerateStandardRun("20", bold: true, color: (alternateHeader == true)?"FF3333":"232369");
+                cellRun = WordReportParts.GenerateStandardRun("20", bold: true, colorHex: (alternateHeader == true)?"FF3333":"232369");
             }
             else
             {
@@ -570,7 +570,7 @@ namespace ReportsGenerator.WordReports
             }
             cellRun.Append(new Wordprocessing.Text(text) { Space = SpaceProcessingModeValues.Preserve });
             para.Append(cellRun);
-            if (includeAsterisk)
+            if (showRedAstrisk)
             {
                 // The asterisk is appended after the cell text in the same paragraph.
                 para.Append(WordReportParts.GenerateRedAsterik("15"));
@@ -579,10 +579,10 @@ namespace ReportsGenerator.WordReports
             return tableCell;
 
         }
-        protected TableCell CreateFillerCell(string width = "350", int span = 1)
+        protected TableCell CreateFillerCell(string width = "350", int colSpan = 1)
         {
            
-            var tableCell = WordTables.GenerateStandardCell(width, span);
+            var tableCell = WordTables.GenerateStandardCell(width, colSpan);
             var para = WordParagraphs.GenerateStandardParagraph("240", "0", "0");
 
             // The filler indent of 125 twips is fixed, unlike the optional indent of summary

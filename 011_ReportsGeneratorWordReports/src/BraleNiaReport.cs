@@ -346,7 +346,7 @@ namespace ReportsGenerator.WordReports
             // generic "Office" title is used.
             if(report.officeData.onlyOfficeID != null)
             {
-                string office = report.officeData.dictOffices[report.officeData.onlyOfficeID];
+                var office = report.officeData.dictOffices[report.officeData.onlyOfficeID];
                 header1.Append(WordHeaders.GenerateOfficeHeaderTable(office, "BraleNia Report"));
             }
             else

@@ -208,9 +208,8 @@ namespace ReportsGenerator.WordReports
             sectionProperties1.Append(new HeaderReference() { Type = HeaderFooterValues.First, Id = "rId2" });
             sectionProperties1.Append(new FooterReference() { Type = HeaderFooterValues.Default, Id = "rId3" });
             sectionProperties1.Append(new FooterReference() { Type = HeaderFooterValues.First, Id = "rId4" });
-            // Page size comes from report data in twentieths of a point. The cast assumes the
-            // values are non-negative.
-            sectionProperties1.Append(new PageSize() { Width = (UInt32Value)(report.reportData.pageWidth), Height = (UInt32Value)(report.reportData.pageHeight), Orient = PageOrientationValues.Landscape });
+            // Landscape Letter, in twentieths of a point.
+            sectionProperties1.Append(new PageSize() { Width = (UInt32Value)15840U, Height = (UInt32Value)12240U, Orient = PageOrientationValues.Landscape });
             // Margins are in twentieths of a point: 432 is 0.3 inch and 720 is 0.5 inch.
             sectionProperties1.Append(new PageMargin() { Top = 432, Right = (UInt32Value)720U, Bottom = 432, Left = (UInt32Value)720U, Header = (UInt32Value)720U, Footer = (UInt32Value)720U });
             sectionProperties1.Append(new Columns() { Space = "720" });

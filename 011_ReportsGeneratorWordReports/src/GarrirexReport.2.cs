@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Windows;
-using ItlLanguage;
 
 using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Wordprocessing;

@@ -8,8 +8,6 @@ using A = DocumentFormat.OpenXml.Drawing;
 using DW = DocumentFormat.OpenXml.Drawing.Wordprocessing;
 using PIC = DocumentFormat.OpenXml.Drawing.Pictures;
 using C = DocumentFormat.OpenXml.Drawing.Charts;
-using ExtractsGenerator.Formats;
-using TINWinApp;
 using ReportsGenerator.DataLoading;
 
 
@@ -90,6 +88,7 @@ namespace ReportsGenerator.WordReports
 		  // This "rId1" is scoped to the chart part's own relationships, so it does not collide
 		  // with ids on the main document part.
 		  EmbeddedPackagePart excelPackagePart = chartPart.AddNewPart<EmbeddedPackagePart>("application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", "rId1");
+		  ChartData = GenerateChartWorkbook(service);
 		  GenerateSummaryEmbeddedPackagePartContent(excelPackagePart);
 
 		  Paragraph paragraph1 = new Paragraph();

@@ -4,7 +4,7 @@ using System.Runtime.InteropServices.ComTypes;
 using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Wordprocessing;
-using ReportsGenerator.DataLoading.GarrirexData;
+using ReportsGenerator.DataLoading;
 using System.Windows.Forms;
 
 //Open XML
@@ -15,8 +15,6 @@ using c = DocumentFormat.OpenXml.Drawing.Charts;
 using pic = DocumentFormat.OpenXml.Drawing.Pictures;
 using w = DocumentFormat.OpenXml.Wordprocessing;
 using wp = DocumentFormat.OpenXml.Drawing.Wordprocessing;
-using llNetComDataAccess;
-using MapsPlus;
 
 namespace ReportsGenerator.WordReports
 {

@@ -7,8 +7,7 @@ namespace ReportsGenerator.WordReports
     using DocumentFormat.OpenXml.Packaging;
     using DocumentFormat.OpenXml.Wordprocessing;
     using ReportsGenerator.DataLoading;
-    using ReportsGenerator.DataLoading.OfficeInformation;
-    using ReportsGenerator.DataLoading.ProviderCode;
+    using static ReportsGenerator.DataLoading.OfficeInformation;
     using static WordHeaders;
 
     /// <summary>
@@ -220,7 +219,7 @@ namespace ReportsGenerator.WordReports
                         difference = eachProvider.feeDifferenceTotal,
                     };
 
-                    providerVisitTable.ElementAt(4).ElementAt(1).Append(this.GenerateProviderSummary(visitTotals, this.displayRVUs, this.displayFeeDifference));
+                    providerVisitTable.ElementAt(4).ElementAt(1).Append(GenerateProviderSummary(visitTotals, this.displayRVUs, this.displayFeeDifference));
                     providerVisitTable.ElementAt(4).ElementAt(1).Append(WordParagraphs.GenerateStandardParagraph("240", "0", "0"));
 
                     body1.Append(providerVisitTable);
@@ -240,7 +239,7 @@ namespace ReportsGenerator.WordReports
                     difference = this.report.reportData.totalFeeDifference,
                 };
 
-                body1.Append(this.GenerateReportSummary(reportTotals, this.displayRVUs, this.displayFeeDifference));
+                body1.Append(GenerateReportSummary(reportTotals, this.displayRVUs, this.displayFeeDifference));
             }
 
             body1.Append(WordParagraphs.GenerateSpaceParagraph());

@@ -1,3 +1,4 @@
+using DocumentFormat.OpenXml;
 using System;
 using System.Collections.Generic;
 using System.Linq;

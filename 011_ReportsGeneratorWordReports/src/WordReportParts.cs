@@ -16,7 +16,6 @@ using Itenso.Rtf.Parser;
 using Itenso.Rtf.Interpreter;
 using RichText2WordML;
 using Mibemex.Dialog;
-using ReportsGenerator.OpenXML;
 
 namespace ReportsGenerator.WordReports
 {
@@ -112,9 +111,9 @@ namespace ReportsGenerator.WordReports
             return GenerateStandardRun(fontSize, isBold, "000000");
         }
 
-        public static Run GenerateStandardRun(String fontSize, Boolean isBold, String textColor)
+        public static Run GenerateStandardRun(String fontSize, Boolean bold, String colorHex)
         {
-            return GenerateStandardRun(fontSize, isBold, textColor, 0);
+            return GenerateStandardRun(fontSize, bold, colorHex, 0);
         }
 
         /// <summary>

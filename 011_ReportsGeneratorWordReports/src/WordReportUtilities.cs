@@ -152,9 +152,7 @@ namespace ReportsGenerator.WordReports
 
 		public static Uri GetLogoImageURI()
 		{
-			// The whole path is escaped, separators included, so the Uri holds one escaped string
-			// rather than a file path.
-			return new Uri(Uri.EscapeDataString(MibemexVariables.MibemexDirectory + "mibemexlogo1.png"), UriKind.RelativeOrAbsolute);
+			return new Uri(MibemexVariables.MibemexDirectory + "mibemexlogo1.png", UriKind.RelativeOrAbsolute);
 		}
 
         public static String truncateText(String theText, int theMaxLength = 32767)

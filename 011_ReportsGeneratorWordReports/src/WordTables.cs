@@ -2,9 +2,9 @@
 
 using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Wordprocessing;
-using ReportsGenerator.DataLoading.OfficeInformation;
+using static ReportsGenerator.DataLoading.OfficeInformation;
 using System.Collections.Generic;
-using WordHeaders;
+using static ReportsGenerator.WordReports.WordHeaders;
 
 #endregion
 
@@ -136,6 +136,10 @@ namespace ReportsGenerator.WordReports {
     /// <param name="cellSpacing">Text view of twip cell spacing between cell border and text</param>
     /// <param name="rowHeight">Text view of twip row height if desired (0 for auto height)</param>
     /// <param name="exactHeight">TRUE to force exact row height; FALSE for auto height</param>
+    public static TableRow GenerateStandardRow(string wTH = "0", uint rowHeight = 0) {
+      return GenerateStandardRow(wTH, rowHeight, false, false);
+    }
+
     public static TableRow GenerateStandardRow(string cellSpacing, uint rowHeight, bool exactHeight) {
       // This overload always allows the row to split across pages.
       return GenerateStandardRow(cellSpacing, rowHeight, exactHeight, false);
@@ -409,7 +413,7 @@ namespace ReportsGenerator.WordReports {
     /// </summary>
     /// <param name="widths">Array of table grid column widths</param>
     /// <returns>Table grid with column widths defined</returns>
-    public static TableGrid GenerateTableGrid(string[] widths) {
+    public static TableGrid GenerateTableGrid(params string[] widths) {
       //  Create basic grid
       var tbg = new TableGrid();
 

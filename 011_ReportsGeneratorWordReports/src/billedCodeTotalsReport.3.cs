@@ -77,7 +77,7 @@ namespace ReportsGenerator.WordReports
             // Width 5000 in Pct units is fiftieths of a percent, so the table spans the full
             // width.
             TableProperties tableProperties1 = new TableProperties(new TableStyle() { Val = "TableGrid" }, new TableWidth() { Width = "5000", Type = TableWidthUnitValues.Pct },
-                                                                                                                    new TableJustification() { Val = TableRowAlignmentValues.Left }, WordTables.GenerateOutsideTableBorders(),
+                                                                                                                    new TableJustification() { Val = TableRowAlignmentValues.Left }, WordTables.GenerateOutsideTableBorders("000000", 8),
                                                                                                                     WordTables.GenerateZeroDefaultMargins(), new TableLook() { Val = "04A0", FirstRow = false, LastRow = false, FirstColumn = false, LastColumn = false, NoHorizontalBand = true, NoVerticalBand = true });
 
 

@@ -10,10 +10,7 @@ using Itenso.Rtf.Parser;
 using Itenso.Rtf.Interpreter;
 using Itenso.Rtf.Support;
 
-using ReportsGenerator.Utilities;
-using ReportsGenerator.WordUtilities;
 
-using desCom = DataExchangeObjects.ServiceCommon;
 
 namespace ReportsGenerator.WordReports
 {

@@ -234,7 +234,7 @@ namespace ReportsGenerator.WordReports
 
             // Section properties must be the last child of the body. They are added after all
             // content and before the body is attached to the document.
-            AddDefaultSectionProperties(body);
+            AddDefaultSectionProperties(body, false);
             document.Append(body);
             mainDocumentPart1.Document = document;
         }

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Wordprocessing;
-using itl;
 using static ReportsGenerator.DataLoading.encounterDetailData;
 
 namespace ReportsGenerator.WordReports

@@ -1,9 +1,6 @@
 using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Wordprocessing;
-using ITL;
-using CylaVio;
-using GalriVio;
 using System;
 using System.Collections.Generic;
 using System.Linq;

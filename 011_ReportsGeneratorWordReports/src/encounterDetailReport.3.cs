@@ -7,7 +7,7 @@ using DocumentFormat.OpenXml.Wordprocessing;
 
 namespace ReportsGenerator.WordReports
 {
-    public class encounterDetailReport
+    public partial class encounterDetailReport
     {
         /// <summary>
         /// Builds a two-row header table: bold labels in the first row, the visit's values in the

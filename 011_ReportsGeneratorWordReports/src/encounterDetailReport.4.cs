@@ -1,16 +1,13 @@
 using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Office2010.Word;
 using DocumentFormat.OpenXml.Wordprocessing;
-using GUIObjectLibrary;
-using HL7Objects;
-using HSPComDLL;
 using System;
 using System.Drawing;
 
 
 namespace ReportsGenerator.WordReports
 {
-    public class encounterDetailReport
+    public partial class encounterDetailReport
     {
         /// <summary>
         /// This builds a centred paragraph whose single run holds a rounded, white-filled frame

@@ -8,10 +8,7 @@ using Microsoft.Win32;
 using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Wordprocessing;
-using SharedComponents;
 
-using OpenDBConnection;
-using OpenDBConnection.classes;
 using ReportsGenerator.DataLoading;
 
 

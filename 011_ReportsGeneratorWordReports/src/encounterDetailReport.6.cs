@@ -10,7 +10,6 @@ using DocumentFormat.OpenXml.Validation;
 using DocumentFormat.OpenXml.Wordprocessing;
 using DocumentFormat.OpenXml.VariantTypes;
 
-using ReportsGenerator.Libraries;
 
 namespace ReportsGenerator.WordReports
 {

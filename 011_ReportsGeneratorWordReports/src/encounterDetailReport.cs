@@ -7,13 +7,10 @@ using DocumentFormat.OpenXml.Wordprocessing;
 using A = DocumentFormat.OpenXml.Drawing;
 using DW = DocumentFormat.OpenXml.Drawing.Wordprocessing;
 using PIC = DocumentFormat.OpenXml.Drawing.Pictures;
-using FromMibemex;
 using System.Resources;
 using System.IO;
 using Mibemex.DataAccess.Forms;
-using Mibemex.DataAccess.Provided.CumulativeRisk;
 using Mibemex.DataAccess.Provided.Questions;
-using Mibemex.DataAccess.Provided.Forms;
 using ReportsGenerator.DataLoading;
 using RichText2WordML;
 
@@ -214,7 +211,7 @@ namespace ReportsGenerator.WordReports
 				// data exists.
 				if (visit.hasConsultRequirements)
 				{
-					OtherQuestionData consultRequirements = visit.otherQuestions.GetQuestions(OtherQuestionTypes.ConsultationRequirements);
+					OtherQuestionData consultRequirements = visit.otherQuestions.GetQuestions(OtherQuestionTypes.Consult);
 					if (consultRequirements != null)
 					{
 						data = new string[] { "Consult Requirements", "", visit.consultationRequirementsLevel };
@@ -234,7 +231,7 @@ namespace ReportsGenerator.WordReports
 
 				if (visit.hasIncidentToRequirements)
 				{
-					OtherQuestionData incidentTo = visit.otherQuestions.GetQuestions(OtherQuestionTypes.IncidentToRequirements);
+					OtherQuestionData incidentTo = visit.otherQuestions.GetQuestions(OtherQuestionTypes.IncidentTo);
 					if (incidentTo != null)
 					{
 						data = new string[] { "Incident to Requirements", "", visit.incidentTo };
@@ -257,8 +254,8 @@ namespace ReportsGenerator.WordReports
 				// These two types are flagged as retrieved so that AddOtherQuestions does not
 				// print them as generic sections. They are printed later under the
 				// teaching-physician and split/shared headers instead.
-				visit.otherQuestions.FlagQuestionRetrieved(OtherQuestionTypes.SplitSharedServices);
-				visit.otherQuestions.FlagQuestionRetrieved(OtherQuestionTypes.PerformedOnRequestOf);
+				visit.otherQuestions.FlagQuestionRetrieved((int)OtherQuestionTypes.SplitShared);
+				visit.otherQuestions.FlagQuestionRetrieved((int)OtherQuestionTypes.PerformedOnRequestOf);
 
 				// This must run after every explicit GetQuestions or FlagQuestionRetrieved call
 				// for the visit. Any type fetched later would be printed twice.
@@ -408,10 +405,10 @@ namespace ReportsGenerator.WordReports
 
 		private void AddOtherQuestions(ref Body bodyContent, ref UInt32Value rectangleID, encounterDetailData.visitStruct visit)
 		{
-			List<OtherQuestionData> otherQuestions = visit.otherQuestions.GetRemainingQuestions();
+			List<OtherQuestionData> otherQuestions = visit.otherQuestions.GetRemainingQuestions().ToList();
 			foreach (OtherQuestionData data in otherQuestions)
 			{
-				switch (data.QuestionType)
+				switch ((OtherQuestionTypes)data.QuestionType)
 				{
 					case OtherQuestionTypes.UserData1:
 					case OtherQuestionTypes.UserData2:
@@ -462,7 +459,7 @@ namespace ReportsGenerator.WordReports
 			if (!String.IsNullOrEmpty(visit.SplitSharedCode))
 			{
 				string sharedCode = visit.SplitSharedCode;
-				OtherQuestionData actsAsScribe = visit.otherQuestions.GetQuestions(OtherQuestionTypes.SplitSharedServices);
+				OtherQuestionData actsAsScribe = visit.otherQuestions.GetQuestions(OtherQuestionTypes.SplitShared);
 				if (actsAsScribe?.Validator != null)
 				{
 					sharedCode = actsAsScribe.Validator.ValidationString;
@@ -470,7 +467,7 @@ namespace ReportsGenerator.WordReports
 
 				string[] headerData = new string[]
 				{
-					OtherQuestionSet.GetName(OtherQuestionTypes.SplitSharedServices), "", sharedCode
+					OtherQuestionSet.GetName(OtherQuestionTypes.SplitShared), "", sharedCode
 				};
 				bodyContent.Append(GenerateEncounterSectionHeaderRoundRectangle(GenerateEncounterSectionHeaderTable(headerData, false), rectangleID));
 				rectangleID++;

@@ -48,7 +48,7 @@ namespace ReportsGenerator.WordReports
 
             TableRow head_headerRow2 = WordTables.GenerateStandardRow(wTH: "0");
             TableCell head_headerRow2_cell1 = WordTables.GenerateStandardCell("144");
-            Paragraph head_headerRow2_cell1_paragraph = WordParagraphs.GenerateStandardParagraph("244", spafter:"0", spline:"0");
+            Paragraph head_headerRow2_cell1_paragraph = WordParagraphs.GenerateStandardParagraph("244", "0", "0");
             string visitOrAuditText = "";
             // When filterByVisitDate has no value, neither label is chosen and the label cell
             // stays empty, while the date range beside it is still written.
@@ -71,7 +71,7 @@ namespace ReportsGenerator.WordReports
             head_headerRow2_cell1.AppendChild(head_headerRow2_cell1_paragraph);
 
             TableCell head_headerRow2_cell2 = WordTables.GenerateStandardCell("324");
-            Paragraph head_headerRow2_cell2_paragraph = WordParagraphs.GenerateStandardParagraph("244", spafter: "0", spline: "0");
+            Paragraph head_headerRow2_cell2_paragraph = WordParagraphs.GenerateStandardParagraph("244", "0", "0");
             Run head_headerRow2_cell2_paragraph_run = WordReportParts.GenerateStandardRun("20", false);
             // dateFrom and dateTo are joined as they stand, so their own string form decides how
             // the range reads; a null end leaves just the other date with " to ".
@@ -88,14 +88,14 @@ namespace ReportsGenerator.WordReports
             // change it.
             head_headerRow2 = WordTables.GenerateStandardRow(wTH: "0");
             head_headerRow2_cell1 = WordTables.GenerateStandardCell("144");
-            head_headerRow2_cell1_paragraph = WordParagraphs.GenerateStandardParagraph("244", spafter: "0", spline: "0");
+            head_headerRow2_cell1_paragraph = WordParagraphs.GenerateStandardParagraph("244", "0", "0");
             head_headerRow2_cell1_paragraph_run = WordReportParts.GenerateStandardRun("20", true);
             head_headerRow2_cell1_paragraph_run.AppendChild(new Text("Reviewer:") { Space = SpaceProcessingModeValues.Preserve });
             head_headerRow2_cell1_paragraph.AppendChild(head_headerRow2_cell1_paragraph_run);
             head_headerRow2_cell1.AppendChild(head_headerRow2_cell1_paragraph);
 
             head_headerRow2_cell2 = WordTables.GenerateStandardCell("324");
-            head_headerRow2_cell2_paragraph = WordParagraphs.GenerateStandardParagraph("244", spafter: "0", spline: "0");
+            head_headerRow2_cell2_paragraph = WordParagraphs.GenerateStandardParagraph("244", "0", "0");
             head_headerRow2_cell2_paragraph_run = WordReportParts.GenerateStandardRun("20", false);
             head_headerRow2_cell2_paragraph_run.AppendChild(new Text(report.officeData.reviewer) { Space = SpaceProcessingModeValues.Preserve });
             head_headerRow2_cell2_paragraph.AppendChild(head_headerRow2_cell2_paragraph_run);
@@ -107,14 +107,14 @@ namespace ReportsGenerator.WordReports
 
             head_headerRow2 = WordTables.GenerateStandardRow(wTH: "0");
             head_headerRow2_cell1 = WordTables.GenerateStandardCell("144");
-            head_headerRow2_cell1_paragraph = WordParagraphs.GenerateStandardParagraph("244", spafter: "0", spline: "0");
+            head_headerRow2_cell1_paragraph = WordParagraphs.GenerateStandardParagraph("244", "0", "0");
             head_headerRow2_cell1_paragraph_run = WordReportParts.GenerateStandardRun("20", true);
             head_headerRow2_cell1_paragraph_run.AppendChild(new Text("Provider:") { Space = SpaceProcessingModeValues.Preserve });
             head_headerRow2_cell1_paragraph.AppendChild(head_headerRow2_cell1_paragraph_run);
             head_headerRow2_cell1.AppendChild(head_headerRow2_cell1_paragraph);
 
             head_headerRow2_cell2 = WordTables.GenerateStandardCell("324");
-            head_headerRow2_cell2_paragraph = WordParagraphs.GenerateStandardParagraph("244", spafter: "0", spline: "0");
+            head_headerRow2_cell2_paragraph = WordParagraphs.GenerateStandardParagraph("244", "0", "0");
             head_headerRow2_cell2_paragraph_run = WordReportParts.GenerateStandardRun("20", false);
             Text head_headerRow2_cell2_paragraph_run_text = new Text() { Space = SpaceProcessingModeValues.Preserve };
             // The specific provider filter text is shown only when it is non-empty and the number
@@ -138,14 +138,14 @@ namespace ReportsGenerator.WordReports
 
             head_headerRow2 = WordTables.GenerateStandardRow(wTH: "0");
             head_headerRow2_cell1 = WordTables.GenerateStandardCell("144");
-            head_headerRow2_cell1_paragraph = WordParagraphs.GenerateStandardParagraph("244", spafter: "0", spline: "0");
+            head_headerRow2_cell1_paragraph = WordParagraphs.GenerateStandardParagraph("244", "0", "0");
             head_headerRow2_cell1_paragraph_run = WordReportParts.GenerateStandardRun("20", true);
             head_headerRow2_cell1_paragraph_run.AppendChild(new Text("Number of Reports Audited:") { Space = SpaceProcessingModeValues.Preserve });
             head_headerRow2_cell1_paragraph.AppendChild(head_headerRow2_cell1_paragraph_run);
             head_headerRow2_cell1.AppendChild(head_headerRow2_cell1_paragraph);
 
             head_headerRow2_cell2 = WordTables.GenerateStandardCell("324");
-            head_headerRow2_cell2_paragraph = WordParagraphs.GenerateStandardParagraph("244", spafter: "0", spline: "0");
+            head_headerRow2_cell2_paragraph = WordParagraphs.GenerateStandardParagraph("244", "0", "0");
             head_headerRow2_cell2_paragraph_run = WordReportParts.GenerateStandardRun("20", false);
             // totalVisits is printed as the count of audited reports, with no formatting, so a
             // zero prints as "0".
@@ -159,14 +159,14 @@ namespace ReportsGenerator.WordReports
 
             head_headerRow2 = WordTables.GenerateStandardRow(wTH: "0");
             head_headerRow2_cell1 = WordTables.GenerateStandardCell("144");
-            head_headerRow2_cell1_paragraph = WordParagraphs.GenerateStandardParagraph("244", spafter: "0", spline: "0");
+            head_headerRow2_cell1_paragraph = WordParagraphs.GenerateStandardParagraph("244", "0", "0");
             head_headerRow2_cell1_paragraph_run = WordReportParts.GenerateStandardRun("20", true);
             head_headerRow2_cell1_paragraph_run.AppendChild(new Text("Comments:") { Space = SpaceProcessingModeValues.Preserve });
             head_headerRow2_cell1_paragraph.AppendChild(head_headerRow2_cell1_paragraph_run);
             head_headerRow2_cell1.AppendChild(head_headerRow2_cell1_paragraph);
 
             head_headerRow2_cell2 = WordTables.GenerateStandardCell("324");
-            head_headerRow2_cell2_paragraph = WordParagraphs.GenerateStandardParagraph("244", spafter: "0", spline: "0");
+            head_headerRow2_cell2_paragraph = WordParagraphs.GenerateStandardParagraph("244", "0", "0");
             head_headerRow2_cell2_paragraph_run = WordReportParts.GenerateStandardRun("20", false);
             // The value cell of the "Comments:" row is given an empty text run so the row keeps
             // its paragraph and height; the comments themselves go in the spanning row below.

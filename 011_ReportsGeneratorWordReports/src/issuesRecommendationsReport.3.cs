@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Windows;
-using melmelin;
 using Word = DocumentFormat.OpenXml.Wordprocessing;
 using System.Drawing;
 using DocumentFormat.OpenXml.Packaging;

@@ -61,7 +61,7 @@ namespace ReportsGenerator.WordReports {
                     1
                 );
 
-            Paragraph the_paragraph = WordParagraphs.GenerateStandardParagraph ( "244" );
+            Paragraph the_paragraph = WordParagraphs.GenerateStandardParagraph ( "244", "0", "0" );
 
             Run the_run = WordReportParts.GenerateStandardRun ( "27", true );
 

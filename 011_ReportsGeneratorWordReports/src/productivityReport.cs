@@ -7,9 +7,9 @@ using DW = DocumentFormat.OpenXml.Drawing.Wordprocessing;
 using PIC = DocumentFormat.OpenXml.Drawing.Pictures;
 using System.IO;
 using System.Collections.Generic;
-using WordHeaders = ReportsGenerator.WordReports.WordReportHeaderParts;
-using WordParagraphs = ReportsGenerator.WordReports.WordReportParagraphParts;
-using WordTables = ReportsGenerator.WordReports.WordReportTableParts;
+using WordHeaders = ReportsGenerator.WordReports.WordHeaders;
+using WordParagraphs = ReportsGenerator.WordReports.WordParagraphs;
+using WordTables = ReportsGenerator.WordReports.WordTables;
 using ReportsGenerator.DataLoading;
 
 namespace ReportsGenerator.WordReports
@@ -148,7 +148,7 @@ namespace ReportsGenerator.WordReports
             // box is one drawing in the body, with its own id taken from RoundRectangleIds.
             Table table = MakeSummaryTable(group);
 
-            body.Append(new OpenXmlElement[] { CreateRoundRectangle(RoundRectangleIds, table) });
+            body.Append(new OpenXmlElement[] { CreateRoundRectangle(RoundRectangleIds, table, "808080") });
 
             // Advance the id after every box so no two drawings in the document share an id. The
             // first box gets 10000, the second 10001, and so on. The cast is needed because the

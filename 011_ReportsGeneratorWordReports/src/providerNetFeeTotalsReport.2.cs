@@ -3,8 +3,6 @@ using DocumentFormat.OpenXml.Drawing;
 using DocumentFormat.OpenXml.Drawing.Charts;
 using DocumentFormat.OpenXml.Office2010.Drawing.Charts;
 using DocumentFormat.OpenXml.Packaging;
-using itlDb;
-using itlLib;
 using Itenso.Rtf.Interpreter;
 using Itenso.Rtf.Support;
 using System;
@@ -74,7 +72,7 @@ namespace ReportsGenerator.WordReports
                 numericValue1.Text = WordReportUtilities.truncateText(feeDifferenceCode.provider, 30); // label of X chart values
                 stringPoint1.Append(numericValue1);
                 stringCache1.Append(stringPoint1);
-                index1 += (UInt32Value)1U;
+                index1 += 1U;
 
             }
 
@@ -107,7 +105,7 @@ namespace ReportsGenerator.WordReports
                 numericPoint1.Append(numericValue2);
                 numberingCache1.Append(numericPoint1);
 
-                order1 += (UInt32Value)1U;
+                order1 += 1U;
             }
 
             numberReference1.Append(formula2);

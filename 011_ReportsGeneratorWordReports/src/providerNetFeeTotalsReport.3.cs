@@ -7,11 +7,9 @@ using DocumentFormat.OpenXml.Packaging;
 using DT = DocumentFormat.OpenXml.Drawing;
 using DocumentFormat.OpenXml.Drawing.Charts;
 using Itenso.Rtf;
-using Itenso.Rtf.Converter.Html;
 using Itenso.Rtf.Support;
 using Itenso.Rtf.Interpreter;
 using Itenso.Rtf.Parser;
-using Itenso.Rtf.Extensions;
 using ReportsGenerator.DataLoading;
 
 namespace ReportsGenerator.WordReports

@@ -9,12 +9,6 @@ namespace ReportsGenerator.WordReports
     using DocumentFormat.OpenXml.Packaging;
     using DocumentFormat.OpenXml.Validation;
     using DocumentFormat.OpenXml.Wordprocessing;
-    using itl;
-    using itldap;
-    using itldg;
-    using itlrgdl;
-    using ReportsGenerator.Methods;
-    using ReportsGenerator.Properties;
     using paragraph = DocumentFormat.OpenXml.Wordprocessing.Paragraph;
     using text = DocumentFormat.OpenXml.Wordprocessing.Text;
 

@@ -6,8 +6,8 @@ using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Wordprocessing;
 using DocumentFormat.OpenXml.Office2010.Word.DrawingCanvas;
 using DocumentFormat.OpenXml.Office2010.Word.DrawingShape;
-using WordHeaders;
-using ReportsGenerator.DataLoading.OfficeInformation;
+using static ReportsGenerator.WordReports.WordHeaders;
+using static ReportsGenerator.DataLoading.OfficeInformation;
 using ReportsGenerator.DataLoading;
 
 namespace ReportsGenerator.WordReports

@@ -14,7 +14,7 @@ namespace RichText2WordML
     {
 
         private IRtfDocument rtfDocument;
-        private static Regex regNonPrintableCharacters = new Regex("", RegexOptions.Compiled);
+        private static Regex regNonPrintableCharacters = new Regex(@"[\x00-\x08\x0B\x0C\x0E-\x1F\x7F]", RegexOptions.Compiled);
         private readonly RtfOpenXMLSettings settings;
         private RtfTextAlignment currentAlignment;
         private Body notesHolder;

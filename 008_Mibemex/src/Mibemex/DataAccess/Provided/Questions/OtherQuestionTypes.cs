@@ -1,7 +1,7 @@
 namespace Mibemex.DataAccess.Provided.Questions
 {
    /// <summary>
-   /// Values run from 1 to 41 with no gaps. Any stored number relies on them, so add new members at
+   /// Values run from 1 to 52 with no gaps. Any stored number relies on them, so add new members at
    /// the end instead of renumbering. There is no zero member, so default(OtherQuestionTypes) is
    /// not a named value.
    /// </summary>
@@ -47,6 +47,17 @@ namespace Mibemex.DataAccess.Provided.Questions
         Consult = 38,
         IncidentTo = 39, 
         PreventiveSplit = 40,
-        TeachingPhysician = 41
+        TeachingPhysician = 41,
+        PhysicianDurationOfTime = 42,
+        ReasonForAmbulance = 43,
+        ReasonForBlueCard = 44,
+        ReasonForBlueCardv2 = 45,
+        ReasonForNonUnionBrokered = 46,
+        FiveDayPostopCriteria = 47,
+        OutpatAdmitCriteria = 48,
+        PerformedOnRequestOf = 49,
+        UserData1 = 50,
+        UserData2 = 51,
+        UserData3 = 52
     }
 }
