@@ -232,7 +232,7 @@ namespace Mibemex.Business
                                                 {
                                                     if (patUpdate == true)
                                                     {
-                                                        Patient BusinessUpdatePat = new Patient();
+                                                        Mibemex.DataAccess.Office.Patient.Patient BusinessUpdatePat = new Mibemex.DataAccess.Office.Patient.Patient();
                                                         pat.RevisionDate = AuditTrail.GetTimeStamp();
                                                         BusinessUpdatePat.UpdatePatient(pat);
                                                         AddToAuditLog(pat, "Patient");
@@ -314,7 +314,7 @@ namespace Mibemex.Business
                                                 }
                                                 foreach (frmSyncConflictInterface.dataInfo patToUpdate in frmInterface.dataToUpdateOnServer)
                                                 {
-                                                    Patient businessUpdatePat = new Patient();
+                                                    Mibemex.DataAccess.Office.Patient.Patient businessUpdatePat = new Mibemex.DataAccess.Office.Patient.Patient();
                                                     var pat = (clsPatientData)(OfficeServerSqlite.Patients)patToUpdate.data;
                                                     pat.RevisionDate = AuditTrail.GetTimeStamp();
                                                     businessUpdatePat.UpdatePatient(pat);

@@ -931,7 +931,7 @@ namespace Mibemex.Business.Audit_Prep
             // txtPatientID text box to be registered.
             if (PatientID.Length <= 1 | _IsLoading)
             {
-                Patient patient = new Patient();
+                Mibemex.DataAccess.Office.Patient.Patient patient = new Mibemex.DataAccess.Office.Patient.Patient();
                 PatientData = patient.GetPatients(MibemexVariables.GetData<string>("OfficeID"));
             }
 

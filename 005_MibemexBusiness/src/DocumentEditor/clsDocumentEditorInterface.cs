@@ -1,5 +1,5 @@
 using System;
-using DataConversion = Mibemex.Core.Data.DataConversion;
+using DataConversion = Mibemex.DataConversion;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

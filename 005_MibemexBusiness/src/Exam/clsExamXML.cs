@@ -715,7 +715,7 @@ namespace Mibemex.Business.Exam
                 // already selected (Maroon), which means it is about to be deselected.
                 if (Click != null && lvi.ForeColor == Color.Maroon)
                 {
-                    Mibemex.UIControls.clsDelegates.interfaceArg ia = new Mibemex.UIControls.clsDelegates.interfaceArg();
+                    Mibemex.interfaceArg ia = new Mibemex.interfaceArg();
 
                     ia.TypeID = 2;
 
@@ -723,7 +723,7 @@ namespace Mibemex.Business.Exam
                     { ia.ElementID = 0; }
 
                     if (int.TryParse(tp.Tag.ToString(), out ia.CatagoryID) == false)
-                    { ia.ElementID = 0; }
+                    { ia.CatagoryID = 0; }
 
                     Click(sender, ia);
                 }
@@ -838,7 +838,7 @@ namespace Mibemex.Business.Exam
 
             if (Click != null && lvi.ForeColor == Color.Maroon)
             {
-                Mibemex.UIControls.clsDelegates.interfaceArg ia = new Mibemex.UIControls.clsDelegates.interfaceArg();
+                Mibemex.interfaceArg ia = new Mibemex.interfaceArg();
 
                 ia.TypeID = 2;
 
@@ -846,7 +846,7 @@ namespace Mibemex.Business.Exam
                 { ia.ElementID = 0; }
 
                 if (int.TryParse(tp.Tag.ToString(), out ia.CatagoryID) == false)
-                { ia.ElementID = 0; }
+                { ia.CatagoryID = 0; }
 
                 Click(sender, ia);
             }
@@ -937,7 +937,7 @@ namespace Mibemex.Business.Exam
                 {
                     if (Click != null)
                     {
-                        Mibemex.UIControls.clsDelegates.interfaceArg ia = new Mibemex.UIControls.clsDelegates.interfaceArg();
+                        Mibemex.interfaceArg ia = new Mibemex.interfaceArg();
 
                         ia.TypeID = 2;
 

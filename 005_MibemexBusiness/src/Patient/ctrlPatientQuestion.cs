@@ -33,11 +33,11 @@ namespace Mibemex.Business.Patient
                 }
                 else
                 {
-                    // With no data, Default behaviour starts on No and every other behaviour
+                    // With no data, TwoState behaviour starts on No and every other behaviour
                     // starts unanswered.
                     switch (NoBehaviour)
                     {
-                        case ButtonState.Default: IsNo = true; break;
+                        case ButtonState.TwoState: IsNo = true; break;
                         default: isNull = true; break;
                     }
                 }
@@ -299,7 +299,7 @@ namespace Mibemex.Business.Patient
         }
         public void ClearQuestion(string visitID)
         {
-            if (NoBehaviour == ButtonState.Default) { IsNo = true; }
+            if (NoBehaviour == ButtonState.TwoState) { IsNo = true; }
             else { isNull = true; }
             // _Data must already be set, because it is dereferenced here unconditionally.
             _Data.VisitID = visitID;

@@ -2,7 +2,6 @@ namespace Mibemex.Business.Visit_Summary
 {
     using Mibemex.DataAccess.Office.Office;
     using Mibemex.DataAccess.Office.Specialties;
-    using MultiDropDown;
     using System;
     using System.Collections;
     using System.Collections.Generic;
@@ -229,7 +228,6 @@ namespace Mibemex.Business.Visit_Summary
             }
             set
             {
-                ((ComboBox)ht_Controls["cboBilledEM"]).Items.Cast<clsCPTCodeData>().Where(o => o.Code == value).FirstOrDefault();
                 ((ComboBox)this.ht_Controls["cboBilledEM"]).SelectedItem = (object)value;
 
             }
@@ -648,7 +646,7 @@ namespace Mibemex.Business.Visit_Summary
                 }
             }
 
-            this.config.SetValue("Filters", root);
+            this.config.SetValue("Filters", root, false);
             this.config.SaveChanges();
         }
         #endregion
@@ -1180,7 +1178,7 @@ namespace Mibemex.Business.Visit_Summary
             Stopwatch sw = new Stopwatch();
             sw.Reset();
             sw.Start();
-            NoteMacros cls_NoteMacros = new NoteMacros();
+            Mibemex.DataAccess.Office.NoteMacros.NoteMacros cls_NoteMacros = new Mibemex.DataAccess.Office.NoteMacros.NoteMacros();
 
             var officesIDList = ((ListBox)ht_Controls["lbxVisitMasterOffices"]).SelectedItems.Cast<clsOfficesData>().Select(o => o.OfficeID);
 
@@ -1508,7 +1506,7 @@ namespace Mibemex.Business.Visit_Summary
                 // absolute mode. For example, 150 over plus 50 under on 4000 in fees gives
                 // round(200/4000, 4)*100 = 5.
                 finError = Math.Round((TotalOverBilledAmt + TotalUnderBilledAmt) / TotalProviderFees, 4) * 100;
-                config.SetValue("FinErrAbsolute", "Y");
+                config.SetValue("FinErrAbsolute", "Y", false);
                 config.SaveChanges();
             }
             else if (finErrorSetting == "Y")
@@ -2028,7 +2026,7 @@ namespace Mibemex.Business.Visit_Summary
                                     String str_childVisitID = "";
 
                                     // load visit control
-                                    VisitMaster cls_VisitMaster = new VisitMaster();
+                                    Mibemex.DataAccess.Office.VisitMaster.VisitMaster cls_VisitMaster = new Mibemex.DataAccess.Office.VisitMaster.VisitMaster();
                                     clsVisitMasterData cls_VisitMaster_Data = cls_VisitMaster.GetVisitMaster(str_VisitID, true);
 
                                     if (cls_VisitMaster_Data != null)

@@ -14,7 +14,7 @@ using Excel = Microsoft.Office.Interop.Excel;
 using Xsl = System.Xml.Xsl;
 using System.Collections.Generic;
 using ReportsGenerator.DataLoading;
-using ReportsGenerator.DataLoading.ReportInformation;
+using static ReportsGenerator.DataLoading.ReportInformation;
 using Mibemex.DataAccess.Office.VisitSummaries;
 using Mibemex.UIControls.Reports;
 using Mibemex.UIControls;
