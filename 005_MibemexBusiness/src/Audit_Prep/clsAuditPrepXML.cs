@@ -10,12 +10,10 @@ using Mibemex.Business.DiagnosisCodeList;
 using Mibemex.Business.ProcedureList;
 using Mibemex.DataAccess.Office.Attending_Provider;
 using Mibemex.DataAccess.Office.Document;
-using Mibemex.DataAccess.Office.FeeCodes;
 using Mibemex.DataAccess.Office.FeeSchedules;
 using Mibemex.DataAccess.Office.Patient;
 using Mibemex.DataAccess.Office.Payors;
 using Mibemex.DataAccess.Office.ProvidersRequesting;
-using Mibemex.DataAccess.Office.Users;
 using Mibemex.DataAccess.Provided.CPTCodes;
 using Mibemex.DataAccess.Provided.DiagnosisCodes;
 using Mibemex.DataAccess.Provided.Modifiers;
@@ -933,7 +931,7 @@ namespace Mibemex.Business.Audit_Prep
             // txtPatientID text box to be registered.
             if (PatientID.Length <= 1 | _IsLoading)
             {
-                Patient patient = new Patient();
+                Mibemex.DataAccess.Office.Patient.Patient patient = new Mibemex.DataAccess.Office.Patient.Patient();
                 PatientData = patient.GetPatients(MibemexVariables.GetData<string>("OfficeID"));
             }
 
