@@ -59,7 +59,7 @@ namespace Mibemex.DataAccess.User_Login
 
         #region ***** Database Methods *****
         #region Save User & Logging
-        public void SaveUser()
+        public bool SaveUser()
         {
             try
             {
@@ -88,9 +88,11 @@ namespace Mibemex.DataAccess.User_Login
                     DlgMessage = ""
                 });
                 dlg_Password.ShowDialog(this);
+                return true;
             }
             catch (Exception eUsers)
             {
+                SelectedUser.Password = oldPassword;
                 SaveUserLog(false, 0);
                 frmError dlg_Password = new frmError(new DialogInfo()
                 {
@@ -102,6 +104,7 @@ namespace Mibemex.DataAccess.User_Login
                 });
                 dlg_Password.e = eUsers;
                 dlg_Password.ShowDialog(this);
+                return false;
             }
         }
 
@@ -265,9 +268,11 @@ namespace Mibemex.DataAccess.User_Login
                 {
                     if (VerifyPasswordRequirements())
                     {
-                        SaveUser();
-                        DialogResult = DialogResult.OK;
-                        Close();
+                        if (SaveUser())
+                        {
+                            DialogResult = DialogResult.OK;
+                            Close();
+                        }
                     }
                 }
                 else
