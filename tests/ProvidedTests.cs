@@ -1,7 +1,10 @@
+using System;
 using System.Data.Entity.Core.Metadata.Edm;
 using System.Data.Entity.Infrastructure;
 using System.Linq;
 using Mibemex.DataAccess.Provided;
+using Mibemex.DataAccess.Provided.QuestionValidation;
+using Mibemex.DataAccess.Provided.ServiceTypes;
 using Xunit;
 
 namespace Mibemex.Tests
@@ -19,7 +22,7 @@ namespace Mibemex.Tests
             MibemexVariables.SetData("ProvidedPassword", "");
             MibemexVariables.SetData("IsWindowsAuthentication", true);
 
-            using (ProvidedServer.efProvided ef = new clsProvided().GetEntity())
+            using (ProvidedServer.efProvided ef = new clsProvided().GetEntity(UseCustomPacketSize: true))
             {
                 var workspace = ((IObjectContextAdapter)ef).ObjectContext.MetadataWorkspace;
                 Assert.Equal(44, workspace.GetEntityContainer("efProvided", DataSpace.CSpace).EntitySets.Count);
@@ -29,6 +32,72 @@ namespace Mibemex.Tests
                 Assert.Contains("[dbo].[ExamTypes]", sql);
                 Assert.Contains("[dbo].[ConsultQuestions]", ef.ConsultQuestions.ToString());
             }
+        }
+
+        [Fact]
+        public void QuestionValidatorKeepsYesAndNoBitsApart()
+        {
+            QuestionTypeValidator validator = new QuestionTypeValidator(1);
+            validator.SetAnswer(1, true);
+            validator.SetAnswer(3, true);
+            Assert.True(validator.CheckMask(5, ValidationMethod.YesAND));
+            Assert.Equal(2, validator.YesCount);
+
+            validator.SetAnswer(3, false);
+            Assert.False(validator.CheckMask(5, ValidationMethod.YesAND));
+            Assert.True(validator.CheckMask(5, ValidationMethod.YesANYMask));
+            Assert.Equal(false, validator.GetAnswer(3));
+            Assert.Equal(4u, validator.NoAnswers);
+            Assert.Equal(1, validator.YesCount);
+            Assert.Equal(1, validator.NoCount);
+        }
+
+        [Fact]
+        public void ValidationRulePassesOrFailsByItsMasks()
+        {
+            clsQuestionValidationData rule = new clsQuestionValidationData
+            {
+                ComparisonType = ValidationMethod.ANDBothMask, ValidationMask = 3, NoValidationMask = 4,
+                Success = "ok", Fail = "missing"
+            };
+            Assert.Equal(true, rule.Check(3, 4));
+            Assert.Equal("ok", rule.ValidationString);
+            Assert.Equal(false, rule.Check(3, 0));
+            Assert.Equal("missing", rule.ValidationString);
+
+            rule.ComparisonType = ValidationMethod.NoEquals;
+            Assert.Equal(true, rule.Check(0, 4));
+            Assert.Equal(false, rule.Check(0, 6));
+        }
+
+        static clsServiceTypesData ServiceType(int id, int? parent, byte timeType = 0)
+        {
+            return (clsServiceTypesData)new ProvidedServer.ServiceTypes
+            {
+                ServiceTypeID = id, ParentId = parent, TimeTypeID = timeType,
+                BeginDate = new DateTime(2020, 1, 1), EndDate = new DateTime(2030, 12, 31)
+            };
+        }
+
+        [Fact]
+        public void ServiceTypeParentChainAndTimeTypes()
+        {
+            clsServiceTypesData office = ServiceType(1000, null);
+            clsServiceTypesData newPatient = ServiceType(1300, 1000);
+            clsServiceTypesData level = ServiceType(1310, 1300, 2);
+            newPatient.Parent = office;
+            level.Parent = newPatient;
+
+            Assert.True(level.isChildOf(1000));
+            Assert.True(level.isChildOf(1300));
+            Assert.False(level.isChildOf(2000));
+            Assert.False(office.isChildOf(1300));
+            Assert.Equal("Unit/Floor", level.TimeTypeName);
+            Assert.Equal("Total", clsServiceTypesData.GetTimeType(7));
+
+            clsServiceTypesData documentation = ServiceType(4101, 4100);
+            Assert.True(documentation.IsProblemWithDocumentation);
+            Assert.False(level.IsProblemWithDocumentation);
         }
     }
 }

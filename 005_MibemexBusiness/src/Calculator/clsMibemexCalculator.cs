@@ -1645,7 +1645,7 @@ namespace Mibemex.Business.Calculator
             // Codes tied to a question type also need at least NumYes "yes" answers and NumNo "no"
             // answers for that type. Codes without a question type pass.
             codes = from k in codes
-                    where k.questionTypeID != null ? k.NumYes <= _xml.getNumberYes(k.questionTypeID.Value) && k.NumNo <= _xml.getNumberNo(k.questionTypeID.Value) : true
+                    where k.QuestionTypeID != null ? k.NumYes <= _xml.getNumberYes(k.QuestionTypeID.Value) && k.NumNo <= _xml.getNumberNo(k.QuestionTypeID.Value) : true
                     orderby k.Code descending
                     select k;
 

@@ -67,21 +67,21 @@ namespace Mibemex.DataAccess.Provided {
       // The default TDS packet size is 4k. We optimize by setting thr packet size to the largest value that is
       // nicely aligned with the NTFS clustersize. Cluster sizes greater than this are not used due to severe
       // fragmentation issues. Increasing packet size also reserves other ports for communication.
+      EntityConnectionStringBuilder ecsb_Entity = new EntityConnectionStringBuilder(ecsb_ConnectionString.ConnectionString);
       if (UseCustomPacketSize) {
         int int_PacketSize = DataConversion.ToInteger(_value: new MibemexConfiguration().GetValue("PacketSize", false, false));
         // Out-of-range values fall back to DEFAULT_LARGE_PACKET_SIZE (16 KB). A value of zero is
         // kept and means no Packet Size clause is added.
         if (int_PacketSize < 0 || int_PacketSize > 32) { int_PacketSize = DEFAULT_LARGE_PACKET_SIZE; }
         if (int_PacketSize > 0) {
-          // The value is in kilobytes, so 16 becomes "Packet Size=16384". It is appended to the
-          // stored string, so each call with UseCustomPacketSize adds another Packet Size clause
-          // to this instance's connection string and later calls build on the longer string.
-          ecsb_ConnectionString.ProviderConnectionString += ";Packet Size=" + (int_PacketSize * 1024).ToString();
+          // The value is in kilobytes, so 16 becomes "Packet Size=16384". It is appended to this
+          // call's copy of the connection string only.
+          ecsb_Entity.ProviderConnectionString += ";Packet Size=" + (int_PacketSize * 1024).ToString();
         }
       }
 
       ProvidedServer.efProvided ef_Provided = new ProvidedServer.efProvided(
-        connectionString: ecsb_ConnectionString.ConnectionString
+        connectionString: ecsb_Entity.ConnectionString
       );
       // With automatic change detection off, edits to entities are not saved unless changes are
       // detected explicitly.

@@ -31,12 +31,11 @@ namespace Mibemex.DataAccess.Provided.CPTCodes
 
                 foreach (PropertyInfo prop in oType.GetProperties())
                 {
-                    if (prop.Name == "Code")
+                    if (prop.Name == "MasterID")
                     {
                         try
                         {
-                            // Code is always replaced by a new GUID in "N" form (32 hex digits, no
-                            // dashes), so any Code passed in is ignored.
+                            // MasterID is always a new GUID in "N" form (32 hex digits, no dashes).
                             prop.SetValue(oor, Guid.NewGuid().ToString("N"), null);
                             continue;
                         }

@@ -26,7 +26,7 @@ namespace Mibemex.DataAccess.Provided.CPTCodes
 		public string Description { get; set; }
 		public DateTime BeginDate { get; set; }
 		public DateTime EndDate { get; set; }
-		public int? questionTypeID { get; set; }
+		public int? QuestionTypeID { get; set; }
 		public int? NumYes { get; set; }
 		public int? NumNo { get; set; }
 		public int TypicalClinical { get; set; }
@@ -61,7 +61,7 @@ namespace Mibemex.DataAccess.Provided.CPTCodes
 					Description = orig.Description ,
 					BeginDate = orig.BeginDate.Value ,
 					EndDate = orig.EndDate.Value,
-					questionTypeID = orig.QuestionTypeID ,
+					QuestionTypeID = orig.QuestionTypeID ,
 					NumYes = orig.NumYes ,
 					NumNo = orig.NumNo ,
 					TypicalClinical = orig.TypicalClinical ,

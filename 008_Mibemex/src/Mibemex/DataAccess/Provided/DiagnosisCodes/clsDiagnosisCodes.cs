@@ -28,12 +28,11 @@ namespace Mibemex.DataAccess.Provided.DiagnosisCodes
 				Type pt = CodeData.GetType();
 				foreach (var pi in ct.GetProperties())
 				{
-					if (pi.Name == "Code")
+					if (pi.Name == "MasterID")
 					{
 						try
 						{
-							// A property named Code is given a GUID, so the code in CodeData is
-							// never stored by this method.
+							// MasterID is given a new GUID.
 							pi.SetValue(newCode, Guid.NewGuid().ToString("N"), null);
 						}
 						catch { }

@@ -5,7 +5,7 @@ namespace Mibemex.DataAccess.Provided.DiagnosisCodes
 	/// <summary>
 	/// Plain transfer object for one diagnosis row.
 	/// </summary>
-	public class clsDiagnosisCodesData : iDiagnosisAndProcedures
+	public class clsDiagnosisCodesData : Provided.iDiagnosisAndProcedures
 	{
 		public string Code { get; set; }
 		public string Description { get; set; }
