@@ -77,6 +77,22 @@ namespace Mibemex.Tests
             Assert.False(clsZipFile.ExtractZip(new byte[] { 1, 2, 3 }, Path.Combine(dir, "bad.zip"), Path.Combine(dir, "bad")));
         }
 
+        [Fact]
+        public void WhatsNewNoticeShowsOnlyWhileTheStoredVersionIsOlder()
+        {
+            Program.SetSessionValues();
+            MibemexVariables.SetData("MibemexVersion", "1.10.0");
+            var config = new MibemexConfiguration();
+            config.SetValue("WhatsNewNotify", true, false);
+            config.SetValue("WhatsNewVersion", "1.9.5", false);
+            config.SaveChanges();
+            Assert.True(clsChangelog.ShouldShowNotice());
+
+            config.SetValue("WhatsNewVersion", "1.10.0", false);
+            config.SaveChanges();
+            Assert.False(clsChangelog.ShouldShowNotice());
+        }
+
         /// <summary>Answers one request with the given status and JSON body.</summary>
         private static string Serve(int status, string json, Func<string, ProvidedData> call)
         {
