@@ -541,9 +541,9 @@ namespace Mibemex.DataAccess.Office.Versioning
                                         Guid.NewGuid().ToString("N") + "', @SecLevelID" +
                                         ", '8fe9ad52ae4d49ac884628d081e4903a', " + sendVisits + ")";
                     command.ExecuteNonQuery();
-                    command.CommandText = "UPDATE DatabaseVersion SET Version='55', SubVersion='0';";
-                    command.ExecuteNonQuery();
                 }
+                command.CommandText = "UPDATE DatabaseVersion SET Version='55', SubVersion='0';";
+                command.ExecuteNonQuery();
 
                 transaction.Commit();
             }
