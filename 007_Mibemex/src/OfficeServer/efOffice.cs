@@ -255,8 +255,8 @@ namespace OfficeServer
                     // of statements sent in the batches.
                     changes = SaveChanges();
 
-                    // The explicit Commit is inside this check. With no gathered commands, the
-                    // transaction is only disposed in the finally block.
+                    // With no gathered commands there is nothing to flush; the save is still
+                    // committed below.
                     if (BatchCommands.Count > 0)
                     {
                         // The counter runs across all gathered commands and is never reset at a
@@ -334,8 +334,8 @@ namespace OfficeServer
                         {
                             this.Database.ExecuteSqlCommand(TransactionalBehavior.DoNotEnsureTransaction, cmd.ToString(), ps.ToArray());
                         }
-                        transaction.Commit();
                     }
+                    transaction.Commit();
                 }
                 catch (Exception exc)
                 {
