@@ -568,7 +568,7 @@ namespace Mibemex.Business
                                                         AddToAuditLog(provAdd, "Attending Provider");
                                                     }
 
-                                                    patientIDsAdded.Add(new System.Tuple<string, string>(provAdd.ProviderID, provAdd.LastName + ", " + provAdd.FirstName));
+                                                    patientIDsAdded.Add(new System.Tuple<string, string>(prov.ProviderID, prov.LastName + ", " + prov.FirstName));
                                                 }
                                                 foreach (frmSyncConflictInterface.dataInfo provToUpdate in frmInterface.dataToUpdateOnServer)
                                                 {
@@ -672,7 +672,7 @@ namespace Mibemex.Business
                                                         AddToAuditLog(provAdd, "Requesting Provider");
                                                     }
 
-                                                    patientIDsAdded.Add(new System.Tuple<string, string>(provAdd.ProviderID, provAdd.LastName + ", " + provAdd.FirstName));
+                                                    patientIDsAdded.Add(new System.Tuple<string, string>(prov.ProviderID, prov.LastName + ", " + prov.FirstName));
                                                 }
                                                 foreach (frmSyncConflictInterface.dataInfo provToUpdate in frmInterface.dataToUpdateOnServer)
                                                 {
@@ -776,7 +776,7 @@ namespace Mibemex.Business
                                                         AddToAuditLog(resAdd, "Resident");
                                                     }
 
-                                                    patientIDsAdded.Add(new System.Tuple<string, string>(resAdd.ResidentID, resAdd.LastName + ", " + resAdd.FirstName));
+                                                    patientIDsAdded.Add(new System.Tuple<string, string>(res.ResidentID, res.LastName + ", " + res.FirstName));
                                                 }
                                                 foreach (frmSyncConflictInterface.dataInfo resToUpdate in frmInterface.dataToUpdateOnServer)
                                                 {
@@ -877,7 +877,7 @@ namespace Mibemex.Business
                                                         AddToAuditLog(modAdd, "Modifier");
                                                     }
 
-                                                    patientIDsAdded.Add(new System.Tuple<string, string>(modAdd.ModifierID, modAdd.Modifier + " - " + modAdd.Description));
+                                                    patientIDsAdded.Add(new System.Tuple<string, string>(mod.ModifierID, mod.Modifier + " - " + mod.Description));
                                                 }
                                                 foreach (frmSyncConflictInterface.dataInfo modToUpdate in frmInterface.dataToUpdateOnServer)
                                                 {
@@ -1003,7 +1003,7 @@ namespace Mibemex.Business
                                                         AddToAuditLog(payorAdd, "Payor");
                                                     }
 
-                                                    patientIDsAdded.Add(new System.Tuple<string, string>(payorAdd.PayorID, payorAdd.PayorName));
+                                                    patientIDsAdded.Add(new System.Tuple<string, string>(payor.PayorID, payor.PayorName));
                                                 }
                                                 foreach (frmSyncConflictInterface.dataInfo payorToUpdate in frmInterface.dataToUpdateOnServer)
                                                 {
@@ -1206,7 +1206,7 @@ namespace Mibemex.Business
                                                         user.Offices = GetUserOffices(user.UserID, Office);
                                                         users.Add(user.UserID, user);
                                                     }
-                                                    patientIDsAdded.Add(new System.Tuple<string, string>(userAdd.UserID, userAdd.LastName + ", " + userAdd.FirstName));
+                                                    patientIDsAdded.Add(new System.Tuple<string, string>(user.UserID, user.LastName + ", " + user.FirstName));
                                                 }
                                                 foreach (frmSyncConflictInterface.dataInfo userToUpdate in frmInterface.dataToUpdateOnServer)
                                                 {

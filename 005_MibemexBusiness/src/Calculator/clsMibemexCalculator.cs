@@ -1728,7 +1728,8 @@ namespace Mibemex.Business.Calculator
             int_ProlongedTime = int_ProlongedRawTime;
             // This overwrites the stored prolonged time with the derived value, so any value
             // entered there is replaced on every calculation.
-            MibemexVariables.GetData<clsEndXML>("EndXML").Prolonged = int_ProlongedTime.ToString();
+            if (MibemexVariables.DataExists("EndXML"))
+                MibemexVariables.GetData<clsEndXML>("EndXML").Prolonged = int_ProlongedTime.ToString();
 
             CPTCode = str_CPTCode;
 
@@ -1764,10 +1765,11 @@ namespace Mibemex.Business.Calculator
             if (theAddon != null)
             {
                 // This maps each interval type to the minutes that drive its multiplier. Type 6
-                // has a multiplier of 1 because its interval is not counted. Type 3 is not in the
-                // map, so looking up a type-3 add-on here would throw.
+                // has a multiplier of 1 because its interval is not counted. Type 3 counts
+                // face-to-face time like type 1.
                 Dictionary<int, int> data = new Dictionary<int, int>();
                 data[1] = int_FaceToFaceTime;
+                data[3] = int_FaceToFaceTime;
                 data[4] = int_PsychTime;
                 data[5] = int_ProlongedTime;
                 data[6] = 0;

@@ -1291,10 +1291,9 @@ namespace Mibemex.Business.Decision
                     break;
             }
             RemoveRiskItem(parent, _ItemID);
-            // Diagnostic removal also forces a risk recalculation. Any mdm_Type other than CMS,
-            // including Other, is passed as Trailblazer here, although Other's items live in the
-            // CMS branch.
-            MibemexVariables.GetData<clsMibemexCalculator>("Calculator").CalculateMDMRisk((mdm_Type == MDMType.CMS) ? clsMibemexCalculator.MDMType.CMS : clsMibemexCalculator.MDMType.Trailblazer);
+            // Diagnostic removal also forces a risk recalculation. Other's items live in the CMS
+            // branch, so Other is scored as CMS.
+            MibemexVariables.GetData<clsMibemexCalculator>("Calculator").CalculateMDMRisk((mdm_Type == MDMType.CMS || mdm_Type == MDMType.Other) ? clsMibemexCalculator.MDMType.CMS : clsMibemexCalculator.MDMType.Trailblazer);
         }
         public void AddManagementItem(string _ItemID)
         {
@@ -1382,7 +1381,7 @@ namespace Mibemex.Business.Decision
         }
         /// <summary>
         /// Each case computes the scheme flag again from mdm_Type: 0 for CMS, 1 otherwise. Other
-        /// therefore scores as Trailblazer while the result is read from the CMS branch.
+        /// keeps its items in the CMS branch, so it is scored as CMS and read from there.
         /// </summary>
         private string GetRisk()
         {
@@ -1398,7 +1397,7 @@ namespace Mibemex.Business.Decision
                     return xdoc_Decision.Element(m_strDecision).Element(m_strTrailblazer).Element(m_strRisk).Attribute(a_strValue).Value;
 
                 case MDMType.Other:
-                    MibemexVariables.GetData<Calculator.clsMibemexCalculator>("Calculator").CalculateMDMRisk((clsMibemexCalculator.MDMType)((mdm_Type == MDMType.CMS) ? 0 : 1));
+                    MibemexVariables.GetData<Calculator.clsMibemexCalculator>("Calculator").CalculateMDMRisk(clsMibemexCalculator.MDMType.CMS);
                     return xdoc_Decision.Element(m_strDecision).Element(m_strCMS).Element(m_strRisk).Attribute(a_strValue).Value;
                 default:
                     MibemexVariables.GetData<Calculator.clsMibemexCalculator>("Calculator").CalculateMDMRisk((clsMibemexCalculator.MDMType)((mdm_Type == MDMType.CMS) ? 0 : 1));

@@ -194,7 +194,7 @@ namespace Mibemex.Business.Patient
                 return 0;
             }
 
-            return DataConversion.ToInteger(this.question.QuestionXML.Element("Questions").Element("Question" + QuestionID.ToString()).Attribute("NumYes").Value);
+            return DataConversion.ToInteger(this.question.QuestionXML.Element("Questions").Element("Question" + QuestionID.ToString()).Attribute("NumNo").Value);
         }
 
         #region Controls Properties
@@ -1044,7 +1044,7 @@ namespace Mibemex.Business.Patient
         }
 
         /// <summary>
-        /// Rebuilds the tree with the "OrderAlphabetically" setting. An empty setting counts as
+        /// Rebuilds the tree for the visit date's year with the "OrderAlphabetically" setting. An empty setting counts as
         /// False. Boolean.Parse throws on any value other than true or false, case-insensitive.
         /// AddRange is marshalled through Invoke, which needs the tree's handle to exist.
         /// </summary>
@@ -1059,7 +1059,7 @@ namespace Mibemex.Business.Patient
             string configValue = _Config.GetValue("OrderAlphabetically", false);
             if (configValue == "") { configValue = "False"; }
             bool ShouldOrder = Boolean.Parse(configValue);
-            TreeNode[] nodes = clsPatientXML.LoadServiceTypes(tree, 1, -1, ShouldOrder);
+            TreeNode[] nodes = clsPatientXML.LoadServiceTypes(tree, 1, -1, ShouldOrder, VisitDate.Year);
             tree.Invoke((MethodInvoker)(() => { tree.Nodes.AddRange(nodes); }));
 
             // Only when nothing ends up selected does the code pick the first root, or show label4

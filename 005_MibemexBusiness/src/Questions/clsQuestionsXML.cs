@@ -123,10 +123,10 @@ namespace Mibemex.Business.Questions
         private void YesClick(object sender, EventArgs e)
         {
             Button btnYes = ((Button)sender);
-            // Assumes the button sits two levels inside the question control and four inside the
-            // tab page; changing the control nesting breaks this cast.
-            ctrlPatientQuestion ctrlQuestion = (ctrlPatientQuestion)(btnYes.Parent.Parent);
-            Control tabControl = (Control)btnYes.Parent.Parent.Parent.Parent;
+            // The button sits in its panel, in the question table, in the question control, in the
+            // tab's question panel, in the tab page; changing the control nesting breaks this cast.
+            ctrlPatientQuestion ctrlQuestion = (ctrlPatientQuestion)(btnYes.Parent.Parent.Parent);
+            Control tabControl = (Control)btnYes.Parent.Parent.Parent.Parent.Parent;
 
             Int32 QuestionNumber = ctrlQuestion.QuestionNumber;
             Int32 QuestionTypeID = (Int32)tabControl.Tag;
@@ -162,8 +162,8 @@ namespace Mibemex.Business.Questions
         private void NoClick(object sender, EventArgs e)
         {
             Button btnNo = ((Button)sender);
-            ctrlPatientQuestion ctrlQuestion = (ctrlPatientQuestion)(btnNo.Parent.Parent);
-            Control tabControl = (Control)btnNo.Parent.Parent.Parent.Parent;
+            ctrlPatientQuestion ctrlQuestion = (ctrlPatientQuestion)(btnNo.Parent.Parent.Parent);
+            Control tabControl = (Control)btnNo.Parent.Parent.Parent.Parent.Parent;
 
             Int32 QuestionNumber = ctrlQuestion.QuestionNumber;
             Int32 QuestionTypeID = (Int32)tabControl.Tag;

@@ -388,6 +388,8 @@ namespace Mibemex.Business.Reports
                                         DlgType = DialogType.Warning
                                         
                                     }, null, frmParent);
+                                    _loader.CloseWorkingImage();
+                                    return null;
                         }
                         //check for Microsoft Word installed
                         if (Type.GetTypeFromProgID("Word.Application") == null)

@@ -430,6 +430,7 @@ namespace Mibemex.Business.Visit_Summary
 
             if (xelm_Filter == null)
             {
+                this.isloading = false;
                 return;
             }
             if (xelm_Filter.Value != null)
@@ -510,13 +511,13 @@ namespace Mibemex.Business.Visit_Summary
                             }
                         }
                     }
-
-                    // update data
-                    this.FilterVisits(loadGrid: true);
                 }
 
                 // toggle off loading text
                 this.isloading = false;
+
+                // update data
+                this.FilterVisits(loadGrid: true);
             }
 
         }
@@ -1666,9 +1667,6 @@ namespace Mibemex.Business.Visit_Summary
 
             DataGridView grd = (DataGridView)ht_Controls["grdVisits"];
 
-            // The using block disposes ef_Office when this method ends. Later calls receive an
-            // already-disposed context until ChangeOffice or the constructor assigns a new one.
-            using (var context = this.ef_Office)
             {
                 if (this.dt_Visits != null)
                 {
