@@ -93,28 +93,30 @@ namespace Mibemex.Tests
             Assert.False(clsChangelog.ShouldShowNotice());
         }
 
-        /// <summary>Answers one request with the given status and JSON body.</summary>
-        private static string Serve(int status, string json, Func<string, ProvidedData> call)
+        /// <summary>Answers one request per given status, with the JSON body; returns what was posted.</summary>
+        private static List<string> Serve(Action<string> call, string json, params int[] statuses)
         {
-            int port;
             var probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
             probe.Start();
-            port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            string posted = null;
+            var posted = new List<string>();
             var listener = new HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             listener.Start();
             var server = new Thread(() =>
             {
-                var ctx = listener.GetContext();
-                using (var reader = new StreamReader(ctx.Request.InputStream))
-                    posted = reader.ReadToEnd();
-                byte[] body = Encoding.UTF8.GetBytes(json);
-                ctx.Response.StatusCode = status;
-                ctx.Response.ContentType = "application/json";
-                ctx.Response.OutputStream.Write(body, 0, body.Length);
-                ctx.Response.Close();
+                foreach (int status in statuses)
+                {
+                    var ctx = listener.GetContext();
+                    using (var reader = new StreamReader(ctx.Request.InputStream))
+                        posted.Add(reader.ReadToEnd());
+                    byte[] body = Encoding.UTF8.GetBytes(json);
+                    ctx.Response.StatusCode = status;
+                    ctx.Response.ContentType = "application/json";
+                    ctx.Response.OutputStream.Write(body, 0, body.Length);
+                    ctx.Response.Close();
+                }
             });
             server.Start();
             try
@@ -135,11 +137,12 @@ namespace Mibemex.Tests
             ProvidedData data = null;
             Exception e = null;
             ErrorJson error = null;
-            string posted = Serve(200, "{\"major\":125,\"minor\":6,\"notes\":\"n\",\"url\":\"https://x.example/p.zip\"}", host =>
+            var posted = Serve(host =>
                 data = smallRequest.GetJsonRequest<ProvidedData>(host, "/provided/retrieve",
-                    new NameValueCollection { { "major", "125" }, { "minor", "5" } }, out e, out error));
+                    new NameValueCollection { { "major", "125" }, { "minor", "5" } }, out e, out error),
+                "{\"major\":125,\"minor\":6,\"notes\":\"n\",\"url\":\"https://x.example/p.zip\"}", 200);
 
-            Assert.Equal("major=125&minor=5", posted);
+            Assert.Equal(new[] { "major=125&minor=5" }, posted);
             Assert.Equal(6, data.minor);
             Assert.Equal("https://x.example/p.zip", data.url);
             Assert.Null(error);
@@ -151,12 +154,33 @@ namespace Mibemex.Tests
             ProvidedData data = null;
             Exception e = null;
             ErrorJson error = null;
-            Serve(400, "{\"code\":\"E1\",\"message\":\"bad version\"}", host =>
+            Serve(host =>
                 data = smallRequest.GetJsonRequest<ProvidedData>(host, "/provided/retrieve",
-                    new NameValueCollection { { "major", "0" } }, out e, out error));
+                    new NameValueCollection { { "major", "0" } }, out e, out error),
+                "{\"code\":\"E1\",\"message\":\"bad version\"}", 400);
 
             Assert.Null(data);
             Assert.Equal("bad version", error.message);
+        }
+    
+        [Fact]
+        public void ProxyAuthenticationRequiredRetriesWithTheStoredCredentials()
+        {
+            using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software\Mibemex\Mibemex"))
+            {
+                key.SetValue("pu", Encryption.Encryption.Encrypt("proxyuser", Encryption.EncryptionReturnTypes.HexString));
+                key.SetValue("pp", Encryption.Encryption.Encrypt("proxypass", Encryption.EncryptionReturnTypes.HexString));
+            }
+            ProvidedData data = null;
+            Exception e = null;
+            ErrorJson error = null;
+            var posted = Serve(host =>
+                data = smallRequest.GetJsonRequest<ProvidedData>(host, "/provided/retrieve",
+                    new NameValueCollection { { "major", "125" } }, out e, out error),
+                "{\"major\":125,\"minor\":7}", 407, 200);
+
+            Assert.Equal(2, posted.Count);
+            Assert.Equal(7, data.minor);
         }
     }
 }
