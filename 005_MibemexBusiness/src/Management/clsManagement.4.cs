@@ -9,34 +9,17 @@ using System.Xml.Serialization;
 using System.Windows.Forms;
 using System.Xml.Linq;
 
-using Mibemex.BusinessLogic;
-using Mibemex.OfficePreferences;
 using Mibemex.Dialog;
 using Mibemex.Dialog.DialogInfo;
 using Mibemex.DataAccess.Office.Audit_Trail;
-using Mibemex.DataAccess.Office.Clinicians;
-using Mibemex.DataAccess.Office.Fees;
 using Mibemex.DataAccess.Office.FeeSchedules;
-using Mibemex.DataAccess.Office.Fee_Changes;
-using Mibemex.DataAccess.Office.Locations;
-using Mibemex.DataAccess.Office.Patients;
-using Mibemex.DataAccess.Office.Preferences;
-using Mibemex.DataAccess.Office.ProviderPreferences;
-using Mibemex.DataAccess.Office.ProvidersAttending;
 using Mibemex.DataAccess.Office.ProvidersRequesting;
 using Mibemex.DataAccess.Office.User;
-using Mibemex.DataAccess.Office.Users;
-using Mibemex.DataAccess.Office.Closures;
 using Mibemex.DataAccess.Office.Specialties;
-using Mibemex.DataAccess.Office.Specialty_Fees;
-using Mibemex.DataAccess.Office.Specialty_Preferences;
-using Mibemex.DataAccess.Office.USTimeZones;
 
 using Mibemex.DataAccess.Provided.CPT_Rubrics;
-using Mibemex.DataAccess.Provided.Carriers;
 using Mibemex.DataAccess.Provided.Fee_Schedule;
 using Mibemex.DataAccess.Provided.Procedures;
-using Mibemex.Office.User;
 
 namespace Mibemex.Business.Management
 {

@@ -1,13 +1,7 @@
-using Mibemex.Business.Audit;
-using Mibemex.DataAccess.Office.ArcMapInfo;
 using Mibemex.DataAccess.Office.Audit_Trail;
 using Mibemex.DataAccess.Office.FeeSchedules;
-using Mibemex.DataAccess.Office.RegulationSummary;
 using Mibemex.DataAccess.Office.User;
-using Mibemex.DataAccess.Office.VisitTypes;
 using Mibemex.Dialog.DialogInfo;
-using Mibemex.GlobalDataManager;
-using Mibemex.UserInterface.Loading;
 using System;
 using System.IO;
 using System.Linq;

@@ -1,12 +1,8 @@
-using Mibemex.Business.Audit;
 using Mibemex.DataAccess.Office.Audit_Trail;
 using Mibemex.DataAccess.Office.NoteMacros;
-using Mibemex.DataAccess.Office.RegulationSummary;
 using Mibemex.DataAccess.Office.RiskElements;
 using Mibemex.DataAccess.Office.User;
 using Mibemex.Dialog.DialogInfo;
-using Mibemex.GlobalDataManager;
-using Mibemex.UserInterface.Loading;
 using NHunspellComponent.Spelling;
 using System;
 using System.Collections.Generic;

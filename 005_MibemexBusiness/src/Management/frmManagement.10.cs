@@ -1,11 +1,5 @@
-using Mibemex.Business.Office;
-using Mibemex.CoreCode;
-using Mibemex.CoreCode.DRG;
-using Mibemex.DataAccess.Business.Management.MedicareAllowableFees.OfficeServer;
 using Mibemex.Dialog;
 using Mibemex.Dialog.DialogInfo;
-using Mibemex.Dialog.MiscDlgs;
-using Mibemex.UIControls.ContainerControls;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -14,25 +8,16 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using Mibemex.DataAccess.Office.Audit_Trail;
-using Mibemex.DataAccess.Office.Mapping;
-using Mibemex.Dialog.ExcelLoaderDlgs;
-using Mibemex.DataAccess.Office.Favorites;
-using Mibemex.UIControls.Forms.Reports;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Security;
 using Mibemex.DataAccess.Office;
 using Mibemex.UIControls;
-using Mibemex.DataAccess.Office.Client;
-using Mibemex.DataAccess.Business.MedicareAllowableFees;
 using System.Transactions;
 using Mibemex.DataAccess.Office.FeeSchedules;
-using Mibemex.CoreCode.Routers;
 using OfficeServer;
 using System.Data.Entity;
-using DataActions;
-using MedicareAllowableFees;
 using Cydario;
 
 namespace Mibemex.Business.Management

@@ -4,10 +4,8 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
-using Mibemex.ControlSet;
 using Mibemex.UIControls;
 using Mibemex.UIControls.Reports;
-using Mibemex.DataAccess.Office.ProblemSets;
 
 namespace Mibemex.Business.Management {
     public partial class frmManagement : Form, iReportable, iLockable {

@@ -6,34 +6,19 @@ using System.Data.SqlClient;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using Mibemex.DataAccess.CMLData.DataTableMapping;
-using Mibemex.DataAccess.CPT;
-using Mibemex.DataAccess.HCPCS;
-using Mibemex.DataAccess.ICD9ICD10;
 using Mibemex.DataAccess.Office;
-using Mibemex.DataAccess.Office.MibemexPreferences;
 using Mibemex.DataAccess.Office.NoteMacros;
-using Mibemex.DataAccess.Office.OfficeModifiers;
-using Mibemex.DataAccess.Office.OfficeProcedures;
-using Mibemex.DataAccess.Office.Providers;
 using Mibemex.DataAccess.Office.RiskElements;
 using Mibemex.DataAccess.Office.User;
-using Mibemex.DataAccess.Office.User.Roles;
-using Mibemex.DataAccess.Office.User.Specialties;
 using OfficeServer;
-using SCHEDULING;
-using SettingsToCache.Management;
 using System.Data.OleDb;
 using System.Data.Entity;
 using System.Data.Entity.Infrastructure;
 using System.Linq.Expressions;
-using Mibemex.Business.Reports.Reporting.ReportDefinition;
 using System.Dynamic;
-using OfficeCodeUpdater;
 using Mibemex.Dialog;
 using Mibemex.Dialog.DialogInfo;
 using Mibemex.Business.Reports.Reporting;
-using Mibemex.Business.CodeEntry.CodeEntryRoutines;
 
 namespace Mibemex.Business.Management
 {

@@ -1,7 +1,6 @@
 using Mibemex.DataAccess.Office;
 using Mibemex.DataAccess.Office.RiskElements;
 using Mibemex.DataAccess.Provided;
-using Mibemex.DataAccess.Office.CReference;
 using Mibemex.Dialog;
 using Mibemex.Dialog.DialogInfo;
 using System;

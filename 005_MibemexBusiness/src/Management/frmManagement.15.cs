@@ -8,13 +8,10 @@ using Mibemex.Dialog;
 using Mibemex.Dialog.DialogInfo;
 using Mibemex.DataAccess.Office;
 using System.Data.SqlClient;
-using static Mibemex.Business.Management.clsManagement;
-using Mibemex.Business.Menu;
 using Mibemex.DataAccess.Office.Office;
 using Mibemex.DataAccess.Office.User;
 using Mibemex.UIControls;
 using Mibemex.UIControls.Reports;
-using Mibemex.DataAccess.Office.Sex;
 using System.Timers;
 using Mibemex.DataAccess.Office.Specialties;
 

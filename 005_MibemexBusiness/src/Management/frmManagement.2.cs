@@ -10,14 +10,7 @@ using Mibemex.UIControls;
 using OfficeServer;
 using Mibemex.UIControls.Reports;
 using System.Data.SQLite;
-using Hunspell;
 using System.Xml.Linq;
-using Mibemex.DataAccess.Office.Staff_Members;
-using Mibemex.DataAccess.Office.Protocol_Bundles;
-using Mibemex.DataAccess.Office.Follow_Up_Protocols;
-using Mibemex.DataAccess.Office.Visit.Exams_Tests;
-using CyteRen.Business_Logic.Backup;
-using Mibemex.DataAccess.Office.Account;
 
 namespace Mibemex.Business.Management {
     public partial class frmManagement : Form, iReportable, iLockable {

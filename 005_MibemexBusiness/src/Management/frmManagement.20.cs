@@ -1,9 +1,6 @@
 using System;
 using System.Windows.Forms;
 using System.Drawing;
-using itl.Data.Entities;
-using Mibemex.Business.Entities;
-using Mibemex.BO.BO_Utilities;
 using Mibemex.UIControls.Reports;
 
 namespace Mibemex.Business.Management

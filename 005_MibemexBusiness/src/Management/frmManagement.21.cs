@@ -3,11 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
-using Mibemex.Business.CCD;
-using Mibemex.Data;
-using Mibemex.Data.Management;
 using Mibemex.Licensing;
-using Mibemex.Reflection;
 using Mibemex.UIControls;
 using Mibemex.UIControls.Reports;
 
@@ -387,6 +383,7 @@ namespace Mibemex.Business.Management
             this.pnlRiskElementMaintenance.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 100F));
             this.pnlRiskElementMaintenance.Size = new System.Drawing.Size(820, 676);
             this.pnlRiskElementMaintenance.TabIndex = 0;
+            this.pnlRiskElementMaintenance.VisibleChanged += new System.EventHandler(this.pnlRiskElementMaintenance_VisibleChanged);
             // 
             // lblRiskElementHeading
             // 

@@ -12,20 +12,13 @@ namespace Mibemex.Business.Management
     using Mibemex.DataAccess;
     using Mibemex.DataAccess.Office;
     using Mibemex.DataAccess.Office.Office;
-    using Mibemex.DataAccess.Office.Office.Prescribing;
     using Mibemex.DataAccess.Office.Patient;
-    using Mibemex.DataAccess.Office.Diagnosis;
     using Mibemex.DataAccess.Office.User;
-    using Mibemex.DataAccess.Reference;
     using DrugReference = Mibemex.DataAccess.Reference.DrugReference;
     using Mibemex.Dialog;
-    using Mibemex.Script.Preview;
     using Mibemex.Business.Reports.Reporting;
     using Mibemex.UIControls;
-    using Mibemex.UIControls.DBGrids;
-    using Mibemex.UIControls.DBGrids.Styles;
     using System.Timers;
-    using Mibemex.Utilities.Logging;
 
     public partial class frmManagement : Form, Mibemex.UIControls.Reports.iReportable, iLockable
     {

@@ -5,33 +5,12 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Mibemex.Dialog;
 using Mibemex.Dialog.DialogInfo;
-using Mibemex.DataAccess.Office.Revocation;
-using Mibemex.DataAccess.Office.LiabilityCarrier;
-using Mibemex.DataAccess.Office.ReferDr;
 using Mibemex.DataAccess.Office.Attending_Provider;
 using Mibemex.DataAccess.Office.Specialties;
-using Mibemex.DataAccess.Office.PayToProv;
-using Mibemex.DataAccess.Office.TimeSchedule;
-using Mibemex.DataAccess.Office.CoPay;
-using Mibemex.DataAccess.Office.CollectionCode;
-using Mibemex.DataAccess.Office.Miscellaneous;
 using Mibemex.UIControls;
 using Mibemex.UIControls.Reports;
 using Mibemex.DataAccess.Office;
-using Mibemex.Reports;
-using Mibemex.DataAccess.Office.CPTFees;
-using Mibemex.DataAccess.Office.Decimal;
-using Mibemex.DataAccess.Office.FeeToPerformTable;
-using Mibemex.DataAccess.Office.Rejections;
 using Mibemex.DataAccess.Office.User;
-using Window = Mibemex.UIControls.Window;
-using Mibemex.DataAccess.Office.Desks;
-using Mibemex.DataAccess.Office.Summary;
-using Mibemex.DataAccess.Office.TaxonomyCode;
-using Mibemex.DataAccess.Office.PrimaryTable;
-using Mibemex.DataAccess.Office.PaymentCode;
-using Mibemex.DataAccess.Office.EMCode;
-using Mibemex.DataAccess.Office.Claims638;
 using Mibemex.DataAccess.Office.FeeSchedules;
 
 namespace Mibemex.Business.Management
@@ -568,7 +547,6 @@ namespace Mibemex.Business.Management
 
         #region CONTROLS
 
-        private System.Windows.Forms.TabPage Attending_Provider;
 
 
         #endregion
@@ -579,7 +557,6 @@ namespace Mibemex.Business.Management
 
         #region CONTROLS
 
-        private System.Windows.Forms.TabPage Specialty;
 
 
         #endregion
@@ -587,12 +564,9 @@ namespace Mibemex.Business.Management
         #endregion
 
         #region "PROPERTIES"
-        public DataAccess.Office.Office.clsOfficesData SelectedOffice { set; get; }
-        public iLoginUser SelectedUser { set; get; }
         #endregion
 
         #region "MEMBERS"
-        public clsLoadingImage cls_LoadingImage;
         #endregion
     }
 }

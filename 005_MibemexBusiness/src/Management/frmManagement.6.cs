@@ -3,7 +3,6 @@ using Mibemex.DataAccess.Office.Attending_Provider;
 using Mibemex.DataAccess.Office.Specialties;
 using Mibemex.DataAccess.Office.User;
 using Mibemex.DataAccess.Office;
-using Mibemex.DataAccess.Patient.Visit;
 using Mibemex.Dialog;
 using Mibemex.Dialog.DialogInfo;
 using Mibemex.UIControls.Reports;
@@ -20,7 +19,6 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using Mibemex.DataAccess.Office.FeeSchedules;
-using Mibemex.DataAccess.Office.Exam_Types;
 using Mibemex.DataAccess.Provided;
 using Mibemex.DataAccess.Provided.ExamTypes;
 
@@ -568,25 +566,6 @@ namespace Mibemex.Business.Management
                 // The value is wrapped in % so it matches anywhere in the field.
                 dt.DefaultView.RowFilter = "[" + field + "] LIKE '%" + EscapeLikeValue(value.Trim()) + "%'";
             }
-        }
-
-        private static string EscapeLikeValue(string value)
-        {
-            StringBuilder sb = new StringBuilder();
-            foreach (char ch in value)
-            {
-                // In DataColumn filter expressions, * and % are wildcards and brackets are
-                // special, so each is wrapped in brackets to match literally. Single quotes are
-                // doubled to stay inside the string literal. For example, "50%" becomes "50[%]"
-                // and "O'Brien" becomes "O''Brien".
-                if (ch == '*' || ch == '%' || ch == '[' || ch == ']')
-                    sb.Append('[').Append(ch).Append(']');
-                else if (ch == '\'')
-                    sb.Append("''");
-                else
-                    sb.Append(ch);
-            }
-            return sb.ToString();
         }
 
         private void SearchAttending()

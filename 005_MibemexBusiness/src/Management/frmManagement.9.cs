@@ -1,15 +1,11 @@
-using Mibemex.BL;
 using Mibemex.Business.Reports.Reporting;
 using Mibemex.DataAccess.Office;
-using Mibemex.DataAccess.Office.Communication;
 using Mibemex.DataAccess.Office.FeeSchedules;
 using Mibemex.DataAccess.Office.Office;
 using Mibemex.DataAccess.Office.Residents;
-using Mibemex.DataAccess.Office.Role;
 using Mibemex.DataAccess.Office.User;
 using Mibemex.Dialog;
 using Mibemex.Dialog.DialogInfo;
-using Mibemex.Global;
 using Mibemex.UIControls;
 using Mibemex.UIControls.Reports;
 using System;
@@ -18,9 +14,6 @@ using System.Data;
 using System.Linq;
 using System.Timers;
 using System.Windows.Forms;
-using static Mibemex.Business.Administrator.frmAdmin;
-using static Mibemex.Business.Management.frmManagement;
-using static Mibemex.Global.MibemexVariables;
 
 namespace Mibemex.Business.Management
 {

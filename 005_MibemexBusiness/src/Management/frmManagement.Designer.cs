@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using Mibemex.UIControls.UI;
 
 namespace Mibemex.Business.Management
 {

@@ -5,18 +5,9 @@ using System.Windows.Forms;
 using Mibemex.Dialog;
 using Mibemex.Dialog.DialogInfo;
 using Mibemex.DataAccess;
-using Mibemex.DataAccess.Clinician;
 using Mibemex.DataAccess.Office;
 using Mibemex.DataAccess.Office.NoteMacros;
-using Mibemex.UIControls.Library;
 using Mibemex.DataAccess.Office.Office;
-using Mibemex.DataAccess.Diagnosis.DifferentialDiagnosisCode;
-using Mibemex.DataAccess.Diagnosis.DifferentialDiagnosisOrder;
-using Mibemex.DataAccess.Diagnosis.ExtendedDifferentialDiagnosis;
-using Mibemex.DataAccess.Diagnosis.FinalDiagnosis;
-using Mibemex.DataAccess.Billing.Exclusive.Shared;
-using Mibemex.DataAccess.Billing.Shared;
-using Mibemex.DataAccess.Enums;
 
 namespace Mibemex.Business.Management
 {

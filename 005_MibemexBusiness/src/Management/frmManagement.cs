@@ -158,7 +158,6 @@ namespace Mibemex.Business.Management
 
         #region Controls
 
-        private IContainer components;
         private TabControl tabcManagement;
         private TabPage Attending_Provider;
         private TabPage Requesting_Provider;

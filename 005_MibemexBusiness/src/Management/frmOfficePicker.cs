@@ -1,16 +1,12 @@
-using Mibemex.DataAccess.EntityFramework;
 using Mibemex.DataAccess.Office.Office;
 using Mibemex.DataAccess.Office.User;
 using Mibemex.UIControls;
-using Mibemex.UIControls.Authentication;
-using Proximity;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 
 
-using static Mibemex.UIControls.HelperFunctions;
 
 namespace Mibemex.Business.Management
 {
