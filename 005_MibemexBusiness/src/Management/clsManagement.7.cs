@@ -71,7 +71,7 @@ namespace Mibemex.Business.Management
 				Console.WriteLine(ex.InnerException);
 				frmError obj = new frmError(new DialogInfo
 				{
-					DlgButtons = DialogButtons.Ok,
+					DlgButtons = DialogButtons.OK,
 					DlgType = DialogType.Error,
 					DlgTitle = "Error Loading Specialties",
 					DlgReason = "Unable to display Specialties.",
@@ -116,7 +116,7 @@ namespace Mibemex.Business.Management
 			{
 				frmError obj = new frmError(new DialogInfo
 				{
-					DlgButtons = DialogButtons.Ok,
+					DlgButtons = DialogButtons.OK,
 					DlgType = DialogType.Error,
 					DlgTitle = "Error Deleting Specialty",
 					DlgReason = "The Specialty was not deleted.",
@@ -193,7 +193,7 @@ namespace Mibemex.Business.Management
 				affectedIDs = null;
 				frmError obj = new frmError(new DialogInfo
 				{
-					DlgButtons = DialogButtons.Ok,
+					DlgButtons = DialogButtons.OK,
 					DlgType = DialogType.Error,
 					DlgTitle = "Error Saving Payor",
 					DlgReason = "The Payor did not save or update.",
@@ -316,7 +316,7 @@ namespace Mibemex.Business.Management
 				affectedIDs = null;
 				frmError errorForm = new frmError(new DialogInfo
 				{
-					DlgButtons = DialogButtons.Ok,
+					DlgButtons = DialogButtons.OK,
 					DlgType = DialogType.Error,
 					DlgTitle = "Error Saving Payors",
 					DlgReason = "The Payors did not update.",
@@ -420,7 +420,7 @@ namespace Mibemex.Business.Management
 				Console.WriteLine(ex.InnerException);
 				frmError obj = new frmError(new DialogInfo
 				{
-					DlgButtons = DialogButtons.Ok,
+					DlgButtons = DialogButtons.OK,
 					DlgType = DialogType.Error,
 					DlgTitle = "Error Loading Payors",
 					DlgReason = "Unable to display Payors.",
@@ -533,7 +533,7 @@ namespace Mibemex.Business.Management
 			{
 				frmError obj = new frmError(new DialogInfo
 				{
-					DlgButtons = DialogButtons.Ok,
+					DlgButtons = DialogButtons.OK,
 					DlgType = DialogType.Error,
 					DlgTitle = "Error Deleting Payor",
 					DlgReason = "The Payor was not deleted.",

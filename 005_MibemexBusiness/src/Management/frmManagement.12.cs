@@ -134,7 +134,7 @@ namespace Mibemex.Business.Management
 									DlgTitle = "Import Note Macro(s)",
 									DlgReason = "Note Macro [" + macroName + "] Exists",
 									DlgMessage = "Would you like to overwrite the existing Note Macro?",
-									DlgType = DialogType.QUESTION,
+									DlgType = DialogType.Question,
 								};
 
 								cls_LoadingImage.CloseWorkingImage();
@@ -327,7 +327,7 @@ namespace Mibemex.Business.Management
 							DlgTitle = messages.Item1,
 							DlgReason = messages.Item2,
 							DlgMessage = "",
-							DlgType = DialogType.ERROR,
+							DlgType = DialogType.Error,
 						};
 
 						cls_LoadingImage.CloseWorkingImage();
@@ -340,7 +340,7 @@ namespace Mibemex.Business.Management
 						{
 							DlgTitle = "No Note Macros Imported",
 							DlgReason = (!skipOverwriteAll && !cancelOverwriteAll) ? "The file you attempted to import from has no Note Macros." : "There are no Note Macros to import that don't already exist in the current office.",
-							DlgType = DialogType.QUESTION,
+							DlgType = DialogType.Question,
 						};
 
 						cls_LoadingImage.CloseWorkingImage();
@@ -361,7 +361,7 @@ namespace Mibemex.Business.Management
 							DlgTitle = "Importing Note Macro(s)",
 							DlgReason = "Importing Note Macro(s) Completed.",
 							DlgMessage = "",
-							DlgType = DialogType.QUESTION
+							DlgType = DialogType.Question
 						};
 
 						cls_LoadingImage.CloseWorkingImage();
@@ -389,7 +389,7 @@ namespace Mibemex.Business.Management
 							}
 
 							dialogInfo.DlgReason += Environment.NewLine + "Point values should be a whole number between 0 and 100";
-							dialogInfo.DlgType = DialogType.QUESTION;
+							dialogInfo.DlgType = DialogType.Question;
 
 							cls_LoadingImage.CloseWorkingImage();
 							dialogResult = new frmError(dialogInfo).ShowDialog(this);
@@ -415,7 +415,7 @@ namespace Mibemex.Business.Management
 					DlgTitle = "Error Importing Note Macro(s)",
 					DlgReason = "There was problem with the contents of the import file.",
 					DlgMessage = importException.Message,
-					DlgType = DialogType.ERROR
+					DlgType = DialogType.Error
 				});
 				customerSiteCodeMessageDialog.e = importException;
 				cls_LoadingImage.CloseWorkingImage();
@@ -430,7 +430,7 @@ namespace Mibemex.Business.Management
 					DlgTitle = "Error Importing Note Macro(s)",
 					DlgReason = "The Note Macro(s) did not Import.",
 					DlgMessage = "Please check your read/write permission to the file and that it is not open in any other program.",
-					DlgType = DialogType.ERROR
+					DlgType = DialogType.Error
 				});
 				customerSiteCodeMessageDialog.e = ex;
 				cls_LoadingImage.CloseWorkingImage();
@@ -445,7 +445,7 @@ namespace Mibemex.Business.Management
 					DlgTitle = "Error Importing Note Macro(s)",
 					DlgReason = "The Note Macro(s) did not Import.",
 					DlgMessage = "Please check your read/write permissions or your network connection.",
-					DlgType = DialogType.ERROR
+					DlgType = DialogType.Error
 				});
 				customerSiteCodeMessageDialog.e = e1;
 				cls_LoadingImage.CloseWorkingImage();
@@ -548,7 +548,7 @@ namespace Mibemex.Business.Management
                     DlgButtons = DialogButtons.YesNo,
                     DlgTitle = String.Format("Delete {0} Risk Element{1}?", rowCount, rowCount > 1 ? "s" : ""),
                     DlgMessage = "Are you sure you want to delete the selected risk element(s)?",
-                    DlgType = DialogType.WARNING,
+                    DlgType = DialogType.Warning,
                 });
 
                 if (_frmError.ShowDialog(this) == DialogResult.Yes)
@@ -647,7 +647,7 @@ namespace Mibemex.Business.Management
                             DlgTitle = "Send Risk Element(s)",
                             DlgReason = "Send Risk Element(s)",
                             DlgMessage = "Would you like to send only the selected Risk Element(s)?",
-                            DlgType = DialogType.QUESTION,
+                            DlgType = DialogType.Question,
                         });
 
                         dialogResult = _frmError.ShowDialog(this);
@@ -726,7 +726,7 @@ namespace Mibemex.Business.Management
                                                     DlgTitle = "Send Risk Element(s)",
                                                     DlgReason = "Risk Element [" + _RiskElement.RiskDescription + "] Exists",
                                                     DlgMessage = "Would you like to overwrite the existing Risk Element?",
-                                                    DlgType = DialogType.QUESTION,
+                                                    DlgType = DialogType.Question,
                                                 });
 
                                                 cls_LoadingImage.CloseWorkingImage();
@@ -811,7 +811,7 @@ namespace Mibemex.Business.Management
                                 DlgTitle = "Sending Risk Element(s)",
                                 DlgReason = "Sending Risk Element(s) Completed.",
                                 DlgMessage = "",
-                                DlgType = DialogType.QUESTION
+                                DlgType = DialogType.Question
                             });
 
                             cls_LoadingImage.CloseWorkingImage();
@@ -834,7 +834,7 @@ namespace Mibemex.Business.Management
                     DlgTitle = "Error Sending Risk Element(s)",
                     DlgReason = "The Risk Element(s) did not Send.",
                     DlgMessage = "Please check your read/write permissions or your network connection.",
-                    DlgType = DialogType.ERROR
+                    DlgType = DialogType.Error
                 });
                 _frmError.e = ex;
                 cls_LoadingImage.CloseWorkingImage();

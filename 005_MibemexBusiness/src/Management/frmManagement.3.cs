@@ -112,7 +112,7 @@ namespace Mibemex.Business.Management
                                             dialogInfo.DlgTitle = "Copy Patient(s)";
                                             dialogInfo.DlgReason = "Patient [" + source.PatientID + "] Exists";
                                             dialogInfo.DlgMessage = "Would you like to overwrite the existing Patient?";
-                                            dialogInfo.DlgType = DialogType.INFO;
+                                            dialogInfo.DlgType = DialogType.Information;
                                             frmError frmError = new frmError(dialogInfo);
 
                                             cls_LoadingImage.CloseWorkingImage();
@@ -240,7 +240,7 @@ namespace Mibemex.Business.Management
                                 dialogInfo.DlgReason = "There are no Patients to copy that don't already exist in the current office.";
                             }
 
-                            dialogInfo.DlgType = DialogType.INFO;
+                            dialogInfo.DlgType = DialogType.Information;
                             frmError errorDialog = new frmError(dialogInfo);
                             cls_LoadingImage.CloseWorkingImage();
                             DialogResult dlgResult = errorDialog.ShowDialog(this);
@@ -257,7 +257,7 @@ namespace Mibemex.Business.Management
                             dialogInfo.DlgTitle = "Copying Patient(s)";
                             dialogInfo.DlgReason = "Copying Patient(s) Completed.";
                             dialogInfo.DlgMessage = "";
-                            dialogInfo.DlgType = DialogType.INFO;
+                            dialogInfo.DlgType = DialogType.Information;
                             frmError errorDialog = new frmError(dialogInfo);
                             cls_LoadingImage.CloseWorkingImage();
                             DialogResult dlgResult = errorDialog.ShowDialog(this);
@@ -292,7 +292,7 @@ namespace Mibemex.Business.Management
                             DlgTitle = "Error Copying Patient(s)",
                             DlgReason = "The Patient(s) did not Copy.",
                             DlgMessage = "Please check your read/write permissions or your network connection.",
-                            DlgType = DialogType.ERROR
+                            DlgType = DialogType.Error
 
                         }
                     ) { e = e };
@@ -471,7 +471,7 @@ namespace Mibemex.Business.Management
                             dialogInfo.DlgTitle = "Import Patient(s)";
                             dialogInfo.DlgReason = "Patient [" + patientID + "] Exists";
                             dialogInfo.DlgMessage = "Would you like to overwrite the existing Patient?";
-                            dialogInfo.DlgType = DialogType.INFO;
+                            dialogInfo.DlgType = DialogType.Information;
                             frmError frmError = new frmError(dialogInfo);
 
                             cls_LoadingImage.CloseWorkingImage();
@@ -605,7 +605,7 @@ namespace Mibemex.Business.Management
                         dialogInfo.DlgTitle = messageInfo.Item1;
                         dialogInfo.DlgReason = messageInfo.Item2;
                         dialogInfo.DlgMessage = "";
-                        dialogInfo.DlgType = DialogType.ERROR;
+                        dialogInfo.DlgType = DialogType.Error;
                         frmError frmError = new frmError(dialogInfo);
                         cls_LoadingImage.CloseWorkingImage();
 
@@ -629,7 +629,7 @@ namespace Mibemex.Business.Management
                             dialogInfo.DlgReason = "There are no Patients to import that don't already exist in the current office.";
                         }
 
-                        dialogInfo.DlgType = DialogType.INFO;
+                        dialogInfo.DlgType = DialogType.Information;
                         frmError frmError = new frmError(dialogInfo);
                         cls_LoadingImage.CloseWorkingImage();
 
@@ -650,7 +650,7 @@ namespace Mibemex.Business.Management
                         dialogInfo.DlgTitle = "Importing Patient(s)";
                         dialogInfo.DlgReason = "Importing Patient(s) Completed.";
                         dialogInfo.DlgMessage = "";
-                        dialogInfo.DlgType = DialogType.INFO;
+                        dialogInfo.DlgType = DialogType.Information;
                         frmError frmError = new frmError(dialogInfo);
 
                         cls_LoadingImage.CloseWorkingImage();
@@ -686,7 +686,7 @@ namespace Mibemex.Business.Management
                         DlgTitle = "Error Importing Patient(s)",
                         DlgReason = "There was problem with the contents of the import file.",
                         DlgMessage = match.Message,
-                        DlgType = DialogType.ERROR
+                        DlgType = DialogType.Error
 
                     }
                 ) { e = match };
@@ -712,7 +712,7 @@ namespace Mibemex.Business.Management
                             DlgTitle = "Error Importing Patient(s)",
                             DlgReason = "The Patient(s) did not Import.",
                             DlgMessage = "Please check that the file is not open in any other programs.",
-                            DlgType = DialogType.ERROR
+                            DlgType = DialogType.Error
 
                         }
                     ) { e = s };
@@ -739,7 +739,7 @@ namespace Mibemex.Business.Management
                             DlgTitle = "Error Importing Patient(s)",
                             DlgReason = "The Patient(s) did not Import.",
                             DlgMessage = "Please check your read/write permissions or your network connection.",
-                            DlgType = DialogType.ERROR
+                            DlgType = DialogType.Error
 
                         }
                     ) { e = e };

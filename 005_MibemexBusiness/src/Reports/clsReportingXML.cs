@@ -2,7 +2,6 @@ namespace Mibemex.Business.Reports
 {
     using Mibemex;
     using ReportsGenerator.DataLoading;
-    using ReportsGenerator.Reports;
     using System;
     using System.Collections;
     using System.Drawing;
@@ -232,7 +231,7 @@ namespace Mibemex.Business.Reports
             catch (Exception ex)
             {
                 DialogInfo d = new DialogInfo();
-                d.DlgButtons = DialogButtons.Ok;
+                d.DlgButtons = DialogButtons.OK;
                 d.DlgTitle = "Error Saving Report Layout";
                 d.DlgReason = "The Report Layout did not save.";
                 // Shows the inner error's text only when the outer message points to an inner
