@@ -18,7 +18,6 @@ using Mibemex.Dialog;
 using Mibemex.Dialog.DialogInfo;
 using Mibemex.DataAccess.Office.Attending_Provider;
 using Mibemex.DataAccess.Office.ProvidersRequesting;
-using DateRange = Mibemex.DataAccess.Office.Reports.DateRange;
 using System.Diagnostics;
 
 namespace Mibemex.Business.Management

@@ -38,7 +38,7 @@ namespace Mibemex.Business.Management
                     if (sfd.FileName != "") {
                         using (Stream fs = sfd.OpenFile()) {
                             using (StreamWriter sw = new StreamWriter(fs)) {
-                                sw.WriteLine("Macro Type,Macro Name,Contents,Points,Archive");
+                                sw.WriteLine("Macro Type,Macro Name,Macro Contents,Macro Points,Archive");
                                 foreach (clsNoteMacrosData s_Macro in lbx_Macros.Items) {
                                     // The macro is cloned so that escaping the name and contents
                                     // changes only the copy. The item bound to the list box stays

@@ -4,13 +4,10 @@ using Mibemex.UIControls;
 using Mibemex.Business.Properties;
 using Microsoft.Office.Interop.Word;
 using Mibemex.UIControls.Reports;
-using System.Collections.Async;
 using System.Data.OleDb;
 using System.Security.Cryptography;
-using System.Collections.Async.Extensions;
 
 using Microsoft.Win32;
-using System.Web.Services.Description;
 using System.Data.Entity;
 using System.Runtime.Remoting.Messaging;
 

@@ -14,7 +14,6 @@ namespace Mibemex.Business.Management
     using Mibemex.DataAccess.Office.Office;
     using Mibemex.DataAccess.Office.Patient;
     using Mibemex.DataAccess.Office.User;
-    using DrugReference = Mibemex.DataAccess.Reference.DrugReference;
     using Mibemex.Dialog;
     using Mibemex.Business.Reports.Reporting;
     using Mibemex.UIControls;
