@@ -152,13 +152,13 @@ namespace Mibemex.Business.Management
                 cboAttendingProviderDefaultExam.SelectedItem = examType;
                 cboAttendingProviderDefaultExam.DropDownStyle = ComboBoxStyle.DropDownList;
 
-                List<clsExamTypesData> examTypeData = (List<clsExamTypesData>)cboAttendingProviderDefaultExam.DataSource;
-                if (examTypeData != null) {
-                    clsExamTypesData removeThis = examTypeData.Where(o => o.ExamType == doNotUpdateText).FirstOrDefault();
+                List<clsExamTypesData> examTypeData_ = (List<clsExamTypesData>)cboAttendingProviderDefaultExam.DataSource;
+                if (examTypeData_ != null) {
+                    clsExamTypesData removeThis = examTypeData_.Where(o => o.ExamType == doNotUpdateText).FirstOrDefault();
                     if (removeThis != null) {
-                        examTypeData.Remove(removeThis);
-                        cboAttendingProviderDefaultExam.DataSource = examTypeData;
-                        (cboAttendingProviderDefaultExam.BindingContext[examTypeData] as CurrencyManager).Refresh();
+                        examTypeData_.Remove(removeThis);
+                        cboAttendingProviderDefaultExam.DataSource = examTypeData_;
+                        (cboAttendingProviderDefaultExam.BindingContext[examTypeData_] as CurrencyManager).Refresh();
                     }
                 }
 

@@ -74,7 +74,7 @@ namespace Mibemex.Business.Management
                             // Reassigning the DataSource and refreshing the binding makes the
                             // combo show the item added to the same list.
                             cboRequestingProviderSpecialty.DataSource = Specialties;
-                            cboRequestingProviderSpecialty.BindingContext[Specialties].Refresh();
+                            (cboRequestingProviderSpecialty.BindingContext[Specialties] as CurrencyManager).Refresh();
                         }
                         // Index 0 is the placeholder, so with several rows selected the specialty
                         // defaults to leaving each row unchanged.
@@ -112,7 +112,7 @@ namespace Mibemex.Business.Management
                         {
                             Specialties.Remove(doNotUpdateSpecialty);
                             cboRequestingProviderSpecialty.DataSource = Specialties;
-                            cboRequestingProviderSpecialty.BindingContext[Specialties].Refresh();
+                            (cboRequestingProviderSpecialty.BindingContext[Specialties] as CurrencyManager).Refresh();
                         }
                     }
                     Boolean Archive = DataConversion.ToBoolean(RequestingProviderRow.Cells["Archived"].Value);

@@ -513,7 +513,7 @@ namespace Mibemex.Business.Management
         private void bttnPrintResident_Click(object sender, EventArgs e)
         {
             string type = "Resident";
-            DataTable printData = makeXML(grdResident, type);
+            string printData = makeXML(grdResident, type);
             using (frmReportOptionsMin options = new frmReportOptionsMin(printData, type, this, null, false))
             {
                 if (!options.IsDisposed)
