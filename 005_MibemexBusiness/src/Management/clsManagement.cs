@@ -150,7 +150,7 @@ namespace Mibemex.Business.Management
             foreach (string _OfficeID in _OfficeIDs)
             {
                 var xDocOld = objPayorsXfrDataSrc.GetPayors(_OfficeID);
-                lstCopiedSchedIDs = feeScheds.GetMatchingFeeSchedules(_OfficeID, cur_OfficeID, "Payors");
+                lstCopiedSchedIDs = feeScheds.GetMatchingFeeSchedules(_OfficeID, cur_OfficeID, "Payors", null);
                 List<clsPayorsData> oNewPayors = new List<clsPayorsData>();
                 HashSet<string> donePayors = new HashSet<string>();
 
@@ -588,7 +588,7 @@ namespace Mibemex.Business.Management
             DataGridView grdPatients = (DataGridView)ht_Controls["grdPatients"];
             try
             {
-                Patient objPatientXfrDataSrc = new Patient();
+                DataAccess.Office.Patient.Patient objPatientXfrDataSrc = new DataAccess.Office.Patient.Patient();
                 var PList = objPatientXfrDataSrc.GetPatients(MibemexVariables.GetData<string>("OfficeID"));
                 if (PList != null)
                 {
@@ -707,7 +707,7 @@ namespace Mibemex.Business.Management
         {
             try
             {
-                Patient objPatientXfrDataSrc = new Patient();
+                DataAccess.Office.Patient.Patient objPatientXfrDataSrc = new DataAccess.Office.Patient.Patient();
                 AuditTrail objAuditTrailCmnDataSrc = new AuditTrail();
                 XDocument xdocAffectedIDs = XDocument.Parse("<table />");
                 objAuditTrailCmnDataSrc.getAffectedIDs(PatientRow.Cells["Data"].Value, 2, ref xdocAffectedIDs);

@@ -297,7 +297,7 @@ namespace Mibemex.Business.Management
                     // The same xdoc is passed by ref on every loop pass, so the IDs gathered for
                     // earlier macros build up in it. Each LogManagement call receives everything
                     // gathered so far.
-                    dt_AuditTrail.getAffectedIDs(s_Macro, (int)AuditElement.NoteMacro, ref xdoc);
+                    dt_AuditTrail.getAffectedIDs(s_Macro, (int)LogArea.NoteMacro, ref xdoc);
 
                     // Each macro is deleted before its log entry is written. If the delete throws,
                     // the later selected macros are neither deleted nor logged.
@@ -472,13 +472,13 @@ namespace Mibemex.Business.Management
             {
                 var dt_AuditTrail = new AuditTrail();
                 var xdoc = XDocument.Parse("<table />");
-                dt_AuditTrail.getAffectedIDs(NMData, (int)AuditElement.NoteMacro, ref xdoc);
+                dt_AuditTrail.getAffectedIDs(NMData, (int)LogArea.NoteMacro, ref xdoc);
 
                 // Update Note Macro
                 LogManagement(NMData, "Note Macro", xdoc);
                 // Changes are worked out from OriginalData and NMData before the update is
                 // written.
-                getChanges(OriginalData, NMData, (int)AuditElement.NoteMacro);
+                getChanges(OriginalData, NMData, (int)LogArea.NoteMacro);
                 os_NoteMacros.UpdateNoteMacro(NMData);
 
                 SaveMangementLog(this.SelectedUser, SaveState: "Edited", RecordType: "Note Macro");

@@ -513,7 +513,7 @@ namespace Mibemex.Business.Management
                                     return;
                                 }
                                 clsFeeScheduleWithoutXMLData selectedFS = (clsFeeScheduleWithoutXMLData)cboFeeSchedule.SelectedItem;
-                                FeeSchedules fs = new FeeSchedules();
+                                DataAccess.Office.FeeSchedules.FeeSchedules fs = new DataAccess.Office.FeeSchedules.FeeSchedules();
                                 var newFeeScheduleID = fs.GetFeeScheduleID(id, selectedFS.FeeScheduleName);
                                 var sentToFeeSchedule = fs.GetFeeSchedule(newFeeScheduleID);
                                 if (sentToFeeSchedule != null)
@@ -565,7 +565,7 @@ namespace Mibemex.Business.Management
                                     selectedFS.OfficeID = id;
                                     selectedFS.FeeScheduleID = temp;
                                     selectedFS.Revision = 0;
-                                    selectedFS.RevisionDate = AuditTrail.GetTimeStamp(false);
+                                    selectedFS.RevisionDate = DataAccess.Office.Audit_Trail.AuditTrail.GetTimeStamp(false);
                                     clsManagement.LogManagement(selectedFS, "Fee Schedule");
                                 }
                                 // Each office is saved in its own context. A failure in a later
@@ -635,7 +635,7 @@ namespace Mibemex.Business.Management
                         clsOffice cOffice = new clsOffice();
                         bool retry = false;
                         bool skip = false;
-                        FeeSchedules fs = new FeeSchedules();
+                        DataAccess.Office.FeeSchedules.FeeSchedules fs = new DataAccess.Office.FeeSchedules.FeeSchedules();
                         // Names are compared after trimming, across all chosen offices. The first
                         // office that has a given name wins, and later offices' schedules with
                         // that name are ignored. Blank names are added to the set, then skipped.
@@ -730,7 +730,7 @@ namespace Mibemex.Business.Management
                                                 feeSchedule.OfficeID = myOfficeID;
                                                 feeSchedule.FeeScheduleID = temp;
                                                 feeSchedule.Revision = 0;
-                                                feeSchedule.RevisionDate = AuditTrail.GetTimeStamp(false);
+                                                feeSchedule.RevisionDate = DataAccess.Office.Audit_Trail.AuditTrail.GetTimeStamp(false);
                                                 copiedFSCount++;
                                                 clsManagement.LogManagement(feeSchedule, "Fee Schedule");
                                             }

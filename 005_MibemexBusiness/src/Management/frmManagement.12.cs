@@ -94,7 +94,7 @@ namespace Mibemex.Business.Management
 					// given name wins.
 					HashSet<string> processedMacroNames = new HashSet<string>();
 
-					NoteMacros noteMacrosManager = new NoteMacros();
+					DataAccess.Office.NoteMacros.NoteMacros noteMacrosManager = new DataAccess.Office.NoteMacros.NoteMacros();
 					// The existing macros are loaded once, before the loop. Macros added during
 					// this import are not in this list, and duplicates among them are caught only
 					// by processedMacroNames.

@@ -83,7 +83,7 @@ namespace Mibemex.Business.Management
                                         //An Existing Risk Element Exists, inform user
                                         if (target_RiskElements != null && !b_RetryAll && !b_AbortAll)
                                         {
-                                            DialogInfo.DialogInfo dlgInfo = new DialogInfo.DialogInfo();
+                                            DialogInfo dlgInfo = new DialogInfo();
                                             dlgInfo.DlgButtons = DialogButtons.YesRetryNoAbortCancel;
                                             dlgInfo.DlgTitle = "Copy Risk Element(s)";
                                             dlgInfo.DlgReason = "Risk Element [" + source_RiskElements.RiskDescription + "] Exists";
@@ -175,7 +175,7 @@ namespace Mibemex.Business.Management
                         // "the user declined every overwrite".
                         if (iCopied == 0)
                         {
-                            DialogInfo.DialogInfo dlgInfo = new DialogInfo.DialogInfo();
+                            DialogInfo dlgInfo = new DialogInfo();
                             dlgInfo.DlgTitle = "No Risk Elements Copied";
                             if (!b_AbortAll && !b_IgnoreAll)
                             {
@@ -199,7 +199,7 @@ namespace Mibemex.Business.Management
                             // copied entries.
                             LoadData();
 
-                            DialogInfo.DialogInfo dlgInfo = new DialogInfo.DialogInfo();
+                            DialogInfo dlgInfo = new DialogInfo();
                             dlgInfo.DlgButtons = DialogButtons.OK;
                             dlgInfo.DlgTitle = "Copying Risk Element(s)";
                             dlgInfo.DlgReason = "Copying Risk Element(s) Completed.";
@@ -234,7 +234,7 @@ namespace Mibemex.Business.Management
                 // Drops log entries queued by LogManagement so they are not saved later with an
                 // unrelated change.
                 clsManagement.ClearManagementLog();
-                Dialog.frmError frmError = new Dialog.frmError(new DialogInfo.DialogInfo()
+                Dialog.frmError frmError = new Dialog.frmError(new DialogInfo()
                 {
                     DlgButtons = DialogButtons.OK,
                     DlgTitle = "Error Copying Risk Element(s)",
@@ -286,7 +286,7 @@ namespace Mibemex.Business.Management
                 }
                 if (missingColumns.Count > 0)
                 {
-                    DialogInfo.DialogInfo dlgInfo = new DialogInfo.DialogInfo();
+                    DialogInfo dlgInfo = new DialogInfo();
                     dlgInfo.DlgButtons = DialogButtons.OK;
                     dlgInfo.DlgTitle = "Error Importing Risk Element(s)";
                     dlgInfo.DlgReason = "The import file was missing information.";
@@ -390,7 +390,7 @@ namespace Mibemex.Business.Management
                         // names still import.
                         if (res_cls_RiskElements != null && !b_RetryAll && !b_AbortAll && !riskElementAdded.Contains(riskElementRecord))
                         {
-                            DialogInfo.DialogInfo dlgInfo = new DialogInfo.DialogInfo();
+                            DialogInfo dlgInfo = new DialogInfo();
                             dlgInfo.DlgButtons = DialogButtons.YesRetryNoAbortCancel;
                             dlgInfo.DlgTitle = "Import Risk Element(s)";
                             dlgInfo.DlgReason = "Risk Element [" + importRiskElements + "] Exists";
@@ -516,7 +516,7 @@ namespace Mibemex.Business.Management
 
                         var errorMessages = GetInvalidImportFieldMessage("Risk Element", "Risk Elements", manyElements, errorImportParameters);
 
-                        DialogInfo.DialogInfo dlgErrorInfo = new DialogInfo.DialogInfo();
+                        DialogInfo dlgErrorInfo = new DialogInfo();
                         dlgErrorInfo.DlgButtons = DialogButtons.OK;
                         dlgErrorInfo.DlgTitle = errorMessages.Item1;
                         dlgErrorInfo.DlgReason = errorMessages.Item2;
@@ -531,7 +531,7 @@ namespace Mibemex.Business.Management
                     // declined at least one overwrite.
                     if (iImported == 0)
                     {
-                        var dlgInfo = new DialogInfo.DialogInfo();
+                        var dlgInfo = new DialogInfo();
                         dlgInfo.DlgTitle = "No Risk Elements Imported";
                         if (!b_AbortAll && !b_IgnoreAll)
                         {
@@ -557,7 +557,7 @@ namespace Mibemex.Business.Management
 
                         LoadData();
 
-                        DialogInfo.DialogInfo dlgInfo = new DialogInfo.DialogInfo();
+                        DialogInfo dlgInfo = new DialogInfo();
                         dlgInfo.DlgButtons = DialogButtons.OK;
                         dlgInfo.DlgTitle = "Importing Risk Element(s)";
                         dlgInfo.DlgReason = "Importing Risk Element(s) Completed.";
@@ -584,7 +584,7 @@ namespace Mibemex.Business.Management
             catch (ImportException ex)
             {
                 clsManagement.ClearManagementLog();
-                Dialog.frmError frmError = new Dialog.frmError(new DialogInfo.DialogInfo()
+                Dialog.frmError frmError = new Dialog.frmError(new DialogInfo()
                 {
                     DlgButtons = DialogButtons.OK,
                     DlgTitle = "Error Importing Risk Element(s)",
@@ -600,7 +600,7 @@ namespace Mibemex.Business.Management
             catch (SystemException ex)
             {
                 clsManagement.ClearManagementLog();
-                Dialog.frmError frmError = new Dialog.frmError(new DialogInfo.DialogInfo()
+                Dialog.frmError frmError = new Dialog.frmError(new DialogInfo()
                 {
                     DlgButtons = DialogButtons.OK,
                     DlgTitle = "Error Importing Risk Element(s)",
@@ -616,7 +616,7 @@ namespace Mibemex.Business.Management
             catch (Exception ex)
             {
                 clsManagement.ClearManagementLog();
-                Dialog.frmError frmError = new Dialog.frmError(new DialogInfo.DialogInfo()
+                Dialog.frmError frmError = new Dialog.frmError(new DialogInfo()
                 {
                     DlgButtons = DialogButtons.OK,
                     DlgTitle = "Error Importing Risk Element(s)",
@@ -667,7 +667,7 @@ namespace Mibemex.Business.Management
             int iSelected = grdModifiers.SelectedRows.Count;
             if (iSelected <= 0) { return; }
 
-            Dialog.frmError frmError = new Dialog.frmError(new DialogInfo.DialogInfo()
+            Dialog.frmError frmError = new Dialog.frmError(new DialogInfo()
             {
                 DlgButtons = DialogButtons.YesNo,
                 DlgTitle = string.Format("Delete {0} Modifier{1}?", iSelected, (iSelected > 1 ? "s" : "")),

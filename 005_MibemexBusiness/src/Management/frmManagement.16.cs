@@ -119,7 +119,7 @@ namespace Mibemex.Business.Management
 						string payorName = dr["Payor"].ToString();
 						if (payorName != null && payorName.Length > PayorNameIndex) { payorLengthToBig++; continue; }
 
-						Payors cls_Payors = new Payors();
+						DataAccess.Office.Payors.Payors cls_Payors = new DataAccess.Office.Payors.Payors();
 						clsPayorsData cls_Payor = cls_Payors.GetPayor(MibemexVariables.GetData<string>("OfficeID"), payorID);
 						Boolean doImport = false;
 						// Only the first existing payor prompts. Yes overwrites this one. Retry
@@ -201,7 +201,7 @@ namespace Mibemex.Business.Management
 							else if (ht_PreviousValues.ContainsKey(fsName)) { cls_Payor.DefaultFeeScheduleID = ht_PreviousValues[fsName]; }
 							else
 							{
-								string fsID = new FeeSchedules().GetFeeScheduleID(officeID, fsName);
+								string fsID = new DataAccess.Office.FeeSchedules.FeeSchedules().GetFeeScheduleID(officeID, fsName);
 								ht_PreviousValues[fsName] = fsID;
 								cls_Payor.DefaultFeeScheduleID = fsID;
 							}
@@ -399,7 +399,7 @@ namespace Mibemex.Business.Management
             cls_Management.SetControls(Controls);
             SetControlPermissions();
 
-            Offices clsOffices = new Offices();
+            DataAccess.Office.Office.Offices clsOffices = new DataAccess.Office.Office.Offices();
             txtMacroContents.IsSpellingAutoEnabled = true;
             myOD = clsOffices.GetOffice(SelectedOffice.OfficeID);
 

@@ -545,9 +545,9 @@ namespace Mibemex.Business.Management
                 MessageBox.Show(this, "Please Select a Valid Quarter and Year");
                 return;
             }
-            // The quarter number goes into the month position of the text, so quarter 3 of 2024
-            // gives "3/01/2024". DateTime.Parse reads this with the current culture's date order.
-            DateTime EffectiveDate = DateTime.Parse(intQuarter.ToString() + "/01/" + intYear.ToString());
+            // The schedule takes effect on the first day of the quarter, so quarter 3 of 2024
+            // gives 1 July 2024.
+            DateTime EffectiveDate = new DateTime(intYear, (intQuarter - 1) * 3 + 1, 1);
             // The panel is cleared and data reloads only on success. On failure the panel stays
             // open with the name the user typed.
             if (CreateFeeSchedule(txtCreateFeeScheduleName.Text, EffectiveDate))

@@ -52,7 +52,7 @@ namespace Mibemex.Business.Management {
 
         public void DeletePatients(List<clsPatientData> Patients) {
             try {
-                var numDeleted = new Patient().DeletePatients(Patients);
+                var numDeleted = new DataAccess.Office.Patient.Patient().DeletePatients(Patients);
 
                 // A count lower than the list means the delete went through only partly, and a
                 // warning is shown. The caller reloads the grid to find out which patients were
@@ -237,7 +237,7 @@ namespace Mibemex.Business.Management {
 
                                 var mod_decisions = new Dictionary<string, DialogResult>();
                                 foreach (var targetOfficeID in officeIdx) {
-                                    var pat = new Patient();
+                                    var pat = new DataAccess.Office.Patient.Patient();
                                     // patsSaved is rebuilt for each target office, so the same
                                     // patient can be written once to each office but never twice
                                     // to one office, even if the source list repeats an ID.
@@ -264,7 +264,7 @@ namespace Mibemex.Business.Management {
                                         if (checkExist != null && ((!ovr_all && !upd_all) || ex) && !patsSaved.Contains(patientID)) {
                                             DialogResult dp;
                                             if (!ex) {
-                                                DialogInfo di = new DialogInfo() { DlgButtons = DialogButtons.YesNoRetryCancel, DlgTitle="Send Patient(s)", DlgReason="Patient ["+patientID+"] Exists", DlgMessage = "Would you like to overwrite the existing Patient?", DlgType = DialogType.Question };
+                                                DialogInfo di = new DialogInfo() { DlgButtons = DialogButtons.YesNoYesToAllNoToAllCancel, DlgTitle="Send Patient(s)", DlgReason="Patient ["+patientID+"] Exists", DlgMessage = "Would you like to overwrite the existing Patient?", DlgType = DialogType.Question };
                                                 var lockdp = new frmError(di);
 
                                                 cls_LoadingImage.CloseWorkingImage();

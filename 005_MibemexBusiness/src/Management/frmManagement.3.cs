@@ -107,7 +107,7 @@ namespace Mibemex.Business.Management
                                         {
 
                                             DialogInfo dialogInfo = new DialogInfo();
-                                            dialogInfo.DlgButtons = DialogButtons.YesNoCancel;
+                                            dialogInfo.DlgButtons = DialogButtons.YesNoYesToAllNoToAllCancel;
                                             dialogInfo.DlgTitle = "Copy Patient(s)";
                                             dialogInfo.DlgReason = "Patient [" + source.PatientID + "] Exists";
                                             dialogInfo.DlgMessage = "Would you like to overwrite the existing Patient?";
@@ -466,7 +466,7 @@ namespace Mibemex.Business.Management
                         {
 
                             DialogInfo dialogInfo = new DialogInfo();
-                            dialogInfo.DlgButtons = DialogButtons.YesNoCancel;
+                            dialogInfo.DlgButtons = DialogButtons.YesNoYesToAllNoToAllCancel;
                             dialogInfo.DlgTitle = "Import Patient(s)";
                             dialogInfo.DlgReason = "Patient [" + patientID + "] Exists";
                             dialogInfo.DlgMessage = "Would you like to overwrite the existing Patient?";

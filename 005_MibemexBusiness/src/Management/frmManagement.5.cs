@@ -91,11 +91,11 @@ namespace Mibemex.Business.Management
                                 FeeSchedules cls_FeeSchedule = new FeeSchedules();
 
                                 // Pull in matching specialties so that we can match up copied specialty IDs based on SpecialtyNumber.
-                                Dictionary<string, string> matchingSpecialties = cls_Specialties.GetMatchingSpecialties(officeID, fromOfficeID, "ProvidersAttending");
+                                Dictionary<string, string> matchingSpecialties = cls_Specialties.GetMatchingSpecialties(officeID, fromOfficeID, "ProvidersAttending", null);
                                 // This map is keyed by source FeeScheduleID and holds the
                                 // destination ID. It gains entries as schedules are copied, so
                                 // each source schedule is copied at most once per office.
-                                Dictionary<string, string> matchingFeeSchedules = cls_FeeSchedule.GetMatchingFeeSchedules(officeID, fromOfficeID, "ProvidersAttending");
+                                Dictionary<string, string> matchingFeeSchedules = cls_FeeSchedule.GetMatchingFeeSchedules(officeID, fromOfficeID, "ProvidersAttending", null);
                                 // This counts providers added or overwritten for this source
                                 // office only. It decides whether this office's changes are saved
                                 // and logged.

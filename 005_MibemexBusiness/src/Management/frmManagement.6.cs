@@ -101,7 +101,7 @@ namespace Mibemex.Business.Management
 
                     Dictionary<string, string> cached_Specialties = new Dictionary<string, string>();
                     Dictionary<string, string> cached_FeeSchedule = new Dictionary<string, string>();
-                    FeeSchedules ffeeschedules = new FeeSchedules();
+                    DataAccess.Office.FeeSchedules.FeeSchedules ffeeschedules = new DataAccess.Office.FeeSchedules.FeeSchedules();
                     DialogInfo dlgInfo;
 
 

@@ -98,7 +98,7 @@ namespace Mibemex.Business.Management
                                     }
                                     else
                                     {
-                                        matchingSpecilties = specialties.GetMatchingSpecialties(OfficeID, strCurrentOfficeID, "ProvidersRequesting");
+                                        matchingSpecilties = specialties.GetMatchingSpecialties(OfficeID, strCurrentOfficeID, "ProvidersRequesting", null);
                                     }
                                     ProvidersRequesting RequestProv = new ProvidersRequesting();
                                     IEnumerable<clsProvidersRequestingData> ret = RequestProv.GetProvidersRequesting(OfficeID);

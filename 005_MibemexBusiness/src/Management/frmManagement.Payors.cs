@@ -246,7 +246,7 @@ public partial class frmManagement
 
                 if (officeIDs != null)
                 {
-                    FeeSchedules feeSchedules = new();
+                    DataAccess.Office.FeeSchedules.FeeSchedules feeSchedules = new();
                     // Stays null until the loop assigns it for the first source office.
                     // MapFeeSchedule is only called inside that loop.
                     Dictionary<string, string> matchingFeeSchedules = null;
@@ -290,7 +290,7 @@ public partial class frmManagement
                         // save and write no "Received From" log.
                         using (efOffice db = office.GetEntity(false))
                         {
-                            Payors payors = new();
+                            DataAccess.Office.Payors.Payors payors = new();
                             IEnumerable<clsPayorsData> sourcePayors = payors.GetPayors(sourceOfficeID);
                             // The mapping is rebuilt for each source office, because fee schedule
                             // IDs are only meaningful within the office they came from.
