@@ -7,7 +7,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using static Mibemex.DataConversion;
-using static Mibemex.DataManageriTL;
 
 namespace Mibemex.DataAccess.Office
 {

@@ -9,8 +9,6 @@ using System.Linq.Expressions;
 using System.Windows.Forms;
 using Mibemex.DataAccess.Office.VisitCMSDecision;
 using Mibemex.DataAccess.Office.VisitDiagnosis;
-using OfficeServer.Database;
-using OfficeServerSqlite.Database;
 
 namespace Mibemex.DataAccess.Office
 {

@@ -6,8 +6,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Windows.Forms;
 using OfficeServer;
-using OfficeServer.Database;
-using OfficeServerSqlite.Database;
 
 namespace Mibemex.DataAccess.Office
 {

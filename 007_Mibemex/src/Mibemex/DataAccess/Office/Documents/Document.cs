@@ -14,11 +14,8 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Xml.Linq;
-using Mibemex.DataAccess.Office.Utilities.EntityConnection;
 using Mibemex.DataAccess.Office.User;
-using Mibemex.DataAccess.Office.TypeTables;
 using Mibemex.DataAccess.Office.Patient;
-using Mibemex.DataAccess.Office.ProviderAttending;
 
 namespace Mibemex.DataAccess.Office.Documents
 {

@@ -1,13 +1,9 @@
-using MELMELINDataAccess;
 using Mibemex.DataAccess.Office.Audit_Trail;
-using MELMELIN.Encryption;
 using System;
 using System.Collections.Generic;
 using System.Data.Entity;
 using System.Data.Linq;
 using System.Linq;
-using OfficeServer = MELMELINDataAccess.OfficeServer;
-using OfficeServerSqlite = MELMELINDataAccess.OfficeServerSqlite;
 using System.ComponentModel;
 using System.Data.SqlClient;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Mibemex.IO;
 
 namespace Mibemex.DataAccess.Office.Master
 {

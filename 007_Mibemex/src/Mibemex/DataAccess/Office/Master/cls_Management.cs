@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Mibemex.IO;
 
 namespace Mibemex.DataAccess.Office.Master
 {

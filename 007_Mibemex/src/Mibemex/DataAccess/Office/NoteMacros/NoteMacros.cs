@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Xml.Linq;
 using Mibemex.DataAccess.Office;
-using Mibemex.DataAccess.Office.OfficeDB;
-using Mibemex.DataAccessComponents;
 
 namespace Mibemex.DataAccess.Office.NoteMacros
 {

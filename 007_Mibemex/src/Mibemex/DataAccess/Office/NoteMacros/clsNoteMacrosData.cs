@@ -7,8 +7,6 @@ using System.Data.SqlClient;
 using System.Linq;
 using System.Security;
 using System.Xml.Linq;
-using Mibemex.DataAccess.Office.OfficeDB;
-using Mibemex.DataAccessComponents;
 using Mibemex.DataAccess.Office.Audit_Trail;
 
 

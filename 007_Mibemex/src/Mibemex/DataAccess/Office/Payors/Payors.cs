@@ -9,10 +9,8 @@ using OfficeServerSqlite;
 using Mibemex.DataAccess.Office.Audit_Trail;
 using System.Data.Entity;
 using System.Data.Entity.Infrastructure;
-using Mibemex.DataAccess.Office.Services;
 using System.Linq.Expressions;
 using System.Data.Common;
-using Mibemex.DataAccess.Office.CommonData;
 using Mibemex.DataAccess.Office.FeeSchedules;
 
 namespace Mibemex.DataAccess.Office.Payors

@@ -13,10 +13,8 @@ using System.Data.Entity;
 using System.Data;
 using System.Data.Entity.Infrastructure;
 using System.Xml.Linq;
-using Mibemex.DataAccess.Office.Services;
 using System.Linq.Expressions;
 using System.Data.Common;
-using Mibemex.DataAccess.Office.CommonData;
 using Mibemex.DataAccess.Office.FeeSchedules;
 
 namespace Mibemex.DataAccess.Office.Payors

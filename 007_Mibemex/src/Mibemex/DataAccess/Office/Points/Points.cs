@@ -1,16 +1,10 @@
 using System;
 using System.Collections.Generic;
 using Mibemex.DataAccess.Office.Office;
-using Mibemex.DataAccess.Office.MibemexDetail;
-using Mibemex.DataAccess.Office.CustomIndicator;
-using Mibemex.DataAccess.Office.Notes;
 using Mibemex.DataAccess.Office.NoteMacros;
 using Mibemex.DataAccess.Office.Images;
-using Mibemex.DataAccess.Office.Users;
 using Mibemex.DataAccess.Office.PointPreferences;
-using Mibemex.DataAccess.Office.Visit;
 using OfficeServer;
-using Mibemex.DataAccess.Office.VisitAudit;
 
 using System.Xml.Schema;
 using System.Data.SqlTypes;

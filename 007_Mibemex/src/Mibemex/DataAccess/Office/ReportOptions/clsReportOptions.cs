@@ -1,9 +1,5 @@
 using OfficeServer;
 using Mibemex.DataAccess.Office.Active_Directory;
-using Mibemex.DataAccess.Office.CPT;
-using Mibemex.DataAccess.Office.CPTModifier;
-using Mibemex.DataAccess.Office.ICD9;
-using Mibemex.DataAccess.Office.ICD10;
 using Mibemex.DataAccess.Office.User;
 using System;
 using System.Collections.Generic;

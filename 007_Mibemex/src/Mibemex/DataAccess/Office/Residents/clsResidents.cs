@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using Mibemex.Log.Office;
 using Mibemex.DataAccess.Office.Audit_Trail;
 
 using System.ComponentModel;

@@ -6,7 +6,6 @@ using System.Data.OleDb;
 using System.ComponentModel;
 
 using Mibemex.DataAccess.Office.Audit_Trail;
-using Mibemex.Log.Office;
 
 #pragma warning disable CS8632, CS1591
 

@@ -2,10 +2,8 @@ using System;
 using System.Linq;
 using Mibemex.DataAccess.Office.Active_Directory;
 using Mibemex.DataAccess.Office.Office;
-using Mibemex.DataAccess.PMS_Settings;
 using System.DirectoryServices.AccountManagement;
 using Mibemex.DataAccess.Office.Password_Settings;
-using Mibemex.DataAccess.User;
 using System.Security.Principal;
 
 namespace Mibemex.DataAccess.Office.User

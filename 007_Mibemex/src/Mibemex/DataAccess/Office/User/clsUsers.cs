@@ -8,7 +8,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Xml.Linq;
 using Mibemex.DataAccess.Office.Audit_Trail;
-using Mibemex.DataAccess.Office.Defaults;
 using Mibemex.DataAccess.Office.Office;
 using Mibemex.DataAccess.Office.User_Security;
 using OfficeServer;

@@ -1,14 +1,11 @@
 using Mibemex.DataAccess.Office.Office;
 using Mibemex.DataAccess.Office.UserOffices;
-using Mibemex.DataAccess.Office.Users;
 using Mibemex.DataAccess.Office.User_Security;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data.Entity;
 using System.Linq;
-using OfficeServer = Mibemex.DataAccess.Office.Server.Entities;
-using OfficeServerSqlite = Mibemex.DataAccess.Office.Local.Entities;
 
 namespace Mibemex.DataAccess.Office.User
 {

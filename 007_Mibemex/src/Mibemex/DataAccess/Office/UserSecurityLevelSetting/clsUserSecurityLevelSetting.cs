@@ -5,9 +5,7 @@ using System.Data;
 using System.Data.Entity;
 using System.Collections.Generic;
 using System.ComponentModel;
-using Mibemex.Logging;
 using Mibemex.DataAccess.Office.Office;
-using Mibemex.EntityFramework;
 
 namespace Mibemex.DataAccess.Office.UserSecurityLevelSetting
 {

@@ -8,7 +8,6 @@ using System.Data.SqlClient;
 using System.Data;
 using System.Text.RegularExpressions;
 using System.Data.Entity;
-using Mibemex.Reflection;
 using VisitAuditPrepOService = OfficeServer.VisitAuditPrep;
 
 namespace Mibemex.DataAccess.Office.VisitAuditPrep

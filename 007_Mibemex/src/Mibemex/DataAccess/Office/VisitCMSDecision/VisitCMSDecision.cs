@@ -1,7 +1,4 @@
 using System.Collections.Generic;
-using Lookup = Mibemex.DataAccess.Lookup;
-using OfficeServerSqlite = OfficeServerSqlite.EF.Sqlite;
-using OfficeServer = OfficeServer.EF;
 
 namespace Mibemex.DataAccess.Office.VisitCMSDecision
 {

@@ -1,13 +1,9 @@
 using Mibemex;
-using Lookup = Mibemex.DataAccess.Lookup;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.ComponentModel;
-using OfficeServerSqlite = OfficeServerSqlite.EF.Sqlite;
-using OfficeServer = OfficeServer.EF;
 using System.Xml.Linq;
-using Office_DataAccess;
 
 namespace Mibemex.DataAccess.Office.VisitCMSDecision
 {

@@ -1,13 +1,6 @@
 using Mibemex.DataAccess.Office.Audit_Trail;
-using Mibemex.DataAccess.Office.VisitAssessmentData;
 using Mibemex.DataAccess.Office.VisitDiagnosis;
 using Mibemex.DataAccess.Office.VisitHistory;
-using Mibemex.DataAccess.Office.VisitHistoryDSHA;
-using Mibemex.DataAccess.Office.VisitMedications;
-using Mibemex.DataAccess.Office.VisitPE;
-using Mibemex.DataAccess.Office.VisitReferral;
-using Mibemex.DataAccess.Office.VisitRX;
-using Mibemex.DataAccess.Office.VisitVitals;
 using System.Collections.Generic;
 using System.Data.Entity;
 

@@ -12,7 +12,6 @@ using System.Data.Entity;
 
 namespace Mibemex.DataAccess.Office.VisitMaster
 {
-    using VisitMaster = OfficeServer.VisitMaster;
 
     /// <summary>
     /// Data access for VisitMaster rows. Each method opens its own entity context from the shared
@@ -31,7 +30,7 @@ namespace Mibemex.DataAccess.Office.VisitMaster
         {
             using (efOffice ef_Office = cls_Office.GetEntity(false))
             {
-                VisitMaster VM = null;
+                OfficeServer.VisitMaster VM = null;
 
 
                 // Only the existence of the visit is checked here. If none matches, the visit is
@@ -71,10 +70,10 @@ namespace Mibemex.DataAccess.Office.VisitMaster
             // call throws.
             using (var ef_Office = cls_Office.GetEntity(false))
             {
-                var visits = new List<VisitMaster>();
+                var visits = new List<OfficeServer.VisitMaster>();
                 foreach (var visit in Visits)
                 {
-                    var visitEntity = new VisitMaster();
+                    var visitEntity = new OfficeServer.VisitMaster();
                     clsVisitMasterData.CopyProperties(visit, visitEntity, ef_Office, true, false, false, true);
                     // Every visit in the batch starts at revision 1, the same as a single add.
                     visitEntity.Revision = 1;
@@ -99,7 +98,7 @@ namespace Mibemex.DataAccess.Office.VisitMaster
 
                 // The entity is added to the context before its properties are copied, so related
                 // entities attached during the copy are tracked along with it.
-                var VM = new VisitMaster();
+                var VM = new OfficeServer.VisitMaster();
                 ef_Office.VisitMaster.Add(VM);
 
                 clsVisitMasterData.CopyProperties(VMData, VM, ef_Office, true, CopyUsers, copyManagementData);
@@ -134,7 +133,7 @@ namespace Mibemex.DataAccess.Office.VisitMaster
         {
             using (efOffice ef_Visit_Current = cls_Office.GetEntity(false))
             {
-                VisitMaster qry_VisitMaster = (from p in ef_Visit_Current.VisitMaster where p.VisitID == _VisitID select p).First();
+                OfficeServer.VisitMaster qry_VisitMaster = (from p in ef_Visit_Current.VisitMaster where p.VisitID == _VisitID select p).First();
 
                 //if not done in this order, the database will throw an error
                 if (qry_VisitMaster.ChildVisit != null)
@@ -203,7 +202,7 @@ namespace Mibemex.DataAccess.Office.VisitMaster
 
         public IEnumerable<clsVisitMasterData> GetVisitMasterSingleOrParent(string _OfficeID)
         {
-            IQueryable<VisitMaster> result;
+            IQueryable<OfficeServer.VisitMaster> result;
             clsVisitMasterData[] visits;
 
             Stopwatch sw = new Stopwatch();
@@ -235,7 +234,7 @@ namespace Mibemex.DataAccess.Office.VisitMaster
                 // first query and assumes the rows do not change between the two.
                 visits = new clsVisitMasterData[result.Count()];
 
-                foreach (VisitMaster visit in result)
+                foreach (OfficeServer.VisitMaster visit in result)
                 {
                     // The stopwatch measures only the conversion to clsVisitMasterData, summed
                     // over all visits, and the total is written to the console.
@@ -256,7 +255,7 @@ namespace Mibemex.DataAccess.Office.VisitMaster
 
         public IEnumerable<clsVisitMasterData> GetVisitMaster(string _OfficeID)
         {
-            IQueryable<VisitMaster> result;
+            IQueryable<OfficeServer.VisitMaster> result;
             clsVisitMasterData[] visits;
 
             using (var ef_Office = cls_Office.GetEntity(false))
@@ -267,7 +266,7 @@ namespace Mibemex.DataAccess.Office.VisitMaster
                 // This array is also sized from a separate Count query.
                 visits = new clsVisitMasterData[result.Count()];
 
-                foreach (VisitMaster visit in result)
+                foreach (OfficeServer.VisitMaster visit in result)
                 {
                     clsVisitMasterData vmd = visit;
                     if (visit.ChildVisit != null)
@@ -310,7 +309,7 @@ namespace Mibemex.DataAccess.Office.VisitMaster
             }
         }
 
-        public VisitMaster GetParent(efOffice ef_Office, string ChildVisitID)
+        public OfficeServer.VisitMaster GetParent(efOffice ef_Office, string ChildVisitID)
         {
             return (from o in ef_Office.VisitMaster where o.ChildVisitID == ChildVisitID select o).FirstOrDefault();
         }

@@ -5,12 +5,6 @@ using System.Linq;
 
 #region Mibemex Includes
 
-using itl=Mibemex.DataAccess.LegacyTypes;
-using itldap=Mibemex.DataAccess.Provider.ADO;
-using itldg=Mibemex.DataAccess.Patient.Guarantor;
-using itldc=Mibemex.DataAccess.Patient.Charges;
-using itldae=Mibemex.DataAccess.Provider.Entity;
-using itldar=Mibemex.DataAccess.Provider.Assignment;
 using itldao=Mibemex.DataAccess.Office;
 
 #endregion{ALL-CLASS-INCLUDED}

@@ -1,16 +1,9 @@
 using Mibemex.DataAccess.Office.Patient;
 using Mibemex.DataAccess.Office.VisitDiagnosis;
-using Mibemex.DataAccess.Office.VisitDS;
-using Mibemex.DataAccess.Office.VisitFinal;
 using Mibemex.DataAccess.Office.VisitMaster;
-using Mibemex.DataAccess.Office.VisitPayor;
 using Mibemex.DataAccess.Office.VisitProcedures;
-using Mibemex.DataAccess.Office.VisitProviders;
-using Mibemex.DataAccess.Office.VisitResident;
-using Mibemex.DataAccess.Office.VisitUser;
 using Mibemex.DataAccess.Provided.Service_Types;
 using Mibemex.DataAccess.Provided.ServiceTypes;
-using Mibemex.DataAccess.Provided.VisitOthUser;
 using System;
 using System.Collections.Generic;
 using System.Data;

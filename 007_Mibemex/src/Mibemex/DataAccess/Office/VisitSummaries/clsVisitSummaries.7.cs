@@ -1,4 +1,3 @@
-using Mibemex.Data.Lib.Office;
 using System;
 using System.Collections.Generic;
 using System.Data.Entity;

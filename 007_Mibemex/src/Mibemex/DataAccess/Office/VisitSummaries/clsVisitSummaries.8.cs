@@ -10,7 +10,6 @@ using System.Data.Entity.Infrastructure;
 using System.Data.Common;
 using System.Transactions;
 
-using ihs = Mibemex.Helper.Strings;
 
 namespace Mibemex.DataAccess.Office.VisitSummaries
 {

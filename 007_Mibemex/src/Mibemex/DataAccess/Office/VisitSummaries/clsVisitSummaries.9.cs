@@ -5,7 +5,6 @@ using System.Linq;
 using System.Data.Linq.SqlClient;
 
 using OfficeServer;
-using Common.DataAccess;
 using System.Transactions;
 
 namespace Mibemex.DataAccess.Office.VisitSummaries

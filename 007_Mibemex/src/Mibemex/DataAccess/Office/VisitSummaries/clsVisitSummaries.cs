@@ -10,26 +10,17 @@ using System.Transactions;
 using System.Xml.Linq;
 
 using Mibemex.DataAccess;
-using Mibemex.DataAccess.BaseClasses;
 using Mibemex.DataAccess.Office.VisitProcedures;
 using Mibemex.DataAccess.Office.VisitDiagnosis;
-using Mibemex.DataAccess.Office.Offices;
 using Mibemex.DataAccess.Office.VisitMaster;
-using Mibemex.DataAccess.Office.Providers;
-using Mibemex.DataAccess.Office.Patients;
 using Mibemex.DataAccess.Office.Payors;
-using Mibemex.DataAccess.Office.ProceduresCodes;
-using Mibemex.DataAccess.Office.DiagnosisCodes;
 using Mibemex.DataAccess.Office.NoteMacros;
 using Mibemex.DataAccess.Office.FeeSchedules;
-using Mibemex.DataAccess.Office.Users;
 using Mibemex.DataAccess.Office.Residents;
-using Mibemex.DataAccess_EntityFramework;
 using OfficeServer;
 using System.Linq.Expressions;
 using Mibemex.DataAccess.Provided.ServiceTypes;
 using Mibemex.DataAccess.Office.Specialties;
-using Mibemex.DataAccess.Office.MedicareExamTypes;
 using Mibemex.DataAccess.Office.Documents;
 using Mibemex.DataAccess.Office.PointPreferences;
 namespace Mibemex.DataAccess.Office.VisitSummaries

@@ -1,10 +1,5 @@
-using Mibemex.DataAccess.Office.ClinicalExperienceCategories;
-using Mibemex.DataAccess.Office.PayorCodes;
 using Mibemex.DataAccess.Office.PointPreferences;
 using Mibemex.DataAccess.Office.VisitMaster;
-using Mibemex.DataAccess.Office.PatientVisits;
-using Mibemex.DataAccess.Office.ProcedureCategories;
-using Mibemex.DataAccess.Office.Provider;
 using OfficeServer;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using Mibemex.DataAccess.Admin;
 
 namespace Mibemex.DataAccess.Office.VisitTrailblazerDecision
 {

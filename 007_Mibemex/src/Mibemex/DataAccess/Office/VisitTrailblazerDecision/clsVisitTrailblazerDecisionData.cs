@@ -1,6 +1,4 @@
-using Mibemex.DataAccess.Admin;
 using OfficeServer;
-using SqliteQueryHandlerNamespace;
 using System;
 using System.Collections.Generic;
 using System.Data.Linq.Mapping;
