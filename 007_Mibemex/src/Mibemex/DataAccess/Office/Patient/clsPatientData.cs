@@ -39,6 +39,10 @@ namespace Mibemex.DataAccess.Office.Patient
         private string _DOB;
         public string Gender { get { return _Gender; } set { if (!Equals(_Gender, value)) { _Gender = value; OnPropertyChanged("Gender"); } } }
         private string _Gender;
+        /// <summary>
+        /// Set while the patient exists only on the visit screen; the visit save stores it first.
+        /// </summary>
+        public bool isNewPatient { get; set; }
         public int Revision { get; set; }
         public DateTime RevisionDate { get; set; }
 

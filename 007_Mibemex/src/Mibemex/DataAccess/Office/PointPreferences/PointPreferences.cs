@@ -30,7 +30,7 @@ namespace Mibemex.DataAccess.Office.PointPreferences
     {
         clsOffice cls_Office;
 
-        private IEnumerable<VisitMaster> VisitMasterData;
+        private IEnumerable<OfficeServer.VisitMaster> VisitMasterData;
         private IEnumerable<clsNoteMacrosData> NoteMacrosData;
 
         private clsPointPreferencesData PointPreferencesData;

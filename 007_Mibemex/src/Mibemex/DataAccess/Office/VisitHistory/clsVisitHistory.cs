@@ -8,9 +8,9 @@ namespace Mibemex.DataAccess.Office.VisitHistory
 {
     internal class clsVisitHistory
     {
-        private DataAccess.Office.clsOffice cls_Office;
+        private clsOffice cls_Office;
 
-        public clsVisitHistory(DataAccess.Office.clsOffice _Office)
+        public clsVisitHistory(clsOffice _Office)
         {
             cls_Office = _Office;
         }

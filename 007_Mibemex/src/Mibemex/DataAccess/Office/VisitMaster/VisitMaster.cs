@@ -12,12 +12,12 @@ namespace Mibemex.DataAccess.Office.VisitMaster
     /// </summary>
     public class VisitMaster
     {
-        private DataAccess.Office.clsOffice cls_Office;
+        private clsOffice cls_Office;
         private clsVisitMaster cls_VisitMaster;
 
         public VisitMaster()
         {
-            cls_Office = new DataAccess.Office.clsOffice();
+            cls_Office = new clsOffice();
             cls_VisitMaster  = new clsVisitMaster(cls_Office);
         }
         public void SaveVisitMaster(clsVisitMasterData VMData)

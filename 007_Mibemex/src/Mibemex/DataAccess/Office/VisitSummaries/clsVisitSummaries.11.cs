@@ -165,7 +165,7 @@ namespace Mibemex.DataAccess.Office.VisitSummaries
         /// Maps each visit ID in the range to its note macros. A visit with no macros still
         /// appears, with an empty list.
         /// </summary>
-        private Dictionary<string, List<NoteMacros>> GetQueryNotes(clsOffice cls_Office
+        private Dictionary<string, List<OfficeServer.NoteMacros>> GetQueryNotes(clsOffice cls_Office
             , IEnumerable<string> OfficeIDs, bool Deleted, bool Archived, bool isVisitDate, DateTime StartDate, DateTime EndDate)
         {
             using (TransactionScope QueryNotesTS = new TransactionScope(TransactionScopeOption.Suppress))

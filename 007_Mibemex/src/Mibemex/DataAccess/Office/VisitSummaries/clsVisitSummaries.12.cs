@@ -13,16 +13,6 @@ using System.Transactions;
 
 namespace Mibemex.DataAccess.Office.VisitSummaries
 {
-   
-    public partial class clsVisitSummaries 
-    {
-        /// <summary>
-        /// Matches an ampersand only when it is not already the start of "&amp;amp;", so escaping
-        /// with this pattern never doubles an existing "&amp;amp;". In "a &amp; b &amp;amp; c" only
-        /// the first ampersand matches. Other entities such as "&amp;lt;" do still match.
-        /// </summary>
-        private static Regex ampersReg = new Regex(@"[&](?!amp;)", RegexOptions.Compiled);
-    }
 
     public class VisitSummaries
     {
@@ -139,8 +129,8 @@ namespace Mibemex.DataAccess.Office.VisitSummaries
         /// Stays null until a query is assigned, so check it before enumerating. An IQueryable may
         /// run its query again on each enumeration.
         /// </summary>
-        public IQueryable<NoteMacros> NoteMacros = null;
-        public List<NoteMacros> MacroList = null;
+        public IQueryable<OfficeServer.NoteMacros> NoteMacros = null;
+        public List<OfficeServer.NoteMacros> MacroList = null;
 
 
         public string ChildVisitID;

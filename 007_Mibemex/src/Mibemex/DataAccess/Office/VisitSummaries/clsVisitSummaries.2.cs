@@ -424,7 +424,7 @@ namespace Mibemex.DataAccess.Office.VisitSummaries
             // do calc
             VisitCalculations vc = new VisitCalculations(
                 procedures, diagnoses,
-                out XDocument Procedures, out XDocument Diagnosis, DiagnosisByVisit);
+                out XDocument Diagnosis, out XDocument Procedures, DiagnosisByVisit);
 
             drVisit["Diagnosis"] = Diagnosis;
 

@@ -30,7 +30,7 @@ namespace Mibemex.DataAccess.Office.VisitSummaries
     /// instance keeps one entity context and one set of transaction options, and every query it
     /// starts shares them.
     /// </summary>
-    public class clsVisitSummaries
+    public partial class clsVisitSummaries
     {
         /// <summary>
         /// Lock object for work on the visit summary queue.
