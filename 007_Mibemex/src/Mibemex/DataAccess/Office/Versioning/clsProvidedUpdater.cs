@@ -10,7 +10,6 @@ using Mibemex.Dialog;
 using Mibemex.Dialog.DialogInfo;
 using Mibemex.DataAccess.Downloader;
 using Mibemex.DataAccess.Provided;
-using Mibemex.Environment;
 using Cydario;
 
 namespace Mibemex.DataAccess.Office.Versioning {
@@ -242,9 +241,9 @@ namespace Mibemex.DataAccess.Office.Versioning {
                             return false;
                         } else {
                             bool scriptSaved;
-                            ExecutionFailed = Versioning.RunDatabaseScript(true, out scriptSaved, latestFileName, false, ParentForm);
+                            ExecutionFailed = !Versioning.RunDatabaseScript(true, out scriptSaved, latestFileName, false, ParentForm);
                             ScriptSaved = scriptSaved;
-                            return ExecutionFailed;
+                            return !ExecutionFailed;
                         }
                     }
                     else
