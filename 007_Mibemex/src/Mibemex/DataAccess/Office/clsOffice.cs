@@ -81,7 +81,7 @@ namespace Mibemex.DataAccess.Office
             // keeps the driver default. For example, 8 gives 8192 bytes.
             if (useCustomPacketSize) {
                 int duf;
-                if ((duf = DataConversion.ToInteger(new MibemexConfiguration().GetValue("PacketSize")) ) < 0 || duf > 32)
+                if ((duf = DataConversion.ToInteger(new MibemexConfiguration().GetValue("PacketSize", true)) ) < 0 || duf > 32)
                     duf = DEFAULT_LARGE_PACKET_SIZE;
                 if (duf != 0)
                     this.scsb_ConnectionString.PacketSize = duf * 1024;
@@ -113,7 +113,7 @@ namespace Mibemex.DataAccess.Office
             SqlConnectionStringBuilder result = this.GetSqlConnectionStringBuilder();
             if (useCustomPacketSize) {
                 int duf;
-                if ((duf = DataConversion.ToInteger(new MibemexConfiguration().GetValue("PacketSize")) ) < 0 || duf > 32)
+                if ((duf = DataConversion.ToInteger(new MibemexConfiguration().GetValue("PacketSize", true)) ) < 0 || duf > 32)
                     duf = DEFAULT_LARGE_PACKET_SIZE;
                 if (duf != 0)
                     result.PacketSize = duf * 1024;

@@ -1,4 +1,5 @@
 using Mibemex.DataAccess.Office.Audit_Trail;
+using AuditTrail = Mibemex.DataAccess.Office.Audit_Trail.AuditTrail;
 using Mibemex.DataAccess.Office.Document;
 using Mibemex.DataAccess.Office.Pages;
 using Mibemex.DataAccess.Office.Points;

@@ -46,7 +46,7 @@ namespace Mibemex.DataAccess.Office.Documents
                                                     .Where(d => d.OfficeID == str_OfficeID && d.DocumentParentID == null && d.Visible == true)
                                                     .OrderBy(d => d.DocumentName).ToList())
                 {
-                    lir_Documents.Add(qry_Document);
+                    lir_Documents.Add((clsDocumentsData)qry_Document);
                 }
             }
 
@@ -63,7 +63,7 @@ namespace Mibemex.DataAccess.Office.Documents
                                                     .Where(d => d.OfficeID == str_OfficeID && d.DocumentParentID == null && d.Visible == true 
                                                             && (RevisionDate == null || d.RevisionDate > RevisionDate)).ToList())
                 {
-                    lir_Documents.Add(qry_Document);
+                    lir_Documents.Add((clsDocumentsData)qry_Document);
                 }
             }
 
@@ -105,7 +105,7 @@ namespace Mibemex.DataAccess.Office.Documents
 
                                                                                                  (!forbiddenAuditedDocIDs.Contains(d.DocumentID) || d.DocumentID == currentDocumentID && currentDocumentID != "")).OrderBy(d => d.DocumentName).ToList())                                                                     
                 {
-                        lir_Documents.Add(qry_Document);
+                        lir_Documents.Add((clsDocumentsData)qry_Document);
                 }
             }
 
@@ -158,7 +158,7 @@ namespace Mibemex.DataAccess.Office.Documents
 
                 foreach (OfficeServer.Documents qry_Document in docs)                                                
                 {
-                    lir_Documents.Add(qry_Document);
+                    lir_Documents.Add((clsDocumentsData)qry_Document);
                 }
             }
 
@@ -214,7 +214,7 @@ namespace Mibemex.DataAccess.Office.Documents
                     var ef_Document = new OfficeServer.Documents()
                     {
                         DocumentID = _file_id,
-                        OfficeID = MibemexVariables.GetData<string>(MibemexVariables.VariableName.OfficeID),
+                        OfficeID = MibemexVariables.GetData<string>("OfficeID"),
                         DocumentName = _file_name,
                         Visible = true,
                         DocumentParentID = null,
@@ -234,7 +234,7 @@ namespace Mibemex.DataAccess.Office.Documents
                         string page_id = Guid.NewGuid().ToString("N");
                         string img_id = Guid.NewGuid().ToString("N");
 
-                        var imageData = new Images() { ImageID = img_id };
+                        var imageData = new OfficeServer.Images() { ImageID = img_id };
                         // GetEncoderInfo returns null if no JPEG encoder is installed; Save would
                         // then fail.
                         var imgCodecPDFInfo = GetEncoderInfo("image/jpeg");
@@ -247,7 +247,7 @@ namespace Mibemex.DataAccess.Office.Documents
                             imageData.PhysicalImage = ms.ToArray();
                         }
 
-                        var page = new Pages()
+                        var page = new OfficeServer.Pages()
                         {
                             PageID = page_id,
                             ImageID = img_id,
@@ -304,7 +304,7 @@ namespace Mibemex.DataAccess.Office.Documents
 
             try
             {
-                str_OfficeID = MibemexVariables.GetData<string>(MibemexVariables.VariableName.OfficeID);
+                str_OfficeID = MibemexVariables.GetData<string>("OfficeID");
 
                 using (efOffice ef_Office = cls_Office.GetEntity())
                 {
@@ -622,7 +622,7 @@ namespace Mibemex.DataAccess.Office.Documents
                                     LookupDict.Add(mnu_HistoryType, 0);
 
                                     // History Elements
-                                    var historyElements = Mibemex.MibemexVariables.GetData<IEnumerable<Mibemex.DataAccess.Provided.HistoryElements.clsHistoryElementsData>>(Mibemex.MibemexVariables.VariableName.HistoryElements)
+                                    var historyElements = Mibemex.MibemexVariables.GetData<IEnumerable<Mibemex.DataAccess.Provided.HistoryElements.clsHistoryElementsData>>("HistoryElements")
                                                                                         .Where(e => e.TypeID == historyType.HistoryType.TypeID).OrderBy(e => e.HistoryElementID);
                                     foreach (Mibemex.DataAccess.Provided.HistoryElements.clsHistoryElementsData qry_HistoryElement in historyElements)
                                     {
@@ -669,7 +669,7 @@ namespace Mibemex.DataAccess.Office.Documents
 
                             // Order By sub-system to keep continuity (ex. Eyes, EENT, ENT, etc.)
 
-                            var examTypes = Mibemex.MibemexVariables.GetData<IEnumerable<Mibemex.DataAccess.Provided.ExamTypes.clsExamTypesData>>(Mibemex.MibemexVariables.VariableName.ExamTypes).OrderBy(h => h.SortOrder);
+                            var examTypes = Mibemex.MibemexVariables.GetData<IEnumerable<Mibemex.DataAccess.Provided.ExamTypes.clsExamTypesData>>("ExamTypes").OrderBy(h => h.SortOrder);
                             foreach (Mibemex.DataAccess.Provided.ExamTypes.clsExamTypesData qry_ExamType in examTypes.ToList())
                             {
                                 // Exam Category
@@ -699,7 +699,7 @@ namespace Mibemex.DataAccess.Office.Documents
                                     int int_SystemArea = Mibemex.DataConversion.ToInteger(str_SystemArea);
 
                                     var qry_SystemArea =
-                                        Mibemex.MibemexVariables.GetData<IEnumerable<Mibemex.DataAccess.Provided.ExamSystemAreas.clsExamSystemAreasData>>(Mibemex.MibemexVariables.VariableName.ExamSystemAreas)
+                                        Mibemex.MibemexVariables.GetData<IEnumerable<Mibemex.DataAccess.Provided.ExamSystemAreas.clsExamSystemAreasData>>("ExamSystemAreas")
                                                                         .Where(s => s.SystemAreaID == int_SystemArea).First();
 
                                     TreeNode mnu_ExamSystemArea = new TreeNode();
@@ -708,7 +708,7 @@ namespace Mibemex.DataAccess.Office.Documents
                                     // ElementPoint, so handlers must check the Tag type.
                                     mnu_ExamSystemArea.Tag = int_SystemArea;
 
-                                    var examElements = from e in Mibemex.MibemexVariables.GetData<IEnumerable<Mibemex.DataAccess.Provided.ExamElements.clsExamElementsData>>(Mibemex.MibemexVariables.VariableName.ExamElements)
+                                    var examElements = from e in Mibemex.MibemexVariables.GetData<IEnumerable<Mibemex.DataAccess.Provided.ExamElements.clsExamElementsData>>("ExamElements")
                                                        where e.ExamTypeID == examCategory.ExamType.ExamTypeID && e.SystemAreaID == qry_SystemArea.SystemAreaID
                                                        orderby e.subsystemID, e.DisplayOrder
                                                        select e;
@@ -781,7 +781,7 @@ namespace Mibemex.DataAccess.Office.Documents
                                     // Decision Elements
                                     if (decisionTypes.DecisionType.TypeID == 6)
                                     {
-                                        var provRiskElements = Mibemex.MibemexVariables.GetData<IEnumerable<Mibemex.DataAccess.Provided.RiskElements.clsRiskElementsData>>(Mibemex.MibemexVariables.VariableName.ProvidedRiskElements).OrderBy(d => d.ElementID);
+                                        var provRiskElements = Mibemex.MibemexVariables.GetData<IEnumerable<Mibemex.DataAccess.Provided.RiskElements.clsRiskElementsData>>("ProvidedRiskElements").OrderBy(d => d.ElementID);
                                         
                                         System.Windows.Forms.TreeNode diagnosis = new System.Windows.Forms.TreeNode();
                                         diagnosis.Text = "Presenting Problem(s)";
@@ -824,7 +824,7 @@ namespace Mibemex.DataAccess.Office.Documents
                                             // Office Decision Elements
                                             Menu.Items.Add(new ToolStripSeparator());
 
-                                            var officeRiskElements = MibemexVariables.GetData<IEnumerable<Mibemex.DataAccess.Office.RiskElements.clsRiskElementsData>>(Mibemex.MibemexVariables.VariableName.OfficeRiskElements)
+                                            var officeRiskElements = MibemexVariables.GetData<IEnumerable<Mibemex.DataAccess.Office.RiskElements.clsRiskElementsData>>("OfficeRiskElements")
                                                                                         .Where(o => !o.Archive).OrderBy(o => o.RiskDescription);
                                         
                                             foreach (var element in officeRiskElements.ToList())
@@ -892,7 +892,7 @@ namespace Mibemex.DataAccess.Office.Documents
             // Note Macros
             using (efOffice ef_Office = cls_Office.GetEntity())
             {
-                var officeID = MibemexVariables.GetData<string>(MibemexVariables.VariableName.OfficeID);
+                var officeID = MibemexVariables.GetData<string>("OfficeID");
                 Menu.Items.Add(new ToolStripSeparator());
 
                 var NoteMacros = 

@@ -8,6 +8,7 @@ using System.Data.Entity;
 using System.Transactions;
 using Mibemex.DataAccess.Office.SQLTypes;
 using Mibemex.DataAccess.Office.Audit_Trail;
+using AuditTrail = Mibemex.DataAccess.Office.Audit_Trail.AuditTrail;
 using OfficeServer;
 
 namespace Mibemex.DataAccess.Office.FeeSchedules

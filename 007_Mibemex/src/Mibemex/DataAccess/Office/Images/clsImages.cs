@@ -104,7 +104,7 @@ namespace Mibemex.DataAccess.Office.Images
                 try
                 {
                     Image image = new Bitmap( new MemoryStream( ef_Office.Images.Where( i => i.ImageID == imageID ).Select( i => i.PhysicalImage ).First() ) );
-                    return new clsImagesData { ImageID = imageID, PhysicalImage = image };
+                    return new clsImagesData { ImageID = imageID, PhysicalImage = (Bitmap)image };
                 }
                 catch
                 {

@@ -40,11 +40,11 @@ namespace Mibemex.DataAccess.Office.Master
                 {
                     // With more than one key column, each row carries the id and the office id as
                     // two "key" values, giving a composite key.
-                    X_DOC.Element("table").Add(DataConversion.ToXElement("keys", new string[] { "key", "key" }, key.Replace("'", "''"), OfficeID));
+                    X_DOC.Element("table").Add(DataConversion.ToXElement("keys", new string[] { "key", "key" }, new object[] { key.Replace("'", "''"), OfficeID }));
                 }
                 else
                 {
-                    X_DOC.Element("table").Add(DataConversion.ToXElement("keys", new string[] { "key" }, key.Replace("'", "''")));
+                    X_DOC.Element("table").Add(DataConversion.ToXElement("keys", new string[] { "key" }, new object[] { key.Replace("'", "''") }));
                 }
                 
             }

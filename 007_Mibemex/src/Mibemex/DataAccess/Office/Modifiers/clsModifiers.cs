@@ -6,6 +6,7 @@ using System.Data.SqlClient;
 using System.Linq;
 using System.Transactions;
 using Mibemex.DataAccess.Office.Audit_Trail;
+using AuditTrail = Mibemex.DataAccess.Office.Audit_Trail.AuditTrail;
 using OfficeServer;
 #endregion
 

@@ -1,4 +1,5 @@
 using Mibemex.DataAccess.Office.Audit_Trail;
+using AuditTrail = Mibemex.DataAccess.Office.Audit_Trail.AuditTrail;
 using OfficeServer;
 using System;
 using System.Collections.Generic;
@@ -173,7 +174,7 @@ namespace Mibemex.DataAccess.Office.NoteMacros
 
                 if (result != null)
                 {
-                    return result;
+                    return (clsNoteMacrosData)result;
                 }
                 else
                 {
@@ -190,7 +191,7 @@ namespace Mibemex.DataAccess.Office.NoteMacros
 
                 if (nm != null)
                 {
-                    return nm;
+                    return (clsNoteMacrosData)nm;
                 }
                 else
                 {
@@ -213,7 +214,7 @@ namespace Mibemex.DataAccess.Office.NoteMacros
 
                     foreach (OfficeServer.NoteMacros macro in result)
                     {
-                        ret[i] = macro;
+                        ret[i] = (clsNoteMacrosData)macro;
                         i++;
                     }
                     return ret;
@@ -239,7 +240,7 @@ namespace Mibemex.DataAccess.Office.NoteMacros
 
                     foreach (OfficeServer.NoteMacros macro in result)
                     {
-                        ret[i] = macro;
+                        ret[i] = (clsNoteMacrosData)macro;
                         i++;
                     }
                     return ret.AsEnumerable();
@@ -265,7 +266,7 @@ namespace Mibemex.DataAccess.Office.NoteMacros
 
                     foreach (OfficeServer.NoteMacros macro in result)
                     {
-                        ret[i] = macro;
+                        ret[i] = (clsNoteMacrosData)macro;
                         i++;
                     }
                     return ret.AsEnumerable();
@@ -289,7 +290,7 @@ namespace Mibemex.DataAccess.Office.NoteMacros
                 {
                     foreach (OfficeServer.NoteMacros macro in result)
                     {
-                        ret.Add(macro);
+                        ret.Add((clsNoteMacrosData)macro);
                     }
                 }
             }

@@ -91,7 +91,7 @@ namespace Mibemex.DataAccess.Office.Office
                     foreach (OfficeServer.Offices _office in _offices)
                     {
                         // Relies on a conversion from the entity type to clsOfficesData.
-                        _offices_data[count] = _office;
+                        _offices_data[count] = (clsOfficesData)_office;
                         count++;
                     }
                     return _offices_data.AsEnumerable<clsOfficesData>();
@@ -136,7 +136,7 @@ namespace Mibemex.DataAccess.Office.Office
                                 select o).FirstOrDefault();
                 if (office != null)
                 {
-                    _single_office = office;
+                    _single_office = (clsOfficesData)office;
                 }
                 else if (ReturnNullForDefault)
                 {
@@ -162,7 +162,7 @@ namespace Mibemex.DataAccess.Office.Office
                                 select o).FirstOrDefault();
                 if (office != null)
                 {
-                    return office;
+                    return (clsOfficesData)office;
                 }
                 return null;
             }

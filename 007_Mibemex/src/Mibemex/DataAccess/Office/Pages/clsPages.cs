@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 namespace Mibemex.DataAccess.Office.Pages
 {
+    using Office = Mibemex.DataAccess.Office;
     /// <summary>
     /// Pages access operations class.
     /// </summary>

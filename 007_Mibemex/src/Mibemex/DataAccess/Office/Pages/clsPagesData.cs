@@ -7,6 +7,7 @@ using System.Xml.Linq;
 
 namespace Mibemex.DataAccess.Office.Pages
 {
+    using Office = Mibemex.DataAccess.Office;
     /// <summary>
     /// Pages data access class that can be serialized.
     /// </summary>

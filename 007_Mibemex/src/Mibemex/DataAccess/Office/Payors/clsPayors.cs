@@ -9,6 +9,7 @@ using System.Transactions;
 using OfficeServer;
 using OfficeServerSqlite;
 using Mibemex.DataAccess.Office.Audit_Trail;
+using AuditTrail = Mibemex.DataAccess.Office.Audit_Trail.AuditTrail;
 using System.Data.Entity;
 using System.Data;
 using System.Data.Entity.Infrastructure;

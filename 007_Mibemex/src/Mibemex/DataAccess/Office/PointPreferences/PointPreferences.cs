@@ -77,7 +77,7 @@ namespace Mibemex.DataAccess.Office.PointPreferences
                 {
                     // The entity is returned through a conversion to clsPointPreferencesData. Null
                     // means the office has no preferences row.
-                    return PP;
+                    return (clsPointPreferencesData)PP;
                 }
                 else
                 {
@@ -107,7 +107,7 @@ namespace Mibemex.DataAccess.Office.PointPreferences
                     int c = 0;
                     foreach (OfficeServer.NoteMacros nm in macroevents)
                     {
-                        nmD[c] = nm; c++;
+                        nmD[c] = (clsNoteMacrosData)nm; c++;
                     }
 
                     NoteMacrosData = nmD.AsEnumerable();
@@ -121,7 +121,7 @@ namespace Mibemex.DataAccess.Office.PointPreferences
 
             // The filter matches GetReauditObjects. The query is stored unexecuted, so it only
             // runs while ef_Office is still undisposed.
-            IQueryable<VisitMaster> visits = ef_Office.VisitMaster.Include("NoteMacros").Include("VisitFinal").Where(m => m.OfficeID == str_OfficeID
+            IQueryable<OfficeServer.VisitMaster> visits = ef_Office.VisitMaster.Include("NoteMacros").Include("VisitFinal").Where(m => m.OfficeID == str_OfficeID
                 && m.VisitDate >= _BeginDate && m.VisitDate <= _EndDate && m.Archive == false && m.Deleted == false && m.AttendingProviderID != null);
 
           

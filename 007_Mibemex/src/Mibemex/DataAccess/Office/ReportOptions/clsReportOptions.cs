@@ -161,7 +161,7 @@ namespace Mibemex.DataAccess.Office.ReportOptions
         public static void updateControls(ListBox sideListBox)
         {
             clsProvided provided = new clsProvided();
-            var reports = new Reports().GetReports().Where(o => o.TypeID == 1).OrderBy(o => o.SortOrderID);
+            var reports = new Provided.Reports.Reports().GetReports().Where(o => o.TypeID == 1).OrderBy(o => o.SortOrderID);
             sideListBox.Items.Clear();
             // These members are set before DataSource so that the first binding already uses Name.
             sideListBox.ValueMember = "Name";

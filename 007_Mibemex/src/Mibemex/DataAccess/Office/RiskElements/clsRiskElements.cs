@@ -30,7 +30,7 @@ namespace Mibemex.DataAccess.Office.RiskElements
         {
             using (efOffice db = cls_Office.GetEntity(false))
             {
-                RiskElements NEW = new RiskElements();
+                OfficeServer.RiskElements NEW = new OfficeServer.RiskElements();
 
                 clsRiskElementsData.CopyProperties(REData, NEW, db, true);
 
@@ -50,7 +50,7 @@ namespace Mibemex.DataAccess.Office.RiskElements
                 {
                     foreach (clsRiskElementsData v in MData)
                     {
-                        RiskElements NEW = new RiskElements();
+                        OfficeServer.RiskElements NEW = new OfficeServer.RiskElements();
 
                         clsRiskElementsData.CopyProperties(v, NEW, db, true);
 
@@ -73,7 +73,7 @@ namespace Mibemex.DataAccess.Office.RiskElements
             {
                 // First throws if no row has this ID, and unlike the readers it also matches
                 // archived rows.
-                RiskElements SELECTED = db.RiskElements.Where(p => p.RiskElementID == REData.RiskElementID).First();
+                OfficeServer.RiskElements SELECTED = db.RiskElements.Where(p => p.RiskElementID == REData.RiskElementID).First();
 
                 clsRiskElementsData.CopyProperties(REData, SELECTED, db, true);
 
@@ -100,18 +100,18 @@ namespace Mibemex.DataAccess.Office.RiskElements
             using (efOffice db = cls_Office.GetEntity(false))
             {
                 // Archive is nullable, so null is treated as not archived alongside false.
-                List<RiskElements> QRY = db.RiskElements.Where(p => p.OfficeID == _OfficeID && (p.Archive != true || p.Archive == null)).ToList();
+                List<OfficeServer.RiskElements> QRY = db.RiskElements.Where(p => p.OfficeID == _OfficeID && (p.Archive != true || p.Archive == null)).ToList();
 
                 int cnt = 0;
 
                 lst = new clsRiskElementsData[QRY.Count()];
 
-                foreach (RiskElements v in QRY)
+                foreach (OfficeServer.RiskElements v in QRY)
                 {
                     // Each entity is assigned into a clsRiskElementsData slot, which relies on a
                     // conversion from RiskElements; the array is filled while the context is still
                     // open.
-                    lst[cnt] = v;
+                    lst[cnt] = (clsRiskElementsData)v;
                     cnt++;
                 }
             }
@@ -128,16 +128,16 @@ namespace Mibemex.DataAccess.Office.RiskElements
                 // A null Timestamp disables the date filter and returns every active row;
                 // otherwise only rows revised strictly after it are returned, so a row stamped
                 // exactly at Timestamp is excluded.
-                List<RiskElements> QRY = db.RiskElements.Where(p => p.OfficeID == _OfficeID && (p.Archive != true || p.Archive == null) &&
+                List<OfficeServer.RiskElements> QRY = db.RiskElements.Where(p => p.OfficeID == _OfficeID && (p.Archive != true || p.Archive == null) &&
                                                                                             (Timestamp == null || p.RevisionDate > Timestamp)).ToList();
 
                 int cnt = 0;
 
                 lst = new clsRiskElementsData[QRY.Count];
 
-                foreach (RiskElements v in QRY)
+                foreach (OfficeServer.RiskElements v in QRY)
                 {
-                    lst[cnt] = v;
+                    lst[cnt] = (clsRiskElementsData)v;
                     cnt++;
                 }
             }
@@ -149,11 +149,11 @@ namespace Mibemex.DataAccess.Office.RiskElements
         {
             using (efOffice db = cls_Office.GetEntity(false))
             {
-                RiskElements SELECTED = db.RiskElements.Where(p => p.OfficeID == _OfficeID && p.RiskDescription == _RiskDescription && (p.Archive != true || p.Archive == null)).FirstOrDefault();
+                OfficeServer.RiskElements SELECTED = db.RiskElements.Where(p => p.OfficeID == _OfficeID && p.RiskDescription == _RiskDescription && (p.Archive != true || p.Archive == null)).FirstOrDefault();
 
                 if (SELECTED != null)
                 {
-                    return SELECTED;
+                    return (clsRiskElementsData)SELECTED;
                 }
 
                 return null;
@@ -168,11 +168,11 @@ namespace Mibemex.DataAccess.Office.RiskElements
             {
                 using (efOffice db = cls_Office.GetEntity(false))
                 {
-                    RiskElements SELECTED = db.RiskElements.Where(p => p.RiskElementID == RiskElementID && (p.Archive != true || p.Archive == null)).FirstOrDefault();
+                    OfficeServer.RiskElements SELECTED = db.RiskElements.Where(p => p.RiskElementID == RiskElementID && (p.Archive != true || p.Archive == null)).FirstOrDefault();
 
                     if (SELECTED != null)
                     {
-                        return SELECTED;
+                        return (clsRiskElementsData)SELECTED;
                     }
 
                     return null;
@@ -186,11 +186,11 @@ namespace Mibemex.DataAccess.Office.RiskElements
             {
                 // Matching needs both the ID and the OfficeID; an ID found under another office
                 // falls through to the insert branch.
-                RiskElements SELECTED = db.RiskElements.Where(o => o.RiskElementID == SelectedRiskElement.RiskElementID && o.OfficeID == SelectedRiskElement.OfficeID).FirstOrDefault();
+                OfficeServer.RiskElements SELECTED = db.RiskElements.Where(o => o.RiskElementID == SelectedRiskElement.RiskElementID && o.OfficeID == SelectedRiskElement.OfficeID).FirstOrDefault();
 
                 if (SELECTED == null)
                 {
-                    SELECTED = new RiskElements();
+                    SELECTED = new OfficeServer.RiskElements();
 
                     clsRiskElementsData.CopyProperties(SelectedRiskElement, SELECTED, db, true);
 

@@ -8,6 +8,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Xml.Linq;
 using Mibemex.DataAccess.Office.Audit_Trail;
+using AuditTrail = Mibemex.DataAccess.Office.Audit_Trail.AuditTrail;
 using Mibemex.DataAccess.Office.Office;
 using Mibemex.DataAccess.Office.User_Security;
 using OfficeServer;
@@ -28,7 +29,7 @@ namespace Mibemex.DataAccess.Office.User
         {
             using (var ef_Office = cls_Office.GetEntity())
             {
-                Users user = new Users();
+                OfficeServer.Users user = new OfficeServer.Users();
                 clsUsersData.CopyProperties(UData, user, ef_Office, true ,true);
                 ef_Office.Users.Add(user);
                 // CopyProperties receives the context so it can resolve related data from it, and
@@ -43,7 +44,7 @@ namespace Mibemex.DataAccess.Office.User
             {
                 foreach (var UData in UsersData)
                 {
-                    Users user = new Users();
+                    OfficeServer.Users user = new OfficeServer.Users();
                     clsUsersData.CopyProperties(UData, user, ef_Office, true, true);
                     ef_Office.Users.Add(user);
                 }
@@ -67,7 +68,7 @@ namespace Mibemex.DataAccess.Office.User
             {
                 // First throws InvalidOperationException when no user has this UserID. Use
                 // UserExists first if the ID may be absent.
-                Users user = ef_Office.Users
+                OfficeServer.Users user = ef_Office.Users
                     .Where(u => u.UserID == UData.UserID)
                     .First();
                 clsUsersData.CopyProperties(UData, user, ef_Office, true, true);
@@ -92,7 +93,7 @@ namespace Mibemex.DataAccess.Office.User
             {
                 // Each user is deleted by its ID through the database function while Users is
                 // being enumerated.
-                foreach (Users user in ef_Office.Users.Select(u => u))
+                foreach (OfficeServer.Users user in ef_Office.Users.Select(u => u))
                 {
                     ef_Office.DeleteUsers(user.UserID);
                 }
@@ -127,7 +128,7 @@ namespace Mibemex.DataAccess.Office.User
                     timer.Restart();
                     // Assigning a UserQueryObject to a clsUsersData slot relies on a conversion
                     // between the two types. Its cost is what copytime measures for each user.
-                    dataarray[i] = user;
+                    dataarray[i] = (clsUsersData)user;
                     timer.Stop();
                     long copytime = timer.ElapsedMilliseconds;
                     casttime += copytime;
@@ -184,17 +185,17 @@ namespace Mibemex.DataAccess.Office.User
                 timer.Start();
 
                 ef_Office.Configuration.LazyLoadingEnabled = false;
-                List<Users> queryResult = (from p in ef_Office.Users
+                List<OfficeServer.Users> queryResult = (from p in ef_Office.Users
                                            orderby p.LastName, p.FirstName
                                            select p).ToList();
                 int i = 0;
                 dataarray = new clsUsersData[queryResult.Count()];
-                foreach (Users user in queryResult)
+                foreach (OfficeServer.Users user in queryResult)
                 {
                     timer.Stop();
                     querytime += timer.ElapsedMilliseconds;
                     timer.Restart();
-                    dataarray[i] = user;
+                    dataarray[i] = (clsUsersData)user;
                     timer.Stop();
                     long copytime = timer.ElapsedMilliseconds;
                     casttime += copytime;
@@ -248,7 +249,7 @@ namespace Mibemex.DataAccess.Office.User
                 // The Include paths eager-load the offices, point preferences and security
                 // settings. Lazy loading is off and the context is disposed on return, so any
                 // navigation that is not included stays unloaded.
-                List<Users> usersList = (from p in ef_Office.Users.Include("UserOffices")
+                List<OfficeServer.Users> usersList = (from p in ef_Office.Users.Include("UserOffices")
                                                                    .Include("UserOffices.Offices")
                                                                    .Include("UserOffices.Offices.PointPreferences")
                                                                    .Include("UserSecurityLevels")
@@ -260,9 +261,9 @@ namespace Mibemex.DataAccess.Office.User
 
                 int i = 0;
                 dataarray = new clsUsersData[usersList.Count];
-                foreach (Users user in usersList)
+                foreach (OfficeServer.Users user in usersList)
                 {
-                    dataarray[i] = user;
+                    dataarray[i] = (clsUsersData)user;
                     i++;
                 }
 
@@ -283,7 +284,7 @@ namespace Mibemex.DataAccess.Office.User
                     Where(u => u.UserID == _UserID).FirstOrDefault();
 
                 if (queryResult != null)
-                    return queryResult;
+                    return (clsUsersData)queryResult;
                 else
                     return null;
             }
@@ -319,9 +320,9 @@ namespace Mibemex.DataAccess.Office.User
 
                 int i = 0;
                 dataarray = new clsUsersData[usersList.Count()];
-                foreach (Users user in usersList)
+                foreach (OfficeServer.Users user in usersList)
                 {
-                    dataarray[i] = user;
+                    dataarray[i] = (clsUsersData)user;
                     i++;
                 }
 
@@ -336,7 +337,7 @@ namespace Mibemex.DataAccess.Office.User
             using (var ef_Office = cls_Office.GetEntity())
             {
                 ef_Office.Configuration.LazyLoadingEnabled = false;
-                Users user = ef_Office.Users.Include("UserOffices")
+                OfficeServer.Users user = ef_Office.Users.Include("UserOffices")
                                             .Include("UserOffices.Offices")
                                             .Include("UserOffices.Offices.PointPreferences")
                                             .Include("UserSecurityLevels")
@@ -346,7 +347,7 @@ namespace Mibemex.DataAccess.Office.User
                 if (user == null)
                 {
                     //add user
-                    user = new Users();
+                    user = new OfficeServer.Users();
                     // A new user always starts at revision 1 with a fresh timestamp. These are set
                     // on SelectedUser before CopyProperties so that they are copied into the
                     // entity, and the caller's object also sees them.
@@ -371,7 +372,7 @@ namespace Mibemex.DataAccess.Office.User
         {
             using (var ef_Office = cls_Office.GetEntity())
             {
-                Users user = ef_Office.Users.Include("UserOffices")
+                OfficeServer.Users user = ef_Office.Users.Include("UserOffices")
                                             .Where(o => o.UserID == SelectedUser.UserID).FirstOrDefault();
                 // SaveUser opens its own context and only creates the user, so in this branch no
                 // office link is added. The SaveChanges at the end then has nothing pending from
@@ -389,7 +390,7 @@ namespace Mibemex.DataAccess.Office.User
                     if (useroffice == null)
                     {
                         // A new link starts as visible and logged out, with no LastSeen value.
-                        user.UserOffices.Add(new UserOffices()
+                        user.UserOffices.Add(new OfficeServer.UserOffices()
                         {
                             OfficeID = Office.OfficeID,
                             UserID = SelectedUser.UserID,

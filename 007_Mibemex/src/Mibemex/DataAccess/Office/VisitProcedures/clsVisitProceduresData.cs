@@ -58,7 +58,7 @@ namespace Mibemex.DataAccess.Office.VisitProcedures
         /// <summary>
         /// The modifiers of this line, in stored order.
         /// </summary>
-        public IEnumerable<string> lstModifiers
+        public List<string> lstModifiers
         {
             get { return GetModifiers(modifier); }
             set { modifier = value == null ? "" : string.Join(",", value); }

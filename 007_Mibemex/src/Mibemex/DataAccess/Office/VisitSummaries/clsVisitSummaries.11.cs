@@ -174,7 +174,7 @@ namespace Mibemex.DataAccess.Office.VisitSummaries
                 {
                     if (isVisitDate)
                     {
-                        Dictionary<string, List<NoteMacros>> QueryNotes = OfficeEntity.VisitMaster
+                        Dictionary<string, List<OfficeServer.NoteMacros>> QueryNotes = OfficeEntity.VisitMaster
                         .Where(v => v.Deleted == Deleted && ((v.Deleted == true) || (v.Archive == Archived)) && (v.VisitDate >= StartDate && v.VisitDate < EndDate) && OfficeIDs.Contains(v.OfficeID))
                         .Select(v => new
                         {
@@ -189,7 +189,7 @@ namespace Mibemex.DataAccess.Office.VisitSummaries
                     }
                     else
                     {
-                        Dictionary<string, List<NoteMacros>> QueryNotes = OfficeEntity.VisitMaster
+                        Dictionary<string, List<OfficeServer.NoteMacros>> QueryNotes = OfficeEntity.VisitMaster
                         .Where(v => v.Deleted == Deleted && ((v.Deleted == true) || (v.Archive == Archived)) && (v.AuditDate >= StartDate && v.AuditDate < EndDate) && OfficeIDs.Contains(v.OfficeID))
                         .Select(v => new
                         {

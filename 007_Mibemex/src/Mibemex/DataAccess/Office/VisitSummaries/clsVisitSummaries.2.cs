@@ -60,12 +60,12 @@ namespace Mibemex.DataAccess.Office.VisitSummaries
                 // checks config file for OtherMethod (CMT)
                 timer.Start();
                 MibemexConfiguration cfg = new MibemexConfiguration();
-                bool UseOther = cfg.GetBool("UseOtherService");
+                bool UseOther = cfg.GetBool("UseOtherService", false);
                 timer.Stop();
                 Console.WriteLine("   --Checking config file -- UseOtherService: " + timer.ElapsedMilliseconds.ToString("G") + " milliseconds");
 
-                bool DxByVisit = cfg.GetBool("DxByVisit");
-                bool ServiceStatus = cfg.GetBool("ShowServiceStatus");
+                bool DxByVisit = cfg.GetBool("DxByVisit", false);
+                bool ServiceStatus = cfg.GetBool("ShowServiceStatus", false);
                 if (ServiceStatus)
                 {
                     try { clsServiceStatus.FillServiceStatusData(); }
@@ -514,13 +514,8 @@ namespace Mibemex.DataAccess.Office.VisitSummaries
                     int? visitCount = 0;
                     var getCountTask = Task<int>.Factory.StartNew(() =>
                     {
-                        using (var ef = new OfficeServer.efOffice())
-                        {
-                            // A long timeout, as the count runs over the whole date range.
-                            ef.Database.CommandTimeout = 6000;
-                            visitCount = ef.GetVisitSummariesCount(dtOffices, StartDate, EndDate, deleted, archived);
-                            return visitCount.Value;
-                        }
+                        visitCount = GetQueryVisitCount(dtOffices, deleted, archived, isVisitDate, StartDate, EndDate);
+                        return visitCount.Value;
                     });
 
                     // The fill task needs both the points preferences and the expected visit count
@@ -536,7 +531,7 @@ namespace Mibemex.DataAccess.Office.VisitSummaries
                     // EndLoadData in finally restores them even on failure.
                     dtVisitSummaries.BeginLoadData();
                     var taskQuery = Task.Factory.StartNew(() =>
-                        GetVisitSummariesQuery(dtOffices, deleted, archived), cToken);
+                        QueryVSEntity(TokenSource, dtOffices, deleted, archived, visitCount.Value, isVisitDate, StartDate, EndDate), cToken);
                     var taskFill = Task.Factory.StartNew(() =>
                         FillVisitSummariesFromObjects(visitCount.Value, TokenSource), cToken);
 

@@ -77,71 +77,6 @@ namespace Mibemex.DataAccess.Office.VisitSummaries
         }
 
         /// <summary>
-        /// When no visit is given, the query runs on the calling thread and returns right away,
-        /// without using QueryFinished. When a visit is given, the query runs on a new thread and
-        /// this method blocks until the flag turns true.
-        /// </summary>
-        private void RunGetVisitSummary(IEnumerable<string> _OfficeIDs, clsVisitMasterData _visitID = null)
-        {
-            MibemexConfiguration cgf = new MibemexConfiguration();
-
-            // Chooses which stored procedure version to use. It defaults to 1 when
-            // "VisitSummarySprocVersion" is not configured.
-            int Method = cgf.GetInt("VisitSummarySprocVersion", ".Net", 1);
-            if (_visitID == null)
-            {
-                grabGeneralVisits(cgf, _OfficeIDs, transactionOptions, globef_Office, Method);
-                return;
-            }
-            // The flag must be reset before the thread starts. Otherwise a true value left over
-            // from an earlier run would end the wait before this query has finished.
-            QueryFinished = false;
-            Thread t = new System.Threading.Thread(delegate ()
-            {
-                grabGeneralVisits(cgf, _OfficeIDs, transactionOptions, globef_Office, Method);
-
-            });
-            t.Start();
-            // The loop only ends when grabGeneralVisits sets QueryFinished. If that call throws or
-            // never sets the flag, this thread sleeps in 250 ms steps forever.
-            while(!QueryFinished)
-            {
-                Thread.Sleep(250);
-            }
-        }
-
-        /// <summary>
-        /// Same pattern as the general query, with one difference. Here the wait loop runs on both
-        /// paths, so grabArchiveVisits must set QueryFinished even when it runs inline. Otherwise
-        /// this method never returns.
-        /// </summary>
-        private void RunGetVisitSummaryArchive(IEnumerable<string> OfficeIDs, String visitID = null)
-        {
-            //hardcoded to Sproc version 1 until we get a standard set for the data model 
-            int Method = 1;
-            // Reset before either path runs, so that only this call's completion ends the loop
-            // below.
-            QueryFinished = false;
-            if (visitID != null)
-            {
-                Thread t = new System.Threading.Thread(delegate ()
-                {
-                    grabArchiveVisits(Method, OfficeIDs, transactionOptions, globef_Office, visitID);
-                });
-                t.Start();
-            }
-            else
-            {
-                grabArchiveVisits(Method, OfficeIDs, transactionOptions, globef_Office, visitID);
-
-            }
-            while (!QueryFinished)
-            {
-                Thread.Sleep(250);
-            }
-        }
-
-        /// <summary>
         /// Matches any ampersand that does not already begin one of the five predefined XML
         /// entities. "A &amp; B" becomes "A &amp;amp; B", while "&amp;lt;" and "&amp;amp;" stay as
         /// they are, so text that was already escaped is not escaped twice.
@@ -155,36 +90,6 @@ namespace Mibemex.DataAccess.Office.VisitSummaries
         private static string escapeForXML(string input)
         {
             return ampersReg.Replace(input, "&amp;");
-        }
-
-        /// <summary>
-        /// Same threading and wait rules as the archive query. grabDeleteVisits must set
-        /// QueryFinished on both the threaded path and the inline path.
-        /// </summary>
-        private void RunGetDeleteVisits(IEnumerable<string> OfficeIDs, String visitID = null)
-        {
-            //hardcoded to Sproc version 1 until we get a standard set for the data model 
-            int Method = 1;
-            // Cleared first so a flag left true by an earlier call cannot end this wait early.
-            QueryFinished = false;
-            if (visitID != null)
-            {
-                Thread t = new System.Threading.Thread(delegate ()
-                {
-                    grabDeleteVisits(Method, OfficeIDs, transactionOptions, globef_Office, visitID);
-
-                });
-                t.Start();
-            }
-            else
-            {
-                grabDeleteVisits(Method, OfficeIDs, transactionOptions, globef_Office, visitID);
-
-            }
-            while (!QueryFinished)
-            {
-                Thread.Sleep(250);
-            }
         }
 
         /// <summary>
@@ -688,7 +593,7 @@ namespace Mibemex.DataAccess.Office.VisitSummaries
                         }
                         else
                         {
-                            pointPreferencesByOffice[visitMaster.OfficeID] = visitMaster.Offices.PointPreferences;
+                            pointPreferencesByOffice[visitMaster.OfficeID] = (clsPointPreferencesData)visitMaster.Offices.PointPreferences;
                         }
                     }
 

@@ -70,7 +70,7 @@ namespace Mibemex.DataAccess.Office.VisitSummaries
             // This column and several below hold live objects rather than scalar values. The table
             // is therefore an in-memory carrier, and these columns cannot be written to or read
             // from a database column as they stand.
-            AddDTColumn(Table, "NoteMacros", typeof(IQueryable<NoteMacros>));//43
+            AddDTColumn(Table, "NoteMacros", typeof(IQueryable<OfficeServer.NoteMacros>));//43
             AddDTColumn(Table, "issuesAndRecommendations", typeof(string));//44
             AddDTColumn(Table, "MacroNames", typeof(HashSet<string>));//45
             AddDTColumn(Table, "VisitMasterID", typeof(string));//46
