@@ -165,7 +165,7 @@ namespace Mibemex.DataAccess.Office.VisitSummaries
         /// Maps each visit ID in the range to its note macros. A visit with no macros still
         /// appears, with an empty list.
         /// </summary>
-        private Dictionary<string, List<NoteMacros>> GetQueryNotes(clsOffice cls_Office
+        private Dictionary<string, List<OfficeServer.NoteMacros>> GetQueryNotes(clsOffice cls_Office
             , IEnumerable<string> OfficeIDs, bool Deleted, bool Archived, bool isVisitDate, DateTime StartDate, DateTime EndDate)
         {
             using (TransactionScope QueryNotesTS = new TransactionScope(TransactionScopeOption.Suppress))
@@ -174,7 +174,7 @@ namespace Mibemex.DataAccess.Office.VisitSummaries
                 {
                     if (isVisitDate)
                     {
-                        Dictionary<string, List<NoteMacros>> QueryNotes = OfficeEntity.VisitMaster
+                        Dictionary<string, List<OfficeServer.NoteMacros>> QueryNotes = OfficeEntity.VisitMaster
                         .Where(v => v.Deleted == Deleted && ((v.Deleted == true) || (v.Archive == Archived)) && (v.VisitDate >= StartDate && v.VisitDate < EndDate) && OfficeIDs.Contains(v.OfficeID))
                         .Select(v => new
                         {
@@ -189,7 +189,7 @@ namespace Mibemex.DataAccess.Office.VisitSummaries
                     }
                     else
                     {
-                        Dictionary<string, List<NoteMacros>> QueryNotes = OfficeEntity.VisitMaster
+                        Dictionary<string, List<OfficeServer.NoteMacros>> QueryNotes = OfficeEntity.VisitMaster
                         .Where(v => v.Deleted == Deleted && ((v.Deleted == true) || (v.Archive == Archived)) && (v.AuditDate >= StartDate && v.AuditDate < EndDate) && OfficeIDs.Contains(v.OfficeID))
                         .Select(v => new
                         {
