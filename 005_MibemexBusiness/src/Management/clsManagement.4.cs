@@ -9,34 +9,17 @@ using System.Xml.Serialization;
 using System.Windows.Forms;
 using System.Xml.Linq;
 
-using Mibemex.BusinessLogic;
-using Mibemex.OfficePreferences;
 using Mibemex.Dialog;
 using Mibemex.Dialog.DialogInfo;
 using Mibemex.DataAccess.Office.Audit_Trail;
-using Mibemex.DataAccess.Office.Clinicians;
-using Mibemex.DataAccess.Office.Fees;
 using Mibemex.DataAccess.Office.FeeSchedules;
-using Mibemex.DataAccess.Office.Fee_Changes;
-using Mibemex.DataAccess.Office.Locations;
-using Mibemex.DataAccess.Office.Patients;
-using Mibemex.DataAccess.Office.Preferences;
-using Mibemex.DataAccess.Office.ProviderPreferences;
-using Mibemex.DataAccess.Office.ProvidersAttending;
 using Mibemex.DataAccess.Office.ProvidersRequesting;
 using Mibemex.DataAccess.Office.User;
-using Mibemex.DataAccess.Office.Users;
-using Mibemex.DataAccess.Office.Closures;
 using Mibemex.DataAccess.Office.Specialties;
-using Mibemex.DataAccess.Office.Specialty_Fees;
-using Mibemex.DataAccess.Office.Specialty_Preferences;
-using Mibemex.DataAccess.Office.USTimeZones;
 
 using Mibemex.DataAccess.Provided.CPT_Rubrics;
-using Mibemex.DataAccess.Provided.Carriers;
 using Mibemex.DataAccess.Provided.Fee_Schedule;
 using Mibemex.DataAccess.Provided.Procedures;
-using Mibemex.Office.User;
 
 namespace Mibemex.Business.Management
 {
@@ -91,7 +74,7 @@ namespace Mibemex.Business.Management
                             // Reassigning the DataSource and refreshing the binding makes the
                             // combo show the item added to the same list.
                             cboRequestingProviderSpecialty.DataSource = Specialties;
-                            cboRequestingProviderSpecialty.BindingContext[Specialties].Refresh();
+                            (cboRequestingProviderSpecialty.BindingContext[Specialties] as CurrencyManager).Refresh();
                         }
                         // Index 0 is the placeholder, so with several rows selected the specialty
                         // defaults to leaving each row unchanged.
@@ -129,7 +112,7 @@ namespace Mibemex.Business.Management
                         {
                             Specialties.Remove(doNotUpdateSpecialty);
                             cboRequestingProviderSpecialty.DataSource = Specialties;
-                            cboRequestingProviderSpecialty.BindingContext[Specialties].Refresh();
+                            (cboRequestingProviderSpecialty.BindingContext[Specialties] as CurrencyManager).Refresh();
                         }
                     }
                     Boolean Archive = DataConversion.ToBoolean(RequestingProviderRow.Cells["Archived"].Value);

@@ -10,14 +10,7 @@ using Mibemex.UIControls;
 using OfficeServer;
 using Mibemex.UIControls.Reports;
 using System.Data.SQLite;
-using Hunspell;
 using System.Xml.Linq;
-using Mibemex.DataAccess.Office.Staff_Members;
-using Mibemex.DataAccess.Office.Protocol_Bundles;
-using Mibemex.DataAccess.Office.Follow_Up_Protocols;
-using Mibemex.DataAccess.Office.Visit.Exams_Tests;
-using CyteRen.Business_Logic.Backup;
-using Mibemex.DataAccess.Office.Account;
 
 namespace Mibemex.Business.Management {
     public partial class frmManagement : Form, iReportable, iLockable {
@@ -59,7 +52,7 @@ namespace Mibemex.Business.Management {
 
         public void DeletePatients(List<clsPatientData> Patients) {
             try {
-                var numDeleted = new Patient().DeletePatients(Patients);
+                var numDeleted = new DataAccess.Office.Patient.Patient().DeletePatients(Patients);
 
                 // A count lower than the list means the delete went through only partly, and a
                 // warning is shown. The caller reloads the grid to find out which patients were
@@ -244,7 +237,7 @@ namespace Mibemex.Business.Management {
 
                                 var mod_decisions = new Dictionary<string, DialogResult>();
                                 foreach (var targetOfficeID in officeIdx) {
-                                    var pat = new Patient();
+                                    var pat = new DataAccess.Office.Patient.Patient();
                                     // patsSaved is rebuilt for each target office, so the same
                                     // patient can be written once to each office but never twice
                                     // to one office, even if the source list repeats an ID.
@@ -271,7 +264,7 @@ namespace Mibemex.Business.Management {
                                         if (checkExist != null && ((!ovr_all && !upd_all) || ex) && !patsSaved.Contains(patientID)) {
                                             DialogResult dp;
                                             if (!ex) {
-                                                DialogInfo di = new DialogInfo() { DlgButtons = DialogButtons.YesNoRetryCancel, DlgTitle="Send Patient(s)", DlgReason="Patient ["+patientID+"] Exists", DlgMessage = "Would you like to overwrite the existing Patient?", DlgType = DialogType.Question };
+                                                DialogInfo di = new DialogInfo() { DlgButtons = DialogButtons.YesNoYesToAllNoToAllCancel, DlgTitle="Send Patient(s)", DlgReason="Patient ["+patientID+"] Exists", DlgMessage = "Would you like to overwrite the existing Patient?", DlgType = DialogType.Question };
                                                 var lockdp = new frmError(di);
 
                                                 cls_LoadingImage.CloseWorkingImage();

@@ -1,4 +1,5 @@
 using Mibemex.DataAccess.Office.Audit_Trail;
+using AuditTrail = Mibemex.DataAccess.Office.Audit_Trail.AuditTrail;
 using Mibemex.DataAccess.Office.Document;
 using Mibemex.DataAccess.Office.Pages;
 using Mibemex.DataAccess.Office.Points;
@@ -14,11 +15,8 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Xml.Linq;
-using Mibemex.DataAccess.Office.Utilities.EntityConnection;
 using Mibemex.DataAccess.Office.User;
-using Mibemex.DataAccess.Office.TypeTables;
 using Mibemex.DataAccess.Office.Patient;
-using Mibemex.DataAccess.Office.ProviderAttending;
 
 namespace Mibemex.DataAccess.Office.Documents
 {

@@ -9,14 +9,13 @@ using System.Transactions;
 using OfficeServer;
 using OfficeServerSqlite;
 using Mibemex.DataAccess.Office.Audit_Trail;
+using AuditTrail = Mibemex.DataAccess.Office.Audit_Trail.AuditTrail;
 using System.Data.Entity;
 using System.Data;
 using System.Data.Entity.Infrastructure;
 using System.Xml.Linq;
-using Mibemex.DataAccess.Office.Services;
 using System.Linq.Expressions;
 using System.Data.Common;
-using Mibemex.DataAccess.Office.CommonData;
 using Mibemex.DataAccess.Office.FeeSchedules;
 
 namespace Mibemex.DataAccess.Office.Payors

@@ -1,13 +1,6 @@
 using Mibemex.DataAccess.Office.Audit_Trail;
-using Mibemex.DataAccess.Office.VisitAssessmentData;
 using Mibemex.DataAccess.Office.VisitDiagnosis;
 using Mibemex.DataAccess.Office.VisitHistory;
-using Mibemex.DataAccess.Office.VisitHistoryDSHA;
-using Mibemex.DataAccess.Office.VisitMedications;
-using Mibemex.DataAccess.Office.VisitPE;
-using Mibemex.DataAccess.Office.VisitReferral;
-using Mibemex.DataAccess.Office.VisitRX;
-using Mibemex.DataAccess.Office.VisitVitals;
 using System.Collections.Generic;
 using System.Data.Entity;
 
@@ -19,12 +12,12 @@ namespace Mibemex.DataAccess.Office.VisitMaster
     /// </summary>
     public class VisitMaster
     {
-        private DataAccess.Office.clsOffice cls_Office;
+        private clsOffice cls_Office;
         private clsVisitMaster cls_VisitMaster;
 
         public VisitMaster()
         {
-            cls_Office = new DataAccess.Office.clsOffice();
+            cls_Office = new clsOffice();
             cls_VisitMaster  = new clsVisitMaster(cls_Office);
         }
         public void SaveVisitMaster(clsVisitMasterData VMData)
