@@ -145,7 +145,7 @@ namespace Mibemex.DataAccess.Office.Password_Settings
                 }
                 else
                 {
-                    pcsRemainingRndPointer = rndSeed.Next(0, pcsRemainingIndex);
+                    pcsRemainingRndPointer = rndSeed.Next(0, pcsRemainingIndex + 1);
                 }
                 int pcsArrRndPointer = pcsRemainingArr[pcsRemainingRndPointer];
                 // This is the index of the last character in the chosen set that has not been used
@@ -197,7 +197,7 @@ namespace Mibemex.DataAccess.Office.Password_Settings
                 }
                 else
                 {
-                    if (pcsRemainingIndex != pcsArrRndPointer)
+                    if (pcsRemainingIndex != pcsRemainingRndPointer)
                     {
                         int tmpcsPwd = pcsRemainingArr[pcsRemainingIndex];
                         pcsRemainingArr[pcsRemainingIndex] = pcsRemainingArr[pcsRemainingRndPointer];

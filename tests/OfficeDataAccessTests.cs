@@ -1,0 +1,96 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Mibemex.DataAccess.Office;
+using Mibemex.DataAccess.Office.Audit_Trail;
+using Mibemex.DataAccess.Office.Password_Settings;
+using Mibemex.DataAccess.Office.RiskElements;
+using Mibemex.DataAccess.Office.VisitSummaries;
+using Xunit;
+
+namespace Mibemex.Tests
+{
+    /// <summary>The office data layer (007 DataAccess/Office): the rules its jobs rest on that run without SQL Server.</summary>
+    public class OfficeDataAccessTests
+    {
+        public OfficeDataAccessTests() { Program.SetSessionValues(); }
+
+        [Fact]
+        public void CopyPropertiesWritesBothModelsAndRaisesTheRevisionOnce()
+        {
+            var data = new clsRiskElementsData { OfficeID = "O1", RiskCategoryID = 2, RiskLevelID = 3, RiskDescription = "Drug therapy" };
+
+            var server = (OfficeServer.RiskElements)clsRiskElementsData.CopyProperties(data, new OfficeServer.RiskElements(), null, true);
+            Assert.Equal(1, server.Revision);
+            Assert.NotNull(server.RevisionDate);
+            Assert.Equal("Drug therapy", server.RiskDescription);
+
+            var local = (OfficeServerSqlite.RiskElements)clsRiskElementsData.CopyProperties(data, new OfficeServerSqlite.RiskElements(), null, false);
+            Assert.Equal(1, local.Revision);
+            Assert.Equal(data.RiskElementID, ((clsRiskElementsData)local).RiskElementID);
+            Assert.Equal(3, ((clsRiskElementsData)server).RiskLevelID);
+        }
+
+        [Fact]
+        public void GeneratedPasswordsTakeEachCharacterSetOncePerRound()
+        {
+            // The office connection as the connection screen leaves it; no server is reached.
+            foreach (var key in new[] { "OfficePath", "OfficeDatabase", "OfficeUsername", "OfficePassword" })
+                MibemexVariables.SetData(key, "office");
+            MibemexVariables.SetData("IsWindowsAuthentication", false);
+            var settings = new PasswordSettings();
+            Func<char, int> set = c => char.IsLower(c) ? 0 : char.IsUpper(c) ? 1 : char.IsDigit(c) ? 2 : 3;
+            for (int i = 0; i < 100; i++)
+            {
+                string pwd = settings.GeneratePassword(new[] { "MIN_LENGTH", "MAX_LENGTH", "SPECIAL_CHARS" }, new[] { "12", "12", "true" });
+                Assert.Equal(12, pwd.Length);
+                // Four sets (lower, upper, digit, special): every round of four draws uses each once.
+                for (int round = 0; round < 12; round += 4)
+                    Assert.Equal(4, pwd.Substring(round, 4).Select(set).Distinct().Count());
+            }
+        }
+
+        [Fact]
+        public void OfficeSettingsRoundTripThroughTheRegistry()
+        {
+            var db = new OfficeDatabase();
+            db.SaveLastUserToRegistry("user-7");
+            Assert.Equal("user-7", db.GetLastUserFromRegistry());
+            Assert.False(db.GetADUserUsed());
+            db.SaveADUserToRegistry();
+            Assert.True(db.GetADUserUsed());
+            db.SaveVSSortStringToRegistry("VisitDate DESC");
+            Assert.Equal("VisitDate DESC", db.GetVSSortStringFromRegistry());
+        }
+
+        [Fact]
+        public void VisitPointsDeductVarianceIncidentToTeachingAndEachProcedureError()
+        {
+            var lookup = new Dictionary<string, string>
+            {
+                ["PossiblePoints"] = "100", ["VariancePositive1"] = "5", ["IT"] = "3", ["TP"] = "2", ["NoCode"] = "",
+                ["IndividualProcedure"] = "1", ["ProcedureError"] = "4", ["IndividualDiagnosis"] = "0", ["DiagnosisError"] = "6",
+            };
+            var visit = new VisitSummariesObjects
+            {
+                IT = false, TP = "*",
+                VisitFinal = new ReportVisitFinal { ProviderCode = "99213", UserCode = "99214" },
+                ProcedureTotal = 3, ProcedureAccurate = 1, DiagnosisTotal = 2, DiagnosisAccurate = 2,
+                MacroList = new List<OfficeServer.NoteMacros>(),
+            };
+            Assert.Equal(100 - 5 - 3 - 2 - 4 * 2, clsVisitSummaries.CalculatePoints(lookup, visit, "1"));
+        }
+
+        [Fact]
+        public void AuditSignatureAcceptsTheSignedRowAndRejectsAChangedOne()
+        {
+            AuditTrailData row = AuditTrail.CreateAuditTrailRow("Password", (int)LogAction.Edited, (int)LogActionType.Edited, (int)LogArea.User, null);
+            row.CheckSum = AuditTrail.generateSignature(row);
+            Assert.True(AuditTrail.ValidateSignature(row));
+
+            AuditTrailData changed = row.Clone();
+            changed.ActionID = (int)LogAction.Deleted;
+            Assert.False(AuditTrail.ValidateSignature(changed));
+        }
+    }
+}
