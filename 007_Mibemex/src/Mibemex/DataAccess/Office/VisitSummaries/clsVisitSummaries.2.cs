@@ -1,16 +1,9 @@
 using Mibemex.DataAccess.Office.Patient;
 using Mibemex.DataAccess.Office.VisitDiagnosis;
-using Mibemex.DataAccess.Office.VisitDS;
-using Mibemex.DataAccess.Office.VisitFinal;
 using Mibemex.DataAccess.Office.VisitMaster;
-using Mibemex.DataAccess.Office.VisitPayor;
 using Mibemex.DataAccess.Office.VisitProcedures;
-using Mibemex.DataAccess.Office.VisitProviders;
-using Mibemex.DataAccess.Office.VisitResident;
-using Mibemex.DataAccess.Office.VisitUser;
 using Mibemex.DataAccess.Provided.Service_Types;
 using Mibemex.DataAccess.Provided.ServiceTypes;
-using Mibemex.DataAccess.Provided.VisitOthUser;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -67,12 +60,12 @@ namespace Mibemex.DataAccess.Office.VisitSummaries
                 // checks config file for OtherMethod (CMT)
                 timer.Start();
                 MibemexConfiguration cfg = new MibemexConfiguration();
-                bool UseOther = cfg.GetBool("UseOtherService");
+                bool UseOther = cfg.GetBool("UseOtherService", false);
                 timer.Stop();
                 Console.WriteLine("   --Checking config file -- UseOtherService: " + timer.ElapsedMilliseconds.ToString("G") + " milliseconds");
 
-                bool DxByVisit = cfg.GetBool("DxByVisit");
-                bool ServiceStatus = cfg.GetBool("ShowServiceStatus");
+                bool DxByVisit = cfg.GetBool("DxByVisit", false);
+                bool ServiceStatus = cfg.GetBool("ShowServiceStatus", false);
                 if (ServiceStatus)
                 {
                     try { clsServiceStatus.FillServiceStatusData(); }
@@ -431,7 +424,7 @@ namespace Mibemex.DataAccess.Office.VisitSummaries
             // do calc
             VisitCalculations vc = new VisitCalculations(
                 procedures, diagnoses,
-                out XDocument Procedures, out XDocument Diagnosis, DiagnosisByVisit);
+                out XDocument Diagnosis, out XDocument Procedures, DiagnosisByVisit);
 
             drVisit["Diagnosis"] = Diagnosis;
 
@@ -521,13 +514,8 @@ namespace Mibemex.DataAccess.Office.VisitSummaries
                     int? visitCount = 0;
                     var getCountTask = Task<int>.Factory.StartNew(() =>
                     {
-                        using (var ef = new OfficeServer.efOffice())
-                        {
-                            // A long timeout, as the count runs over the whole date range.
-                            ef.Database.CommandTimeout = 6000;
-                            visitCount = ef.GetVisitSummariesCount(dtOffices, StartDate, EndDate, deleted, archived);
-                            return visitCount.Value;
-                        }
+                        visitCount = GetQueryVisitCount(dtOffices, deleted, archived, isVisitDate, StartDate, EndDate);
+                        return visitCount.Value;
                     });
 
                     // The fill task needs both the points preferences and the expected visit count
@@ -543,7 +531,7 @@ namespace Mibemex.DataAccess.Office.VisitSummaries
                     // EndLoadData in finally restores them even on failure.
                     dtVisitSummaries.BeginLoadData();
                     var taskQuery = Task.Factory.StartNew(() =>
-                        GetVisitSummariesQuery(dtOffices, deleted, archived), cToken);
+                        QueryVSEntity(TokenSource, dtOffices, deleted, archived, visitCount.Value, isVisitDate, StartDate, EndDate), cToken);
                     var taskFill = Task.Factory.StartNew(() =>
                         FillVisitSummariesFromObjects(visitCount.Value, TokenSource), cToken);
 
