@@ -1,33 +1,18 @@
-using ExcelDataReader;
-using Mibemex.Business.Management.Managers;
 using Mibemex.DataAccess.Office;
 using Mibemex.DataAccess.Office.Attending_Provider;
 using Mibemex.DataAccess.Office.FeeSchedules;
-using Mibemex.DataAccess.Office.FeeSchedules.ChargesMaster;
-using Mibemex.DataAccess.Office.FeeSchedules.RVUMaster;
-using Mibemex.DataAccess.Office.ICD10Codes;
-using Mibemex.DAL.Importing;
 using Mibemex.DataAccess.Office.Modifiers;
-using Mibemex.DataAccess.Office.Modifiers.FromProvidedScreenings;
 using Mibemex.DataAccess.Office.Office;
 using Mibemex.DataAccess.Office.NoteMacros;
-using Mibemex.DataAccess.Office.OfficeSharing;
 using Mibemex.DataAccess.Office.Payors;
 using Mibemex.DataAccess.Office.Patient;
 using Mibemex.DataAccess.Office.ProvidersRequesting;
 using Mibemex.DataAccess.Office.Residents;
-using Mibemex.DataAccess.Office.RiskElementGroups;
 using Mibemex.DataAccess.Office.RiskElements;
-using Mibemex.DataAccess.Office.Specialities;
-using Mibemex.DataAccess.Office.TimeBilling.TimeBillingRulesets;
 using Mibemex.Dialog;
 using Mibemex.Dialog.DialogInfo;
 using Mibemex.UIControls;
-using Mibemex.UIControls.ElementHost.Chart;
-using Mibemex.UIControls.Evaluation;
-using Mibemex.UIControls.Management;
 using Mibemex.UIControls.Reports;
-using NHunspell;
 using OfficeServer;
 using System;
 using System.Collections.Generic;
@@ -134,7 +119,7 @@ namespace Mibemex.Business.Management
 						string payorName = dr["Payor"].ToString();
 						if (payorName != null && payorName.Length > PayorNameIndex) { payorLengthToBig++; continue; }
 
-						Payors cls_Payors = new Payors();
+						DataAccess.Office.Payors.Payors cls_Payors = new DataAccess.Office.Payors.Payors();
 						clsPayorsData cls_Payor = cls_Payors.GetPayor(MibemexVariables.GetData<string>("OfficeID"), payorID);
 						Boolean doImport = false;
 						// Only the first existing payor prompts. Yes overwrites this one. Retry
@@ -216,7 +201,7 @@ namespace Mibemex.Business.Management
 							else if (ht_PreviousValues.ContainsKey(fsName)) { cls_Payor.DefaultFeeScheduleID = ht_PreviousValues[fsName]; }
 							else
 							{
-								string fsID = new FeeSchedules().GetFeeScheduleID(officeID, fsName);
+								string fsID = new DataAccess.Office.FeeSchedules.FeeSchedules().GetFeeScheduleID(officeID, fsName);
 								ht_PreviousValues[fsName] = fsID;
 								cls_Payor.DefaultFeeScheduleID = fsID;
 							}
@@ -414,7 +399,7 @@ namespace Mibemex.Business.Management
             cls_Management.SetControls(Controls);
             SetControlPermissions();
 
-            Offices clsOffices = new Offices();
+            DataAccess.Office.Office.Offices clsOffices = new DataAccess.Office.Office.Offices();
             txtMacroContents.IsSpellingAutoEnabled = true;
             myOD = clsOffices.GetOffice(SelectedOffice.OfficeID);
 
