@@ -82,7 +82,7 @@ namespace Mibemex.Business.Management
         /// The audit entry SaveMangementLog writes, from the items gathered by LogManagement and
         /// the changes getChanges listed.
         /// </summary>
-        internal static AuditTrailData MakeManagementLogRow(iLoginUser user, string SaveState, string RecordType, string officeID)
+        public static AuditTrailData MakeManagementLogRow(iLoginUser user, string SaveState, string RecordType, string officeID)
         {
             LogAction action;
             switch (SaveState)
@@ -184,7 +184,7 @@ namespace Mibemex.Business.Management
         /// Writes the grid's visible columns as CSV; a field holding a quote, comma or line break is
         /// quoted, with its quotes doubled.
         /// </summary>
-        internal static void WriteGridToCSV(DataGridView grid, string fileName)
+        public static void WriteGridToCSV(DataGridView grid, string fileName)
         {
             List<DataGridViewColumn> columns = grid.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).ToList();
             using (StreamWriter sw = new StreamWriter(fileName))

@@ -296,10 +296,10 @@ namespace Mibemex.Business.Management
             this.bttnClearNoteMacroSearch.Dock = System.Windows.Forms.DockStyle.Fill;
             this.bttnClearNoteMacroSearch.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bttnClearNoteMacroSearch.ForeColor = System.Drawing.Color.Maroon;
-            this.bttnClearNoteMacroSearch.Location = new System.Drawing.Point(437, 6);
-            this.bttnClearNoteMacroSearch.Margin = new System.Windows.Forms.Padding(3, 6, 3, 4);
+            this.bttnClearNoteMacroSearch.Location = new System.Drawing.Point(437, 2);
+            this.bttnClearNoteMacroSearch.Margin = new System.Windows.Forms.Padding(3, 2, 3, 3);
             this.bttnClearNoteMacroSearch.Name = "bttnClearNoteMacroSearch";
-            this.bttnClearNoteMacroSearch.Size = new System.Drawing.Size(24, 23);
+            this.bttnClearNoteMacroSearch.Size = new System.Drawing.Size(24, 22);
             this.bttnClearNoteMacroSearch.TabIndex = 24;
             this.bttnClearNoteMacroSearch.Text = "X";
             this.bttnClearNoteMacroSearch.UseVisualStyleBackColor = true;
@@ -569,10 +569,10 @@ namespace Mibemex.Business.Management
             this.bttnClearModifierSearch.Dock = System.Windows.Forms.DockStyle.Fill;
             this.bttnClearModifierSearch.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bttnClearModifierSearch.ForeColor = System.Drawing.Color.Maroon;
-            this.bttnClearModifierSearch.Location = new System.Drawing.Point(437, 6);
-            this.bttnClearModifierSearch.Margin = new System.Windows.Forms.Padding(3, 6, 3, 4);
+            this.bttnClearModifierSearch.Location = new System.Drawing.Point(437, 2);
+            this.bttnClearModifierSearch.Margin = new System.Windows.Forms.Padding(3, 2, 3, 3);
             this.bttnClearModifierSearch.Name = "bttnClearModifierSearch";
-            this.bttnClearModifierSearch.Size = new System.Drawing.Size(24, 23);
+            this.bttnClearModifierSearch.Size = new System.Drawing.Size(24, 22);
             this.bttnClearModifierSearch.TabIndex = 24;
             this.bttnClearModifierSearch.Text = "X";
             this.bttnClearModifierSearch.UseVisualStyleBackColor = true;
