@@ -106,7 +106,10 @@ namespace Mibemex.Security.Administration
                             // A full user reload is only needed for a user not yet in
                             // ADUserLookup. Otherwise reloading just the principals is enough.
                             if (isUser && !ADUserLookup.ContainsKey(strSid))
+                            {
+                                users.Add(new ADUser(adPrincipalData));
                                 addedNewUser = true;
+                            }
                         }
                     }
 
@@ -124,7 +127,7 @@ namespace Mibemex.Security.Administration
                             // pair runs once per principal so that each one gets its own Create
                             // record.
                             LogPrincipal(item);
-                            SavePrincipalLog(LogAction.Create);
+                            SavePrincipalLog(LogAction.Created);
                         }
 
                         // Only reset the lookup information if information has changed.
@@ -208,7 +211,7 @@ namespace Mibemex.Security.Administration
         }
 
         /// <summary>
-        /// Deletes the selected principal after a Yes answer. The audit entry is staged before the
+        /// Deletes the selected principal after an OK answer. The audit entry is staged before the
         /// delete call and written after it.
         /// </summary>
         private void bttnDeletePrincipal_Click(object sender, EventArgs e)
@@ -229,9 +232,8 @@ namespace Mibemex.Security.Administration
                 using (frmError frmConfirm = new frmError(dialogInfo))
                     result = frmConfirm.ShowDialog(this);
 
-                // The confirmation uses OKCancel buttons but is tested against Yes. Nothing is
-                // deleted unless frmError returns Yes.
-                if (result == DialogResult.Yes)
+                // Only OK goes on; Cancel or closing the dialog leaves the principal.
+                if (result == DialogResult.OK)
                 {
                     try
                     {
@@ -244,7 +246,7 @@ namespace Mibemex.Security.Administration
                         // is written only if DeletePrincipal does not throw.
                         LogPrincipal(SelectedPrincipal);
                         clientAccess.DeletePrincipal(SelectedPrincipal);
-                        SavePrincipalLog(LogAction.Delete);
+                        SavePrincipalLog(LogAction.Deleted);
                         // Removes the user from both cached user-principal collections, so the two
                         // stay in step with each other.
                         if (isUser && ADUserPrincipalLookup.TryGetValue(SelectedPrincipal.strSID, out var user))
@@ -346,7 +348,7 @@ namespace Mibemex.Security.Administration
                         if (autoChanged)
                             log.Add($"Auto Name - {(SelectedADUser.AutoName ? "Enabled" : "Disabled")}");
                         // Save user log.
-                        SaveUserLog((int)LogAction.Update, log);
+                        SaveUserLog((int)LogAction.Edited, log);
 
                         // Rebuilds ADUserLookup, so the edited user is looked up again by UserID
                         // to get the reloaded instance.
@@ -758,7 +760,7 @@ namespace Mibemex.Security.Administration
                     // The log records no Update entry if SaveADPrincipal throws.
                     LogPrincipal(SelectedPrincipal);
                     clientAccess.SaveADPrincipal(SelectedPrincipal);
-                    SavePrincipalLog(LogAction.Update, logs);
+                    SavePrincipalLog(LogAction.Edited, logs);
 
                     if (!isExit)
                     {
