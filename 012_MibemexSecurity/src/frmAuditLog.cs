@@ -973,9 +973,10 @@ namespace Mibemex.Security
                                     if ((row.ActionID == 5 || row.ActionID == 6) && row.AreaID == 1)
                                     {
                                         string groupTag = row.AreaID.ToString() + "+" + row.ActionID.ToString();
+                                        string groupText = (row.ActionID == 5 ? "Sent Visits at " : "Received Visits at ") + actionPerformed;
                                         if (GroupingNode == null || lastSignature != actionPerformed || lastName != name)
                                         {
-                                            GroupingNode = new TreeNode(name + "Sent Visits at " + actionPerformed);
+                                            GroupingNode = new TreeNode(name + groupText);
                                             lastSignature = actionPerformed;
                                             lastName = name;
                                             GroupingNode.Expand();
@@ -984,7 +985,7 @@ namespace Mibemex.Security
                                         }
                                         else if ((string)GroupingNode.Tag != groupTag)
                                         {
-                                            GroupingNode = new TreeNode(name + "Sent Visits at " + actionPerformed);
+                                            GroupingNode = new TreeNode(name + groupText);
                                             GroupingNode.Expand();
                                             GroupingNode.Tag = groupTag;
                                             TimeStampNode.Nodes.Add(GroupingNode);
@@ -1366,6 +1367,7 @@ namespace Mibemex.Security
                 MenuItem mnuiDetails = new MenuItem("Show Affected Visits");
                 mnuiDetails.Name = "Affected";
                 mnuiDetails.Visible = false;
+                mnuiDetails.Click += new EventHandler(mnui_ShowAffectedItems_Click);
                 MenuItem mnuiShow = new MenuItem("Show Affected Items");
                 mnuiShow.Name = "Items";
                 mnuiShow.Visible = false;

@@ -237,7 +237,7 @@ namespace Mibemex.Security.Office_Login
             if (!_IsLoad)
             {
                 new Offices();
-                new UserOffices.UserOffices();
+                new DataAccess.Office.UserOffices.UserOffices();
 
                 if (OData == null) OData = new List<clsOfficesData>();
 
