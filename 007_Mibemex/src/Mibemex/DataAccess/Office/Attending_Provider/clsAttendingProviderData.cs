@@ -49,6 +49,15 @@ namespace Mibemex.DataAccess.Office.Attending_Provider
         private bool _Archive;
         public DateTime? ReauditDate { get { return _ReauditDate; } set { if (!Equals(_ReauditDate, value)) { _ReauditDate = value; OnPropertyChanged("ReauditDate"); } } }
         private DateTime? _ReauditDate;
+        /// <summary>
+        /// The provider's specialty and default fee schedule rows, when read from the database.
+        /// </summary>
+        public Specialties.clsSpecialtiesData Specialty { get; set; }
+        public FeeSchedules.clsFeeScheduleWithoutXMLData FeeSchedule { get; set; }
+        /// <summary>
+        /// Identifies the provider across offices when it is copied from one to another.
+        /// </summary>
+        public string ProviderMasterID { get; set; }
         public int Revision { get; set; }
         public DateTime RevisionDate { get; set; }
 
@@ -113,11 +122,23 @@ namespace Mibemex.DataAccess.Office.Attending_Provider
         }
         public static implicit operator clsAttendingProviderData(OfficeServer.ProvidersAttending orig)
         {
-            return From(orig);
+            clsAttendingProviderData retVal = From(orig);
+            if (retVal != null)
+            {
+                retVal.Specialty = orig.Specialties;
+                retVal.FeeSchedule = (FeeSchedules.clsFeeScheduleWithoutXMLData)orig.FeeSchedules;
+            }
+            return retVal;
         }
         public static implicit operator clsAttendingProviderData(OfficeServerSqlite.ProvidersAttending orig)
         {
-            return From(orig);
+            clsAttendingProviderData retVal = From(orig);
+            if (retVal != null)
+            {
+                retVal.Specialty = orig.Specialties;
+                retVal.FeeSchedule = (FeeSchedules.clsFeeScheduleWithoutXMLData)orig.FeeSchedules;
+            }
+            return retVal;
         }
 
         /// <summary>

@@ -13,12 +13,12 @@ namespace Mibemex.DataAccess.Office.VisitHistory
         {
             VisitID = null;
             HistoryItemID = -1;
-            historyElementValue = "";
+            HistoryElementValue = "";
         }
 
         public string VisitID { get; set; }
         public int HistoryItemID { get; set; }
-        public string historyElementValue { get; set; }
+        public string HistoryElementValue { get; set; }
 
         public static explicit operator clsVisitHistoryData(OfficeServer.VisitHistory orig)
         {
@@ -34,7 +34,7 @@ namespace Mibemex.DataAccess.Office.VisitHistory
             {
                 VisitID = orig.VisitID,
                 HistoryItemID = orig.HistoryItemID,
-                historyElementValue = orig.historyElementValue,
+                HistoryElementValue = orig.historyElementValue,
             };
         }
 
@@ -50,7 +50,7 @@ namespace Mibemex.DataAccess.Office.VisitHistory
             iVisitHistory target = (iVisitHistory)dest;
             target.VisitID = visitID;
             target.HistoryItemID = orig.HistoryItemID;
-            target.historyElementValue = orig.historyElementValue;
+            target.historyElementValue = orig.HistoryElementValue;
             orig.VisitID = visitID;
             return target;
         }
