@@ -1887,7 +1887,7 @@ namespace Mibemex.Business.Visit_Summary
                         ld.ShowWorkingImage(true);
 
                         // Begin Audit Trail for visit delete
-                        AuditTrail objAudit_Visit = new AuditTrail();
+                        Mibemex.DataAccess.Office.Audit_Trail.AuditTrail objAudit_Visit = new Mibemex.DataAccess.Office.Audit_Trail.AuditTrail();
 
 
                         String[] arrvarVisitIDS = new String[selectedRC];
@@ -2009,7 +2009,7 @@ namespace Mibemex.Business.Visit_Summary
 
 
                             // Begin Audit Trail for visit delete
-                            AuditTrail objAudit_Visit = new AuditTrail();
+                            Mibemex.DataAccess.Office.Audit_Trail.AuditTrail objAudit_Visit = new Mibemex.DataAccess.Office.Audit_Trail.AuditTrail();
 
                             DataTable dtbl_VisitSummary = (DataTable)grd.DataSource;
 
@@ -2092,7 +2092,7 @@ namespace Mibemex.Business.Visit_Summary
         {
             DataGridView grd = (DataGridView)ht_Controls["grdVisits"];
             DataAccess.Office.VisitMaster.VisitMaster visitmst = new DataAccess.Office.VisitMaster.VisitMaster();
-            AuditTrail objAudit_Visit = new Mibemex.DataAccess.Office.Audit_Trail.AuditTrail();
+            Mibemex.DataAccess.Office.Audit_Trail.AuditTrail objAudit_Visit = new Mibemex.DataAccess.Office.Audit_Trail.AuditTrail();
             // get selected rows
             Int32 selectedRC = grd.Rows.GetRowCount(DataGridViewElementStates.Selected);
 
@@ -2204,7 +2204,7 @@ namespace Mibemex.Business.Visit_Summary
                         ld.ShowWorkingImage(true);
 
                         // Begin Audit Trail for visit archive
-                        AuditTrail objAudit_Visit = new AuditTrail();
+                        Mibemex.DataAccess.Office.Audit_Trail.AuditTrail objAudit_Visit = new Mibemex.DataAccess.Office.Audit_Trail.AuditTrail();
 
                         String[] arrvarVisitIDS = new String[selectedRC];
 
@@ -2280,7 +2280,7 @@ namespace Mibemex.Business.Visit_Summary
         {
             DataGridView grd = (DataGridView)ht_Controls["grdVisits"];
             DataAccess.Office.VisitMaster.VisitMaster visitmst = new DataAccess.Office.VisitMaster.VisitMaster();
-            AuditTrail objAudit_Visit = new Mibemex.DataAccess.Office.Audit_Trail.AuditTrail();
+            Mibemex.DataAccess.Office.Audit_Trail.AuditTrail objAudit_Visit = new Mibemex.DataAccess.Office.Audit_Trail.AuditTrail();
             // get selected rows
             Int32 selectedRC = grd.Rows.GetRowCount(DataGridViewElementStates.Selected);
 
