@@ -82,7 +82,7 @@ namespace Mibemex.Business
                     // Fallback to common password if we can't find one in the boundary structure
                     if (pwd == null)
                     {
-                        pwd = this.config.GetValue("COMMON_PWD");
+                        pwd = this.config.GetValue("COMMON_PWD", true);
                     }
                     string checkpwd = pwd.Contains(':') ? pwd.Remove(pwd.IndexOf(':')) : pwd;
 
@@ -729,7 +729,7 @@ namespace Mibemex.Business
                                                     {
                                                         Residents BusinessUpdateRes = new Residents();
                                                         res.RevisionDate = AuditTrail.GetTimeStamp();
-                                                        BusinessUpdateRes.UpdateResidents(res);
+                                                        BusinessUpdateRes.UpdateResidents((clsResidentsData)res);
                                                         AddToAuditLog(res, "Resident");
                                                     }
                                                 }
@@ -741,7 +741,7 @@ namespace Mibemex.Business
                                             OfficeServer.Residents nres = new OfficeServer.Residents();
 
                                             res.RevisionDate = AuditTrail.GetTimeStamp();
-                                            clsResidentsData.CopyProperties(res, nres, db);
+                                            clsResidentsData.CopyProperties((clsResidentsData)res, nres, db);
                                             nres.OfficeID = Office.OfficeID;
                                             db.Residents.Add(nres);
 
@@ -830,7 +830,7 @@ namespace Mibemex.Business
                                                     {
                                                         Modifiers BusinessUpdateMod = new Modifiers();
                                                         mod.RevisionDate = AuditTrail.GetTimeStamp();
-                                                        BusinessUpdateMod.UpdateModifier(mod);
+                                                        BusinessUpdateMod.UpdateModifier((clsModifiersData)mod);
                                                         AddToAuditLog(mod, "Modifier");
                                                     }
                                                 }
@@ -842,7 +842,7 @@ namespace Mibemex.Business
                                             OfficeServer.Modifiers nmod = new OfficeServer.Modifiers();
 
                                             mod.RevisionDate = AuditTrail.GetTimeStamp();
-                                            clsModifiersData.CopyProperties(mod, nmod);
+                                            clsModifiersData.CopyProperties((clsModifiersData)mod, nmod);
                                             nmod.OfficeID = Office.OfficeID;
                                             db.Modifiers.Add(nmod);
 
@@ -909,7 +909,7 @@ namespace Mibemex.Business
                                         var newMacro = new OfficeServer.NoteMacros();
 
                                         macro.RevisionDate = AuditTrail.GetTimeStamp();
-                                        clsNoteMacrosData.CopyProperties(macro, newMacro);
+                                        clsNoteMacrosData.CopyProperties((clsNoteMacrosData)macro, newMacro);
                                         newMacro.OfficeID = Office.OfficeID;
                                         db.NoteMacros.Add(newMacro);
 
@@ -958,7 +958,7 @@ namespace Mibemex.Business
                                                     {
                                                         Payors BusinessUpdatePayor = new Payors();
                                                         payor.RevisionDate = AuditTrail.GetTimeStamp();
-                                                        BusinessUpdatePayor.UpdatePayors(payor);
+                                                        BusinessUpdatePayor.UpdatePayors((clsPayorsData)payor);
                                                         AddToAuditLog(payor, "Payor");
                                                     }
                                                 }
@@ -968,7 +968,7 @@ namespace Mibemex.Business
                                         {
                                             OfficeServer.Payors npay = new OfficeServer.Payors();
                                             payor.RevisionDate = AuditTrail.GetTimeStamp();
-                                            clsPayorsData.CopyProperties(payor, npay, db);
+                                            clsPayorsData.CopyProperties((clsPayorsData)payor, npay, db);
                                             npay.OfficeID = Office.OfficeID;
                                             db.Payors.Add(npay);
 
@@ -1038,7 +1038,7 @@ namespace Mibemex.Business
                                             {
                                                 RiskElements businessUpdateRiskElements = new RiskElements();
                                                 re.RevisionDate = AuditTrail.GetTimeStamp();
-                                                businessUpdateRiskElements.UpdateRiskElements(re);
+                                                businessUpdateRiskElements.UpdateRiskElements((clsRiskElementsData)re);
 
                                                 AddToAuditLog(re, "Risk Element");
                                                 addedItems.Add(re.RiskElementID);
@@ -1048,7 +1048,7 @@ namespace Mibemex.Business
                                                 OfficeServer.RiskElements newRiskElement = new OfficeServer.RiskElements();
 
                                                 re.RevisionDate = AuditTrail.GetTimeStamp();
-                                                clsRiskElementsData.CopyProperties(re, newRiskElement, db);
+                                                clsRiskElementsData.CopyProperties((clsRiskElementsData)re, newRiskElement, db);
                                                 newRiskElement.OfficeID = Office.OfficeID;
                                                 db.RiskElements.Add(newRiskElement);
 
@@ -1090,7 +1090,7 @@ namespace Mibemex.Business
                                             var newDocument = new OfficeServer.Documents();
 
                                             doc.RevisionDate = AuditTrail.GetTimeStamp();
-                                            newDocument = (OfficeServer.Documents)Mibemex.DataAccess.Office.Document.clsDocumentsData.CopyProperties(doc, newDocument, db);
+                                            newDocument = (OfficeServer.Documents)Mibemex.DataAccess.Office.Document.clsDocumentsData.CopyProperties((Mibemex.DataAccess.Office.Document.clsDocumentsData)doc, newDocument, db);
                                             newDocument.OfficeID = Office.OfficeID;
                                             db.Documents.Add(newDocument);
 
@@ -1148,7 +1148,7 @@ namespace Mibemex.Business
                                             var newUser = new OfficeServer.Users();
 
                                             user.RevisionDate = AuditTrail.GetTimeStamp();
-                                            clsUsersData.CopyProperties(user, newUser, db);
+                                            clsUsersData.CopyProperties((clsUsersData)user, newUser, db);
 
                                             clsUserOfficesData.CopyProperties(GetUserOffices(newUser.UserID, Office), newUser.UserOffices, db);
                                             db.Users.Add(newUser);
@@ -1331,7 +1331,7 @@ namespace Mibemex.Business
                                                         s.AuditedDocumentID = localDoc.DocumentID;
                                                     }
                                                 }
-                                                clsVisitAuditPrepData.CopyProperties(s, VisitAuditPrep, db, true);
+                                                clsVisitAuditPrepData.CopyProperties((clsVisitAuditPrepData)s, VisitAuditPrep, db, true);
                                                 if (VisitAuditPrep.UserID != null && VisitAuditPrep.Users != null)
                                                 {
                                                     if (users.ContainsKey(VisitAuditPrep.UserID))
