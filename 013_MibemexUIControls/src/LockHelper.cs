@@ -125,9 +125,8 @@ namespace Mibemex.UIControls
         }
 
         public void Unlock(object sender, EventArgs e) {
+            // The Locked setter raises onUnlock.
             Locked = false;
-            if (onUnlock != null)
-                onUnlock(this, new EventArgs());
         }
 
         #region IDisposable Members
