@@ -1,11 +1,10 @@
-using Mibemex.ITL;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 
 namespace Mibemex.DataAccess.Office.Versioning
 {
-    public class Versioning
+    public partial class Versioning
     {
         private String build32(SqlConnection connection)
         {
@@ -542,9 +541,9 @@ namespace Mibemex.DataAccess.Office.Versioning
                                         Guid.NewGuid().ToString("N") + "', @SecLevelID" +
                                         ", '8fe9ad52ae4d49ac884628d081e4903a', " + sendVisits + ")";
                     command.ExecuteNonQuery();
-                    command.CommandText = "UPDATE DatabaseVersion SET Version='55', SubVersion='0';";
-                    command.ExecuteNonQuery();
                 }
+                command.CommandText = "UPDATE DatabaseVersion SET Version='55', SubVersion='0';";
+                command.ExecuteNonQuery();
 
                 transaction.Commit();
             }
