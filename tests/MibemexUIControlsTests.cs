@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using Mibemex.DataAccess.Office.Office;
+using Mibemex.DataAccess.Office.User;
 using Mibemex.UIControls;
 using Xunit;
 
@@ -153,6 +156,72 @@ namespace Mibemex.Tests
             timer.Dispose();
             Assert.Equal(DialogResult.OK, result);
             Assert.Equal("Follow-up in two weeks", value);
+        }
+
+        [Fact]
+        public void UnlockWithAPasswordThatFailsStaysLocked()
+        {
+            Program.SetSessionValues();
+            // The office connection as the connection screen leaves it; no server is reached.
+            foreach (var key in new[] { "OfficePath", "OfficeDatabase", "OfficeUsername", "OfficePassword" })
+                MibemexVariables.SetData(key, "office");
+            MibemexVariables.SetData("IsWindowsAuthentication", false);
+            using (var unlock = new frmUnlock(new UnknownUser()))
+            {
+                unlock.Show();
+                Assert.Equal("Please Enter Password for someone", unlock.Controls.OfType<Label>().Single().Text);
+                unlock.Controls.OfType<TextBox>().Single().Text = "wrong";
+
+                // The login refusal is shown in a message box: close it as a user would.
+                var timer = new System.Windows.Forms.Timer { Interval = 50 };
+                timer.Tick += (s, e) =>
+                {
+                    Form message = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != unlock);
+                    if (message == null) return;
+                    timer.Stop();
+                    message.Close();
+                };
+                timer.Start();
+                unlock.Controls.OfType<Button>().Single(b => b.Text == "OK").PerformClick();
+                timer.Dispose();
+
+                Assert.Equal(DialogResult.None, unlock.DialogResult);
+                Assert.True(unlock.Visible);
+            }
+        }
+
+        [Fact]
+        public void UnlockLiftsTheKeySuppressionThatMyFilterApplies()
+        {
+            var filter = new MyFilter();
+            var keyDown = Message.Create(IntPtr.Zero, 0x0100, IntPtr.Zero, IntPtr.Zero);
+            var mouseMove = Message.Create(IntPtr.Zero, 0x0200, IntPtr.Zero, IntPtr.Zero);
+
+            MyFilter.SuppressKeys = true;
+            Assert.True(filter.PreFilterMessage(ref keyDown));
+            Assert.False(filter.PreFilterMessage(ref mouseMove));
+
+            using (var unlock = new frmUnlock())
+            {
+                Assert.False(filter.PreFilterMessage(ref keyDown));
+                Assert.Equal(DialogResult.Abort, unlock.bttnShutDown.DialogResult);
+            }
+        }
+
+        /// <summary>A login user of no kind the login manager knows.</summary>
+        private class UnknownUser : iLoginUser
+        {
+            public bool HasPermission(string permission) { return false; }
+            public bool IsMibemexUser { get { return true; } }
+            public string UserID { get { return "u1"; } }
+            public string UserDisplay { get { return "someone"; } }
+            public string UserName { get { return "someone"; } }
+            public string FirstName { get { return ""; } }
+            public string LastName { get { return ""; } }
+            public Dictionary<string, clsOfficesData> OfficeLookup { get { return new Dictionary<string, clsOfficesData>(); } }
+            public IEnumerable<iLoginUserOffice> UserOfficeSet { get { return new iLoginUserOffice[0]; } }
+            public void SetOfficeVisibility(string officeID, bool isVisible) { }
+            public void ReplaceUserOffices(iLoginUser newOfficeUser) { }
         }
 
         [Fact]
