@@ -1,10 +1,25 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using System.Runtime.Serialization;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using Mibemex.Business;
 using Mibemex.Business.Administration;
+using Mibemex.Business.Sync;
 using Mibemex.Business.Calculator;
+using Mibemex.Business.End;
+using Mibemex.Business.Patient;
+using Mibemex.DataAccess.Office.Patient;
+using Mibemex.DataAccess.Office.VisitMaster;
 using Mibemex.DataAccess.Provided.Addons;
 using Mibemex.DataAccess.Provided.CPTCodes;
+using Mibemex.DataAccess.Provided.ServiceTypes;
+using Mibemex.UIControls;
 using Xunit;
 
 namespace Mibemex.Tests
@@ -63,6 +78,162 @@ namespace Mibemex.Tests
                 Assert.True(bar.Visible);
                 bar.update("c", totals);
                 Assert.True(bar.IsDisposed || !bar.Visible);
+            }
+        }
+
+        // The history tab's document, as clsHistoryXML builds it, with the given counts.
+        static XDocument History(int hpi, int ros, int past, int family, int social, params string[] preventiveItems)
+        {
+            return new XDocument(new XElement("History",
+                new XAttribute("HistoryUnobtainable", ""), new XAttribute("HistoryUnobtainableLevel", ""), new XAttribute("Level", ""), new XAttribute("Value", ""),
+                new XElement("HPI", new XAttribute("Level", ""), new XAttribute("Value", ""), new XAttribute("ChronicDiseases", ""), new XAttribute("Count", hpi)),
+                new XElement("ROS", new XAttribute("Level", ""), new XAttribute("Value", ""), new XAttribute("AllOthersNegative", ""), new XAttribute("Count", ros)),
+                new XElement("PFSH", new XAttribute("Level", ""), new XAttribute("Value", ""),
+                    new XElement("Past", new XAttribute("Count", past)), new XElement("Family", new XAttribute("Count", family)), new XElement("Social", new XAttribute("Count", social))),
+                new XElement("IPPE", new XAttribute("Level", ""), new XAttribute("Value", ""), preventiveItems.Select(i => new XElement("IPPEItem", new XAttribute("ID", i)))),
+                new XElement("AWV", new XAttribute("Level", ""), new XAttribute("Value", ""), preventiveItems.Select(i => new XElement("AWVItem", new XAttribute("ID", i))))));
+        }
+
+        static string HistoryLevel(int serviceTypeID, XDocument history)
+        {
+            MibemexVariables.SetData("VisitMasterData", new clsVisitMasterData { ServiceTypeID = serviceTypeID, VisitDate = new DateTime(2020, 6, 1), Status = "Est" });
+            var calculator = new clsMibemexCalculator { HistoryXML = history };
+            calculator.CalculateHPILevel();
+            calculator.CalculateROSLevel();
+            calculator.CalculatePFSHLevel(false);
+            calculator.CalculateHistoryLevel(false);
+            return history.Root.Attribute("Level").Value + " " + history.Root.Attribute("Value").Value;
+        }
+
+        [Fact]
+        public void HistoryLevelFollowsHpiRosPfshAndThePreventiveServices()
+        {
+            Assert.Equal("4 Comprehensive", HistoryLevel(1, History(4, 10, 1, 1, 1)));
+            Assert.Equal("3 Detailed", HistoryLevel(1, History(4, 2, 1, 0, 0)));
+            Assert.Equal("2 Expanded", HistoryLevel(1, History(2, 1, 0, 0, 0)));
+
+            string[] ippe = { "43", "44", "45", "48", "54", "55", "59", "60", "61", "62", "65", "68", "69", "70", "71", "74", "102", "66" };
+            Assert.Equal("4 Comprehensive", HistoryLevel(28003870, History(0, 0, 0, 0, 0, ippe)));
+            Assert.Equal("0 ", HistoryLevel(28003870, History(4, 10, 1, 1, 1, ippe.Take(16).ToArray())));
+
+            string[] awv = { "76", "77", "79", "82", "83", "92", "96", "97", "98", "99", "108", "109", "110", "111", "101", "100" };
+            Assert.Equal("4 Comprehensive", HistoryLevel(28003890, History(0, 0, 0, 0, 0, awv)));
+            Assert.Equal("0 ", HistoryLevel(28003880, History(0, 0, 0, 0, 0, awv)));
+        }
+
+        [Fact]
+        public void ExamLevelOfASingleSystemExamCountsItsElements()
+        {
+            XElement Area(string id, bool shaded, int total, int items) => new XElement("ExamArea", new XAttribute("ID", id), new XAttribute("Shaded", shaded ? "True" : "False"),
+                new XAttribute("TotalCount", total), Enumerable.Range(1, items).Select(i => new XElement("ExamItem", new XAttribute("ID", id + i))));
+            var exam = new XDocument(new XElement("Exam", new XAttribute("Current", ""), new XAttribute("Level", ""), new XAttribute("Type", ""),
+                new XElement("Exam", new XAttribute("ID", "4"), new XAttribute("Level", ""), new XAttribute("Value", ""), Area("1", true, 3, 2), Area("2", false, 8, 7))));
+            var calculator = new clsMibemexCalculator { ExamXML = exam };
+
+            calculator.CalculateExam(4);
+            XElement examFour = exam.Root.Element("Exam");
+            Assert.Equal("3", examFour.Attribute("Level").Value);
+            Assert.Equal("Detailed (97)", examFour.Attribute("Value").Value);
+
+            // Every shaded element and at least one in each other area make it comprehensive.
+            examFour.Elements("ExamArea").First().Add(new XElement("ExamItem", new XAttribute("ID", "13")));
+            calculator.CalculateExam(4);
+            Assert.Equal("4", examFour.Attribute("Level").Value);
+        }
+
+        // The patient screen the patient tab reads its service type from.
+        class PatientScreen : RealProxy
+        {
+            readonly clsServiceTypesData service;
+            public PatientScreen(clsServiceTypesData service) : base(typeof(iPatient)) { this.service = service; }
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                object result = call.MethodName == "get_Service" ? service : null;
+                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+            }
+        }
+
+        [Fact]
+        public void CptCodeTakesTheCounselingCodeAndAProlongedServiceAddOn()
+        {
+            var visitDate = new DateTime(2020, 6, 1);
+            var em = Code("99215", 1, 5);
+            em.KeyComponents = 3; em.HistoryLevel = 4; em.ExamLevel = 4; em.DecisionLevel = 4;
+            em.TypicalTimeSpent = 40; em.AgeHigh = 100000; em.TimeHigh = 1000;
+            MibemexVariables.SetData<IEnumerable<clsCPTCodeData>>("CPTCodes", new List<clsCPTCodeData> { em });
+            MibemexVariables.SetData<IEnumerable<clsAddonData>>("Addons", new List<clsAddonData>
+            {
+                new clsAddonData { Code = "99354", GroupID = "1", IntervalType = 5, MinimumInterval = 30, Interval = 30, MaximumMultiplier = 4, AddonFor = new[] { "99215" }, BeginDate = Begin, EndDate = End }
+            });
+            MibemexVariables.SetData("VisitDate", visitDate);
+            MibemexVariables.SetData("VisitMasterData", new clsVisitMasterData { ServiceTypeID = 1, VisitDate = visitDate, Status = "Est" });
+            MibemexVariables.SetData("PatientData", new clsPatientData { DOB = "01/01/1960" });
+
+            var patientXML = (clsPatientXML)FormatterServices.GetUninitializedObject(typeof(clsPatientXML));
+            typeof(clsPatientXML).GetField("ht_Controls", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(patientXML, new Hashtable { { "ctrlTransportingNeonate", new ctrlPatientQuestion() } });
+            typeof(clsPatientXML).GetField("_Patient", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(patientXML, new PatientScreen(new clsServiceTypesData { ServiceTypeID = 1 }).GetTransparentProxy());
+            MibemexVariables.SetData("PatientXML", patientXML);
+
+            var times = new Panel();
+            foreach (string name in new[] { "txtFaceToFace", "txtCounseling", "txtProlonged", "txtPsychiatric" })
+                times.Controls.Add(new TextBox { Name = name });
+            var end = new clsEndXML();
+            end.SetControls(times.Controls);
+            end.FaceToFace = "100";
+            end.Counseling = "60";
+            MibemexVariables.SetData("EndXML", end);
+            var label = new Label();
+            MibemexVariables.SetData("CPTCodeLabel", label);
+
+            var calculator = new clsMibemexCalculator();
+            calculator.CalculateCPTCode();
+
+            // 100 minutes against a typical 40 leave 60 prolonged: the add-on's first 30 and one more.
+            Assert.Equal("99215/99354x2", calculator.CPTCode);
+            Assert.Equal("99215/99354x2", label.Text);
+            Assert.Equal("60", end.Prolonged);
+
+            // Under the code's typical time there is no add-on.
+            end.FaceToFace = "45";
+            calculator.CalculateCPTCode();
+            Assert.Equal("99215", calculator.CPTCode);
+
+            // A counseling-time add-on counts its units on the face-to-face time.
+            MibemexVariables.SetData<IEnumerable<clsAddonData>>("Addons", new List<clsAddonData>
+            {
+                new clsAddonData { Code = "99417", GroupID = "1", IntervalType = 3, MinimumInterval = 40, Interval = 15, AddonFor = new[] { "99215" }, BeginDate = Begin, EndDate = End }
+            });
+            end.FaceToFace = "70";
+            calculator = new clsMibemexCalculator();
+            calculator.CalculateCPTCode();
+            Assert.Equal("99215/99417x3", calculator.CPTCode);
+        }
+
+        [Fact]
+        public void SyncConflictScreenReturnsTheChoiceMade()
+        {
+            object sourcePatient = "source", targetPatient = "target", matchSource = "match source", matchTarget = "match target";
+            string[] columns = { "PatientID", "LastName", "Data" };
+            var conflict = new frmSyncConflictInterface.conflict { target = new object[] { "P1", "Smith", targetPatient }, source = new object[] { "P1", "Smyth", sourcePatient }, columns = columns };
+            var match = new frmSyncConflictInterface.conflict { target = new object[] { "P2", "Jones", matchTarget }, source = new object[] { "P9", "Jones", matchSource }, columns = columns };
+
+            using (var form = new frmSyncConflictInterface(new List<Tuple<string, string>>(), new List<frmSyncConflictInterface.conflict> { conflict }, new List<frmSyncConflictInterface.conflict> { match }))
+            {
+                form.Show();
+                Control panel = form.Controls.Find("pnlConflicts", true).Single();
+                SyncConflictControl conflictRow = panel.Controls.OfType<SyncConflictControl>().Single();
+                MergeMatchControl matchRow = panel.Controls.OfType<MergeMatchControl>().Single();
+                Assert.Equal("Smyth", conflictRow.dgvSource["LastName", 0].Value);
+
+                conflictRow.rbtnSameUseSource.Checked = true;
+                ((Button)form.Controls.Find("bttnDone", true).Single()).PerformClick();
+
+                Assert.Equal(DialogResult.OK, form.DialogResult);
+                Assert.Equal(sourcePatient, form.dataToUpdateOnServer.Single().data);
+                Assert.Empty(form.dataToAddToServer);
+                // The possible match left on "the same" maps the source record onto the target's.
+                Assert.Equal(matchTarget, form.oldToNewRangeForMatch[matchSource]);
             }
         }
     }
