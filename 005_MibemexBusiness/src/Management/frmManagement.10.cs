@@ -1,11 +1,5 @@
-using Mibemex.Business.Office;
-using Mibemex.CoreCode;
-using Mibemex.CoreCode.DRG;
-using Mibemex.DataAccess.Business.Management.MedicareAllowableFees.OfficeServer;
 using Mibemex.Dialog;
 using Mibemex.Dialog.DialogInfo;
-using Mibemex.Dialog.MiscDlgs;
-using Mibemex.UIControls.ContainerControls;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -14,25 +8,16 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using Mibemex.DataAccess.Office.Audit_Trail;
-using Mibemex.DataAccess.Office.Mapping;
-using Mibemex.Dialog.ExcelLoaderDlgs;
-using Mibemex.DataAccess.Office.Favorites;
-using Mibemex.UIControls.Forms.Reports;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Security;
 using Mibemex.DataAccess.Office;
 using Mibemex.UIControls;
-using Mibemex.DataAccess.Office.Client;
-using Mibemex.DataAccess.Business.MedicareAllowableFees;
 using System.Transactions;
 using Mibemex.DataAccess.Office.FeeSchedules;
-using Mibemex.CoreCode.Routers;
 using OfficeServer;
 using System.Data.Entity;
-using DataActions;
-using MedicareAllowableFees;
 using Cydario;
 
 namespace Mibemex.Business.Management
@@ -528,7 +513,7 @@ namespace Mibemex.Business.Management
                                     return;
                                 }
                                 clsFeeScheduleWithoutXMLData selectedFS = (clsFeeScheduleWithoutXMLData)cboFeeSchedule.SelectedItem;
-                                FeeSchedules fs = new FeeSchedules();
+                                DataAccess.Office.FeeSchedules.FeeSchedules fs = new DataAccess.Office.FeeSchedules.FeeSchedules();
                                 var newFeeScheduleID = fs.GetFeeScheduleID(id, selectedFS.FeeScheduleName);
                                 var sentToFeeSchedule = fs.GetFeeSchedule(newFeeScheduleID);
                                 if (sentToFeeSchedule != null)
@@ -580,7 +565,7 @@ namespace Mibemex.Business.Management
                                     selectedFS.OfficeID = id;
                                     selectedFS.FeeScheduleID = temp;
                                     selectedFS.Revision = 0;
-                                    selectedFS.RevisionDate = AuditTrail.GetTimeStamp(false);
+                                    selectedFS.RevisionDate = DataAccess.Office.Audit_Trail.AuditTrail.GetTimeStamp(false);
                                     clsManagement.LogManagement(selectedFS, "Fee Schedule");
                                 }
                                 // Each office is saved in its own context. A failure in a later
@@ -650,7 +635,7 @@ namespace Mibemex.Business.Management
                         clsOffice cOffice = new clsOffice();
                         bool retry = false;
                         bool skip = false;
-                        FeeSchedules fs = new FeeSchedules();
+                        DataAccess.Office.FeeSchedules.FeeSchedules fs = new DataAccess.Office.FeeSchedules.FeeSchedules();
                         // Names are compared after trimming, across all chosen offices. The first
                         // office that has a given name wins, and later offices' schedules with
                         // that name are ignored. Blank names are added to the set, then skipped.
@@ -745,7 +730,7 @@ namespace Mibemex.Business.Management
                                                 feeSchedule.OfficeID = myOfficeID;
                                                 feeSchedule.FeeScheduleID = temp;
                                                 feeSchedule.Revision = 0;
-                                                feeSchedule.RevisionDate = AuditTrail.GetTimeStamp(false);
+                                                feeSchedule.RevisionDate = DataAccess.Office.Audit_Trail.AuditTrail.GetTimeStamp(false);
                                                 copiedFSCount++;
                                                 clsManagement.LogManagement(feeSchedule, "Fee Schedule");
                                             }

@@ -6,10 +6,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Mibemex.DataAccess.Office;
 using Mibemex.DataAccess.Office.Payors;
-using Mibemex.DataAccess.Office.ProcedureCodes;
-using Mibemex.DataAccess.Office.Threads;
 using Mibemex.DataAccess.Provided.ExamTypes;
-using Mibemex.DataAccess.Provided.TransactionType;
 using Mibemex.Dialog;
 using Mibemex.Dialog.DialogInfo;
 using Mibemex.UIControls;
@@ -17,12 +14,8 @@ using System.Drawing.Drawing2D;
 using System.Drawing;
 using Mibemex.DataAccess.Office.FeeSchedules;
 using System.Data.SqlClient;
-using Mibemex.DataAccess.Office.Patients;
-using Mibemex.DataAccess.Office.Providers;
-using Mibemex.DataAccess.Office.Assistant;
 using Mibemex.DataAccess.Office.User;
 using Mibemex.Business.Administration;
-using Mibemex.Business.ProcedureCode;
 using Mibemex.DataAccess.Office.Specialties;
 using Mibemex.DataAccess.Office.NoteMacros;
 using Mibemex.DataAccess.Office.Modifiers;
@@ -552,9 +545,9 @@ namespace Mibemex.Business.Management
                 MessageBox.Show(this, "Please Select a Valid Quarter and Year");
                 return;
             }
-            // The quarter number goes into the month position of the text, so quarter 3 of 2024
-            // gives "3/01/2024". DateTime.Parse reads this with the current culture's date order.
-            DateTime EffectiveDate = DateTime.Parse(intQuarter.ToString() + "/01/" + intYear.ToString());
+            // The schedule takes effect on the first day of the quarter, so quarter 3 of 2024
+            // gives 1 July 2024.
+            DateTime EffectiveDate = new DateTime(intYear, (intQuarter - 1) * 3 + 1, 1);
             // The panel is cleared and data reloads only on success. On failure the panel stays
             // open with the name the user typed.
             if (CreateFeeSchedule(txtCreateFeeScheduleName.Text, EffectiveDate))
