@@ -1,6 +1,7 @@
 using System;
 using System.Transactions;
 using System.Windows.Forms;
+using Mibemex.DataAccess.Office;
 using Mibemex.Licensing;
 
 namespace Mibemex
@@ -44,6 +45,23 @@ namespace Mibemex
         public static void Run(Licensing.Licensing licence)
         {
             MibemexVariables.SetData("ProductID", licence.GetMibemexProductID());
+            var config = new MibemexConfiguration();
+            if (!Connect(config.GetCurrentConnection() ?? config.GetLastSavedConnection()))
+                using (var connection = new frm_Connection(config))
+                    if (connection.ShowDialog() != DialogResult.OK)
+                        return;
+        }
+
+        /// <summary>Tests both databases of a connection and, when both answer, sets it in the session.</summary>
+        public static bool Connect(clsConnection conn)
+        {
+            if (conn == null || conn.IsBlank
+                || !OfficeDatabase.TestConnection(conn.OfficePath, conn.OfficeDatabase, conn.OfficeUsername, conn.OfficePassword, conn.IsServer, conn.IsWindowsAuthentication)
+                || !OfficeDatabase.TestConnection(conn.ProvidedPath, conn.ProvidedDatabase, conn.ProvidedUsername, conn.ProvidedPassword, conn.IsServer, conn.IsWindowsAuthentication))
+                return false;
+            MibemexVariables.SetConnection(conn);
+            MibemexVariables.SetData("IsValidConnection", true);
+            return true;
         }
     }
 }
