@@ -8,10 +8,7 @@ using Mibemex.Business.Reports.Reporting;
 using System.IO;
 using Mibemex.UIControls;
 using Mibemex.DataAccess;
-using Mibemex.Business.Scheduling;
 using Mibemex.DataAccess.Office.Audit_Trail;
-using Mibemex.DataAccess.User;
-using Mibemex.DataAccess.Office.Contact;
 using Mibemex.DataAccess.Office.Administration;
 using Mibemex.DataAccess.Provided.Actions;
 using Mibemex.DataAccess.Office.Active_Directory;
@@ -976,9 +973,10 @@ namespace Mibemex.Security
                                     if ((row.ActionID == 5 || row.ActionID == 6) && row.AreaID == 1)
                                     {
                                         string groupTag = row.AreaID.ToString() + "+" + row.ActionID.ToString();
+                                        string groupText = (row.ActionID == 5 ? "Sent Visits at " : "Received Visits at ") + actionPerformed;
                                         if (GroupingNode == null || lastSignature != actionPerformed || lastName != name)
                                         {
-                                            GroupingNode = new TreeNode(name + "Sent Visits at " + actionPerformed);
+                                            GroupingNode = new TreeNode(name + groupText);
                                             lastSignature = actionPerformed;
                                             lastName = name;
                                             GroupingNode.Expand();
@@ -987,7 +985,7 @@ namespace Mibemex.Security
                                         }
                                         else if ((string)GroupingNode.Tag != groupTag)
                                         {
-                                            GroupingNode = new TreeNode(name + "Sent Visits at " + actionPerformed);
+                                            GroupingNode = new TreeNode(name + groupText);
                                             GroupingNode.Expand();
                                             GroupingNode.Tag = groupTag;
                                             TimeStampNode.Nodes.Add(GroupingNode);
@@ -1369,6 +1367,7 @@ namespace Mibemex.Security
                 MenuItem mnuiDetails = new MenuItem("Show Affected Visits");
                 mnuiDetails.Name = "Affected";
                 mnuiDetails.Visible = false;
+                mnuiDetails.Click += new EventHandler(mnui_ShowAffectedItems_Click);
                 MenuItem mnuiShow = new MenuItem("Show Affected Items");
                 mnuiShow.Name = "Items";
                 mnuiShow.Visible = false;
