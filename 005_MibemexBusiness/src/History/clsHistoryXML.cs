@@ -1383,7 +1383,7 @@ namespace Mibemex.Business.History
 
             System.Windows.Forms.ComboBox cboAddChiefComplaint = (System.Windows.Forms.ComboBox)ht_Controls["cboAddChiefComplaint"];
 
-            DataAccess.Office.VisitHistory.clsVisitHistory vh = new DataAccess.Office.VisitHistory.clsVisitHistory(new DataAccess.Office.clsOffice());
+            DataAccess.Office.VisitHistory.VisitHistory vh = new DataAccess.Office.VisitHistory.VisitHistory();
             // The combo is filled on its UI thread. The blank first entry gives a way to pick no
             // chief complaint, and Sorted keeps the list ordered as entries are added.
             cboAddChiefComplaint.Invoke(new MethodInvoker(() =>
