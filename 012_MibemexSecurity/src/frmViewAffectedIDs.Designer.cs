@@ -78,6 +78,7 @@ namespace Mibemex.Security
             this.Redacted.Location = new System.Drawing.Point(0, 0);
             this.Redacted.Size = new System.Drawing.Size(484, 364);
             this.Redacted.TabIndex = 99;
+            this.Redacted.Visible = false;
             this.Redacted.Controls.Add(this.lblUnlock);
             this.Redacted.Name = "Redacted";
             this.Redacted.Click += new System.EventHandler(this.Redacted_Click);
@@ -86,9 +87,9 @@ namespace Mibemex.Security
             // 
             this.lblUnlock.Anchor = System.Windows.Forms.AnchorStyles.None;
             this.lblUnlock.AutoSize = true;
-            this.lblUnlock.Font = new System.Drawing.Font("Microsoft Sans Serif", 50F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.lblUnlock.Location = new System.Drawing.Point(5, 144);
-            this.lblUnlock.Size = new System.Drawing.Size(473, 76);
+            this.lblUnlock.Font = new System.Drawing.Font("Microsoft Sans Serif", 20F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.lblUnlock.Location = new System.Drawing.Point(147, 166);
+            this.lblUnlock.Size = new System.Drawing.Size(190, 31);
             this.lblUnlock.TabIndex = 0;
             this.lblUnlock.Text = "Click to Unlock";
             this.lblUnlock.Name = "lblUnlock";

@@ -104,6 +104,8 @@ namespace Mibemex.Security
             set
             {
                 _locked = value;
+                // The overlay is shown only while locked.
+                Redacted.Visible = value;
                 if (value)
                 {
                     Redacted.BringToFront();

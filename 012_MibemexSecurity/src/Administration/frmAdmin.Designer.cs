@@ -326,6 +326,7 @@ namespace Mibemex.Security.Administration
             this.Redacted.Location = new System.Drawing.Point(0, 0);
             this.Redacted.Size = new System.Drawing.Size(820, 524);
             this.Redacted.TabIndex = 99;
+            this.Redacted.Visible = false;
             this.Redacted.Controls.Add(this.lblUnlock);
             this.Redacted.Name = "Redacted";
             this.Redacted.Click += new System.EventHandler(this.Redacted_Click);

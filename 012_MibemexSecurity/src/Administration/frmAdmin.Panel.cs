@@ -324,6 +324,8 @@ namespace Mibemex.Security.Administration
             set
             {
                 _locked = value;
+                // The overlay is shown only while locked.
+                Redacted.Visible = value;
                 if (value)
                 {
                     Redacted.BringToFront();

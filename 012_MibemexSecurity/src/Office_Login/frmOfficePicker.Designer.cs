@@ -118,6 +118,7 @@ namespace Mibemex.Security.Office_Login
             this.Redacted.Location = new System.Drawing.Point(0, 0);
             this.Redacted.Size = new System.Drawing.Size(324, 336);
             this.Redacted.TabIndex = 99;
+            this.Redacted.Visible = false;
             this.Redacted.Controls.Add(this.lblUnlock);
             this.Redacted.Name = "Redacted";
             this.Redacted.Click += new System.EventHandler(this.Redacted_Click);
@@ -126,9 +127,9 @@ namespace Mibemex.Security.Office_Login
             // 
             this.lblUnlock.Anchor = System.Windows.Forms.AnchorStyles.None;
             this.lblUnlock.AutoSize = true;
-            this.lblUnlock.Font = new System.Drawing.Font("Microsoft Sans Serif", 50F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.lblUnlock.Location = new System.Drawing.Point(0, 130);
-            this.lblUnlock.Size = new System.Drawing.Size(473, 76);
+            this.lblUnlock.Font = new System.Drawing.Font("Microsoft Sans Serif", 20F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.lblUnlock.Location = new System.Drawing.Point(67, 152);
+            this.lblUnlock.Size = new System.Drawing.Size(190, 31);
             this.lblUnlock.TabIndex = 0;
             this.lblUnlock.Text = "Click to Unlock";
             this.lblUnlock.Name = "lblUnlock";

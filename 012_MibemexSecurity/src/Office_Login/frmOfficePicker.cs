@@ -136,6 +136,8 @@ namespace Mibemex.Security.Office_Login
             set
             {
                 _locked = value;
+                // The overlay is shown only while locked.
+                Redacted.Visible = value;
                 if (value)
                 {
                     Redacted.BringToFront();
