@@ -1,7 +1,13 @@
 using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
 using System.Transactions;
 using System.Windows.Forms;
 using Mibemex.DataAccess.Office;
+using Mibemex.DataAccess.Downloader;
+using Mibemex.DataAccess.Office.Versioning;
+using Mibemex.Dialog;
+using Mibemex.Dialog.DialogInfo;
 using Mibemex.Licensing;
 
 namespace Mibemex
@@ -50,6 +56,48 @@ namespace Mibemex
                 using (var connection = new frm_Connection(config))
                     if (connection.ShowDialog() != DialogResult.OK)
                         return;
+            if (!CheckVersions(config))
+                return;
+        }
+
+        /// <summary>
+        /// After connecting: brings the office database up to this version, then, where the configuration asks for
+        /// them, the Provided update check and the notice of what is new. False when the program must restart.
+        /// </summary>
+        public static bool CheckVersions(MibemexConfiguration config)
+        {
+            try
+            {
+                using (SqlConnection connection = new clsOffice().GetSQLConnection())
+                {
+                    connection.Open();
+                    var versioning = new Versioning();
+                    versioning.RunChanges(connection, versioning.checkVersion(connection), false);
+                }
+            }
+            catch (Exception ex)
+            {
+                frmError.ShowErrorDialog(new DialogInfo { DlgTitle = "Office Database", DlgReason = "The office database could not be upgraded.", DlgMessage = ex.Message, DlgButtons = DialogButtons.OK, DlgType = DialogType.Error }, ex, null);
+                return false;
+            }
+            if (config.GetBool("AutomaticUpdates", false))
+            {
+                new clsProvidedUpdater().RunUpdateProcess(null, new clsLoadingImage(), out bool restartNeeded, out bool cancelUpdate, out DialogInfo updateDialog);
+                if (updateDialog != null)
+                    frmError.ShowErrorDialog(updateDialog, null, null);
+                if (restartNeeded)
+                {
+                    Application.Restart();
+                    return false;
+                }
+            }
+            if (clsChangelog.ShouldShowNotice())
+            {
+                ChangeData whatsNew = new clsChangelog(null, null).GetUpdateNotificationData();
+                if (whatsNew != null)
+                    frmError.ShowErrorDialog(new DialogInfo { DlgTitle = "What's New", DlgReason = "Mibemex " + whatsNew.version + " (" + whatsNew.DateString + ")", DlgMessage = string.Join(Environment.NewLine, whatsNew.issues ?? new List<string>()), DlgButtons = DialogButtons.OK, DlgType = DialogType.Information }, null, null);
+            }
+            return true;
         }
 
         /// <summary>Tests both databases of a connection and, when both answer, sets it in the session.</summary>
