@@ -5,6 +5,9 @@ using Mibemex.DataAccess.Office;
 using Mibemex.DataAccess.Office.Audit_Trail;
 using Mibemex.DataAccess.Office.Password_Settings;
 using Mibemex.DataAccess.Office.RiskElements;
+using Mibemex.DataAccess.Office.VisitDiagnosis;
+using Mibemex.DataAccess.Office.VisitMaster;
+using Mibemex.DataAccess.Office.VisitProcedures;
 using Mibemex.DataAccess.Office.VisitSummaries;
 using Xunit;
 
@@ -29,6 +32,30 @@ namespace Mibemex.Tests
             Assert.Equal(1, local.Revision);
             Assert.Equal(data.RiskElementID, ((clsRiskElementsData)local).RiskElementID);
             Assert.Equal(3, ((clsRiskElementsData)server).RiskLevelID);
+        }
+
+        [Fact]
+        public void VisitWithItsProceduresCopiesOntoBothModelsAndReadsBack()
+        {
+            foreach (bool isServer in new[] { true, false })
+            {
+                var visit = new clsVisitMasterData { OfficeID = "O1", Status = "Established", ServiceTypeID = 4, VisitDate = new DateTime(2024, 3, 1) };
+                var proc = new clsVisitProceduresData { Provider = true, Ordinal = 1, Code = "99213", modifier = "25,59" };
+                proc.Diagnoses.Add(new clsVisitDiagnosisData { DiagnosisCode = "I10" });
+                visit.Procedures.Add(proc);
+
+                object row = isServer ? (object)new OfficeServer.VisitMaster() : new OfficeServerSqlite.VisitMaster();
+                iVisitMaster stored = clsVisitMasterData.CopyProperties(visit, row, null, isServer, false, false, true);
+                Assert.Equal(1, stored.Revision);
+                Assert.NotNull(stored.RevisionDate);
+                Assert.True(clsVisitMasterData.surfaceDataMatches(visit, stored));
+
+                clsVisitMasterData back = isServer ? (clsVisitMasterData)(OfficeServer.VisitMaster)row : (clsVisitMasterData)(OfficeServerSqlite.VisitMaster)row;
+                Assert.False(back.IsNewPatient);
+                Assert.Equal(new[] { "25", "59" }, back.Procedures.Single().lstModifiers);
+                Assert.Equal("I10", back.Procedures.Single().Diagnoses.Single().DiagnosisCode);
+                Assert.Equal(visit.VisitID, back.Procedures.Single().Diagnoses.Single().VisitID);
+            }
         }
 
         [Fact]

@@ -106,7 +106,7 @@ namespace Mibemex.DataAccess.Office
 							{
 								myprog.progAmountComplete.Value = Asentage;
 							}
-							myprog.Text = "Saving User Security Settings: Record " + tot.ToString() + " of " + max.ToString() + " saved";
+							myprog.Text = "Saving feeschedule data: Record " + tot.ToString() + " of " + max.ToString() + " saved";
 						}));
 					}
 					catch (Exception)

@@ -242,7 +242,7 @@ namespace Mibemex.DataAccess.Office.User
                     {
                         _SecurityLevel.PropertyChanged += SubElementPropertyChange;
                     }
-                    OnPropertyChanged("FeeSchedule");
+                    OnPropertyChanged("SecurityLevel");
                 }
             }
         }
