@@ -41,6 +41,7 @@ namespace Mibemex
         {
             this.licence = licence;
             InitializeComponent();
+            InitializeVisit();
             var config = new MibemexConfiguration();
             frmMain_IdleTimer = new System.Timers.Timer(Math.Max(1, DataConversion.ToInteger(config.GetValue("UserTimeout", false), 300)) * 1000.0) { SynchronizingObject = this, AutoReset = false };
             frmMain_IdleTimer.Elapsed += (s, e) => Lock(this, EventArgs.Empty);
@@ -107,6 +108,7 @@ namespace Mibemex
             frmMain_IdleTimer.Stop();
             frmMain_PollTimer.Stop();
             mnuOffice.Enabled = false;
+            pnlVisit.Visible = false;
             SelectedUser = null;
             SelectedOffice = null;
             lblStatus.Text = "";
@@ -198,6 +200,8 @@ namespace Mibemex
             }
             pnlLogin.Visible = false;
             mnuOffice.Enabled = true;
+            LoadOfficeData();
+            pnlVisit.Visible = true;
             lblStatus.Text = SelectedUser.UserDisplay + " - " + MibemexVariables.GetData<string>("OfficeName");
             frmMain_IdleTimer.Start();
             frmMain_PollTimer.Start();
