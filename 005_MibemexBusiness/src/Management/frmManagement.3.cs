@@ -69,7 +69,7 @@ namespace Mibemex.Business.Management
                             {
 
                                 // Get Source Patients
-                                Patient clsPatient = new Patient();
+                                Mibemex.DataAccess.Office.Patient.Patient clsPatient = new Mibemex.DataAccess.Office.Patient.Patient();
                                 IEnumerable<clsPatientData> sourcePatients = clsPatient.GetPatients(copyFile);
                                 int countImportedPatient = 0;
 
@@ -451,7 +451,7 @@ namespace Mibemex.Business.Management
 
                         #region Perform data upsert
                         // Check if patient already exists
-                        var patientUpsert = new Patient();
+                        var patientUpsert = new Mibemex.DataAccess.Office.Patient.Patient();
 
                         // Existing patients are looked up in the office held in MibemexVariables,
                         // using the trimmed ID.
