@@ -17,6 +17,8 @@ namespace Mibemex.Dialog
     {
         /// <summary>The exception whose details the dialog shows, if any.</summary>
         public Exception e;
+        /// <summary>Where the error first happened, when e was caught and thrown again (shown under e).</summary>
+        public string originalStackTrace;
         public string linkLocation;
         public string LinkMsg;
         public TextBox txtPrompt;
@@ -123,7 +125,7 @@ namespace Mibemex.Dialog
             }
             if (e != null)
             {
-                txtDetails.Text = e.ToString();
+                txtDetails.Text = e.ToString() + (string.IsNullOrEmpty(originalStackTrace) ? "" : Environment.NewLine + originalStackTrace);
                 txtDetails.Visible = true;
                 ClientSize = new Size(ClientSize.Width, txtDetails.Bottom + pnlButtons.Height + 8);
                 logException(e);
