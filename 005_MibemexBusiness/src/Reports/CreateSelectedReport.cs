@@ -111,7 +111,7 @@ namespace Mibemex.Business.Reports
                         #region MS Word Print
 
                         //check for Microsoft Word installed
-                        if (Type.GetTypeFromProgID("Word.Application") == null)
+                        if (!IsInstalled("Word.Application"))
                         {
                             _loader.CloseWorkingImage();
                             string noOffice = "You do not have Microsoft Word installed.\nUnable to print the .docx file.";
@@ -152,7 +152,7 @@ namespace Mibemex.Business.Reports
                         #region MS Word Print Preview
 
                         //check for Microsoft Word installed
-                        if (Type.GetTypeFromProgID("Word.Application") == null)
+                        if (!IsInstalled("Word.Application"))
                         {
                             _loader.CloseWorkingImage();
                             string noOffice = "You do not have Microsoft Word installed.\nUnable to open the .docx file.";
@@ -282,7 +282,7 @@ namespace Mibemex.Business.Reports
 
                         #region MS Word Create PDF And Open
                         //check for Microsoft Word installed
-                        if (Type.GetTypeFromProgID("Word.Application") == null)
+                        if (!IsInstalled("Word.Application"))
                         {
                             _loader.CloseWorkingImage();
                             string noOffice = "You do not have Microsoft Word installed.\nUnable to create the pdf file.";
@@ -378,7 +378,7 @@ namespace Mibemex.Business.Reports
                         #region MS Word Create PDF And Email
 
                         //check if the user has Microsoft Outlook installed
-                        if (Type.GetTypeFromProgID("Outlook.Application") == null) //if not, show message
+                        if (!IsInstalled("Outlook.Application")) //if not, show message
                         {
                                     frmError.ShowErrorDialog(new DialogInfo()
                                     {
@@ -392,7 +392,7 @@ namespace Mibemex.Business.Reports
                                     return null;
                         }
                         //check for Microsoft Word installed
-                        if (Type.GetTypeFromProgID("Word.Application") == null)
+                        if (!IsInstalled("Word.Application"))
                         {
                             _loader.CloseWorkingImage();
                             string noOffice = "You do not have Microsoft Word installed.\nUnable to create the pdf file.";
@@ -1385,6 +1385,20 @@ namespace Mibemex.Business.Reports
         #endregion
 
         #region Save to PDF/Email/Check File Access Methods
+
+        // Whether the Office program is registered. Where COM is missing, GetTypeFromProgID is not
+        // implemented; that counts as not installed.
+        static bool IsInstalled(string progID)
+        {
+            try
+            {
+                return Type.GetTypeFromProgID(progID) != null;
+            }
+            catch (NotImplementedException)
+            {
+                return false;
+            }
+        }
 
         //saves word document as PDF
         static void SaveToPDF(string fileLocation, string tempFileLocation, Microsoft.Office.Interop.Word._Application msWordInterop, bool openAfterExport)
