@@ -208,6 +208,19 @@ namespace Mibemex.Tests
             calculator = new clsMibemexCalculator();
             calculator.CalculateCPTCode();
             Assert.Equal("99215/99417x3", calculator.CPTCode);
+
+            // A code tied to a question type needs as many "no" answers as it names.
+            var screening = Code("99499", 1, 0);
+            screening.QuestionTypeID = 7; screening.NumYes = 0; screening.NumNo = 2; screening.AgeHigh = 100000; screening.TimeHigh = 1000;
+            MibemexVariables.SetData<IEnumerable<clsCPTCodeData>>("CPTCodes", new List<clsCPTCodeData> { em, screening });
+            patientXML.question = new Mibemex.Business.Questions.clsQuestionsXML();
+            var answers = new XElement("Question7", new XAttribute("NumYes", 2), new XAttribute("NumNo", 1));
+            patientXML.question.QuestionXML.Root.Add(answers);
+            calculator.CalculateCPTCode();
+            Assert.Equal("99215/99417x3", calculator.CPTCode);
+            answers.Attribute("NumNo").Value = "2";
+            calculator.CalculateCPTCode();
+            Assert.Equal("99499", calculator.CPTCode);
         }
 
         [Fact]
