@@ -1,12 +1,9 @@
 using Mibemex;
-using MileRix;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Xml.Linq;
-using System.Data.Common;
-using MsgBox;
 
 namespace ReportsGenerator.DataLoading
 {
@@ -390,7 +387,7 @@ namespace ReportsGenerator.DataLoading
                 // ExtendedStats picks Extended or Basic totals for each provider. The same flags
                 // are used for GrandTotal, so subtotals and the overall total stay the same kind
                 // and can be added together.
-                Stats = new clsReportTotals(ExtendedStats ? ReportSummaryType.Extended : ReportSummaryType.Basic, ExcludeProcedureOnly, ModStats);
+                Stats = new clsReportTotals(ExtendedStats ? ReportSummaryType.ExtendedAuditSummary : ReportSummaryType.BasicAuditSummary, ExcludeProcedureOnly, ModStats);
             }
         }
 
@@ -477,7 +474,7 @@ namespace ReportsGenerator.DataLoading
             HashSet<string> ChildVisitIds = LoadDataUtilities.CreateChildVisitIdList(xmlReportData);
             // GrandTotal is created fresh on each call, so loading again does not carry totals
             // over from a previous load.
-            GrandTotal = new clsReportTotals(reportData.IncludeAdditionalStatistics ? ReportSummaryType.Extended : ReportSummaryType.Basic, reportData.ExcludeProcedureOnly, reportData.ShowModStats);
+            GrandTotal = new clsReportTotals(reportData.IncludeAdditionalStatistics ? ReportSummaryType.ExtendedAuditSummary : ReportSummaryType.BasicAuditSummary, reportData.ExcludeProcedureOnly, reportData.ShowModStats);
             if (tempList != null)
             {
                 foreach (ProcessXMLUtilities.DistinctProviderStruct dp in tempList)

@@ -1,4 +1,3 @@
-using Mibemex.DataAccess.ProviderVisit;
 using System;
 using System.Collections.Generic;
 using System.Xml.Linq;

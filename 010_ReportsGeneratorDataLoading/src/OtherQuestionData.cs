@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using encounterDetailData;
+using static ReportsGenerator.DataLoading.encounterDetailData;
 using Mibemex.DataAccess.Provided.Questions;
 using Mibemex.DataAccess.Provided.QuestionValidation;
 using Mibemex.DataAccess.Provided.ServiceTypes;

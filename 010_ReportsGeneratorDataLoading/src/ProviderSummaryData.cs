@@ -7,11 +7,8 @@ using System.Data;
 using System.Xml.Linq;
 using static ReportsGenerator.DataLoading.ReportInformation;
 using System.Collections;
-using ReportsGenerator.DataAccessLayer;
-using static ReportsGenerator.DataLoading.LoadReportData.JobInformation;
 using static ReportsGenerator.DataLoading.OfficeInformation;
 using static ReportsGenerator.DataLoading.ProcessXMLUtilities;
-using static ReportsGenerator.DataLoading.ProcessXMLUtilities.PreferenceBits;
 
 
 namespace ReportsGenerator.DataLoading

@@ -15,8 +15,8 @@ namespace ReportsGenerator.DataLoading
         {
             public providerTotalsClass(bool ExcludeProcedureOnly, bool ExtendedStats, bool ModStats):base()
             {
-                // ExtendedStats selects Normal totals; otherwise only Minimal totals are kept.
-                Stats = new clsReportTotals(ExtendedStats ? ReportSummaryType.Normal : ReportSummaryType.Minimal, ExcludeProcedureOnly, ModStats, null);
+                // ExtendedStats selects the extended accuracy totals; otherwise only the basic ones are kept.
+                Stats = new clsReportTotals(ExtendedStats ? ReportSummaryType.ExtendedCustomProviderAccuracy : ReportSummaryType.BasicCustomProviderAccuracy, ExcludeProcedureOnly, ModStats, null);
             }
             private string _ProviderName;
             public string ProviderName

@@ -1,9 +1,6 @@
 using Mibemex;
-using Mibemex.DataAccess.Office.AttendingProvider;
 using Mibemex.DataAccess.Office.Office;
-using Mibemex.DataAccess.Office.Patients;
 using Mibemex.DataAccess.Office.VisitDiagnosis;
-using Mibemex.DataAccess.Office.VisitFinal;
 using Mibemex.DataAccess.Office.VisitHistory;
 using Mibemex.DataAccess.Office.VisitMaster;
 using Mibemex.DataAccess.Office.VisitOtherQuestions;
@@ -11,7 +8,6 @@ using Mibemex.DataAccess.Office.VisitProcedures;
 using Mibemex.DataAccess.Provided.Questions;
 using Mibemex.DataAccess.Provided.Service_Types;
 using Mibemex.DataAccess.Provided.ServiceTypes;
-using Mibemex.DataAccess.Provided.TimeTypes;
 using System;
 using System.Collections.Generic;
 using System.Data;

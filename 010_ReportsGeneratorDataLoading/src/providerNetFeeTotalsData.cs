@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
-using encounterDetailData;
-using Mibemex.DataAccess.Provided.ReportInformation;
 
 namespace ReportsGenerator.DataLoading
 {
