@@ -16,7 +16,7 @@ namespace ReportsGenerator.DataLoading
 
         public float conversionFactorPercentage;
         public string patientID,
-        serviceType, history, exam, decision, ReviewerCode, DC, incidentTo, teachingPhysicianCode,
+        serviceType, subServiceType, history, exam, decision, ReviewerCode, DC, incidentTo, teachingPhysicianCode,
         ProviderCode,
         variance,
         patient, provider, reviewer, OriginalReviewer, resident, specialty, requester,
@@ -273,6 +273,8 @@ namespace ReportsGenerator.DataLoading
             feeSchedule = ProcessXMLUtilities.Unescape(i.Element("FeeSchedule").Element("Column").Element("Value").Value);
             status = ProcessXMLUtilities.Unescape(i.Element("Stat").Element("Column").Element("Value").Value);
             serviceType = ProcessXMLUtilities.Unescape(i.Element("ServiceType").Element("Column").Element("Value").Value);
+            // SubServiceType is optional in the XML, like notesHTML; ReportColumns maps its column here.
+            subServiceType = i.Element("SubServiceType") != null ? ProcessXMLUtilities.Unescape(i.Element("SubServiceType").Element("Column").Element("Value").Value) : "";
             history = ProcessXMLUtilities.Unescape(i.Element("History").Element("Column").Element("Value").Value);
             exam = ProcessXMLUtilities.Unescape(i.Element("Exam").Element("Column").Element("Value").Value);
             decision = ProcessXMLUtilities.Unescape(i.Element("Decision").Element("Column").Element("Value").Value);

@@ -210,38 +210,22 @@ namespace ReportsGenerator.DataLoading
 
             
                 // Diagnosis, procedure and point totals are read from the report rows, not from
-                // the loaded visits. These rows are matched on name and ID only, even in by-office
-                // mode, so a provider in two offices gets the same sums in each.
-                CurrentProvider.totalDiagnoses = (int)LoadDataUtilities.sumFunction(xmlReportData.Element("table").Element("ReportInformation").
-                                                                                     Elements("data").
-                                                                                     Where(a => a.Element("Provider").Element("Column").Element("Value").Value == provider.name &&
-                                                                                     a.Element("ProviderID").Element("Column").Element("Value").Value == provider.ID)
-                                                                                     .Select(a => LoadDataUtilities.ParseInt(Unescape(a.Element("DiagnosisTotal").Element("Column").Element("Value").Value)))
+                // the loaded visits: the same rows as the visits, so in by-office mode only this
+                // office's rows.
+                CurrentProvider.totalDiagnoses = (int)LoadDataUtilities.sumFunction(providerDetailsList.Select(a => LoadDataUtilities.ParseInt(Unescape(a.Element("DiagnosisTotal").Element("Column").Element("Value").Value)))
                                                                                                     );
             
           
 
-            CurrentProvider.totalProcedures = (int)LoadDataUtilities.sumFunction(xmlReportData.Element("table").Element("ReportInformation").
-                                                                                         Elements("data").
-                                                                                        Where(a => a.Element("Provider").Element("Column").Element("Value").Value == provider.name &&
-                                                                                        a.Element("ProviderID").Element("Column").Element("Value").Value == provider.ID)
-                                                                                        .Select(a => LoadDataUtilities.ParseInt(Unescape(a.Element("ProceduresTotal").Element("Column").Element("Value").Value)))
+            CurrentProvider.totalProcedures = (int)LoadDataUtilities.sumFunction(providerDetailsList.Select(a => LoadDataUtilities.ParseInt(Unescape(a.Element("ProceduresTotal").Element("Column").Element("Value").Value)))
                                                                                         );
 
                     // The raw name is still used for matching above; only the stored copy is
                     // unescaped.
                     CurrentProvider.providerName = Unescape(provider.name);
-                    CurrentProvider.totalPoints = (int)LoadDataUtilities.sumFunction(xmlReportData.Element("table").Element("ReportInformation").
-                                                                                         Elements("data").
-                                                                                        Where(a => a.Element("Provider").Element("Column").Element("Value").Value == provider.name &&
-                                                                                        a.Element("ProviderID").Element("Column").Element("Value").Value == provider.ID)
-                                                                                        .Select(a => LoadDataUtilities.ParseInt(Unescape(a.Element("Points").Element("Column").Element("Value").Value)))
+                    CurrentProvider.totalPoints = (int)LoadDataUtilities.sumFunction(providerDetailsList.Select(a => LoadDataUtilities.ParseInt(Unescape(a.Element("Points").Element("Column").Element("Value").Value)))
                                                                                         );
-                    CurrentProvider.totalPossiblePoints = (int)LoadDataUtilities.sumFunction(xmlReportData.Element("table").Element("ReportInformation").
-                                                                                         Elements("data").
-                                                                                        Where(a => a.Element("Provider").Element("Column").Element("Value").Value == provider.name &&
-                                                                                        a.Element("ProviderID").Element("Column").Element("Value").Value == provider.ID)
-                                                                                        .Select(a => LoadDataUtilities.ParseInt(Unescape(a.Element("PossiblePoints").Element("Column").Element("Value").Value)))
+                    CurrentProvider.totalPossiblePoints = (int)LoadDataUtilities.sumFunction(providerDetailsList.Select(a => LoadDataUtilities.ParseInt(Unescape(a.Element("PossiblePoints").Element("Column").Element("Value").Value)))
                                                                                         );
                     // Counts every visit, including procedure-only ones that the E/M counts below
                     // may skip.

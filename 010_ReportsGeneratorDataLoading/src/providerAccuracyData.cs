@@ -133,21 +133,11 @@ namespace ReportsGenerator.DataLoading
 			aProvider.providerName =ProcessXMLUtilities.Unescape(provider.name);
 
 
-			// Points are summed from report rows matched on both provider name and ID, not from
-			// the loaded visit list.
-			aProvider.totalPoints = LoadDataUtilities.sumFunction(xmlReportData.Element("table")
-				.Element("ReportInformation")
-				.Elements("data")
-				.Where(a => a.Element("Provider").Element("Column").Element("Value").Value == provider.name
-				&& a.Element("ProviderID").Element("Column").Element("Value").Value == provider.ID)
-				.Select(a => LoadDataUtilities.ParseInt(ProcessXMLUtilities.Unescape(a.Element("Points").Element("Column").Element("Value").Value))));
+			// Points are summed from the provider's report rows (the same rows as the visits, so
+			// per office when grouped by office), not from the loaded visit list.
+			aProvider.totalPoints = LoadDataUtilities.sumFunction(providerVisitsEnumerable.Select(a => LoadDataUtilities.ParseInt(ProcessXMLUtilities.Unescape(a.Element("Points").Element("Column").Element("Value").Value))));
 
-			aProvider.totalPossiblePoints = LoadDataUtilities.sumFunction(xmlReportData.Element("table")
-				.Element("ReportInformation")
-				.Elements("data")
-				.Where(a => a.Element("Provider").Element("Column").Element("Value").Value == provider.name
-				&& a.Element("ProviderID").Element("Column").Element("Value").Value == provider.ID)
-				.Select(a => LoadDataUtilities.ParseInt(ProcessXMLUtilities.Unescape(a.Element("PossiblePoints").Element("Column").Element("Value").Value))));
+			aProvider.totalPossiblePoints = LoadDataUtilities.sumFunction(providerVisitsEnumerable.Select(a => LoadDataUtilities.ParseInt(ProcessXMLUtilities.Unescape(a.Element("PossiblePoints").Element("Column").Element("Value").Value))));
 
 			
 			// totalVisits counts every visit, while totalEM below may leave out Procedure Only

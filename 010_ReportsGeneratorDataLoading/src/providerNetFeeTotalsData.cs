@@ -105,36 +105,14 @@ namespace ReportsGenerator.DataLoading
 		}
 
 		/// <summary>
-		/// Totals come from report rows matched on both provider name and ID, so two providers
-		/// sharing a name stay apart.
+		/// Totals come from the provider's report rows, matched on both provider name and ID (and
+		/// office, when grouped by office), so two providers sharing a name stay apart.
 		/// </summary>
 		private providerTotalsClass AddCurrentProviderData(ProcessXMLUtilities.DistinctProviderStruct provider)
 		{
 		    var aProvider = new providerTotalsClass();
 		    
 		    aProvider.providerName = ProcessXMLUtilities.Unescape(provider.name);
-		    
-		    //feeDifferenceTotal
-            aProvider.feeDifferenceTotal = Math.Round(LoadDataUtilities.sumFunction(xmlReportData.Element("table")
-                .Element("ReportInformation")
-                .Elements("data")
-                .Where(a => a.Element("Provider").Element("Column").Element("Value").Value == provider.name
-                    && a.Element("ProviderID").Element("Column").Element("Value").Value == provider.ID)
-                .Select(a => LoadDataUtilities.ParseDecimal(ProcessXMLUtilities.Unescape(a.Element("Diff").Element("Column").Element("Value").Value)))), 2);
-            //providerRVUsTotal 
-            aProvider.providerRVUsTotal = Math.Round(LoadDataUtilities.sumFunction(xmlReportData.Element("table")
-			    .Element("ReportInformation")
-			    .Elements("data")
-			    .Where(a => a.Element("Provider").Element("Column").Element("Value").Value == provider.name
-				    && a.Element("ProviderID").Element("Column").Element("Value").Value == provider.ID)
-				.Select(a => LoadDataUtilities.ParseDouble(ProcessXMLUtilities.Unescape(a.Element("ProviderRVU").Element("Column").Element("Value").Value)))), 2);
-			//userRVUsTotal
-            aProvider.userRVUsTotal = Math.Round(LoadDataUtilities.sumFunction(xmlReportData.Element("table")
-			    .Element("ReportInformation")
-			    .Elements("data")
-			    .Where(a => a.Element("Provider").Element("Column").Element("Value").Value == provider.name
-					&& a.Element("ProviderID").Element("Column").Element("Value").Value == provider.ID)
-					.Select(a => LoadDataUtilities.ParseDouble(ProcessXMLUtilities.Unescape(a.Element("UserRVU").Element("Column").Element("Value").Value)))), 2);
 		    
 			IEnumerable<System.Xml.Linq.XElement> providerVisitsEnumerable ;
 			if(reportData.byOffice.Value) {
@@ -143,6 +121,13 @@ namespace ReportsGenerator.DataLoading
 			{
 				providerVisitsEnumerable = ProcessXMLUtilities.ProviderVisitsList(xmlReportData, provider.name, provider.ID);
 			}
+		    //feeDifferenceTotal
+            aProvider.feeDifferenceTotal = Math.Round(LoadDataUtilities.sumFunction(providerVisitsEnumerable.Select(a => LoadDataUtilities.ParseDecimal(ProcessXMLUtilities.Unescape(a.Element("Diff").Element("Column").Element("Value").Value)))), 2);
+            //providerRVUsTotal 
+            aProvider.providerRVUsTotal = Math.Round(LoadDataUtilities.sumFunction(providerVisitsEnumerable.Select(a => LoadDataUtilities.ParseDouble(ProcessXMLUtilities.Unescape(a.Element("ProviderRVU").Element("Column").Element("Value").Value)))), 2);
+			//userRVUsTotal
+            aProvider.userRVUsTotal = Math.Round(LoadDataUtilities.sumFunction(providerVisitsEnumerable.Select(a => LoadDataUtilities.ParseDouble(ProcessXMLUtilities.Unescape(a.Element("UserRVU").Element("Column").Element("Value").Value)))), 2);
+		    
 			var childVisitList = LoadDataUtilities.CreateChildVisitIdList(xmlReportData);
 			
 			aProvider.visitList = new List<LoadVisitData>();

@@ -238,6 +238,8 @@ namespace Mibemex.Business.Decision
             IEnumerable<Mibemex.DataAccess.Office.RiskElements.clsRiskElementsData> ure = (new Mibemex.DataAccess.Office.RiskElements.RiskElements()).GetRiskElements(MibemexVariables.GetData<string>("OfficeID"));
             // Set Tables
             MibemexVariables.SetData<IEnumerable<clsRiskElementsData>>("RiskElements", cre);
+            // The encounter detail report and the document editor read the same list as "ProvidedRiskElements".
+            MibemexVariables.SetData<IEnumerable<clsRiskElementsData>>("ProvidedRiskElements", cre);
             // User elements are stored with their own type from the Office namespace. Their IDs
             // are strings, RiskElementID, while provided IDs are ElementID. AddRiskItem relies on
             // this difference when it looks up a level.
