@@ -180,6 +180,33 @@ namespace Mibemex.Tests
         }
 
         [Fact]
+        public void AttachedDocument_PagesBecomeJpegsInPageOrderWithOneNotePerDescription()
+        {
+            using (var landscape = new System.Drawing.Bitmap(40, 20))
+            using (var portrait = new System.Drawing.Bitmap(20, 40))
+            {
+                var marks = new List<Mibemex.DataAccess.Office.Points.clsPointsData> {
+                    new Mibemex.DataAccess.Office.Points.clsPointsData { StartX = 1, StartY = 1, EndX = 10, EndY = 10, ElementTypeID = 1, Note = "Exam" },
+                    new Mibemex.DataAccess.Office.Points.clsPointsData { StartX = 12, StartY = 1, EndX = 18, EndY = 10, ElementTypeID = 2, Note = "Exam" } };
+                var pages = new List<Mibemex.DataAccess.Office.Pages.clsPagesData> {
+                    new Mibemex.DataAccess.Office.Pages.clsPagesData { PageNumber = 2, Image = new Mibemex.DataAccess.Office.Images.clsImagesData { PhysicalImage = landscape }, Points = marks },
+                    new Mibemex.DataAccess.Office.Pages.clsPagesData { PageNumber = 1, Image = new Mibemex.DataAccess.Office.Images.clsImagesData { PhysicalImage = portrait } } };
+
+                var doc = new AttachedDocumentLoadUtilities();
+                doc.AddPagesAndNotes(pages, true);
+
+                var encoded = doc.attachedDocumentStruct.base64Pages;
+                Assert.Equal(2, encoded.Count);
+                Assert.All(encoded, p => Assert.Equal(new byte[] { 0xFF, 0xD8 }, System.Convert.FromBase64String(p.base64Page).Take(2)));
+                // The landscape page is turned for the portrait report.
+                Assert.True(encoded[1].pageHeight > encoded[1].pageWidth);
+                var note = Assert.Single(doc.attachedDocumentStruct.Notes);
+                Assert.Equal("Exam", note.description);
+                Assert.Equal(1, note.subscript);
+            }
+        }
+
+        [Fact]
         public void AuditLog_TakesOnlyAnotherAuditLogAndTitlesIt()
         {
             var source = new auditLogReportData { dataRoot = "rows" };
