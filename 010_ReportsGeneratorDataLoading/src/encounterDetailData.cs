@@ -1396,8 +1396,8 @@ namespace ReportsGenerator.DataLoading
                 // If a side has no line at this ordinal, a blank entry carrying only the ordinal
                 // is made, so the report can still show the slot. If a side has more than one
                 // line, only the first is used.
-                LoadVisitData.ServicesData provider = ((providerServices.Count() <= 0) ? new LoadVisitData.ServicesData(item.Key) : new LoadVisitData.ServicesData(providerServices.FirstOrDefault(), fullDiagnosesAndProcedures: true));
-                LoadVisitData.ServicesData reviewer = ((reviewerServices.Count() <= 0) ? new LoadVisitData.ServicesData(item.Key) : new LoadVisitData.ServicesData(reviewerServices.FirstOrDefault(), fullDiagnosesAndProcedures: true));
+                LoadVisitData.ServicesData provider = ((providerServices.Count() <= 0) ? new LoadVisitData.ServicesData(item.Key) : new LoadVisitData.ServicesData(providerServices.FirstOrDefault(), UnescapeSemicolon: true));
+                LoadVisitData.ServicesData reviewer = ((reviewerServices.Count() <= 0) ? new LoadVisitData.ServicesData(item.Key) : new LoadVisitData.ServicesData(reviewerServices.FirstOrDefault(), UnescapeSemicolon: true));
                 processedServicesData.Provider = provider;
                 processedServicesData.Reviewer = reviewer;
                 tempStruct.services.Add(item.Key, processedServicesData);
