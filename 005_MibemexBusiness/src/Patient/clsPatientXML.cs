@@ -10,15 +10,10 @@ using Mibemex.UIControls;
 using Mibemex.Business.Questions;
 using Mibemex.DataAccess.Office.VisitMaster;
 using Mibemex.DataAccess.Office.Patient;
-using Mibemex.DataAccess.Office.ProvidersAttending;
 using Mibemex.DataAccess.Office.ProvidersRequesting;
-using Mibemex.DataAccess.Office.Users;
 using Mibemex.DataAccess.Office.Visit_Final;
 using Mibemex.DataAccess.Office.FeeSchedules;
-using Mibemex.DataAccess.Office.FeeScheduleData;
-using Mibemex.DataAccess.Office.Payor;
 using Mibemex.Business.Calculator;
-using Mibemex.DataAccess.Provided.SettingUtility;
 using Mibemex.DataAccess.Office.Document;
 using System.ComponentModel;
 using Mibemex.DataAccess.Provided.ServiceTypes;
@@ -199,7 +194,7 @@ namespace Mibemex.Business.Patient
                 return 0;
             }
 
-            return DataConversion.ToInteger(this.question.QuestionXML.Element("Questions").Element("Question" + QuestionID.ToString()).Attribute("NumYes").Value);
+            return DataConversion.ToInteger(this.question.QuestionXML.Element("Questions").Element("Question" + QuestionID.ToString()).Attribute("NumNo").Value);
         }
 
         #region Controls Properties
@@ -1049,7 +1044,7 @@ namespace Mibemex.Business.Patient
         }
 
         /// <summary>
-        /// Rebuilds the tree with the "OrderAlphabetically" setting. An empty setting counts as
+        /// Rebuilds the tree for the visit date's year with the "OrderAlphabetically" setting. An empty setting counts as
         /// False. Boolean.Parse throws on any value other than true or false, case-insensitive.
         /// AddRange is marshalled through Invoke, which needs the tree's handle to exist.
         /// </summary>
@@ -1064,7 +1059,7 @@ namespace Mibemex.Business.Patient
             string configValue = _Config.GetValue("OrderAlphabetically", false);
             if (configValue == "") { configValue = "False"; }
             bool ShouldOrder = Boolean.Parse(configValue);
-            TreeNode[] nodes = clsPatientXML.LoadServiceTypes(tree, 1, -1, ShouldOrder);
+            TreeNode[] nodes = clsPatientXML.LoadServiceTypes(tree, 1, -1, ShouldOrder, VisitDate.Year);
             tree.Invoke((MethodInvoker)(() => { tree.Nodes.AddRange(nodes); }));
 
             // Only when nothing ends up selected does the code pick the first root, or show label4
