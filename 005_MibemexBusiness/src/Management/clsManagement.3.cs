@@ -8,45 +8,17 @@ using System.Data;
 using System.Data.SqlClient;
 using Mibemex.DataAccess.Office.Specialties;
 using Mibemex.DataAccess.Office.User;
-using Mibemex.DataAccess.Office.Reports;
-using Mibemex.DataAccess.Office.Exam_Type;
 using Mibemex.DataAccess.Office;
 using Mibemex.DataAccess.Office.Audit_Trail;
-using Mibemex.DataAccess.Office.Authentication_History;
-using Mibemex.DataAccess.Office.Management;
-using Mibemex.DataAccess.Office.Management_Log;
 using Mibemex.DataAccess.Office.SQLTypes;
-using Mibemex.DataAccess.Office.Reports.Templates;
 using Mibemex.DataAccess.Provided.ExamTypes;
-using Mibemex.DataAccess.Office.Charts;
-using Mibemex.DataAccess.Office.ImpArch;
-using Mibemex.DataAccess.Office.Notifications;
-using Mibemex.DataAccess.Office.Plugins.Data;
 using Mibemex.DataAccess.Office.FeeSchedules;
-using ITL;
-using ITL.AAD;
-using ITL.Security;
 using Mibemex.Business.Exam;
-using Mibemex.Business.Print;
-using Mibemex.UI.ReportSetup;
-using Mibemex.UI.Dialog;
-using Mibemex.UI.DisplayMessage;
 using Mibemex.Dialog;
 using Mibemex.Dialog.DialogInfo;
 using Mibemex.DataAccess.Office.Attending_Provider;
 using Mibemex.DataAccess.Office.ProvidersRequesting;
-using Mibemex.DataAccess.Office.ReferringPhysician;
-using Mibemex.Business.Debug;
-using Mibemex.DataAccess.Office.Lateral_Charts;
-using Mibemex.DataAccess.Office.CustomColumns;
-using Mibemex.DataAccess.Office.Lateral_TextTags;
-using DateRange = Mibemex.DataAccess.Office.Reports.DateRange;
 using System.Diagnostics;
-using Mibemex.DataAccess.Office.DefaultInsurance;
-using Mibemex.DataAccess.Office.ImpArch.Mapping;
-using Mibemex.Business.Lead;
-using Mibemex.DataAccess.Office.PurchaseOrder;
-using Mibemex.DataAccess.Office.SchemaUpdate;
 
 namespace Mibemex.Business.Management
 {
@@ -180,13 +152,13 @@ namespace Mibemex.Business.Management
                 cboAttendingProviderDefaultExam.SelectedItem = examType;
                 cboAttendingProviderDefaultExam.DropDownStyle = ComboBoxStyle.DropDownList;
 
-                List<clsExamTypesData> examTypeData = (List<clsExamTypesData>)cboAttendingProviderDefaultExam.DataSource;
-                if (examTypeData != null) {
-                    clsExamTypesData removeThis = examTypeData.Where(o => o.ExamType == doNotUpdateText).FirstOrDefault();
+                List<clsExamTypesData> examTypeData_ = (List<clsExamTypesData>)cboAttendingProviderDefaultExam.DataSource;
+                if (examTypeData_ != null) {
+                    clsExamTypesData removeThis = examTypeData_.Where(o => o.ExamType == doNotUpdateText).FirstOrDefault();
                     if (removeThis != null) {
-                        examTypeData.Remove(removeThis);
-                        cboAttendingProviderDefaultExam.DataSource = examTypeData;
-                        (cboAttendingProviderDefaultExam.BindingContext[examTypeData] as CurrencyManager).Refresh();
+                        examTypeData_.Remove(removeThis);
+                        cboAttendingProviderDefaultExam.DataSource = examTypeData_;
+                        (cboAttendingProviderDefaultExam.BindingContext[examTypeData_] as CurrencyManager).Refresh();
                     }
                 }
 

@@ -1,12 +1,8 @@
-using Mibemex.Business.Audit;
 using Mibemex.DataAccess.Office.Audit_Trail;
 using Mibemex.DataAccess.Office.NoteMacros;
-using Mibemex.DataAccess.Office.RegulationSummary;
 using Mibemex.DataAccess.Office.RiskElements;
 using Mibemex.DataAccess.Office.User;
 using Mibemex.Dialog.DialogInfo;
-using Mibemex.GlobalDataManager;
-using Mibemex.UserInterface.Loading;
 using NHunspellComponent.Spelling;
 using System;
 using System.Collections.Generic;
@@ -42,7 +38,7 @@ namespace Mibemex.Business.Management
                     if (sfd.FileName != "") {
                         using (Stream fs = sfd.OpenFile()) {
                             using (StreamWriter sw = new StreamWriter(fs)) {
-                                sw.WriteLine("Macro Type,Macro Name,Contents,Points,Archive");
+                                sw.WriteLine("Macro Type,Macro Name,Macro Contents,Macro Points,Archive");
                                 foreach (clsNoteMacrosData s_Macro in lbx_Macros.Items) {
                                     // The macro is cloned so that escaping the name and contents
                                     // changes only the copy. The item bound to the list box stays
@@ -301,7 +297,7 @@ namespace Mibemex.Business.Management
                     // The same xdoc is passed by ref on every loop pass, so the IDs gathered for
                     // earlier macros build up in it. Each LogManagement call receives everything
                     // gathered so far.
-                    dt_AuditTrail.getAffectedIDs(s_Macro, (int)AuditElement.NoteMacro, ref xdoc);
+                    dt_AuditTrail.getAffectedIDs(s_Macro, (int)LogArea.NoteMacro, ref xdoc);
 
                     // Each macro is deleted before its log entry is written. If the delete throws,
                     // the later selected macros are neither deleted nor logged.
@@ -476,13 +472,13 @@ namespace Mibemex.Business.Management
             {
                 var dt_AuditTrail = new AuditTrail();
                 var xdoc = XDocument.Parse("<table />");
-                dt_AuditTrail.getAffectedIDs(NMData, (int)AuditElement.NoteMacro, ref xdoc);
+                dt_AuditTrail.getAffectedIDs(NMData, (int)LogArea.NoteMacro, ref xdoc);
 
                 // Update Note Macro
                 LogManagement(NMData, "Note Macro", xdoc);
                 // Changes are worked out from OriginalData and NMData before the update is
                 // written.
-                getChanges(OriginalData, NMData, (int)AuditElement.NoteMacro);
+                getChanges(OriginalData, NMData, (int)LogArea.NoteMacro);
                 os_NoteMacros.UpdateNoteMacro(NMData);
 
                 SaveMangementLog(this.SelectedUser, SaveState: "Edited", RecordType: "Note Macro");

@@ -2,16 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Mibemex.DataAccess.Office.Office;
-using Mibemex.DataAccess.Office.MibemexDetail;
-using Mibemex.DataAccess.Office.CustomIndicator;
-using Mibemex.DataAccess.Office.Notes;
 using Mibemex.DataAccess.Office.NoteMacros;
 using Mibemex.DataAccess.Office.Images;
-using Mibemex.DataAccess.Office.Users;
 using Mibemex.DataAccess.Office.PointPreferences;
-using Mibemex.DataAccess.Office.Visit;
 using OfficeServer;
-using Mibemex.DataAccess.Office.VisitAudit;
 using System.Data;
 
 using System.Xml.Schema;
@@ -36,7 +30,7 @@ namespace Mibemex.DataAccess.Office.PointPreferences
     {
         clsOffice cls_Office;
 
-        private IEnumerable<VisitMaster> VisitMasterData;
+        private IEnumerable<OfficeServer.VisitMaster> VisitMasterData;
         private IEnumerable<clsNoteMacrosData> NoteMacrosData;
 
         private clsPointPreferencesData PointPreferencesData;
@@ -83,7 +77,7 @@ namespace Mibemex.DataAccess.Office.PointPreferences
                 {
                     // The entity is returned through a conversion to clsPointPreferencesData. Null
                     // means the office has no preferences row.
-                    return PP;
+                    return (clsPointPreferencesData)PP;
                 }
                 else
                 {
@@ -113,7 +107,7 @@ namespace Mibemex.DataAccess.Office.PointPreferences
                     int c = 0;
                     foreach (OfficeServer.NoteMacros nm in macroevents)
                     {
-                        nmD[c] = nm; c++;
+                        nmD[c] = (clsNoteMacrosData)nm; c++;
                     }
 
                     NoteMacrosData = nmD.AsEnumerable();
@@ -127,7 +121,7 @@ namespace Mibemex.DataAccess.Office.PointPreferences
 
             // The filter matches GetReauditObjects. The query is stored unexecuted, so it only
             // runs while ef_Office is still undisposed.
-            IQueryable<VisitMaster> visits = ef_Office.VisitMaster.Include("NoteMacros").Include("VisitFinal").Where(m => m.OfficeID == str_OfficeID
+            IQueryable<OfficeServer.VisitMaster> visits = ef_Office.VisitMaster.Include("NoteMacros").Include("VisitFinal").Where(m => m.OfficeID == str_OfficeID
                 && m.VisitDate >= _BeginDate && m.VisitDate <= _EndDate && m.Archive == false && m.Deleted == false && m.AttendingProviderID != null);
 
           
