@@ -1009,23 +1009,23 @@ namespace ReportsGenerator.DataLoading
                 // Only those types get an IPPE question block.
                 if (tempStruct.historyType == 1 || tempStruct.historyType == 2)
                 {
-                    OtherQuestionTypes otherQuestionTypes = OtherQuestionTypes.Invalid;
+                    OtherQuestionTypes otherQuestionTypes = default(OtherQuestionTypes);
                     // These three service type IDs pick which IPPE question set to read. Any other
-                    // ID keeps Invalid, and the history level text is left as it is.
+                    // ID keeps no type, and the history level text is left as it is.
                     switch (visitData.ServiceTypeID)
                     {
                         case 28003870:
-                            otherQuestionTypes = OtherQuestionTypes.IPPEOtherQuestionsOne;
+                            otherQuestionTypes = OtherQuestionTypes.IPPE;
                             break;
                         case 28003880:
-                            otherQuestionTypes = OtherQuestionTypes.IPPEOtherQuestionsTwo;
+                            otherQuestionTypes = OtherQuestionTypes.InitAWV;
                             break;
                         case 28003890:
-                            otherQuestionTypes = OtherQuestionTypes.IPPEOtherQuestionsThree;
+                            otherQuestionTypes = OtherQuestionTypes.SubsAWV;
                             break;
                     }
                     bool hasIPPEQuestions = false;
-                    if (otherQuestionTypes != OtherQuestionTypes.Invalid)
+                    if (otherQuestionTypes != default(OtherQuestionTypes))
                     {
                         OtherQuestionData questions = tempStruct.otherQuestions.GetQuestions(otherQuestionTypes);
                         if (questions != null)
@@ -1456,9 +1456,9 @@ namespace ReportsGenerator.DataLoading
 
         private void AddTeachingPhysicianQA(clsVisitMasterData visitData, ref visitStruct tempStruct)
         {
-            // The section shows if the Marshfield other questions have answers or a teaching code
+            // The section shows if the teaching physician questions have answers or a teaching code
             // is present. "*" is shown as "Not Met".
-            if (tempStruct.otherQuestions.HasAnswers(OtherQuestionTypes.MarshfieldOtherQuestions) || !string.IsNullOrEmpty(tempStruct.teachingPhysicianCode))
+            if (tempStruct.otherQuestions.HasAnswers(OtherQuestionTypes.TeachingPhysician) || !string.IsNullOrEmpty(tempStruct.teachingPhysicianCode))
             {
                 tempStruct.hasTeachingPhysician = true;
                 if (tempStruct.teachingPhysicianCode == "*")
@@ -1474,7 +1474,7 @@ namespace ReportsGenerator.DataLoading
             // only service types starting with "1300" have it.
             if (isProblemWithDocumentation || GetHasConsultations(visitData.ServiceTypeID.ToString()))
             {
-                OtherQuestionData questions = tempStruct.otherQuestions.GetQuestions(OtherQuestionTypes.ConsultationRequirements);
+                OtherQuestionData questions = tempStruct.otherQuestions.GetQuestions(OtherQuestionTypes.Consult);
                 tempStruct.hasConsultRequirements = questions.HasData;
                 tempStruct.consultationRequirementsLevel = (questions.Validator.ValidationPassed ? "Met" : "Not Met");
             }
@@ -1524,7 +1524,7 @@ namespace ReportsGenerator.DataLoading
             // only the listed prefixes qualify.
             if (isProblemWithDocumentation || GetHasIncidentTo(visitData.ServiceTypeID.ToString()))
             {
-                tempStruct.hasIncidentToRequirements = tempStruct.otherQuestions.HasAnswers(OtherQuestionTypes.IncidentToQuestions);
+                tempStruct.hasIncidentToRequirements = tempStruct.otherQuestions.HasAnswers(OtherQuestionTypes.IncidentTo);
             }
             else
             {
@@ -1978,7 +1978,7 @@ namespace ReportsGenerator.DataLoading
             tempStruct.officeID = visitData.OfficeID;
             tempStruct.points = ParseInt(visit["Points"].ToString());
             tempStruct.visitID = visitData.VisitID;
-            tempStruct.conversionFactorPercentage = visitData.FeeConversionFactor;
+            tempStruct.conversionFactorPercentage = (float)visitData.FeeConversionFactor;
         }
 
         private int ParseInt(string val)

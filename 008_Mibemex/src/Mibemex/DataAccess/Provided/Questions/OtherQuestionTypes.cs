@@ -1,7 +1,7 @@
 namespace Mibemex.DataAccess.Provided.Questions
 {
    /// <summary>
-   /// Values run from 1 to 52 with no gaps. Any stored number relies on them, so add new members at
+   /// Values run from 1 with no gaps. Any stored number relies on them, so add new members at
    /// the end instead of renumbering. There is no zero member, so default(OtherQuestionTypes) is
    /// not a named value.
    /// </summary>
@@ -58,6 +58,40 @@ namespace Mibemex.DataAccess.Provided.Questions
         PerformedOnRequestOf = 49,
         UserData1 = 50,
         UserData2 = 51,
-        UserData3 = 52
+        UserData3 = 52,
+        // Question types the report loaders (010 OtherQuestionSet/OtherQuestionData) name; added at
+        // the end, as above.
+        GoalsWhenMakingMedicalDecisions = 53,
+        ResidenceHasWorkingCook = 54,
+        DetectorsSmokeCoCarbonMonoxide = 55,
+        VisitIsVideo = 56,
+        PreventiveGiven = 57,
+        ADLs = 58,
+        PressureSoreRisk = 59,
+        FallRisk = 60,
+        LaboratoryReferral = 61,
+        RadiologyReferral = 62,
+        GenericReferral = 63,
+        QuestionableBilling = 64,
+        CombinedEstablished = 65,
+        CombinedNew = 66,
+        NoMedicalReason = 67,
+        ContractualAdjustmentApplied = 68,
+        AmendCarePlan = 69,
+        AppliedCarePlan = 70,
+        ReviewedCarePlan = 71,
+        ExtendedDuration = 72,
+        Duplicate = 73,
+        GlobalSurgery = 74,
+        HoldClaim = 75,
+        JModifier = 76,
+        AModifier = 77,
+        RighttoLeftModifier = 78,
+        UnlistedCode = 79,
+        Miscellaneous1 = 80,
+        Miscellaneous2 = 81,
+        Miscellaneous3 = 82,
+        Miscellaneous4 = 83,
+        IncompleteTime = 84
     }
 }
