@@ -40,10 +40,13 @@ namespace Mibemex.DocumentConversion
             {
                 using (Image image = Image.FromStream(new MemoryStream(File.ReadAllBytes(file))))
                 {
-                    int count = image.GetFrameCount(FrameDimension.Page);
+                    int count = image.FrameDimensionsList.Contains(FrameDimension.Page.Guid) ? image.GetFrameCount(FrameDimension.Page) : 1;
                     for (int i = 0; i < count; i++)
                     {
-                        image.SelectActiveFrame(FrameDimension.Page, i);
+                        if (count > 1)
+                        {
+                            image.SelectActiveFrame(FrameDimension.Page, i);
+                        }
                         pages.Add(new Bitmap(image));
                     }
                 }
