@@ -14,10 +14,12 @@ using Mibemex.Business.Sync;
 using Mibemex.Business.Calculator;
 using Mibemex.Business.End;
 using Mibemex.Business.Patient;
+using Mibemex.Business.Preferences;
 using Mibemex.DataAccess.Office.Patient;
 using Mibemex.DataAccess.Office.VisitMaster;
 using Mibemex.DataAccess.Provided.Addons;
 using Mibemex.DataAccess.Provided.CPTCodes;
+using Mibemex.DataAccess.Provided.ExamTypes;
 using Mibemex.DataAccess.Provided.ServiceTypes;
 using Mibemex.UIControls;
 using Xunit;
@@ -248,6 +250,47 @@ namespace Mibemex.Tests
                 // The possible match left on "the same" maps the source record onto the target's.
                 Assert.Equal(matchTarget, form.oldToNewRangeForMatch[matchSource]);
             }
+        }
+
+        // The preference controls, as the Preferences screen names them.
+        static Panel PreferenceControls(out clsPreferences preferences)
+        {
+            var panel = new Panel();
+            panel.Controls.AddRange(new Control[] { new ComboBox { Name = "cboExamTypes" }, new ComboBox { Name = "cboDxAutoText" }, new ComboBox { Name = "cboCPTAutoText" },
+                new CheckBox { Name = "cbxRequireConsultVerification" } });
+            for (int i = 1; i <= 4; i++)
+                panel.Controls.Add(new RadioButton { Name = new[] { "rbtnRVUWork", "rbtnRVUPE", "rbtnRVUMalpractice", "rbtnRVUTotal" }[i - 1], Tag = i.ToString() });
+            var form = new Form();
+            form.Controls.Add(panel);
+            form.CreateControl();
+            preferences = new clsPreferences();
+            preferences.SetControls(panel.Controls);
+            preferences.SetHandlers();
+            return panel;
+        }
+
+        [Fact]
+        public void PreferencesAreKeptForTheNextVisit()
+        {
+            MibemexVariables.SetData<IEnumerable<clsExamTypesData>>("ExamTypes", new List<clsExamTypesData>
+            {
+                new clsExamTypesData { ExamTypeID = 1, ExamType = "General", SortOrder = 1 },
+                new clsExamTypesData { ExamTypeID = 4, ExamType = "Eye", SortOrder = 2 }
+            });
+
+            Panel first = PreferenceControls(out clsPreferences preferences);
+            ((ComboBox)first.Controls["cboExamTypes"]).SelectedIndex = 2;
+            ((ComboBox)first.Controls["cboDxAutoText"]).SelectedIndex = 1;
+            ((RadioButton)first.Controls["rbtnRVUMalpractice"]).Checked = true;
+            ((CheckBox)first.Controls["cbxRequireConsultVerification"]).Checked = false;
+
+            Panel second = PreferenceControls(out preferences);
+            Assert.Equal(4, ((clsExamTypesData)((ComboBox)second.Controls["cboExamTypes"]).SelectedItem).ExamTypeID);
+            Assert.Equal("Description", ((ComboBox)second.Controls["cboDxAutoText"]).SelectedItem);
+            Assert.Equal("Code", ((ComboBox)second.Controls["cboCPTAutoText"]).SelectedItem);
+            Assert.True(((RadioButton)second.Controls["rbtnRVUMalpractice"]).Checked);
+            Assert.False(((CheckBox)second.Controls["cbxRequireConsultVerification"]).Checked);
+            Assert.False(MibemexVariables.GetData<bool>("IsRequireConsultVerification"));
         }
     }
 }
