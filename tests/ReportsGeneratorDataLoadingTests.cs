@@ -207,6 +207,63 @@ namespace Mibemex.Tests
         }
 
         [Fact]
+        public void EncounterDetail_LoadsOneVisitFromItsSummaryRow()
+        {
+            MibemexVariables.SetData("HistoryElements", new List<Mibemex.DataAccess.Provided.HistoryElements.clsHistoryElementsData> {
+                new Mibemex.DataAccess.Provided.HistoryElements.clsHistoryElementsData { HistoryElementID = 2, TypeID = 1, Element = "Location" },
+                new Mibemex.DataAccess.Provided.HistoryElements.clsHistoryElementsData { HistoryElementID = 41, TypeID = 1, Element = "Chief Complaint" } });
+            MibemexVariables.SetData("ExamElements", new List<Mibemex.DataAccess.Provided.ExamElements.clsExamElementsData> {
+                new Mibemex.DataAccess.Provided.ExamElements.clsExamElementsData { ExamElementID = 7, Description = "Pulse" } });
+            MibemexVariables.SetData("ExamTypes", new List<Mibemex.DataAccess.Provided.ExamTypes.clsExamTypesData> {
+                new Mibemex.DataAccess.Provided.ExamTypes.clsExamTypesData { ExamTypeID = 1, ExamType = "1995" } });
+
+            var visit = new Mibemex.DataAccess.Office.VisitMaster.clsVisitMasterData {
+                VisitDate = new System.DateTime(2024, 3, 1), AuditDate = new System.DateTime(2024, 3, 2), Status = "New",
+                ServiceTypeID = 10001010, OfficeID = "o1", ReviewerName = "Ann Auditor", OtherQuestion = null,
+                Office = new Mibemex.DataAccess.Office.Office.clsOfficesData { OfficeID = "o1", Name = "North" },
+                Patient = new Mibemex.DataAccess.Office.Patient.clsPatientData { LastName = "Smith", FirstName = "Jo", Gender = "F" },
+                AttendingProviderID = "p1", AttendingProvider = new Mibemex.DataAccess.Office.Attending_Provider.clsAttendingProviderData { LastName = "Lee", FirstName = "" },
+                Final = new Mibemex.DataAccess.Office.Visit_Final.clsVisitFinalData { ExamTypeID = 1, FaceToFaceTime = 15, ProviderCode = "99213/25", UserCode = "99214" } };
+            visit.History.Add(new Mibemex.DataAccess.Office.VisitHistory.clsVisitHistoryData { HistoryItemID = 2, HistoryElementValue = "3" });
+            visit.History.Add(new Mibemex.DataAccess.Office.VisitHistory.clsVisitHistoryData { HistoryItemID = 41, HistoryElementValue = "Cough" });
+            visit.ExamElements.Add(new Mibemex.DataAccess.Office.VisitExamElements.clsVisitExamElementsData { ExamTypeID = 1, ExamElementID = 7 });
+            visit.Procedures.Add(new Mibemex.DataAccess.Office.VisitProcedures.clsVisitProceduresData { Provider = true, Ordinal = 0, Code = "99213", Description = "Office visit", Units = 1,
+                Diagnoses = new List<Mibemex.DataAccess.Office.VisitDiagnosis.clsVisitDiagnosisData> { new Mibemex.DataAccess.Office.VisitDiagnosis.clsVisitDiagnosisData { DiagnosisCode = "R05", DiagnosisDescription = "Cough" } } });
+
+            var table = new System.Data.DataTable();
+            var cells = new Dictionary<string, object> { { "Data", visit }, { "History", "Expanded" }, { "Exam", "" }, { "Decision", "Low" },
+                { "Service Type", "Office Visit" }, { "Var", "-1" }, { "Diff", "-25.5" }, { "ProviderFee", "$75.00" }, { "Points", "3" } };
+            foreach (var name in new[] { "Data", "History", "Exam", "Decision", "Service Type", "TimeTypeID", "Payor", "Specialty", "Reviewer", "ResidentID",
+                "Additional Provider ID", "Var", "Fee Schedule", "Diff", "ProviderFee", "ProviderRVU", "Provider Proc", "Provider Dx", "UserFee", "UserRVU",
+                "User Proc", "Reviewer Dx", "RequestingProviderID", "Points", "ChildVisitID" })
+                table.Columns.Add(name, name == "Data" ? typeof(object) : typeof(string));
+            var row = table.NewRow();
+            foreach (System.Data.DataColumn c in table.Columns) row[c] = cells.TryGetValue(c.ColumnName, out var v) ? v : "";
+            var summary = new Mibemex.DataAccess.Office.VisitSummaries.VisitSummaryObject { visits = new List<System.Data.DataRow> { row },
+                offices = new List<Mibemex.DataAccess.Office.Office.clsOfficesData> { new Mibemex.DataAccess.Office.Office.clsOfficesData { OfficeID = "o1", Name = "North", City = "Austin", State = "TX", Zip = "78701" } } };
+
+            var data = new encounterDetailData();
+            data.LoadData(summary, false, new ReportInformation.ReportPreferences(), "");
+
+            var v1 = Assert.Single(data.visits);
+            Assert.Equal("Smith, Jo", v1.patient);
+            Assert.Equal("Lee", v1.provider);
+            Assert.Equal("New", v1.status);
+            Assert.Equal("99213/ 25", v1.ProviderCode);
+            Assert.Equal(-25.5f, v1.feeDifference);
+            Assert.Equal(new[] { "3 Location" }, v1.PFSHLists.HPIList);
+            Assert.Equal("Cough", v1.PFSHLists.chiefComplaint);
+            Assert.Equal(new[] { "Pulse" }, v1.examList);
+            Assert.True(v1.SkipEmptyExam);
+            Assert.Equal("99213 Office visit", v1.services[0].Provider.procedureText);
+            Assert.Equal("", v1.services[0].Reviewer.procedureText);
+            Assert.Equal("Marshfield", v1.decisionTypeText);
+            Assert.StartsWith("Visit Edited by Ann Auditor", data.AuditReasonText);
+            Assert.EndsWith("None Entered", data.AuditReasonText);
+            Assert.Equal("North", data.officeData.dictOffices["o1"].name);
+        }
+
+        [Fact]
         public void AuditLog_TakesOnlyAnotherAuditLogAndTitlesIt()
         {
             var source = new auditLogReportData { dataRoot = "rows" };
