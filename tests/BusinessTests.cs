@@ -14,10 +14,12 @@ using Mibemex.Business.Sync;
 using Mibemex.Business.Calculator;
 using Mibemex.Business.End;
 using Mibemex.Business.Patient;
+using Mibemex.Business.Preferences;
 using Mibemex.DataAccess.Office.Patient;
 using Mibemex.DataAccess.Office.VisitMaster;
 using Mibemex.DataAccess.Provided.Addons;
 using Mibemex.DataAccess.Provided.CPTCodes;
+using Mibemex.DataAccess.Provided.ExamTypes;
 using Mibemex.DataAccess.Provided.ServiceTypes;
 using Mibemex.UIControls;
 using Xunit;
@@ -208,6 +210,19 @@ namespace Mibemex.Tests
             calculator = new clsMibemexCalculator();
             calculator.CalculateCPTCode();
             Assert.Equal("99215/99417x3", calculator.CPTCode);
+
+            // A code tied to a question type needs as many "no" answers as it names.
+            var screening = Code("99499", 1, 0);
+            screening.QuestionTypeID = 7; screening.NumYes = 0; screening.NumNo = 2; screening.AgeHigh = 100000; screening.TimeHigh = 1000;
+            MibemexVariables.SetData<IEnumerable<clsCPTCodeData>>("CPTCodes", new List<clsCPTCodeData> { em, screening });
+            patientXML.question = new Mibemex.Business.Questions.clsQuestionsXML();
+            var answers = new XElement("Question7", new XAttribute("NumYes", 2), new XAttribute("NumNo", 1));
+            patientXML.question.QuestionXML.Root.Add(answers);
+            calculator.CalculateCPTCode();
+            Assert.Equal("99215/99417x3", calculator.CPTCode);
+            answers.Attribute("NumNo").Value = "2";
+            calculator.CalculateCPTCode();
+            Assert.Equal("99499", calculator.CPTCode);
         }
 
         [Fact]
@@ -235,6 +250,47 @@ namespace Mibemex.Tests
                 // The possible match left on "the same" maps the source record onto the target's.
                 Assert.Equal(matchTarget, form.oldToNewRangeForMatch[matchSource]);
             }
+        }
+
+        // The preference controls, as the Preferences screen names them.
+        static Panel PreferenceControls(out clsPreferences preferences)
+        {
+            var panel = new Panel();
+            panel.Controls.AddRange(new Control[] { new ComboBox { Name = "cboExamTypes" }, new ComboBox { Name = "cboDxAutoText" }, new ComboBox { Name = "cboCPTAutoText" },
+                new CheckBox { Name = "cbxRequireConsultVerification" } });
+            for (int i = 1; i <= 4; i++)
+                panel.Controls.Add(new RadioButton { Name = new[] { "rbtnRVUWork", "rbtnRVUPE", "rbtnRVUMalpractice", "rbtnRVUTotal" }[i - 1], Tag = i.ToString() });
+            var form = new Form();
+            form.Controls.Add(panel);
+            form.CreateControl();
+            preferences = new clsPreferences();
+            preferences.SetControls(panel.Controls);
+            preferences.SetHandlers();
+            return panel;
+        }
+
+        [Fact]
+        public void PreferencesAreKeptForTheNextVisit()
+        {
+            MibemexVariables.SetData<IEnumerable<clsExamTypesData>>("ExamTypes", new List<clsExamTypesData>
+            {
+                new clsExamTypesData { ExamTypeID = 1, ExamType = "General", SortOrder = 1 },
+                new clsExamTypesData { ExamTypeID = 4, ExamType = "Eye", SortOrder = 2 }
+            });
+
+            Panel first = PreferenceControls(out clsPreferences preferences);
+            ((ComboBox)first.Controls["cboExamTypes"]).SelectedIndex = 2;
+            ((ComboBox)first.Controls["cboDxAutoText"]).SelectedIndex = 1;
+            ((RadioButton)first.Controls["rbtnRVUMalpractice"]).Checked = true;
+            ((CheckBox)first.Controls["cbxRequireConsultVerification"]).Checked = false;
+
+            Panel second = PreferenceControls(out preferences);
+            Assert.Equal(4, ((clsExamTypesData)((ComboBox)second.Controls["cboExamTypes"]).SelectedItem).ExamTypeID);
+            Assert.Equal("Description", ((ComboBox)second.Controls["cboDxAutoText"]).SelectedItem);
+            Assert.Equal("Code", ((ComboBox)second.Controls["cboCPTAutoText"]).SelectedItem);
+            Assert.True(((RadioButton)second.Controls["rbtnRVUMalpractice"]).Checked);
+            Assert.False(((CheckBox)second.Controls["cbxRequireConsultVerification"]).Checked);
+            Assert.False(MibemexVariables.GetData<bool>("IsRequireConsultVerification"));
         }
     }
 }
