@@ -70,7 +70,14 @@ namespace Mibemex.Business.Management
         public static void SaveMangementLog(iLoginUser user, string SaveState, string RecordType, string officeID = null, bool keepLog = false)
         {
             AuditTrailData row = MakeManagementLogRow(user, SaveState, RecordType, officeID);
-            new AuditTrail().SaveUserAuditTrail(new List<AuditTrailData> { row }, user != null);
+            AuditTrail auditTrail = new AuditTrail();
+            if (!auditTrail.SaveUserAuditTrail(new List<AuditTrailData> { row }, user != null))
+            {
+                foreach (Exception ex in auditTrail.Exceptions)
+                {
+                    Dialog.frmError.logException(ex);
+                }
+            }
             if (!keepLog)
             {
                 ClearManagementLog();
