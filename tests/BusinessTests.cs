@@ -12,10 +12,13 @@ using Mibemex.Business;
 using Mibemex.Business.Administration;
 using Mibemex.Business.Sync;
 using Mibemex.Business.Calculator;
+using Mibemex.Business.DocumentEditor;
 using Mibemex.Business.End;
 using Mibemex.Business.Patient;
 using Mibemex.Business.Preferences;
+using Mibemex.DataAccess.Office.Document;
 using Mibemex.DataAccess.Office.Patient;
+using Mibemex.DataAccess.Office.Points;
 using Mibemex.DataAccess.Office.VisitMaster;
 using Mibemex.DataAccess.Provided.Addons;
 using Mibemex.DataAccess.Provided.CPTCodes;
@@ -291,6 +294,38 @@ namespace Mibemex.Tests
             Assert.True(((RadioButton)second.Controls["rbtnRVUMalpractice"]).Checked);
             Assert.False(((CheckBox)second.Controls["cbxRequireConsultVerification"]).Checked);
             Assert.False(MibemexVariables.GetData<bool>("IsRequireConsultVerification"));
+        }
+
+        // The session's office database settings; the office data classes need them to build (no server is reached).
+        static void OfficeSession()
+        {
+            MibemexVariables.SetData("OfficePath", "localhost");
+            MibemexVariables.SetData("OfficeDatabase", "Office");
+            MibemexVariables.SetData("OfficeUsername", "");
+            MibemexVariables.SetData("OfficePassword", "");
+            MibemexVariables.SetData("IsWindowsAuthentication", true);
+        }
+
+        [Fact]
+        public void UnsettingAnElementTakesItsMarksOffTheDocument()
+        {
+            clsPointsData Mark(int type, int category, int element, int ordinal) => new clsPointsData
+            {
+                PointID = Guid.NewGuid().ToString(), ElementTypeID = type, ElementCategoryID = category, ElementID = element, Ordinal = ordinal
+            };
+            var points = new List<clsPointsData> { Mark(1, 0, 5, 1), Mark(1, 0, 6, 1), Mark(3, 1, 9, 1), Mark(3, 1, 9, 2), Mark(3, 1, 9, 3) };
+            OfficeSession();
+            var editor = new clsDocumentEditorXML { AuditedDocument = new clsAuditedDocumentData(null, null, points) };
+
+            editor.handleElement(new CheckBox(), new interfaceArg { TypeID = 1, CatagoryID = 0, ElementID = 5 });
+            Assert.DoesNotContain(points, p => p.ElementID == 5);
+            Assert.Equal(4, points.Count);
+
+            // A counted decision element lowered to 2 keeps its first two marks; "3+" is a rule, not a count.
+            editor.handleElement(new ComboBox { Text = "3+" }, new interfaceArg { TypeID = 3, CatagoryID = 1, ElementID = 9 });
+            Assert.Equal(3, points.Count(p => p.ElementID == 9));
+            editor.handleElement(new ComboBox { Text = "2" }, new interfaceArg { TypeID = 3, CatagoryID = 1, ElementID = 9 });
+            Assert.Equal(new[] { 1, 2 }, points.Where(p => p.ElementID == 9).Select(p => p.Ordinal).OrderBy(o => o));
         }
     }
 }
