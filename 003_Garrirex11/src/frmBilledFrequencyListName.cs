@@ -88,11 +88,11 @@ namespace Garrirex_11
             {
                 frmError frmError = new frmError(
                     new DialogInfo {
-                        DlgButtons = DialogInfo.DialogButtons.OK, 
-                        DlgProduct = DialogInfo.DialogProduct.software_universe, 
+                        DlgButtons = Mibemex.Dialog.DialogInfo.DialogButtons.OK, 
+                        DlgProduct = Mibemex.Dialog.DialogInfo.DialogProduct.software_universe, 
                         DlgReason = "You must enter a Billed Frequency List Name.", 
                         DlgTitle = "Billed Frequency List Name", 
-                        DlgType = DialogInfo.DialogType.Error, 
+                        DlgType = Mibemex.Dialog.DialogInfo.DialogType.Error, 
                         DlgMessage = "Please enter a Billed Frequency List Name in the designated area."
                     }
                 );

@@ -869,6 +869,7 @@ namespace Garrirex_11
                     DataTable dt_Grid = grdGarrirex.DataSource as DataTable;
                     if (dt_Grid == null)
                     {
+                        bool_IsGettingBilled = false;
                         return;
                     }
                     dt_Grid.BeginLoadData();
@@ -1521,9 +1522,9 @@ namespace Garrirex_11
                         }
 
                         dt_Grid = grdGarrirex.DataSource as DataTable;
-                        dt_Grid.BeginLoadData();
                         if (dt_Grid != null)
                         {
+                            dt_Grid.BeginLoadData();
                             foreach (DataRow dr in dt_Grid.Rows)
                             {
                                 string str_GridCode = dr["Code"].ToString();
@@ -1732,7 +1733,13 @@ namespace Garrirex_11
                 double double_Fee = dr_Row.Cells["Fee"].Value.ToString().Replace("$", "").ToDouble();
                 // TotalFee is frequency times fee, with "$" stripped from the fee text. Example: 4
                 // times "$25.00" gives $100.00.
-                dr_Row.Cells["TotalFee"].Value = (int_Frequency * double_Fee).ToString("C");
+                // Written only when it changes: the write raises this event again for column 5
+                // (Mono's grid raises it even for an unchanged value).
+                string str_TotalFee = (int_Frequency * double_Fee).ToString("C");
+                if (!str_TotalFee.Equals(dr_Row.Cells["TotalFee"].Value))
+                {
+                    dr_Row.Cells["TotalFee"].Value = str_TotalFee;
+                }
 
 
                 // A direct edit of a Frequency cell refreshes the shares in that row's group.
@@ -1847,11 +1854,8 @@ namespace Garrirex_11
 
         public void Unlock(Object sender, EventArgs e)
         {
+            // The Locked setter raises onUnlock.
             this.Locked = false;
-            if (onUnlock != null)
-            {
-                onUnlock(this, new EventArgs());
-            }
         }
 
 
