@@ -70,7 +70,14 @@ namespace Mibemex.Business.Management
         public static void SaveMangementLog(iLoginUser user, string SaveState, string RecordType, string officeID = null, bool keepLog = false)
         {
             AuditTrailData row = MakeManagementLogRow(user, SaveState, RecordType, officeID);
-            new AuditTrail().SaveUserAuditTrail(new List<AuditTrailData> { row }, user != null);
+            AuditTrail auditTrail = new AuditTrail();
+            if (!auditTrail.SaveUserAuditTrail(new List<AuditTrailData> { row }, user != null))
+            {
+                foreach (Exception ex in auditTrail.Exceptions)
+                {
+                    Dialog.frmError.logException(ex);
+                }
+            }
             if (!keepLog)
             {
                 ClearManagementLog();
@@ -82,7 +89,7 @@ namespace Mibemex.Business.Management
         /// The audit entry SaveMangementLog writes, from the items gathered by LogManagement and
         /// the changes getChanges listed.
         /// </summary>
-        internal static AuditTrailData MakeManagementLogRow(iLoginUser user, string SaveState, string RecordType, string officeID)
+        public static AuditTrailData MakeManagementLogRow(iLoginUser user, string SaveState, string RecordType, string officeID)
         {
             LogAction action;
             switch (SaveState)
@@ -184,7 +191,7 @@ namespace Mibemex.Business.Management
         /// Writes the grid's visible columns as CSV; a field holding a quote, comma or line break is
         /// quoted, with its quotes doubled.
         /// </summary>
-        internal static void WriteGridToCSV(DataGridView grid, string fileName)
+        public static void WriteGridToCSV(DataGridView grid, string fileName)
         {
             List<DataGridViewColumn> columns = grid.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).ToList();
             using (StreamWriter sw = new StreamWriter(fileName))
