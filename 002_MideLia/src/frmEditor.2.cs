@@ -3,17 +3,10 @@ using Mibemex.Business.DocumentEditor;
 using Mibemex.DataAccess.Office;
 using Mibemex.DataAccess.Office.Document;
 using Mibemex.DataAccess.Office.Documents;
-using Mibemex.DataAccess.Office.Folders;
-using Mibemex.DataAccess.Office.ICD9.ExamItem;
-using Mibemex.DataAccess.Office.ICD9.Neuro;
-using Mibemex.DataAccess.Office.ICD9.Ortho;
-using Mibemex.DataAccess.Office.Line;
-using Mibemex.DataAccess.Office.Locks;
 using Mibemex.DataAccess.Office.NoteMacros;
 using Mibemex.DataAccess.Office.Pages;
 using Mibemex.DataAccess.Office.Patient;
 using Mibemex.DataAccess.Office.Points;
-using Mibemex.DataAccess.Office.UserOptions;
 using Mibemex.DataAccess.Office.VisitAuditPrep;
 using Mibemex.DataAccess.Office.VisitMaster;
 using Mibemex.UIControls;
@@ -52,7 +45,7 @@ namespace MideLia
                     // every box for it on every page, whatever its ordinal.
                     if (e.ElementTypeID == 5) // Macro
                     {
-                        points = AuditedDocumentData.points.Where(p => p.ElementTypeID == e.ElementTypeID && p.OtherGUID == e.OtherGUID).ToList();
+                        points = vDoc.Pages.SelectMany(pg => pg.Points).Where(p => p.ElementTypeID == e.ElementTypeID && p.OtherGUID == e.OtherGUID).ToList();
 
                     }
                     else if (e.ElementID == "-1") // Custom Element
@@ -85,9 +78,7 @@ namespace MideLia
 
                     foreach (var point in points)
                     {
-                        // The result of the delete is discarded, so a failed delete is not
-                        // reported here.
-                        var remove = new clsPoints().DeleteNote(point.PointID);
+                        new clsPoints().DeleteNote(point.PointID);
                     }
                 }
             }
@@ -170,7 +161,7 @@ namespace MideLia
             string currProvider = cboProvider.Text;
             var data = ((Tuple<DataTable, string>)sender);
             cboProvider.DisplayMember = "Name";
-            cboProvider.ValueMember = "Value";
+            cboProvider.ValueMember = "ProviderID";
             // Rebinding the data source resets the selected text. That is why the current text is
             // saved above and put back afterwards.
             cboProvider.DataSource = data.Item1;
@@ -439,7 +430,7 @@ namespace MideLia
                 type += " - " + item.Text;
             }
 
-            cls_Page.DrawToGraphics(pt_Start, pt_End, (int)ElementType.NoteMacros);
+            cls_Page.DrawToGraphics(pt_Start, pt_End, (int)FormEnum.ElementTypes.Macro);
 
             if (isToChange)
             {
@@ -482,7 +473,7 @@ namespace MideLia
                 addNoteMacro((clsNoteMacrosData)sender.Tag);
                 // A new box gets a fresh GUID without dashes (format "N"), the color red, and
                 // ordinal -1.
-                var addingPoint = cls_Page.PageNotes.AddNote(Guid.NewGuid().ToString("N"), pt_Start, pt_End, (int)Colors.Red, (int)ElementType.NoteMacros, macro.MacroTypeID, type, cls_Document.ID, macro.NoteMacroID, "", -1);
+                var addingPoint = cls_Page.PageNotes.AddNote(Guid.NewGuid().ToString("N"), pt_Start, pt_End, (int)Colors.Red, (int)FormEnum.ElementTypes.Macro, macro.MacroTypeID, type, cls_Document.ID, macro.NoteMacroID, "", -1);
 
                 if (AuditedDocumentData != null)
                     AuditedDocumentData.addPoint(addingPoint);
@@ -497,6 +488,83 @@ namespace MideLia
             if (cls_Document != null)
             {
                 // Only top-level documents, with no ParentID, are saved right away.
+                if (cls_Document.ParentID == "" || cls_Document.ParentID == null)
+                {
+                    saveDoc();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Draws a box from pt_Start to pt_End for an element node of the tree (its Tag an
+        /// ElementPoint naming an Element), or an unassigned box (type -1) for any other node or
+        /// none. With treeView1.Tag true the box under pt_Current is changed to the node instead,
+        /// as DrawNoteMacroBox does. The element is checked on the visit through setCheck.
+        /// </summary>
+        private void DrawElementBox(TreeNode sender)
+        {
+            bool isToChange = false;
+            if (treeView1.Tag != null)
+                isToChange = (bool)treeView1.Tag;
+
+            int int_Type = -1, int_Category = -1, int_Element = -1;
+            string str_OtherGUID = "";
+            string type = "Unassigned";
+            if (sender != null && sender.Tag is ElementPoint && ((ElementPoint)sender.Tag).Element != null)
+            {
+                ElementPoint point = (ElementPoint)sender.Tag;
+                int_Type = ((ElementPoint)point.TypeElement.Tag).ID;
+                if (point.CategoryElement != null)
+                    int_Category = ((ElementPoint)point.CategoryElement.Tag).ID;
+                int_Element = point.ID;
+                str_OtherGUID = point.GUID ?? "";
+                type = point.TypeElement.Text + (point.CategoryElement != null ? " - " + point.CategoryElement.Text : "") + " - " + sender.Text;
+            }
+
+            cls_Page.DrawToGraphics(pt_Start, pt_End, int_Type);
+
+            if (isToChange)
+            {
+                var changingPoint = (clsPointsData)cls_Page.PageNotes.GetPoint(pt_Current).Clone();
+                clsPointsData changedPoint = cls_Page.PageNotes.ChangeNote(pt_Current, int_Type, int_Element, int_Category, type, str_OtherGUID, -1);
+                if (AuditedDocumentData != null)
+                    AuditedDocumentData.replacePoint(changingPoint, changedPoint);
+                SelectedDocument_ReplacePoint(changedPoint);
+
+                // The old element is unchecked once no box of it is left, as removeBoxAndUnsetCheck
+                // does.
+                int checkDuplicates = 0;
+                foreach (var page in cls_Document.getPages().Values)
+                {
+                    checkDuplicates += page.PageNotes.getDuplicateCount(changingPoint);
+                }
+                if (checkDuplicates <= 0 || changingPoint.Ordinal != -1)
+                {
+                    setCheck(changingPoint.ElementTypeID, changingPoint.ElementID, changingPoint.ElementCategoryID, false, checkDuplicates, changingPoint.OtherGUID);
+                    removeNoteFromPoint(changingPoint);
+                }
+
+                cls_Page.CreateGraphics();
+                updateMenu(changingPoint);
+                updateMenu(changedPoint);
+            }
+            else
+            {
+                var addingPoint = cls_Page.PageNotes.AddNote(Guid.NewGuid().ToString("N"), pt_Start, pt_End, int_Element, int_Type, int_Category, type, cls_Document.ID, str_OtherGUID, "", -1);
+
+                if (AuditedDocumentData != null)
+                    AuditedDocumentData.addPoint(addingPoint);
+
+                if (SelectedDocument != null)
+                    SelectedDocument.Pages[CurrentPageIndex].Points.Add(addingPoint);
+                updateMenu(addingPoint);
+            }
+
+            setCheck(int_Type, int_Element, int_Category, true, -1, str_OtherGUID);
+
+            pbxPage.Image = cls_Page.GetGraphics();
+            if (cls_Document != null)
+            {
                 if (cls_Document.ParentID == "" || cls_Document.ParentID == null)
                 {
                     saveDoc();

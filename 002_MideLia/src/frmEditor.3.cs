@@ -13,17 +13,8 @@ using Mibemex.DataAccess.Office.Images;
 using Mibemex.DataAccess.Office;
 using Mibemex.UIControls;
 using Mibemex.DataAccess.Office.Attending_Provider;
-using Mibemex.DataAccess.Office.Elements;
-using Mibemex.DataAccess.Office.Element_Categories;
 using Mibemex.DataAccess.Office.Patient;
-using Mibemex.DataAccess.PermissionsDao;
-using DataAccess.Common.Industry.Healthcare.Clinical.Encounter;
-using DataAccess.Common.Industry.Healthcare.Patient;
-using ZedGraph;
-using DataAccess.Common.Industry.Patient;
-using Mibemex.DataAccess.Office.Elements.Office;
 using System.Linq;
-using Mibemex.DataAccess.UserDao.Facade;
 
 namespace MideLia
 {
@@ -481,7 +472,7 @@ namespace MideLia
                     }
                     else
                     {
-                        dtpVisitDate.Value = selectedAuditPrep.VisitDate;
+                        dtpVisitDate.Value = selectedAuditPrep.VisitDate.Value;
                     }
 
                     SetPatientInformation(selectedAuditPrep.Patient);

@@ -16,20 +16,11 @@ using Mibemex.UIControls;
 using Mibemex.DocumentConversion;
 using Mibemex.DataAccess.Office.Points;
 using Mibemex.DataAccess.Office.Pages;
-using Mibemex.DataAccess.Office.Notes;
-using Mibemex.DataAccess.Office.NoteMacrosChooserSettings;
 using Mibemex.DataAccess.Office.NoteMacros;
 using Mibemex.DataAccess.Office.Images;
 using Mibemex.DataAccess.Office.Documents;
-using Mibemex.DataAccess.Office.Encounters;
-using Mibemex.DataAccess.Office.ElementGroups;
-using Mibemex.DataAccess.Office.AuditPrepGroups;
 using Mibemex.DataAccess.Office.Document;
 using Mibemex.DataAccess.Office.Audit_Trail;
-using Mibemex.DataAccess.Office.Hospitals;
-using Mibemex.DataAccess.Office.Physicians;
-using Mibemex.DataAccess.Office.Statuses;
-using Mibemex.DataAccess.Office.Users;
 
 namespace MideLia
 {
@@ -547,8 +538,8 @@ namespace MideLia
         private void BrowseForDocument()
         {
             ofd_Open.Title = "Open File";
-            string images = string.Join(";", Document.ImageFilter);
-            string docs = string.Join(";", Document.DocumentFilter);
+            string images = string.Join(";", Mibemex.DocumentConversion.Document.ImageFilter);
+            string docs = string.Join(";", Mibemex.DocumentConversion.Document.DocumentFilter);
             // The file dialog filter has the form "label|patterns", with image and document
             // patterns offered as one entry.
             ofd_Open.Filter = "Documents (" + docs + ";" + images + ")|" + docs + ";" + images;
@@ -589,7 +580,7 @@ namespace MideLia
                         List<string> acceptedTypes = new List<string>();
                         foreach (string failedFile in failedToLoad) {
                             string extension = Path.GetExtension(failedFile);
-                            if (Document.DocumentFilter.Contains("*" + extension) && !acceptedTypes.Contains(extension)) {
+                            if (Mibemex.DocumentConversion.Document.DocumentFilter.Contains("*" + extension) && !acceptedTypes.Contains(extension)) {
                                 acceptedTypes.Add(extension);
                             }
                         }
@@ -641,8 +632,8 @@ namespace MideLia
 
         private string[] RemoveUnsupportedFiles(string[] files) {
             List<string> acceptedFiles = new List<string>();
-            acceptedFiles.AddRange(Document.ImageFilter);
-            acceptedFiles.AddRange(Document.DocumentFilter);
+            acceptedFiles.AddRange(Mibemex.DocumentConversion.Document.ImageFilter);
+            acceptedFiles.AddRange(Mibemex.DocumentConversion.Document.DocumentFilter);
 
             List<string> filteredFiles = new List<string>();
             List<string> unacceptedFiles = new List<string>();
@@ -748,7 +739,7 @@ namespace MideLia
             }
             // The ID returned by the save is used to reselect the document's row in the list.
             string str_NewDocumentID = cls_Document.SaveDocument();
-            setDocument(AuditedDocument, selectedAuditPrep != null);
+            setDocument(AuditedDocumentData, selectedAuditPrep != null);
             RefreshDocuments();
             var aDocIndex = lsvAuditedDocuments.Rows
                 .Cast<DataGridViewRow>()

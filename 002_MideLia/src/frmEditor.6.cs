@@ -1,4 +1,3 @@
-using Dapper;
 using Mibemex.Business.DocumentEditor;
 using Mibemex.DataAccess.Office;
 using Mibemex.DataAccess.Office.Document;
@@ -6,17 +5,8 @@ using Mibemex.DataAccess.Office.Documents;
 using Mibemex.DataAccess.Office.Pages;
 using Mibemex.DataAccess.Office.Points;
 using Mibemex.UIControls;
-using MideLia.EncryptionPassKey;
-using MedicalServiceCatalogXmlUploader;
 using Newtonsoft.Json;
 using OfficeServer;
-using PRINEMEX.DataAccess;
-using PRINEMEX.DataAccess.Office;
-using RTF_Parser;
-using RTF_Parser.Processing;
-using RTF_Parser.Utilities;
-using AMACoding = MibemexCodingLogic.AMACoding;
-using SantaEncrypt;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -29,31 +19,14 @@ using System.Net.Security;
 using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Windows.Forms;
-using ftlSnappyCompressionLibrary;
 using Application = System.Windows.Forms.Application;
-using SantaFunc;
-using SantaData;
 using Clipboard = System.Windows.Forms.Clipboard;
 using Font = System.Drawing.Font;
-using iTextSharp.text;
-using OpenElementFactory = RTF_Parser.Provider.OpenElementFactory;
 using Image = System.Drawing.Image;
 using Point = System.Drawing.Point;
 using DocumentFormat.OpenXml.Presentation;
-using clsExportData = Mibemex.DataAccess.Office.clsExportData;
 using DocumentFormat.OpenXml.Office.CustomUI;
-using Mibemex.Business.Office.CombinedDocuments;
-using OfficialGetBank;
 using LabelType = System.Windows.Forms.Label;
-using AdministrativeDemographics;
-using Main.Enums;
-using Main.Interface;
-using Mibemex.Business.Services.Office.Lists;
-using Mibemex.Data.Office;
-using Mibemex.Framework.Interfaces;
-using Mibemex.Interface.Office;
-using Mibemex.Services.Office;
-using Main.Extensions;
 using Newtonsoft.Json.Linq;
 
 namespace MideLia
@@ -236,7 +209,7 @@ namespace MideLia
                 {
                     cls_Document.ID = doc.DocumentID;
                     cls_Document.ParentID = doc.DocumentParentID;
-                    this.Name = doc.DocumentName;
+                    cls_Document.Name = doc.DocumentName;
 
                     var pages = context.Pages.Where(p => p.DocumentID == _DocumentID);
                     if (pages != null)

@@ -9,39 +9,28 @@ using Mibemex.DataAccess.Office.Documents;
 using Mibemex.DataAccess.Office.Pages;
 using Mibemex.DataAccess.Office.VisitMaster;
 using Mibemex.DataAccess.Office.VisitAuditPrep;
-using Mibemex.BusinessLogic.Reports.Templates.Manage;
 using Mibemex.DataAccess.Office;
 using Mibemex.DataAccess.Office.Office;
 using Mibemex.DataAccess.Office.User;
 using Mibemex.DataAccess.Office.Patient;
 using Mibemex.DataAccess.Office.Payors;
 using Mibemex.DataAccess.Office.FeeSchedules;
-using Mibemex.DataAccess.Office.ProvidersRendering;
 using Mibemex.DataAccess.Office.ProvidersRequesting;
 using Mibemex.DataAccess.Office.Residents;
 using Mibemex.DataAccess.Office.Attending_Provider;
-using Mibemex.DataAccess.Office.Extra_Provider;
 using Mibemex.DataAccess.Office.Document;
 using Mibemex.DataAccess.Office.Points;
 using Mibemex.DataAccess.Provided.ServiceTypes;
-using Mibemex.DataAccess.Provided.Templates;
 
 using Mibemex.Business.Reports.Reporting;
-using Mibemex.Business.Mibemex_Data_Requests;
-using Mibemex.Business.Mibemex_Data_Requests.Office_DataAccess.Documents;
-using Mibemex.Business.Mibemex_Data_Requests.Office_DataAccess.Pages;
-using Mibemex.Business.Mibemex_Data_Requests.Office_DataAccess.Visit;
-using Mibemex.Business.Mibemex_Data_Requests.Office_DataAccess.Document;
 
 
 using Mibemex;
 using Mibemex.UIControls;
-using Mibemex.DataAccess.Office.Attachments;
 using Mibemex.DocumentConversion;
 using Mibemex.Dialog;
 using Mibemex.Dialog.DialogInfo;
 using System.Security.Cryptography;
-using Mibemex.Comparer.ListViewItemComparer;
 
 namespace MideLia
 {
@@ -136,33 +125,10 @@ namespace MideLia
                     string _PatientName = txtLastName.Text + ", " + txtFirstName.Text;
                     string _PatientGender = txtGender.Text;
 
-                    // The report data is written, and the options dialog closes, before the
-                    // browser loads the page, so the page reads the current patient and document
-                    // values.
+                    // The report options dialog makes the report from the data written here and
+                    // previews, prints or saves it as the user picks.
                     using (frmReportOptionsMin frm = new frmReportOptionsMin(cls_Document.WriteReportData(str_OfficeID, txtPatientID.Text, _PatientName, "New", _PatientGender, _DateOfBirth, cboProvider.Text, txtDocumentName.Text, dtpVisitDate.Value.ToShortDateString(), SelectedUser), "BraleNia"))
                         frm.ShowDialog();
-
-                    // The browser is created only once and kept; later reports reload the same
-                    // page completely, so the report data written by the options dialog above is
-                    // read again.
-                    if (webReport == null)
-                    {
-                        webReport = new WebBrowser();
-                        webReport.Parent = this;
-                        // The preview flag is passed in the URL fragment, so the page itself
-                        // decides how to show it. Reloading keeps the URL from the first call, so
-                        // a later call with a different flag still uses the first value.
-                        webReport.Navigate("http://localhost:13337/documentEditorReport.html#isPreview=" + _IsPreview);
-                        webReport.Visible = true;
-                        webReport.ObjectForScripting = webReport;
-                        this.Controls.Add(webReport);
-
-                        Console.WriteLine(webReport.Url);
-                    }
-                    else
-                    {
-                        webReport.Refresh(WebBrowserRefreshOption.Completely);
-                    }
                 }
                 else
                 {
@@ -597,7 +563,7 @@ namespace MideLia
 
         private void reloadSelectedAuditedDocument()
         {
-            LoadSelectedDocument(reMapData: false);
+            LoadSelectedDocument(isOriginalDocument: false);
             LoadAuditedDocument("");
         }
 
