@@ -457,9 +457,9 @@ namespace Mibemex
         /// </summary>
         public void LoadOfficeData()
         {
+            LoadOfficeLists();
             if (cls_Patient == null)
                 CreateVisitScreen();
-            LoadOfficeLists();
             NewVisit();
         }
 
@@ -633,6 +633,7 @@ namespace Mibemex
                 SetFeeScheduleList(new FeeSchedules().GetFeeSchedulesWithoutXML(officeID));
                 lst_NoteMacros = new List<clsNoteMacrosData>();
                 SetReviewerList(new Users().GetOfficeUsers(officeID));
+                SetRiskElementList(new RiskElements().GetRiskElements(officeID));
             }
             catch (Exception ex)
             {
@@ -764,10 +765,20 @@ namespace Mibemex
             tabcPatientTabs.SelectedTab = tabHistory;
         }
 
-        /// <summary>Loads a saved visit of the office onto the screen (Visit Summaries opens visits here).</summary>
+        /// <summary>
+        /// Loads a saved visit of the office onto the screen, by its ID or the visit number the
+        /// Visit Summaries grid shows.
+        /// </summary>
         public void LoadVisit(string visitID)
         {
-            clsVisitMasterData visit = new VisitMaster().GetVisitMaster(visitID, MibemexVariables.GetData<string>("OfficeID"));
+            string officeID = MibemexVariables.GetData<string>("OfficeID");
+            clsVisitMasterData visit = new VisitMaster().GetVisitMaster(visitID, officeID);
+            if (visit == null)
+            {
+                clsVisitMasterData numbered = new VisitMaster().GetVisitMaster(officeID).FirstOrDefault(v => v.VisitSecondaryID.ToString() == visitID);
+                if (numbered != null)
+                    visit = new VisitMaster().GetVisitMaster(numbered.VisitID, officeID);
+            }
             if (visit == null)
                 return;
             NewVisit();
@@ -1190,7 +1201,8 @@ namespace Mibemex
                 dt.Rows.Add(provider.ProviderID, provider.LastName + ", " + provider.FirstName + " #" + provider.ProviderID, provider.FeeScheduleID, provider.ExamTypeID?.ToString() ?? "", provider.ProviderID, provider);
             dt_AttendingProviders = dt;
             Bind(cboAttendingProvider, dt, "ProviderID");
-            onProviderListUpdate?.Invoke(Tuple.Create(dt, cls_Patient.AttendingProviderName), EventArgs.Empty);
+            if (cls_Patient != null)
+                onProviderListUpdate?.Invoke(Tuple.Create(dt, cls_Patient.AttendingProviderName), EventArgs.Empty);
         }
 
         public void SetRequestingProviderList(IEnumerable<clsProvidersRequestingData> ManagementRPList)
@@ -1230,7 +1242,8 @@ namespace Mibemex
         public void SetRiskElementList(IEnumerable<clsRiskElementsData> ManagementRiskList)
         {
             MibemexVariables.SetData("UserRiskElements", ManagementRiskList ?? Enumerable.Empty<clsRiskElementsData>());
-            cls_Decision.ReloadUserRiskElements(true);
+            if (cls_Decision != null)
+                cls_Decision.ReloadUserRiskElements(true);
         }
 
         public void AddMacroToVisit(string textToAdd)

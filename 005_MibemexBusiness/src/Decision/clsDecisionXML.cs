@@ -231,19 +231,26 @@ namespace Mibemex.Business.Decision
         /// </summary>
         private void LoadTables()
         {
-            // Load Provided Risk Elements
-            IEnumerable<clsRiskElementsData> cre = (new RiskElements()).GetRiskElements();
-            // Load User Risk Elements
-            IEnumerable<Mibemex.DataAccess.Office.RiskElements.clsRiskElementsData> ure = (new Mibemex.DataAccess.Office.RiskElements.RiskElements()).GetRiskElements(MibemexVariables.GetData<string>("OfficeID"));
-            // Set Tables
-            MibemexVariables.SetData<IEnumerable<clsRiskElementsData>>("RiskElements", cre);
-            // The encounter detail report and the document editor read the same list as "ProvidedRiskElements".
-            MibemexVariables.SetData<IEnumerable<clsRiskElementsData>>("ProvidedRiskElements", cre);
-            // User elements are stored with their own type from the Office namespace. Their IDs
-            // are strings, RiskElementID, while provided IDs are ElementID. AddRiskItem relies on
-            // this difference when it looks up a level.
-            MibemexVariables.SetData<IEnumerable<Mibemex.DataAccess.Office.RiskElements.clsRiskElementsData>>("UserRiskElements", ure);
-
+            // Like the other reference tables, the lists load once per session. The main window
+            // sets the office's own list again when an office is opened or Management changes it.
+            if (!MibemexVariables.DataExists("RiskElements"))
+            {
+                // Load Provided Risk Elements
+                IEnumerable<clsRiskElementsData> cre = (new RiskElements()).GetRiskElements();
+                // Set Tables
+                MibemexVariables.SetData<IEnumerable<clsRiskElementsData>>("RiskElements", cre);
+                // The encounter detail report and the document editor read the same list as "ProvidedRiskElements".
+                MibemexVariables.SetData<IEnumerable<clsRiskElementsData>>("ProvidedRiskElements", cre);
+            }
+            if (!MibemexVariables.DataExists("UserRiskElements"))
+            {
+                // Load User Risk Elements
+                IEnumerable<Mibemex.DataAccess.Office.RiskElements.clsRiskElementsData> ure = (new Mibemex.DataAccess.Office.RiskElements.RiskElements()).GetRiskElements(MibemexVariables.GetData<string>("OfficeID"));
+                // User elements are stored with their own type from the Office namespace. Their IDs
+                // are strings, RiskElementID, while provided IDs are ElementID. AddRiskItem relies on
+                // this difference when it looks up a level.
+                MibemexVariables.SetData<IEnumerable<Mibemex.DataAccess.Office.RiskElements.clsRiskElementsData>>("UserRiskElements", ure);
+            }
         }
 
         /// <summary>
@@ -320,8 +327,8 @@ namespace Mibemex.Business.Decision
                 mouseLeaveDecision = new EventHandler(Decision_MouseLeave);
             }
             bool_RiskEventsInitialized = _Initialized;
-            // Reloads the tables before rebuilding, so user risk elements added or deleted
-            // elsewhere show up.
+            // Rebuilds from the session's lists, which the main window refreshes when user risk
+            // elements are added or deleted elsewhere.
             LoadTables();
             List<string> persistSelections = new List<string>();
             // Reload Presenting Problem Risk List

@@ -208,6 +208,12 @@ namespace Mibemex.Business.Exam
 
         private void LoadTables()
         {
+            // Like the history tables, these load once per session and are shared by later
+            // instances.
+            if (MibemexVariables.DataExists("ExamTypes") && MibemexVariables.DataExists("ExamSystemAreas") && MibemexVariables.DataExists("ExamElements"))
+            {
+                return;
+            }
             // The three loads are independent, so they run in parallel; the waiter blocks the
             // constructor until all finish.
             Thread[] t = {new Thread(RunLoadExamTypes),

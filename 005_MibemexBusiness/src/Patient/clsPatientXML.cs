@@ -914,6 +914,12 @@ namespace Mibemex.Business.Patient
         /// </summary>
         private void LoadTables()
         {
+            // Like the history tables, these load once per session and are shared by later
+            // instances.
+            if (MibemexVariables.DataExists("ServiceTypes") && MibemexVariables.DataExists("SubServiceTypes") && MibemexVariables.DataExists("Addons"))
+            {
+                return;
+            }
             tw_PatientLoad = new ThreadWaiter(500);
 
             Thread[] myThreads = new Thread[] { 
