@@ -381,6 +381,10 @@ namespace Mibemex
             rtxNoteMacros = new RichTextBox { Name = "rtxNoteMacros", Dock = DockStyle.Top, Height = 80, ReadOnly = true };
             var rtbNotes = new RichTextBox { Name = "rtbNotes", Dock = DockStyle.Fill };
             pnlAuditPrep.Controls.AddRange(new Control[] { rtbNotes, rtxNoteMacros, lbxPrepProcedures, flpProcedures, flpPrep });
+            // The audit prep screen keys every control of its tab by name.
+            int int_Unnamed = 0;
+            foreach (Control c in AllControls(pnlAuditPrep).Where(o => o.Name.Length == 0).ToList())
+                c.Name = "ctrlAuditPrep" + int_Unnamed++;
             tabAuditPrep.Controls.Add(pnlAuditPrep);
         }
 
@@ -532,12 +536,18 @@ namespace Mibemex
             cls_Exam.SetControls(pnlExam.Controls);
             cls_Exam.PopulateExams(tabcExam);
             cls_Exam.SetControls(tabcExam.Controls);
-            tabcExam.SelectedIndexChanged += (s, e) =>
+            tabcExam.SelectedIndexChanged += (s, e) => CalculateCurrentExam();
+            // The exam screen marks the elements and areas clicked; the level follows them.
+            foreach (Control c in AllControls(tabcExam))
             {
-                if (tabcExam.SelectedTab == null) return;
-                cls_Exam.SetCurrentExam(DataConversion.ToInteger(tabcExam.SelectedTab.Tag));
-                cls_Exam.CalculateExam(DataConversion.ToInteger(tabcExam.SelectedTab.Tag));
-            };
+                if (c is ListView lsv)
+                {
+                    lsv.MouseClick += (s, e) => CalculateCurrentExam();
+                    lsv.KeyUp += (s, e) => CalculateCurrentExam();
+                }
+                else if (c is DeprecatedExamCheckedListBox clbx)
+                    clbx.ItemCheck += (s, e) => BeginInvoke((MethodInvoker)CalculateCurrentExam);
+            }
 
             cls_Decision.SetControls(pnlDecision.Controls);
             cls_Decision.ReloadUserRiskElements(false);
@@ -549,7 +559,7 @@ namespace Mibemex
             txtPatientID.TextChanged += (s, e) => { if (!bool_IsLoadingVisit) { cls_Patient.PatientID = txtPatientID.Text; FillPatientFromList(); RaisePatientChange(); } };
             txtFirstName.TextChanged += (s, e) => { if (!bool_IsLoadingVisit) { cls_Patient.PatientFirstName = txtFirstName.Text; RaisePatientChange(); } };
             txtLastName.TextChanged += (s, e) => { if (!bool_IsLoadingVisit) { cls_Patient.PatientLastName = txtLastName.Text; RaisePatientChange(); } };
-            dtpDOB.ValueChanged += (s, e) => { if (!bool_IsLoadingVisit) { cls_Patient.PatientDOB = dtpDOB.Value; RaisePatientChange(); } };
+            dtpDOB.ValueChanged += (s, e) => FromScreen(() => { cls_Patient.PatientDOB = dtpDOB.Value; RaisePatientChange(); });
             rbtnMale.CheckedChanged += (s, e) => GenderChanged();
             rbtnEstablished.CheckedChanged += (s, e) => { if (!bool_IsLoadingVisit) cls_Patient.PatientStatus = rbtnEstablished.Checked; };
             rbtnFacility.CheckedChanged += (s, e) => { if (!bool_IsLoadingVisit) { cls_Patient.RVULocation = rbtnFacility.Checked; Calculator.CalculateCPTCode(); } };
@@ -958,6 +968,14 @@ namespace Mibemex
                 MibemexVariables.GetData<clsPatientData>("PatientData").OfficeID = MibemexVariables.GetData<string>("OfficeID");
         }
 
+        private void CalculateCurrentExam()
+        {
+            if (tabcExam.SelectedTab == null)
+                return;
+            cls_Exam.SetCurrentExam(DataConversion.ToInteger(tabcExam.SelectedTab.Tag));
+            cls_Exam.CalculateExam(DataConversion.ToInteger(tabcExam.SelectedTab.Tag));
+        }
+
         private void GenderChanged()
         {
             if (bool_IsLoadingVisit)
@@ -1069,6 +1087,19 @@ namespace Mibemex
                 cls_AuditPrep.LoadModifiers(cboPrepModifier);
                 cls_AuditPrep.SetProcedureText(txtPrepProcedure, false, false);
             }
+        }
+
+        /// <summary>
+        /// Hands an edit of the screen to the patient screen state, which writes the value back to
+        /// the control: the change events that write raises are not handed on again.
+        /// </summary>
+        private void FromScreen(Action update)
+        {
+            if (bool_IsLoadingVisit)
+                return;
+            bool_IsLoadingVisit = true;
+            try { update(); }
+            finally { bool_IsLoadingVisit = false; }
         }
 
         private void FillPatientFromList()
@@ -1437,7 +1468,11 @@ namespace Mibemex
                 {
                     // A list item is chosen by clicking it, as on the screen.
                     if (int_ElementTypeID == 2)
-                        MibemexVariables.GetData<clsExamXML>("ExamXML").SelectItem((TabPage)lvi.ListView.Parent.Parent, lvi.ListView, lvi);
+                    {
+                        TabPage page = (TabPage)lvi.ListView.Parent.Parent;
+                        MibemexVariables.GetData<clsExamXML>("ExamXML").SelectItem(page, lvi.ListView, lvi);
+                        MibemexVariables.GetData<clsExamXML>("ExamXML").CalculateExam(DataConversion.ToInteger(page.Tag));
+                    }
                     else if (MibemexVariables.GetData<clsDecisionXML>("DecisionXML") is clsDecisionXML decision)
                     {
                         if (lvi.ListView.Name == "lsvPresentingProblemRisk") decision.PresentingItem(lvi);
