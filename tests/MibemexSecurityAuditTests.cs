@@ -3,9 +3,12 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
+using System.Security.Principal;
 using System.Windows.Forms;
 using System.Xml.Linq;
+using Mibemex.DataAccess.Office.Active_Directory;
 using Mibemex.DataAccess.Office.Audit_Trail;
+using Mibemex.Dialog;
 using Mibemex.DataAccess.Office.Office;
 using Mibemex.DataAccess.Office.User;
 using Mibemex.Security;
@@ -93,6 +96,26 @@ namespace Mibemex.Tests
         }
 
         [Fact]
+        public void ReceivedVisitsAreHeadedAsReceivedNotSent()
+        {
+            SetConnections();
+            var office = new clsOfficesData { Name = "Eastside" };
+            using (var form = new frmAuditLog(new LockSource(), null, new List<clsOfficesData> { office }, null))
+            {
+                ((Dictionary<int, string>)Member(form, "actions"))[6] = "Received";
+                var row = OfficeEntry(office, "Visit 7", new DateTime(2024, 3, 1, 15, 0, 0, DateTimeKind.Utc));
+                row.AreaID = 1;
+                row.ActionID = 6;
+                row.AffectedIDs.Element("table").Add(new XElement("row", new XElement("Name", "Westside")));
+                BuildTree(form, row);
+
+                TreeNode group = ((TreeView)Member(form, "treeView1")).Nodes[0].Nodes[0].Nodes.Cast<TreeNode>().Single();
+                Assert.StartsWith("Ann, Lee Received Visits at ", group.Text);
+                Assert.Equal("Received Visit 7 from Westside", group.Nodes.Cast<TreeNode>().Single().Text);
+            }
+        }
+
+        [Fact]
         public void PrintHandsTheShownTreeAndDatesToTheReportOptions()
         {
             SetConnections();
@@ -141,6 +164,46 @@ namespace Mibemex.Tests
                 source.Lock(source, EventArgs.Empty);
                 Assert.True(admin.Locked);
                 Assert.Same(Member(admin, "Redacted"), admin.Controls[0]);
+            }
+        }
+
+        [Fact]
+        public void DeletingAPrincipalGoesOnWhenTheQuestionIsAnsweredOk()
+        {
+            SetConnections();
+            // With no office server named, the office access fails at once.
+            MibemexVariables.RemoveData("OfficePath");
+            using (var admin = new frmAdmin(null, new LockSource()))
+            {
+                var sid = new SecurityIdentifier("S-1-5-32-545");
+                var bytes = new byte[sid.BinaryLength];
+                sid.GetBinaryForm(bytes, 0);
+                admin.GetType().GetField("SelectedPrincipal", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .SetValue(admin, new ADPrincipalData { ObjectSID = bytes, DisplayName = "Clinic Staff", IsGroup = true });
+
+                // Each dialog is answered OK; the delete itself then fails.
+                var titles = new List<string>();
+                var timer = new Timer { Interval = 50 };
+                timer.Tick += (s, e) =>
+                {
+                    foreach (var dialog in Application.OpenForms.Cast<Form>().OfType<frmError>().ToList())
+                    {
+                        titles.Add(dialog.Text);
+                        dialog.DialogResult = DialogResult.OK;
+                    }
+                };
+                timer.Start();
+                try
+                {
+                    admin.GetType().GetMethod("bttnDeletePrincipal_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(admin, new object[] { admin, EventArgs.Empty });
+                }
+                finally
+                {
+                    timer.Dispose();
+                    SetConnections();
+                }
+
+                Assert.Equal(new[] { "Delete Principal?", "Error Deleting Principal" }, titles);
             }
         }
     }
