@@ -1,8 +1,17 @@
 using System;
+using System.Collections.Generic;
+using System.ComponentModel;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using Mibemex.Business.Management;
+using Mibemex.DataAccess.Office.Audit_Trail;
+using Mibemex.DataAccess.Office.Patient;
 using Mibemex.DataAccess.FlatFile;
+using Mibemex.DataAccess.Office.Office;
 using Xunit;
 
 namespace Mibemex.Tests
@@ -10,6 +19,144 @@ namespace Mibemex.Tests
     /// <summary>The office management window (005 Management) and its import dialog.</summary>
     public class ManagementTests
     {
+        private static IEnumerable<Control> AllControls(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                yield return c;
+                foreach (Control child in AllControls(c))
+                    yield return child;
+            }
+        }
+
+        private static bool HasClickHandler(Control c)
+        {
+            var events = (EventHandlerList)typeof(Component).GetProperty("Events", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(c);
+            FieldInfo key = typeof(Control).GetField("ClickEvent", BindingFlags.NonPublic | BindingFlags.Static)
+                ?? typeof(Control).GetField("EventClick", BindingFlags.NonPublic | BindingFlags.Static);
+            return events[key.GetValue(null)] != null;
+        }
+
+        [Fact]
+        public void ManagementWindowOpensOnEachTabWithItsControlsLaidOutAndWired()
+        {
+            // The window shows the working image while it loads; another image holding the blocking
+            // slot keeps that off the screen here.
+            clsLoadingImage.BlockingImage = new clsLoadingImage();
+            var office = new clsOfficesData { OfficeID = "O1", Name = "Office One" };
+            string[] tags = { "Patient", "Attending Provider", "Requesting Provider", "Resident", "Fee Schedule", "Note Macros", "Modifier", "Specialty", "Risk Elements", "Payor" };
+            foreach (string tag in tags)
+            {
+                using (var frm = new frmManagement(tag, office, null, null))
+                {
+                    frm.cls_LoadingImage.CloseWorkingImage();
+                    var tabs = (TabControl)frm.Controls.Find("tabcManagement", false).Single();
+                    Assert.Equal(10, tabs.TabPages.Count);
+                    Assert.Equal(tag, tabs.SelectedTab.Tag);
+                    Assert.Equal("Office Management", frm.Text);
+
+                    TabPage page = tabs.SelectedTab;
+                    page.PerformLayout();
+                    var panel = page.Controls.OfType<TableLayoutPanel>().Single();
+                    panel.PerformLayout();
+                    foreach (Button button in AllControls(page).OfType<Button>().Where(b => b.Visible && b.Parent.Visible))
+                    {
+                        Assert.True(HasClickHandler(button), tag + ": " + button.Name + " is not wired");
+                        Assert.True(button.Width > 0 && button.Height > 0, tag + ": " + button.Name + " has no size");
+                    }
+                    // The grid (or list) fills the lower part of the tab, below the buttons.
+                    Control list = AllControls(page).First(c => c is DataGridView || c is ListBox || c is SplitContainer);
+                    Assert.True(list.Height > 100, tag + ": " + list.Name + " is not laid out");
+                }
+            }
+            clsLoadingImage.BlockingImage = null;
+        }
+
+        [Fact]
+        public void GridSearchFiltersRowsOnTheChosenColumnTakingQuotesAndWildcardsLiterally()
+        {
+            var dt = new DataTable();
+            dt.Columns.Add("Provider ID");
+            dt.Columns.Add("Last Name");
+            dt.Rows.Add("A1", "O'Brien");
+            dt.Rows.Add("A2", "50% Off");
+            dt.Rows.Add("A3", "Smith [Jr]");
+            dt.Rows.Add("A4", "5000");
+            clsLoadingImage.BlockingImage = new clsLoadingImage();
+            using (var frm = new frmManagement("Attending Provider", new clsOfficesData { OfficeID = "O1" }, null, null))
+            using (var grid = new DataGridView { DataSource = dt })
+            {
+                MethodInfo search = typeof(frmManagement).GetMethod("SearchDataGridView", BindingFlags.NonPublic | BindingFlags.Instance);
+                Func<string, string, string[]> shown = (field, value) =>
+                {
+                    search.Invoke(frm, new object[] { grid, field, value });
+                    return dt.DefaultView.Cast<DataRowView>().Select(r => (string)r["Provider ID"]).ToArray();
+                };
+                Assert.Equal(new[] { "A1" }, shown("Last Name", "o'b"));
+                Assert.Equal(new[] { "A2" }, shown("Last Name", "50%"));
+                Assert.Equal(new[] { "A3" }, shown("Last Name", "[Jr]"));
+                Assert.Equal(new[] { "A1", "A2", "A3", "A4" }, shown("Last Name", "  "));
+                Assert.Equal(new[] { "A4" }, shown("Provider ID", "4"));
+            }
+            clsLoadingImage.BlockingImage = null;
+        }
+
+        [Fact]
+        public void ExportedGridReadsBackThroughTheImportDialogWithTheSameRows()
+        {
+            var dt = new DataTable();
+            dt.Columns.Add("Provider ID");
+            dt.Columns.Add("Last Name");
+            dt.Columns.Add("First Name");
+            dt.Columns.Add("Data", typeof(object));
+            dt.Rows.Add("AP1", "Smith, Jr.", "Ann \"Annie\"", new object());
+            dt.Rows.Add("AP2", "Doe", "Bob", new object());
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".csv");
+            using (var grid = new DataGridView { BindingContext = new BindingContext(), DataSource = dt })
+            {
+                grid.Columns["Data"].Visible = false;
+                try
+                {
+                    clsManagement.WriteGridToCSV(grid, file);
+                    using (var import = new frmImport { origin = "AttendingProvider" })
+                    {
+                        import.LoadFile(file);
+                        Assert.Equal(new[] { "Provider ID", "Last Name", "First Name" }, import.resultDT.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
+                        Assert.Equal(dt.Rows.Cast<DataRow>().Select(r => new[] { r[0], r[1], r[2] }), import.resultDT.Rows.Cast<DataRow>().Select(r => r.ItemArray));
+                    }
+                }
+                finally
+                {
+                    File.Delete(file);
+                }
+            }
+        }
+
+        [Fact]
+        public void ManagementLogRowCarriesTheGatheredItemsVisitsAndChanges()
+        {
+            clsManagement.ClearManagementLog();
+            var before = new clsPatientData { PatientID = "P1", OfficeID = "O1", FirstName = "Ann", LastName = "Lee", DOB = "", Gender = "Female" };
+            var after = new clsPatientData { PatientID = "P1", OfficeID = "O1", FirstName = "Anne", LastName = "Lee", DOB = "", Gender = "Female" };
+            clsManagement.LogManagement(after, "Patient", XDocument.Parse("<table><row><visitID>V1</visitID></row></table>"));
+            clsManagement.LogManagement("P2", "Patient");
+            clsManagement.getChanges(before, after, (int)LogArea.Patient);
+
+            AuditTrailData row = clsManagement.MakeManagementLogRow(null, "Edited", "Patient", null);
+            Assert.Equal((int)LogArea.Patient, row.AreaID);
+            Assert.Equal((int)LogAction.Edited, row.ActionID);
+            Assert.Equal(new[] { "P1", "P2" }, row.PrimaryIds.Descendants("UID").Select(e => e.Value));
+            Assert.Equal("Lee, Anne", row.PrimaryIds.Descendants("displayedName").First().Value);
+            Assert.Equal(new[] { "V1" }, row.AffectedIDs.Descendants("visitID").Select(e => e.Value));
+            Assert.Equal(new[] { "First Name - Ann --> Anne" }, row.Columns.Descendants("Change").Select(e => e.Value));
+
+            AuditTrailData sent = clsManagement.MakeManagementLogRow(null, "Sent To", "Attending Provider", "O2");
+            Assert.Equal((int)LogAction.Sent, sent.ActionID);
+            Assert.Equal((int)LogArea.AttendingProvider, sent.AreaID);
+            Assert.Contains("O2", sent.OfficeXML.Descendants("OfficeID").Select(e => e.Value));
+            clsManagement.ClearManagementLog();
+        }
+
         [Fact]
         public void ImportDialogReadsQuotedFieldsAndMapsHeadersOntoTheImportersColumns()
         {
