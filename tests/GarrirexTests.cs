@@ -1,10 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using Garrirex_11;
 using Mibemex.DataAccess.Office.Office;
+using Mibemex.DataAccess.Office.User;
+using Mibemex.DataAccess.Provided.ServiceTypes;
+using Mibemex.UIControls;
 using Xunit;
 
 namespace Mibemex.Tests
@@ -12,6 +17,54 @@ namespace Mibemex.Tests
     /// <summary>The billed frequency screen (003 Garrirex11) and its dialogs.</summary>
     public class GarrirexTests
     {
+        [Fact]
+        public void ScreenIsLaidOutForItsUserAndLocksWithItsLockSource()
+        {
+            var source = new LockSource();
+            var user = new TestUser();
+            using (var frm = new frmGarrirex(user, source))
+            {
+                IntPtr handle = frm.Handle;
+                Assert.Same(user, frm.SelectedUser);
+                foreach (string name in new[] { "grdGarrirex", "cbxProvider", "cbxSpecialty", "cbxYear", "cbxSampling", "bttnGetBilledVisits", "grdFrequencyLists", "bttnSave", "bttnLoad", "bttnDeleteList", "treeServiceTypes", "txtCodeSearch", "bttnReports", "mnuGarrirex" })
+                    Assert.Single(frm.Controls.Find(name, true));
+
+                int unlocks = 0;
+                frm.onUnlock += (s, e) => unlocks++;
+                Control redacted = frm.Controls.Find("Redacted", true).Single();
+                source.RaiseLock();
+                Assert.True(frm.Locked);
+                Assert.Equal(0, frm.Controls.GetChildIndex(redacted));
+
+                frm.Unlock(source, EventArgs.Empty);
+                Assert.False(frm.Locked);
+                Assert.Equal(1, unlocks);
+            }
+        }
+
+        [Fact]
+        public void FrequenciesGiveEachCodeItsShareOfItsServiceGroup()
+        {
+            using (var frm = GridScreen())
+            {
+                DataGridView grid = (DataGridView)frm.Controls.Find("grdGarrirex", true).Single();
+                // The addon code and the split "A/Bx2" code come in beside the plain codes.
+                Assert.Equal(new[] { "99203", "99213", "99214", "99417", "G0001" }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["Code"].Value.ToString()).OrderBy(c => c));
+
+                SetFrequency(grid, "99213", 30);
+                SetFrequency(grid, "99214", 10);
+                SetFrequency(grid, "99203", 5);
+                SetFrequency(grid, "99417", 7);
+
+                Assert.Equal(0.75m, Percentage(grid, "99213"));
+                Assert.Equal(0.25m, Percentage(grid, "99214"));
+                // A new-patient code is a group of its own.
+                Assert.Equal(1m, Percentage(grid, "99203"));
+                // Addon codes get no share.
+                Assert.Equal(0m, Percentage(grid, "99417"));
+            }
+        }
+
         [Fact]
         public void ListNameDialogRefusesAnEmptyName()
         {
@@ -64,6 +117,55 @@ namespace Mibemex.Tests
             Assert.Equal(new[] { 0f, 0f }, addon.dataSets.Select(d => d.percent));
         }
 
+        [Fact]
+        public void ExportedCsvImportsBackIntoTheSameFrequencies()
+        {
+            // The export's loading image needs a second UI thread: a held blocking slot keeps it closed.
+            clsLoadingImage.BlockingImage = new clsLoadingImage();
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".csv");
+            try
+            {
+                Dictionary<string, int> exported;
+                using (var frm = GridScreen())
+                {
+                    DataGridView grid = (DataGridView)frm.Controls.Find("grdGarrirex", true).Single();
+                    SetFrequency(grid, "99213", 1200);
+                    SetFrequency(grid, "99417", 7);
+                    exported = Frequencies(grid);
+                    WhenDialogOpens("Export Billed Frequency List", d => PickFile(d, file, "Save"));
+                    Invoke(frm, "exportUtilizationBilledFrequenciesToolStripMenuItem_Click");
+                }
+                Assert.StartsWith("Code,Frequency,Percentage", File.ReadAllLines(file)[0]);
+
+                using (var frm = GridScreen())
+                {
+                    DataGridView grid = (DataGridView)frm.Controls.Find("grdGarrirex", true).Single();
+                    WhenDialogOpens("Import From File", d => PickFile(d, file, "Open"));
+                    WhenDialogOpens("Import From File", d => ((Button)d.Controls.Find("bttnOK", true).Single()).PerformClick(), true);
+                    Invoke(frm, "importUtilizationBilledFrequenciesToolStripMenuItem_Click");
+                    Assert.Equal(exported, Frequencies(grid));
+                }
+            }
+            finally
+            {
+                clsLoadingImage.BlockingImage = null;
+                File.Delete(file);
+            }
+        }
+
+        /// <summary>The screen with its grid built for 2020 from a few codes, as the year box builds it.</summary>
+        private static frmGarrirex GridScreen()
+        {
+            MibemexVariables.SetData<IEnumerable<clsServiceTypesData>>("ServiceTypes", new List<clsServiceTypesData>());
+            var frm = new frmGarrirex(new TestUser(), new LockSource());
+            IntPtr handle = frm.Handle;
+            SetField(frm, "lstCPTCodes", CPTCodes());
+            SetField(frm, "lstAddonCodes", AddonCodes());
+            ComboBox year = (ComboBox)frm.Controls.Find("cbxYear", true).Single();
+            year.DataSource = new List<int> { 2020 };
+            return frm;
+        }
+
         private static List<ProvidedServer.CPTCodes> CPTCodes()
         {
             DateTime begin = new DateTime(2011, 1, 1), end = new DateTime(2099, 12, 31);
@@ -80,6 +182,89 @@ namespace Mibemex.Tests
         private static List<ProvidedServer.Addon> AddonCodes()
         {
             return new List<ProvidedServer.Addon> { new ProvidedServer.Addon { Code = "99417", BeginDate = new DateTime(2011, 1, 1), EndDate = new DateTime(2099, 12, 31) } };
+        }
+
+        private static Dictionary<string, int> Frequencies(DataGridView grid)
+        {
+            return grid.Rows.Cast<DataGridViewRow>().ToDictionary(r => r.Cells["Code"].Value.ToString(), r => (int)r.Cells["Frequency"].Value);
+        }
+
+        private static void Invoke(object target, string handler)
+        {
+            target.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, new object[] { null, EventArgs.Empty });
+        }
+
+        /// <summary>Acts on the next open form of that title as a user would (a form of the dialog's own, with its file list, when fileDialog).</summary>
+        private static void WhenDialogOpens(string title, Action<Form> act, bool withGrid = false)
+        {
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == title && f.Visible && (f.Controls.Find("grdPreview", true).Any() == withGrid));
+                if (dialog == null) return;
+                timer.Stop();
+                timer.Dispose();
+                act(dialog);
+            };
+            timer.Start();
+        }
+
+        /// <summary>Types the file name into a file dialog and presses its button.</summary>
+        private static void PickFile(Form dialog, string file, string button)
+        {
+            Control name = All(dialog).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
+            name.Text = file;
+            All(dialog).OfType<Button>().First(b => b.Text.Replace("&", "") == button).PerformClick();
+        }
+
+        private static IEnumerable<Control> All(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                yield return c;
+                foreach (Control d in All(c)) yield return d;
+            }
+        }
+
+        private static void SetField(object target, string name, object value)
+        {
+            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+        }
+
+        private static void SetFrequency(DataGridView grid, string code, int frequency)
+        {
+            grid.Rows.Cast<DataGridViewRow>().Single(r => r.Cells["Code"].Value.ToString() == code).Cells["Frequency"].Value = frequency;
+        }
+
+        private static decimal Percentage(DataGridView grid, string code)
+        {
+            return Convert.ToDecimal(grid.Rows.Cast<DataGridViewRow>().Single(r => r.Cells["Code"].Value.ToString() == code).Cells["Percentage"].Value);
+        }
+
+        private class LockSource : iLockable
+        {
+            public event EventHandler onLock;
+            public event EventHandler onUnlock;
+            public bool Locked { get; set; }
+            public void Lock(object sender, EventArgs e) { }
+            public void Unlock(object sender, EventArgs e) { }
+            public iLoginUser SelectedUser { get; set; }
+            public void RaiseLock() { onLock(this, EventArgs.Empty); }
+        }
+
+        private class TestUser : iLoginUser
+        {
+            public bool HasPermission(string permission) { return true; }
+            public bool IsMibemexUser { get { return true; } }
+            public string UserID { get { return "u1"; } }
+            public string UserDisplay { get { return "Coder"; } }
+            public string UserName { get { return "coder"; } }
+            public string FirstName { get { return ""; } }
+            public string LastName { get { return ""; } }
+            public Dictionary<string, clsOfficesData> OfficeLookup { get { return new Dictionary<string, clsOfficesData>(); } }
+            public IEnumerable<iLoginUserOffice> UserOfficeSet { get { return new iLoginUserOffice[0]; } }
+            public void SetOfficeVisibility(string officeID, bool isVisible) { }
+            public void ReplaceUserOffices(iLoginUser newOfficeUser) { }
         }
     }
 }
