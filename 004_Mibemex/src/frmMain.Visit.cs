@@ -853,6 +853,8 @@ namespace Mibemex
                 visit.PatientID = cls_Patient.PatientID;
                 visit.Patient = MibemexVariables.GetData<clsPatientData>("PatientData");
                 visit.Patient.OfficeID = visit.OfficeID;
+                // A patient the office does not hold yet is added with the visit.
+                visit.Patient.isNewPatient = !lst_Patients.Any(p => p.PatientID == visit.PatientID);
                 visit.AttendingProviderID = NullIfEmpty(cls_Patient.AttendingProviderID);
                 visit.RequestingProviderID = NullIfEmpty(cls_Patient.RequestingProviderID);
                 visit.ResidentID = NullIfEmpty(SelectedValue(cboResident, "ResidentID"));
@@ -888,6 +890,11 @@ namespace Mibemex
 
                 new VisitMaster().SaveVisitMaster(visit);
                 visit.isNewVisit = false;
+                if (visit.Patient.isNewPatient)
+                {
+                    visit.Patient.isNewPatient = false;
+                    lst_Patients.Add(visit.Patient);
+                }
                 cls_Visit.Save();
                 SavedVisitsAuditedDocumentID = cls_Patient.auditedDocumentID;
                 isDirtyDocument = false;
