@@ -836,6 +836,8 @@ namespace Mibemex
             SavedVisitsAuditedDocumentID = visit.AuditedDocumentID;
             if (visit.AuditedDocument != null)
                 cls_Patient.setAuditedDocument(visit.AuditedDocument);
+            else
+                cls_Patient.auditedDocumentID = visit.AuditedDocumentID;
             MibemexVariables.SetData("CurrentVisitAuditedDocumentID", visit.AuditedDocumentID);
             MibemexVariables.SetData("CurrentVisitsParentsDocID", visit.ParentVisit?.AuditedDocumentID);
             Calculator.CalculateCPTCode();
@@ -888,6 +890,9 @@ namespace Mibemex
                 cls_Decision.Save(visit);
                 cls_End.Save(cls_Patient.IsSplitVisit(), visit);
 
+                // The audited document first, so the visit names a document that is saved.
+                cls_Visit.Save();
+                visit.AuditedDocumentID = NullIfEmpty(cls_Patient.auditedDocumentID);
                 new VisitMaster().SaveVisitMaster(visit);
                 visit.isNewVisit = false;
                 if (visit.Patient.isNewPatient)
@@ -895,8 +900,7 @@ namespace Mibemex
                     visit.Patient.isNewPatient = false;
                     lst_Patients.Add(visit.Patient);
                 }
-                cls_Visit.Save();
-                SavedVisitsAuditedDocumentID = cls_Patient.auditedDocumentID;
+                SavedVisitsAuditedDocumentID = visit.AuditedDocumentID;
                 isDirtyDocument = false;
                 return true;
             }
@@ -912,7 +916,7 @@ namespace Mibemex
         {
             if (!licence.VerifyEditorInformation(true, this))
                 return;
-            MibemexVariables.SetData("CurrentVisitAuditedDocumentID", AuditedDocumentID ?? SavedVisitsAuditedDocumentID);
+            MibemexVariables.SetData("CurrentVisitAuditedDocumentID", AuditedDocumentID != "" ? AuditedDocumentID : SavedVisitsAuditedDocumentID);
             var editor = new MideLia.frmEditor(this, cls_DocumentEditorInterface, null, this, frmMain_PollTimer, frmMain_IdleTimer);
             editor.Show(this);
         }
@@ -1399,11 +1403,11 @@ namespace Mibemex
 
         public string AuditedDocumentID
         {
-            get { return _AuditedDocument != null && _AuditedDocument.doc != null ? _AuditedDocument.doc.DocumentID : null; }
+            get { return cls_Patient != null && cls_Patient.auditedDocumentID != null ? cls_Patient.auditedDocumentID : ""; }
             set
             {
-                if (value == null)
-                    setDocument(null, false);
+                if (cls_Patient != null)
+                    cls_Patient.auditedDocumentID = value;
             }
         }
 
