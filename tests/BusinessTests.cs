@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Remoting.Messaging;
@@ -16,6 +17,9 @@ using Mibemex.Business.DocumentEditor;
 using Mibemex.Business.End;
 using Mibemex.Business.Patient;
 using Mibemex.Business.Preferences;
+using Mibemex.Business.Reports.Reporting;
+using Mibemex.Business.Visit_Summary;
+using DocumentFormat.OpenXml.Packaging;
 using Mibemex.DataAccess.Office.Document;
 using Mibemex.DataAccess.Office.Patient;
 using Mibemex.DataAccess.Office.Points;
@@ -299,6 +303,7 @@ namespace Mibemex.Tests
         // The session's office database settings; the office data classes need them to build (no server is reached).
         static void OfficeSession()
         {
+            Program.SetSessionValues();
             MibemexVariables.SetData("OfficePath", "localhost");
             MibemexVariables.SetData("OfficeDatabase", "Office");
             MibemexVariables.SetData("OfficeUsername", "");
