@@ -332,5 +332,25 @@ namespace Mibemex.Tests
             editor.handleElement(new ComboBox { Text = "2" }, new interfaceArg { TypeID = 3, CatagoryID = 1, ElementID = 9 });
             Assert.Equal(new[] { 1, 2 }, points.Where(p => p.ElementID == 9).Select(p => p.Ordinal).OrderBy(o => o));
         }
+
+        [Fact]
+        public void ReportScreenWritesAListReportToWord()
+        {
+            string Cell(string name, string value) => "<" + name + "><Column><Value>" + value + "</Value></Column></" + name + ">";
+            string xml = "<table><Header><Title>Payor</Title><OfficeID>O1</OfficeID><OfficeName>Main Clinic</OfficeName><OfficeAddress>1 Main St</OfficeAddress>"
+                + "<OfficeCity>Akron</OfficeCity><OfficeState>OH</OfficeState><OfficeZip>44301</OfficeZip><OfficePhone></OfficePhone><OfficeFax></OfficeFax><Auditor>amy</Auditor></Header>"
+                + "<ReportInformation><data>" + Cell("PayorID", "P1") + Cell("Payor", "Acme Health") + Cell("DefaultFeeSchedule", "Standard") + "</data></ReportInformation></table>";
+
+            OfficeSession();
+            byte[] docx = frmReportOptionsMin.generateReport(xml, "Payor", null);
+
+            Assert.NotNull(docx);
+            using (var document = WordprocessingDocument.Open(new MemoryStream(docx), false))
+            {
+                string text = document.MainDocumentPart.Document.InnerText;
+                Assert.Contains("Acme Health", text);
+                Assert.Contains("Standard", text);
+            }
+        }
     }
 }

@@ -429,13 +429,14 @@ namespace Mibemex.Business.Reports.Reporting
                 xmlStream.Seek(0, System.IO.SeekOrigin.Begin);
                 cls_LoadingImage.CloseWorkingImage();
                 dataSet = System.Text.UTF8Encoding.UTF8.GetString(xmlStream.ToArray());
-                sw.Close();
                 byte[] passedBytes = xmlStream.GetBuffer();
                 // GetBuffer exposes the whole backing array, including unused capacity. Clearing
                 // it zeroes all of it before the stream is closed.
                 System.Array.Clear(passedBytes, 0, passedBytes.Length);
                 passedBytes = null;
                 xmlStream.SetLength(0);
+                // Closing the writer closes the stream, so it comes after the stream is cleared.
+                sw.Close();
                 xmlStream.Close();
             }
             else
