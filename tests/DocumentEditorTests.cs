@@ -37,14 +37,10 @@ namespace Mibemex.Tests
             foreach (var key in new[] { "OfficePath", "OfficeDatabase", "OfficeUsername", "OfficePassword" })
                 MibemexVariables.SetData(key, "office");
             MibemexVariables.SetData("IsWindowsAuthentication", false);
-            // The editor's loading image is closed by its Load, which needs the office database:
-            // a held blocking slot keeps it from opening at all.
-            clsLoadingImage.BlockingImage = new clsLoadingImage();
         }
 
         public void Dispose()
         {
-            clsLoadingImage.BlockingImage = null;
         }
 
         [Fact]

@@ -120,8 +120,6 @@ namespace Mibemex.Tests
         [Fact]
         public void ExportedCsvImportsBackIntoTheSameFrequencies()
         {
-            // The export's loading image needs a second UI thread: a held blocking slot keeps it closed.
-            clsLoadingImage.BlockingImage = new clsLoadingImage();
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".csv");
             try
             {
@@ -148,8 +146,7 @@ namespace Mibemex.Tests
             }
             finally
             {
-                clsLoadingImage.BlockingImage = null;
-                File.Delete(file);
+                    File.Delete(file);
             }
         }
 

@@ -40,9 +40,6 @@ namespace Mibemex.Tests
         [Fact]
         public void ManagementWindowOpensOnEachTabWithItsControlsLaidOutAndWired()
         {
-            // The window shows the working image while it loads; another image holding the blocking
-            // slot keeps that off the screen here.
-            clsLoadingImage.BlockingImage = new clsLoadingImage();
             var office = new clsOfficesData { OfficeID = "O1", Name = "Office One" };
             string[] tags = { "Patient", "Attending Provider", "Requesting Provider", "Resident", "Fee Schedule", "Note Macros", "Modifier", "Specialty", "Risk Elements", "Payor" };
             foreach (string tag in tags)
@@ -69,7 +66,6 @@ namespace Mibemex.Tests
                     Assert.True(list.Height > 100, tag + ": " + list.Name + " is not laid out");
                 }
             }
-            clsLoadingImage.BlockingImage = null;
         }
 
         [Fact]
@@ -82,7 +78,6 @@ namespace Mibemex.Tests
             dt.Rows.Add("A2", "50% Off");
             dt.Rows.Add("A3", "Smith [Jr]");
             dt.Rows.Add("A4", "5000");
-            clsLoadingImage.BlockingImage = new clsLoadingImage();
             using (var frm = new frmManagement("Attending Provider", new clsOfficesData { OfficeID = "O1" }, null, null))
             using (var grid = new DataGridView { DataSource = dt })
             {
@@ -98,7 +93,6 @@ namespace Mibemex.Tests
                 Assert.Equal(new[] { "A1", "A2", "A3", "A4" }, shown("Last Name", "  "));
                 Assert.Equal(new[] { "A4" }, shown("Provider ID", "4"));
             }
-            clsLoadingImage.BlockingImage = null;
         }
 
         [Fact]

@@ -54,6 +54,7 @@ namespace Mibemex
             this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.LoadingImage_FormClosed);
             this.Load += new System.EventHandler(this.LoadingImage_Load);
             this.VisibleChanged += new System.EventHandler(this.LoadingImage_VisibleChanged);
+            this.Shown += new System.EventHandler(this.LoadingImage_VisibleChanged);
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).EndInit();
             this.ResumeLayout(false);
 

@@ -17,7 +17,7 @@ namespace Mibemex
         public void finish()
         {
             // Blocks until the form has been shown: the constructor sets locked and VisibleChanged
-            // clears it. A call made before Show polls every 100 ms until then.
+            // or Shown clears it (Mono raises no VisibleChanged for a dialog brought to front first). A call made before Show polls every 100 ms until then.
             while (locked)
             {
                 System.Threading.Thread.Sleep(100);
