@@ -106,7 +106,7 @@ namespace Mibemex.Business.Visit_Summary
             CancelButton = close;
 
             query.Click += (s, e) => Query();
-            clear.Click += (s, e) => { cls_VisitSummary.ClearAllFilters(); Filter(); };
+            clear.Click += (s, e) => { cls_VisitSummary.ClearAllFilters(); this.Filter(); };
             delete.Click += (s, e) => { cls_VisitSummary.DeleteVisit(this); Query(); };
             deletePermanent.Click += (s, e) => { cls_VisitSummary.DeleteVisitPermanent(this); Query(); };
             restore.Click += (s, e) => { cls_VisitSummary.RestoreVisit(this); Query(); };
@@ -114,7 +114,7 @@ namespace Mibemex.Business.Visit_Summary
             restoreArchived.Click += (s, e) => { cls_VisitSummary.RestoreArchivedVisit(this); Query(); };
             foreach (Control filter in pnlFilters.Controls)
                 if (filter is ComboBox && filter != cboSummaryType)
-                    ((ComboBox)filter).SelectionChangeCommitted += (s, e) => Filter();
+                    ((ComboBox)filter).SelectionChangeCommitted += (s, e) => this.Filter();
             cboSummaryType.SelectionChangeCommitted += (s, e) => { cls_VisitSummary.ClearData(); LoadSummary(); };
             grdVisits.SelectionChanged += (s, e) => { if (!cls_VisitSummary.isloading) cls_VisitSummary.GetVisitNotes(); };
             grdVisits.CellDoubleClick += (s, e) =>

@@ -1,0 +1,270 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Mibemex.Business.DocumentEditor;
+using Mibemex.Business.Exam;
+using Mibemex.Business.Patient;
+using Mibemex.DataAccess.Provided.Addons;
+using Mibemex.DataAccess.Provided.CPTCodes;
+using Mibemex.DataAccess.Provided.ExamElements;
+using Mibemex.DataAccess.Provided.ExamSystemAreas;
+using Mibemex.DataAccess.Provided.ExamTypes;
+using Mibemex.DataAccess.Provided.HistoryCompletePFSH;
+using Mibemex.DataAccess.Provided.HistoryElements;
+using Mibemex.DataAccess.Provided.HistoryIntervalServices;
+using Mibemex.DataAccess.Provided.HistoryTypes;
+using Mibemex.DataAccess.Provided.Questions;
+using Mibemex.DataAccess.Provided.ServiceTypes;
+using Mibemex.DataAccess.Provided.SubServiceTypes;
+using Xunit;
+using ProvidedRiskElement = Mibemex.DataAccess.Provided.RiskElements.clsRiskElementsData;
+using OfficeRiskElement = Mibemex.DataAccess.Office.RiskElements.clsRiskElementsData;
+
+namespace Mibemex.Tests
+{
+    /// <summary>
+    /// The visit screen of the main window (behind the licence gate: the window is made directly), on the
+    /// Provided reference data placed in the session the way the program caches it.
+    /// </summary>
+    public class VisitScreenTests
+    {
+        static readonly DateTime Begin = new DateTime(2000, 1, 1), End = new DateTime(2099, 12, 31);
+        const int OfficeVisit = 1, IPPE = 28003870, AWV = 28003880, Screening = 7;
+
+        static clsServiceTypesData Service(int id, string name, int historyScreen) => new clsServiceTypesData
+        {
+            ServiceTypeID = id, ServiceType = name, HistoryScreenID = historyScreen, ServiceLevel = 1, ParentID = -1, BeginDate = Begin, EndDate = End, HelpText = ""
+        };
+
+        static clsHistoryElementsData Element(int id, int type, string name) => new clsHistoryElementsData { HistoryElementID = id, TypeID = type, Element = name, HelpText = name };
+
+        static clsCPTCodeData Code(string code, int level) => new clsCPTCodeData
+        {
+            Code = code, ServiceTypeID = OfficeVisit, KeyComponents = 2, HistoryLevel = level, ExamLevel = level, DecisionLevel = level,
+            AgeLow = 0, AgeHigh = 100000, TimeHigh = 1000, Established = true, BeginDate = Begin, EndDate = End
+        };
+
+        static clsExamElementsData ExamElement(int id, int type, int area) => new clsExamElementsData
+        {
+            ExamElementID = id, ExamTypeID = type, SystemAreaID = area, DisplayOrder = id, Description = "Element " + id, HelpText = "", Area = "", Clarification = ""
+        };
+
+        static void PlaceProvidedLookups()
+        {
+            Program.SetSessionValues();
+            foreach (string key in new[] { "IsMedicalNecessityAssignedCode", "IsMedicalNecessityMDM", "DefaultExamTypeID", "Calculator", "Editor" })
+                MibemexVariables.RemoveData(key);
+            // The connection as the connection screen leaves it; no server answers here.
+            MibemexVariables.SetData("OfficeID", "office");
+            MibemexVariables.SetData("IsWindowsAuthentication", false);
+            foreach (string key in new[] { "OfficePath", "ProvidedPath" })
+                MibemexVariables.SetData(key, "localhost");
+            foreach (string key in new[] { "OfficeDatabase", "OfficeUsername", "OfficePassword", "ProvidedDatabase", "ProvidedUsername", "ProvidedPassword" })
+                MibemexVariables.SetData(key, "office");
+
+            MibemexVariables.SetData<IEnumerable<clsServiceTypesData>>("ServiceTypes", new List<clsServiceTypesData>
+            {
+                Service(OfficeVisit, "Office Visit", 1), Service(IPPE, "IPPE", 2), Service(AWV, "AWV", 3)
+            });
+            MibemexVariables.SetData<IEnumerable<clsSubServiceTypesData>>("SubServiceTypes", new List<clsSubServiceTypesData>());
+            MibemexVariables.SetData<IEnumerable<clsAddonData>>("Addons", new List<clsAddonData>());
+            MibemexVariables.SetData<IEnumerable<clsCPTCodeData>>("CPTCodes", new List<clsCPTCodeData> { Code("99213", 2), Code("99214", 3), Code("99215", 4) });
+            MibemexVariables.SetData<IEnumerable<clsHistoryElementsData>>("HistoryElements", new List<clsHistoryElementsData>
+            {
+                Element(1, 1, "Location"), Element(2, 1, "Quality"), Element(3, 1, "Severity"), Element(4, 1, "Duration"),
+                Element(10, 2, "Constitutional"), Element(11, 2, "Eyes"), Element(23, 2, "All Others Negative"),
+                Element(30, 3, "Past"), Element(31, 4, "Family"), Element(32, 5, "Social"),
+                Element(43, 20, "Medical history"), Element(76, 21, "Health risk assessment")
+            });
+            MibemexVariables.SetData<IEnumerable<clsHistoryTypesData>>("HistoryTypes", new List<clsHistoryTypesData>
+            {
+                new clsHistoryTypesData { TypeID = 1, HistoryType = "HPI", HistoryScreenID = 1 }, new clsHistoryTypesData { TypeID = 2, HistoryType = "ROS", HistoryScreenID = 1 },
+                new clsHistoryTypesData { TypeID = 20, HistoryType = "IPPE history", HistoryScreenID = 2 }, new clsHistoryTypesData { TypeID = 21, HistoryType = "AWV history", HistoryScreenID = 3 }
+            });
+            MibemexVariables.SetData<IEnumerable<clsHistoryCompletePFSHData>>("HistoryCompletePFSH", new List<clsHistoryCompletePFSHData>());
+            MibemexVariables.SetData<IEnumerable<clsHistoryIntervalServicesData>>("HistoryIntervalServices", new List<clsHistoryIntervalServicesData>());
+            MibemexVariables.SetData<IEnumerable<clsExamTypesData>>("ExamTypes", new List<clsExamTypesData>
+            {
+                new clsExamTypesData { ExamTypeID = 1, ExamType = "General Multi System Exam (97)", SortOrder = 1, SystemAreaKey = "9;10", HelpText = "" },
+                new clsExamTypesData { ExamTypeID = 4, ExamType = "Single System Exam (97)", SortOrder = 2, SystemAreaKey = "3", HelpText = "" },
+                new clsExamTypesData { ExamTypeID = 5, ExamType = "Musculoskeletal Exam (97)", SortOrder = 3, SystemAreaKey = "9;10", HelpText = "" },
+                new clsExamTypesData { ExamTypeID = 15, ExamType = "Other Exam", SortOrder = 4, SystemAreaKey = "3", HelpText = "" }
+            });
+            MibemexVariables.SetData<IEnumerable<clsExamSystemAreasData>>("ExamSystemAreas", new[] { 3, 9, 10, 11 }
+                .Select(id => new clsExamSystemAreasData { SystemAreaID = id, SystemArea = "Area " + id, HelpText = "" }).ToList());
+            MibemexVariables.SetData<IEnumerable<clsExamElementsData>>("ExamElements", new List<clsExamElementsData>
+            {
+                ExamElement(101, 1, 9), ExamElement(102, 1, 10), ExamElement(103, 1, 11), ExamElement(501, 5, 9), ExamElement(502, 5, 10), ExamElement(503, 5, 11),
+                ExamElement(401, 4, 3), ExamElement(402, 4, 3), ExamElement(1501, 15, 3)
+            });
+            MibemexVariables.SetData<IEnumerable<ProvidedRiskElement>>("RiskElements", new List<ProvidedRiskElement>());
+            MibemexVariables.SetData<IEnumerable<OfficeRiskElement>>("UserRiskElements", new List<OfficeRiskElement>());
+
+            // Question types and questions are cached for the process by their loaders.
+            typeof(clsQuestionTypes).GetField("questionTypes", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new List<clsQuestionTypesData>
+            {
+                new clsQuestionTypesData { QuestionTypeID = Screening, QuestionType = "Screening", Description = "Screening", ServiceTypeID = OfficeVisit, BeginDate = Begin, EndDate = End }
+            });
+            typeof(clsOtherQuestions).GetField("questions", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new List<clsOtherQuestionsData>
+            {
+                new clsOtherQuestionsData { QuestionTypeId = Screening, Number = 1, Question = "Tobacco use?", Continue = true, BeginDate = Begin, EndDate = End },
+                new clsOtherQuestionsData { QuestionTypeId = Screening, Number = 2, Question = "Counseled?", Continue = null, BeginDate = Begin, EndDate = End }
+            });
+        }
+
+        // The main window with an office chosen: its visit screen built and shown.
+        static void WithVisitScreen(Action<frmMain> test)
+        {
+            PlaceProvidedLookups();
+            using (var main = new frmMain(new Licensing.Licensing()))
+            {
+                main.Show();
+                main.Controls.Find("pnlLogin", true).Single().Visible = false;
+                main.Controls.Find("pnlVisit", true).Single().Visible = true;
+                main.LoadOfficeData();
+                Application.DoEvents();
+                test(main);
+                main.Close();
+            }
+        }
+
+        static T Find<T>(Control parent, string name) where T : Control => parent.Controls.Find(name, true).OfType<T>().First();
+
+        // The patient and visit header (the Audit Prep tab has its own controls of the same names).
+        static T Header<T>(frmMain main, string name) where T : Control => Find<T>(Find<Control>(main, "pnlPatient"), name);
+
+        static IEnumerable<Control> AllControls(Control parent) => parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(AllControls(c)));
+
+        static void ChooseService(frmMain main, int serviceTypeID)
+        {
+            TreeView tree = Find<TreeView>(main, "lbxServiceType");
+            tree.SelectedNode = tree.Nodes.Cast<TreeNode>().Single(n => ((serviceSubservicePoint)n.Tag).serviceType.ServiceTypeID == serviceTypeID);
+        }
+
+        [Fact]
+        public void TickedElementsShowTheLevelsAndTheCode()
+        {
+            WithVisitScreen(main =>
+            {
+                ChooseService(main, OfficeVisit);
+                Header<RadioButton>(main, "rbtnEstablished").Checked = true;
+
+                foreach (string element in new[] { "Location", "Quality", "Severity", "Duration", "Constitutional", "Eyes", "Past" })
+                    AllControls(Find<Control>(main, "pnlHistory")).OfType<CheckBox>().First(c => c.Text == element).Checked = true;
+                Assert.Equal("Detailed", MibemexVariables.GetData<Business.History.clsHistoryXML>("HistoryXML").HistoryValue);
+                Assert.Equal("Detailed", Find<Label>(main, "lblComponent").Text);
+
+                Control decision = Find<Control>(main, "pnlDecision");
+                ((ComboBox)decision.Controls.Find("cboMedicalSectionCPT", true).Single()).SelectedItem = "1";
+                ((CheckBox)decision.Controls.Find("cbxOpenPercutaneous", true).Single()).Checked = true;
+                ((CheckBox)decision.Controls.Find("cbxClosed", true).Single()).Checked = true;
+                Assert.Equal("Low Complexity", MibemexVariables.GetData<Business.Decision.clsDecisionXML>("DecisionXML").DecisionValue);
+                // Detailed history and low complexity decision: two key components at 99213.
+                Assert.Equal("99213", Find<Label>(main, "lblCPTCode").Text);
+
+                // Every element of the single system exam makes it comprehensive, and the code rises.
+                TabControl tabs = Find<TabControl>(main, "tabcPatientTabs"), exams = Find<TabControl>(main, "tabcExam");
+                tabs.SelectedTab = tabs.TabPages["tabExam"];
+                TabPage singleSystem = exams.TabPages.Cast<TabPage>().Single(p => p.Tag.Equals(4));
+                exams.SelectedTab = singleSystem;
+                Application.DoEvents();
+                ListView elements = AllControls(singleSystem).OfType<ListView>().Single();
+                MethodInfo onMouseClick = typeof(Control).GetMethod("OnMouseClick", BindingFlags.NonPublic | BindingFlags.Instance);
+                foreach (ListViewItem item in elements.Items.Cast<ListViewItem>().ToList())
+                    onMouseClick.Invoke(elements, new object[] { new MouseEventArgs(MouseButtons.Left, 1, item.Bounds.X + 2, item.Bounds.Y + 2, 0) });
+                Assert.Equal("4", MibemexVariables.GetData<clsExamXML>("ExamXML").ExamLevel);
+                Assert.Equal("Comprehensive (97)", Find<Label>(main, "lblComponent").Text);
+                Assert.Equal("99214", Find<Label>(main, "lblCPTCode").Text);
+            });
+        }
+
+        [Fact]
+        public void ServiceTypeSwitchesTheHistoryScreen()
+        {
+            WithVisitScreen(main =>
+            {
+                Control standard = Find<Control>(main, "pnlHistory"), ippe = Find<Control>(main, "pnlIPPEHistory"), awv = Find<Control>(main, "pnlAWVHistory");
+                ChooseService(main, OfficeVisit);
+                Assert.True(standard.Visible);
+                Assert.False(ippe.Visible || awv.Visible);
+
+                ChooseService(main, IPPE);
+                Assert.True(ippe.Visible);
+                Assert.False(standard.Visible || awv.Visible);
+                Assert.Contains(AllControls(ippe).OfType<CheckBox>(), c => c.Text == "Medical history" && c.Visible);
+
+                ChooseService(main, AWV);
+                Assert.True(awv.Visible);
+                Assert.False(standard.Visible || ippe.Visible);
+                CheckBox assessment = AllControls(awv).OfType<CheckBox>().Single(c => c.Visible);
+                Assert.Equal("Health risk assessment", assessment.Text);
+                assessment.Checked = true;
+                // The tick counts as an AWV item only.
+                var history = MibemexVariables.GetData<Business.Calculator.clsMibemexCalculator>("Calculator").HistoryXML.Root;
+                Assert.Equal("76", history.Element("AWV").Elements("AWVItem").Single().Attribute("ID").Value);
+                Assert.Empty(history.Element("IPPE").Elements("IPPEItem"));
+            });
+        }
+
+        [Fact]
+        public void DocumentMarksSetTheScreensElements()
+        {
+            WithVisitScreen(main =>
+            {
+                ChooseService(main, OfficeVisit);
+                var document = new clsDocumentEditorInterface(false);
+
+                document.SetHistoryChecked(2, "0", true, -1);
+                Assert.True(AllControls(Find<Control>(main, "pnlHistory")).OfType<CheckBox>().Single(c => c.Text == "Quality").Checked);
+                Assert.Equal("1", MibemexVariables.GetData<Business.History.clsHistoryXML>("HistoryXML").HPICount);
+
+                document.SetExamItemSelected("401", true);
+                var exam = MibemexVariables.GetData<clsExamXML>("ExamXML");
+                Assert.Equal("4", exam.CurrentExamID);
+                Assert.Equal("4", exam.ExamLevel);
+                document.SetExamItemSelected("401", false);
+                Assert.Equal("0", exam.ExamLevel);
+            });
+        }
+
+        [Fact]
+        public void AnsweredQuestionUpdatesItsCounts()
+        {
+            WithVisitScreen(main =>
+            {
+                ChooseService(main, OfficeVisit);
+                TabControl tabs = Find<TabControl>(main, "tabcPatientTabs");
+                tabs.SelectedTab = tabs.TabPages["tabQuestions"];
+                TabPage page = Find<TabControl>(main, "tabcQuestions").TabPages.Cast<TabPage>().Single();
+                var patient = MibemexVariables.GetData<clsPatientXML>("PatientXML");
+                Assert.Equal(1, patient.getNumberNo(Screening));
+
+                var tobacco = (ctrlPatientQuestion)page.Controls.Find("ctrlPatientQuestionScreening1", true).Single();
+                tobacco.bttnYes.PerformClick();
+                Assert.Equal(1, patient.getNumberYes(Screening));
+                Assert.Equal(1, patient.getNumberNo(Screening));
+            });
+        }
+
+        [Fact]
+        public void ExamFollowsThePatientsGender()
+        {
+            WithVisitScreen(main =>
+            {
+                ChooseService(main, OfficeVisit);
+                IEnumerable<int> Areas() => ((DeprecatedExamCheckedListBox)AllControls(Find<TabControl>(main, "tabcExam")).OfType<DeprecatedExamCheckedListBox>().First())
+                    .Items.Cast<clsExamSystemAreasData>().Select(a => a.SystemAreaID);
+                Assert.Equal(new[] { 9, 10 }, Areas());
+
+                Header<RadioButton>(main, "rbtnFemale").Checked = true;
+                Assert.Equal("Female", MibemexVariables.GetData<DataAccess.Office.Patient.clsPatientData>("PatientData").Gender);
+                Assert.Equal(new[] { 9, 11 }, Areas());
+
+                Header<RadioButton>(main, "rbtnMale").Checked = true;
+                Assert.Equal(new[] { 9, 10 }, Areas());
+            });
+        }
+    }
+}
