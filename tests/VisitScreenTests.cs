@@ -54,8 +54,10 @@ namespace Mibemex.Tests
         static void PlaceProvidedLookups()
         {
             Program.SetSessionValues();
-            foreach (string key in new[] { "IsMedicalNecessityAssignedCode", "IsMedicalNecessityMDM", "DefaultExamTypeID", "Calculator", "Editor" })
+            foreach (string key in new[] { "IsMedicalNecessityAssignedCode", "IsMedicalNecessityMDM", "Calculator", "Editor" })
                 MibemexVariables.RemoveData(key);
+            // The preferred exam, as the preferences leave it in the session: the first tab.
+            MibemexVariables.SetData("DefaultExamTypeID", 1);
             // The connection as the connection screen leaves it; no server answers here.
             MibemexVariables.SetData("OfficeID", "office");
             MibemexVariables.SetData("IsWindowsAuthentication", false);
