@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -351,6 +352,49 @@ namespace Mibemex.Tests
                 Assert.Contains("Acme Health", text);
                 Assert.Contains("Standard", text);
             }
+        }
+
+        [Fact]
+        public void VisitSummaryStatisticsCountTheVariances()
+        {
+            string[] columns = { "VisitID", "Service Type", "Var", "Diff", "ProviderFee", "ProviderRVU", "UserRVU", "TP", "ProceduresTotal", "ProceduresAccurate",
+                "DiagnosisTotal", "DiagnosisAccurate", "Modifier Total", "Modifier Accurate", "Points", "PossiblePoints" };
+            var visits = new DataTable();
+            foreach (string column in columns)
+                visits.Columns.Add(column);
+            visits.Rows.Add("V1", "Office", "0", "$0.00", "$100.00", "1", "1", "", "2", "2", "1", "1", "0", "0", "10", "10");
+            visits.Rows.Add("V2", "Office", "2", "$50.00", "$200.00", "3", "2", "*", "1", "0", "1", "1", "0", "0", "5", "10");
+            visits.Rows.Add("V3", "Office", "-1", "($25.00)", "$60.00", "1", "2", "", "0", "0", "2", "1", "0", "0", "8", "10");
+            visits.Rows.Add("V4", "Office", "WC", "$0.00", "$40.00", "2", "1", "", "1", "1", "0", "0", "0", "0", "0", "10");
+
+            var panel = new Panel();
+            panel.Controls.Add(new DataGridView { Name = "grdVisits", DataSource = visits });
+            foreach (string name in new[] { "txtTotalVisits", "txtAccuratelyCoded", "txtUnderBilled", "txtOverBilled", "txtWrongCategory", "txtAccuratelyCodedPercent",
+                "txtUnderBilledPercent", "txtOverBilledPercent", "txtWrongCategoryPercent", "txtProcedureAccuracy", "txtProcedureAccuracyPercent", "txtDiagnosisAccuracy",
+                "txtDiagnosisAccuracyPercent", "txtModifierAccuracy", "txtModifierAccuracyPercent", "txtNonCompliantTP", "txtNonCompliantTPPercent", "txtTotalBilled",
+                "txtUnderBilledAmount", "txtOverBilledAmount", "txtFinancialError", "txtProvRVU", "txtUserRVU", "txtTotalPoints" })
+                panel.Controls.Add(new TextBox { Name = name });
+            OfficeSession();
+            var summary = new clsVisitSummary(clsVisitSummary.SummaryType.VisitSummary, null, new OfficeServer.efOffice("data source=localhost"));
+            summary.SetControls(panel.Controls);
+
+            summary.Calculate();
+
+            string Box(string name) => panel.Controls[name].Text;
+            Assert.Equal("4", Box("txtTotalVisits"));
+            Assert.Equal("1", Box("txtAccuratelyCoded"));
+            // The wrong-category visit with no fee difference counts as over-billed by its higher RVU.
+            Assert.Equal("2", Box("txtOverBilled"));
+            Assert.Equal("1", Box("txtUnderBilled"));
+            Assert.Equal("1", Box("txtWrongCategory"));
+            Assert.Equal("25", Box("txtAccuratelyCodedPercent"));
+            Assert.Equal(50.0.ToString("N"), Box("txtOverBilledAmount"));
+            Assert.Equal(25.0.ToString("N"), Box("txtUnderBilledAmount"));
+            // (50 + 25) / 400 in fees.
+            Assert.Equal(18.75.ToString(), Box("txtFinancialError"));
+            Assert.Equal("1", Box("txtNonCompliantTP"));
+            Assert.Equal("75", Box("txtProcedureAccuracyPercent"));
+            Assert.Equal("23/40", Box("txtTotalPoints"));
         }
     }
 }
