@@ -782,12 +782,21 @@ namespace Mibemex
         public void LoadVisit(string visitID)
         {
             string officeID = MibemexVariables.GetData<string>("OfficeID");
-            clsVisitMasterData visit = new VisitMaster().GetVisitMaster(visitID, officeID);
-            if (visit == null)
+            clsVisitMasterData visit;
+            try
             {
-                clsVisitMasterData numbered = new VisitMaster().GetVisitMaster(officeID).FirstOrDefault(v => v.VisitSecondaryID.ToString() == visitID);
-                if (numbered != null)
-                    visit = new VisitMaster().GetVisitMaster(numbered.VisitID, officeID);
+                visit = new VisitMaster().GetVisitMaster(visitID, officeID);
+                if (visit == null)
+                {
+                    clsVisitMasterData numbered = new VisitMaster().GetVisitMaster(officeID).FirstOrDefault(v => v.VisitSecondaryID.ToString() == visitID);
+                    if (numbered != null)
+                        visit = new VisitMaster().GetVisitMaster(numbered.VisitID, officeID);
+                }
+            }
+            catch (Exception ex)
+            {
+                frmError.ShowErrorDialog(new DialogInfo { DlgTitle = "Load Visit", DlgReason = "The visit could not be read from the office database.", DlgMessage = ex.Message, DlgButtons = DialogButtons.OK, DlgType = DialogType.Error }, ex, this);
+                return;
             }
             if (visit == null)
                 return;
