@@ -1,4 +1,8 @@
+using System.Collections.Generic;
 using System.Linq;
+using Mibemex.DataAccess.Office.Office;
+using Mibemex.DataAccess.Office.User;
+using Mibemex.Security.Office_Login;
 using System.Windows.Forms;
 using Xunit;
 
@@ -35,7 +39,7 @@ namespace Mibemex.Tests
         [Fact]
         public void TheConnectionScreenShowsTheSavedConnectionAndKeepsItOutOfTheSessionWhenNoServerAnswers()
         {
-            var saved = new clsConnection { OfficePath = "127.0.0.1,1", OfficeDatabase = "Office", OfficeUsername = "sa", OfficePassword = "pw", ProvidedPath = "127.0.0.1,1", ProvidedDatabase = "Provided", ProvidedUsername = "sa", ProvidedPassword = "pw", IsServer = true };
+            var saved = new clsConnection { OfficePath = "127.0.0.1,2", OfficeDatabase = "Office", OfficeUsername = "sa", OfficePassword = "pw", ProvidedPath = "127.0.0.1,2", ProvidedDatabase = "Provided", ProvidedUsername = "sa", ProvidedPassword = "pw", IsServer = true };
             var config = new MibemexConfiguration();
             config.SetSavedConnection(saved);
             using (var screen = new frm_Connection(new MibemexConfiguration()))
@@ -45,7 +49,76 @@ namespace Mibemex.Tests
                 Assert.False(Program.Connect(screen.Connection));
             }
             MibemexVariables.TryGetData("OfficePath", out string sessionPath);
-            Assert.NotEqual("127.0.0.1,1", sessionPath);
+            Assert.NotEqual("127.0.0.1,2", sessionPath);
+        }
+    
+        /// <summary>The main window as the start leaves it: connected (to a server that doesn't answer here).</summary>
+        static frmMain MainWindow()
+        {
+            MibemexVariables.SetConnection(new clsConnection { OfficePath = "127.0.0.1,1", OfficeDatabase = "Office", OfficeUsername = "u", OfficePassword = "p", ProvidedPath = "127.0.0.1,1", ProvidedDatabase = "Provided", ProvidedUsername = "u", ProvidedPassword = "p" });
+            MibemexVariables.SetData("OfficeID", "O1");
+            var main = new frmMain(new Licensing.Licensing());
+            main.Show();
+            return main;
+        }
+
+        static readonly clsUsersData Ann = new clsUsersData { UserID = "ann", FirstName = "Ann", LastName = "Lee" };
+
+        [Fact]
+        public void TheIdleTimerLocksTheMainWindowAndTheScreensOpenOnIt()
+        {
+            using (var main = MainWindow())
+            using (var offices = new frmOffices(Ann, main))
+            {
+                main.SelectedUser = Ann;
+                main.frmMain_IdleTimer.Interval = 100;
+                main.frmMain_IdleTimer.Start();
+                var until = System.DateTime.Now.AddSeconds(10);
+                while (!main.Locked && System.DateTime.Now < until)
+                    Application.DoEvents();
+                Assert.True(main.Locked);
+                Assert.True(offices.Locked);
+                main.Unlock(main, System.EventArgs.Empty);
+                Assert.False(main.Locked);
+            }
+        }
+
+        [Fact]
+        public void AWrongPasswordShowsTheRefusalAndStaysOnTheLogin()
+        {
+            using (var main = MainWindow())
+            {
+                var users = (ComboBox)main.Controls.Find("cboUsers", true).Single();
+                users.DataSource = new List<iLoginUser> { Ann };
+                main.Controls.Find("txtPassword", true).Single().Text = "wrong";
+                Assert.NotEqual(LoginResult.Success, main.AttemptLogin());
+                Assert.True(main.Controls.Find("pnlLogin", true).Single().Visible);
+                Assert.NotEqual("", main.Controls.Find("lblLoginMessage", true).Single().Text);
+                Assert.Null(main.SelectedUser);
+            }
+        }
+
+        [Fact]
+        public void TheMainWindowOpensItsScreensBehindTheirGates()
+        {
+            using (var main = MainWindow())
+            {
+                main.SelectedUser = Ann;
+                main.SelectedOffice = new clsOfficesData { OfficeID = "O1", Name = "East" };
+                var seen = new List<System.Type>();
+                WhileShown<Form>(() =>
+                {
+                    main.OpenVisitSummaries();
+                    main.OpenGarrirex();
+                    main.OpenAdmin();
+                    main.ChooseOffice();
+                }, screen => { if (screen != main && screen.Visible) { seen.Add(screen.GetType()); screen.Close(); } });
+                Assert.Contains(typeof(Business.Visit_Summary.frmVisitSummaries), seen);
+                Assert.DoesNotContain(typeof(Garrirex_11.frmGarrirex), seen);
+                Assert.Contains(typeof(UIControls.frmUnlock), seen);
+                Assert.DoesNotContain(typeof(Security.Administration.frmAdmin), seen);
+                Assert.Contains(typeof(frmOffices), seen);
+            }
         }
     }
 }

@@ -20,6 +20,7 @@ namespace Mibemex
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
+            Application.ThreadException += (sender, e) => frmError.ShowErrorDialog(new DialogInfo { DlgTitle = "Mibemex", DlgReason = "An error occurred.", DlgMessage = e.Exception.Message, DlgButtons = DialogButtons.OK, DlgType = DialogType.APPLICATIONERROR }, e.Exception, null);
             SetSessionValues();
             new MibemexConfiguration().EnsureDefaultsSet();
 
@@ -58,6 +59,7 @@ namespace Mibemex
                         return;
             if (!CheckVersions(config))
                 return;
+            Application.Run(new frmMain(licence));
         }
 
         /// <summary>

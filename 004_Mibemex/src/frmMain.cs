@@ -240,7 +240,7 @@ namespace Mibemex
 
         public void OpenManagement()
         {
-            OpenScreen(new Business.Management.frmManagement(null, SelectedOffice, SelectedUser, null, null, null, this, frmMain_PollTimer, frmMain_IdleTimer));
+            OpenScreen(new Business.Management.frmManagement("Patient", SelectedOffice, SelectedUser, null, null, null, this, frmMain_PollTimer, frmMain_IdleTimer));
         }
 
         public void OpenGarrirex()
@@ -266,7 +266,9 @@ namespace Mibemex
 
         public void OpenVisitSummaries()
         {
-            OpenScreen(new Business.Visit_Summary.frmVisitSummaries(SelectedUser, this));
+            var summaries = new Business.Visit_Summary.frmVisitSummaries(SelectedUser, this);
+            if (OpenScreen(summaries) == DialogResult.OK)
+                LoadVisit(summaries.SelectedVisitID);
         }
 
         public void OpenPreferences()
