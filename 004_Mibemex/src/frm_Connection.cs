@@ -16,7 +16,7 @@ namespace Mibemex
         private TextBox txtProvidedPath, txtProvidedDatabase, txtProvidedUsername, txtProvidedPassword;
         private CheckBox cbxWindowsAuthentication;
         private Label lblStatus;
-        private Button bttnConnect, bttnCancel;
+        private Button bttnConnect, bttnCancel, bttnAdvanced;
 
         public frm_Connection(MibemexConfiguration config)
         {
@@ -69,8 +69,10 @@ namespace Mibemex
             lblStatus = new Label { Name = "lblStatus", Location = new Point(12, 172), Size = new Size(496, 34), ForeColor = Color.DarkRed };
             bttnConnect = new Button { Name = "bttnConnect", Text = "&Connect", Location = new Point(332, 212), Size = new Size(85, 26) };
             bttnCancel = new Button { Name = "bttnCancel", Text = "C&ancel", Location = new Point(423, 212), Size = new Size(85, 26), DialogResult = DialogResult.Cancel };
+            bttnAdvanced = new Button { Name = "bttnAdvanced", Text = "A&dvanced...", Location = new Point(12, 212), Size = new Size(95, 26) };
             bttnConnect.Click += bttnConnect_Click;
-            Controls.AddRange(new Control[] { cbxWindowsAuthentication, lblStatus, bttnConnect, bttnCancel });
+            bttnAdvanced.Click += (s, e) => Security.Administration.frmAdvancedConnectionOptions.ShowAdvancedConnectionSettings(this, null);
+            Controls.AddRange(new Control[] { cbxWindowsAuthentication, lblStatus, bttnConnect, bttnCancel, bttnAdvanced });
             AcceptButton = bttnConnect;
             CancelButton = bttnCancel;
         }
