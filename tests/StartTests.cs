@@ -120,5 +120,20 @@ namespace Mibemex.Tests
                 Assert.Contains(typeof(frmOffices), seen);
             }
         }
+    
+        [Fact]
+        public void TheReportScreenOfAScreenThatIsNoReportSourceUnlocksForItsLockSourcesUser()
+        {
+            using (var main = MainWindow())
+            using (var options = new Business.Reports.Reporting.frmReportOptionsMin("<table/>", "Payor", main))
+            {
+                main.SelectedUser = Ann;
+                string asked = null;
+                WhileShown<UIControls.frmUnlock>(
+                    () => typeof(Business.Reports.Reporting.frmReportOptionsMin).GetMethod("unLockClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(options, new object[] { options, System.EventArgs.Empty }),
+                    unlock => { asked = unlock.Controls.OfType<Label>().First().Text; unlock.Close(); });
+                Assert.Contains("Lee", asked);
+            }
+        }
     }
 }

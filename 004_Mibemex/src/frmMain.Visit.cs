@@ -927,6 +927,8 @@ namespace Mibemex
                 return;
             MibemexVariables.SetData("CurrentVisitAuditedDocumentID", AuditedDocumentID != "" ? AuditedDocumentID : SavedVisitsAuditedDocumentID);
             var editor = new MideLia.frmEditor(this, cls_DocumentEditorInterface, null, this, frmMain_PollTimer, frmMain_IdleTimer);
+            // The editor takes this key off when it closes; while it is set, unset elements go to the open editor.
+            MibemexVariables.SetData("Editor", editor);
             editor.Show(this);
         }
 

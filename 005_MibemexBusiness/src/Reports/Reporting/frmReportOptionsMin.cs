@@ -806,18 +806,19 @@ namespace Mibemex.Business.Reports.Reporting
         }
 
         /// <summary>
-        /// parentForm must be set here. An administrator with no selected user unlocks without a
-        /// prompt. Otherwise frmUnlock decides. Abort sets this form's DialogResult, which closes
-        /// it when shown modally.
+        /// The user is the reportable parent's, else the lock source's. An administrator with no
+        /// selected user unlocks without a prompt. Otherwise frmUnlock decides. Abort sets this
+        /// form's DialogResult, which closes it when shown modally.
         /// </summary>
         private void unLockClick(object sender, EventArgs e)
         {
-            if (bool_IsAdministrator == true && parentForm.SelectedUser == null)
+            iLoginUser user = parentForm != null ? parentForm.SelectedUser : LockSource?.SelectedUser;
+            if (bool_IsAdministrator == true && user == null)
             {
                 Locked = false;
                 return;
             }
-            using (frmUnlock unlocker = new frmUnlock(parentForm.SelectedUser))
+            using (frmUnlock unlocker = new frmUnlock(user))
             {
                 DialogResult result = unlocker.ShowDialog(this);
                 if (result == DialogResult.OK)
