@@ -117,11 +117,14 @@ namespace Mibemex.Tests
         }
 
         // The main window with an office chosen: its visit screen built and shown.
-        static void WithVisitScreen(Action<frmMain> test)
+        static void WithVisitScreen(Action<frmMain> test, Business.Decision.clsDecisionXML.MDMType? decisionMethod = null)
         {
             PlaceProvidedLookups();
             using (var main = new frmMain(new Licensing.Licensing()))
             {
+                // An office whose decision method is not the registry default.
+                if (decisionMethod.HasValue)
+                    typeof(frmMain).GetField("mdm_DecisionType", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(main, decisionMethod.Value);
                 main.Show();
                 main.Controls.Find("pnlLogin", true).Single().Visible = false;
                 main.Controls.Find("pnlVisit", true).Single().Visible = true;
@@ -180,6 +183,28 @@ namespace Mibemex.Tests
                 Assert.Equal("Comprehensive (97)", Find<Label>(main, "lblComponent").Text);
                 Assert.Equal("99214", Find<Label>(main, "lblCPTCode").Text);
             });
+        }
+
+        [Fact]
+        public void TrailblazerDecisionElementsGiveTheLevel()
+        {
+            WithVisitScreen(main =>
+            {
+                ChooseService(main, OfficeVisit);
+                Control decision = Find<Control>(main, "pnlDecision");
+                var problems = (DataGridView)decision.Controls.Find("grdTrailblazerProblems", true).Single();
+                problems.Rows[problems.Rows.Add()].Cells[1].Value = "3";
+                Assert.Equal("3", ((Label)decision.Controls.Find("lblPlausibleDiagnoses", true).Single()).Text);
+                foreach (string name in new[] { "cbxPhysical", "cbxConservative" })
+                    ((CheckBox)decision.Controls.Find(name, true).Single()).Checked = true;
+                var state = MibemexVariables.GetData<Business.Decision.clsDecisionXML>("DecisionXML");
+                // Multiple diagnoses and limited management: the second highest component counts.
+                Assert.Equal("Low Complexity", state.DecisionValue);
+
+                ((ComboBox)decision.Controls.Find("cboLaboratory", true).Single()).SelectedItem = "3";
+                Assert.Equal("Moderate Complexity", state.DecisionValue);
+                Assert.Equal(2, state.DecisionTypeID);
+            }, Business.Decision.clsDecisionXML.MDMType.Trailblazer);
         }
 
         [Fact]

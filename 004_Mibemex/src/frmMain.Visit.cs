@@ -87,6 +87,12 @@ namespace Mibemex
         private CheckBox cbxOpenPercutaneous, cbxClosed, bxComplexInsulin, cbxConservative, cbxJoint, cbxDecision, cbxOther;
         private ListView lsvPresentingProblemRisk, lsvDiagnosticProblemsRisk, lsvManagementOptionsRisk;
         private Label lblMDMLevel;
+        // Trailblazer: the problems grid and its totals; the shared names above take the Trailblazer meanings.
+        private TabControl tabcTrailblazers;
+        private DataGridView grdTrailblazerProblems;
+        private Label lblPlausibleDiagnoses, lblNewDrugs;
+        // The office's decision method, the registry default ("Marshfield" is the CMS form).
+        private clsDecisionXML.MDMType mdm_DecisionType = DataAccess.Office.OfficeDatabase.GetDefaultMDMFromRegistry() == "Trailblazer" ? clsDecisionXML.MDMType.Trailblazer : clsDecisionXML.MDMType.CMS;
 
         // Questions
         private TabControl tabcQuestions;
@@ -195,7 +201,6 @@ namespace Mibemex
 
             InitializeHistoryTab();
             InitializeExamTab();
-            InitializeDecisionTab();
             tabcQuestions = new TabControl { Name = "tabcQuestions", Dock = DockStyle.Fill };
             tabQuestions.Controls.Add(tabcQuestions);
             InitializeEndTab();
@@ -260,6 +265,11 @@ namespace Mibemex
             pnlDecision = new VisitElementPanel(3) { Name = "pnlDecision", Dock = DockStyle.Fill };
             pnlAMADecision = new VisitElementPanel(3) { Name = "pnlAMADecision", Visible = false };
             lblMDMLevel = new Label { Name = "lblMDMLevel", Dock = DockStyle.Top, Height = 22 };
+            if (mdm_DecisionType == clsDecisionXML.MDMType.Trailblazer)
+            {
+                InitializeTrailblazerDecision();
+                return;
+            }
             tabcMarshfield = new TabControl { Name = "tabcMarshfield", Dock = DockStyle.Fill };
             var tabDiagnosis = new TabPage("Diagnosis/Management Options") { Name = "tabMDMDiagnosis" };
             var tabData = new TabPage("Amount/Complexity of Data") { Name = "tabMDMData" };
@@ -292,6 +302,77 @@ namespace Mibemex
             flpData.Controls.AddRange(new Control[] { cbxOpenPercutaneous, cbxClosed, bxComplexInsulin, cbxConservative, cbxDecision, cbxOther, cbxJoint });
             tabData.Controls.Add(flpData);
 
+            tabRisk.Controls.Add(DecisionRiskTabs());
+
+            pnlDecision.Controls.AddRange(new Control[] { tabcMarshfield, lblMDMLevel, pnlAMADecision });
+            tabDecision.Controls.Add(pnlDecision);
+        }
+
+        /// <summary>
+        /// The Trailblazer form: the problems grid (plausible diagnoses, new or current drugs), the
+        /// management options, the data reviewed and the risk, in the tab order the decision state reads.
+        /// </summary>
+        private void InitializeTrailblazerDecision()
+        {
+            tabcTrailblazers = new TabControl { Name = "tabcTrailblazers", Dock = DockStyle.Fill };
+            var tabDiagnosis = new TabPage("Diagnosis") { Name = "tabTBDiagnosis" };
+            var tabManagement = new TabPage("Management Options") { Name = "tabTBManagement" };
+            var tabData = new TabPage("Data Reviewed") { Name = "tabTBData" };
+            var tabRisk = new TabPage("Risk") { Name = "tabTBRisk" };
+            tabcTrailblazers.TabPages.AddRange(new[] { tabDiagnosis, tabManagement, tabData, tabRisk });
+            tabcTrailblazers.SelectedIndexChanged += (s, e) => { if (cls_Decision != null) cls_Decision.SetDecision(tabcTrailblazers); };
+
+            grdTrailblazerProblems = new DataGridView { Name = "grdTrailblazerProblems", Dock = DockStyle.Fill };
+            grdTrailblazerProblems.Columns.Add("Problem", "Problem");
+            grdTrailblazerProblems.Columns.Add("PlausibleDiagnoses", "Plausible Diagnoses");
+            grdTrailblazerProblems.Columns.Add("NewOrCurrentDrugs", "New or Current Drugs");
+            grdTrailblazerProblems.CellValueChanged += (s, e) => SetTrailblazerProblems();
+            grdTrailblazerProblems.RowsRemoved += (s, e) => SetTrailblazerProblems();
+            lblPlausibleDiagnoses = new Label { Name = "lblPlausibleDiagnoses", Text = "0", AutoSize = true };
+            lblNewDrugs = new Label { Name = "lblNewDrugs", Text = "0", AutoSize = true };
+            var flpTotals = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 30 };
+            flpTotals.Controls.AddRange(new Control[] { Caption("Plausible diagnoses"), lblPlausibleDiagnoses, Caption("New or current drugs"), lblNewDrugs });
+            tabDiagnosis.Controls.AddRange(new Control[] { grdTrailblazerProblems, flpTotals });
+
+            cbxOpenPercutaneous = TrailblazerManagement("cbxOpenPercutaneous", "Open or percutaneous therapeutic cardia, surgical or radiological procedure; minor or major");
+            var cbxPhysical = TrailblazerManagement("cbxPhysical", "Physical, occupational, or speech therapy or other manipulation");
+            cbxClosed = TrailblazerManagement("cbxClosed", "Closed treatment for fracture or dislocation");
+            var cbxIVFluid = TrailblazerManagement("cbxIVFluid", "IV fluid or fluid component replacement, or establish IV access");
+            bxComplexInsulin = TrailblazerManagement("bxComplexInsulin", "Complex insulin prescription, hyperalimentation, insulin drip or other complex IV admix prescription");
+            cbxConservative = TrailblazerManagement("cbxConservative", "Conservative measures such as rest, ice/heat, specific diet, etc");
+            var cbxRadiationTherapy = TrailblazerManagement("cbxRadiationTherapy", "Radiation therapy");
+            cbxJoint = TrailblazerManagement("cbxJoint", "Joint, body cavity, soft tissue, etc injection/aspiration");
+            var cbxPatientEducation = TrailblazerManagement("cbxPatientEducation", "Patient education");
+            cbxDecision = TrailblazerManagement("cbxDecision", "Decision to admit the patient to the hospital or SNF");
+            var cbxDiscuss = TrailblazerManagement("cbxDiscuss", "I discussed the case and management options with the patient");
+            cbxOther = TrailblazerManagement("cbxOther", "I ordered other services");
+            var flpManagement = new FlowLayoutPanel { Dock = DockStyle.Fill, FlowDirection = FlowDirection.TopDown };
+            flpManagement.Controls.AddRange(new Control[] { cbxOpenPercutaneous, cbxPhysical, cbxClosed, cbxIVFluid, bxComplexInsulin, cbxConservative, cbxRadiationTherapy, cbxJoint, cbxPatientEducation, cbxDecision, cbxDiscuss, cbxOther });
+            tabManagement.Controls.Add(flpManagement);
+
+            var cboLaboratory = TrailblazerDataCount("cboLaboratory");
+            var cboImagingStudies = TrailblazerDataCount("cboImagingStudies");
+            cboMedicalSectionCPT = TrailblazerDataCount("cboMedicalSectionCPT");
+            cboVisualizationOfImage = TrailblazerDataCount("cboVisualizationOfImage");
+            var flpData = new FlowLayoutPanel { Dock = DockStyle.Fill, FlowDirection = FlowDirection.TopDown };
+            flpData.Controls.AddRange(new Control[] {
+                Caption("Clinical laboratory procedures"), cboLaboratory, Caption("Diagnostic imaging studies in Radiology section"), cboImagingStudies,
+                Caption("Diagnostic procedures in Medical section of CPT"), cboMedicalSectionCPT, Caption("Independent visualization and interpretation"), cboVisualizationOfImage,
+                TrailblazerData("cbxDiscussTestResults", "Discuss test results with performing physician"),
+                TrailblazerData("cbxDiscussCaseResults", "I discussed the reason data was reviewed"),
+                TrailblazerData("cbxPhysiologicMonitoring", "Physiologic monitoring"),
+                TrailblazerData("cbxOrderReviewWithout", "Order to review test listed without summary"),
+                TrailblazerData("cbxOrderReviewWith", "Order to review test listed with written summary") });
+            tabData.Controls.Add(flpData);
+
+            tabRisk.Controls.Add(DecisionRiskTabs());
+
+            pnlDecision.Controls.AddRange(new Control[] { tabcTrailblazers, lblMDMLevel, pnlAMADecision });
+            tabDecision.Controls.Add(pnlDecision);
+        }
+
+        private TabControl DecisionRiskTabs()
+        {
             tabcManagementOptionsSelected = new TabControl { Name = "tabcManagementOptionsSelected", Dock = DockStyle.Fill };
             lsvPresentingProblemRisk = RiskList("lsvPresentingProblemRisk");
             lsvDiagnosticProblemsRisk = RiskList("lsvDiagnosticProblemsRisk");
@@ -306,10 +387,7 @@ namespace Mibemex
             tabDiagnostic.Controls.Add(lsvDiagnosticProblemsRisk);
             tabManagement.Controls.Add(lsvManagementOptionsRisk);
             tabcManagementOptionsSelected.TabPages.AddRange(new[] { tabPresenting, tabDiagnostic, tabManagement });
-            tabRisk.Controls.Add(tabcManagementOptionsSelected);
-
-            pnlDecision.Controls.AddRange(new Control[] { tabcMarshfield, lblMDMLevel, pnlAMADecision });
-            tabDecision.Controls.Add(pnlDecision);
+            return tabcManagementOptionsSelected;
         }
 
         private void InitializeEndTab()
@@ -444,6 +522,70 @@ namespace Mibemex
             return cbx;
         }
 
+        private CheckBox TrailblazerManagement(string name, string text)
+        {
+            var cbx = new CheckBox { Name = name, Text = text, AutoSize = true, Tag = name };
+            cbx.CheckedChanged += (s, e) =>
+            {
+                if (cls_Decision == null) return;
+                if (cbx.Checked)
+                    cls_Decision.AddTBManagementItem(name, "1", true);
+                else
+                    cls_Decision.RemoveTBManagement(name, true);
+                cls_Decision.SetDecision(tabcTrailblazers);
+            };
+            return cbx;
+        }
+
+        private ComboBox TrailblazerDataCount(string name)
+        {
+            var cbo = new ComboBox { Name = name, Width = 60, DropDownStyle = ComboBoxStyle.DropDownList, Tag = name };
+            cbo.Items.AddRange(new object[] { "", "1", "2", "3", "4+" });
+            cbo.SelectedIndexChanged += (s, e) =>
+            {
+                if (cls_Decision == null) return;
+                cls_Decision.RemoveTBDataItem(name);
+                int count = DataConversion.ToInteger(cbo.Text.Replace("+", ""));
+                if (count > 0)
+                    cls_Decision.AddTBDataItem(name, count.ToString());
+                cls_Decision.SetDecision(tabcTrailblazers);
+            };
+            return cbo;
+        }
+
+        private CheckBox TrailblazerData(string name, string text)
+        {
+            var cbx = new CheckBox { Name = name, Text = text, AutoSize = true, Tag = name };
+            cbx.CheckedChanged += (s, e) =>
+            {
+                if (cls_Decision == null) return;
+                if (cbx.Checked)
+                    cls_Decision.AddTBDataItem(name, "1");
+                else
+                    cls_Decision.RemoveTBDataItem(name);
+                cls_Decision.SetDecision(tabcTrailblazers);
+            };
+            return cbx;
+        }
+
+        /// <summary>
+        /// The problems grid's totals: the plausible diagnoses are the Trailblazer diagnosis count,
+        /// the new or current drugs count among the management options.
+        /// </summary>
+        private void SetTrailblazerProblems()
+        {
+            if (cls_Decision == null) return;
+            int plausible = grdTrailblazerProblems.Rows.Cast<DataGridViewRow>().Sum(r => Math.Max(DataConversion.ToInteger(r.Cells[1].Value), 0));
+            int drugs = grdTrailblazerProblems.Rows.Cast<DataGridViewRow>().Sum(r => Math.Max(DataConversion.ToInteger(r.Cells[2].Value), 0));
+            lblPlausibleDiagnoses.Text = plausible >= 4 ? "4+" : plausible.ToString();
+            lblNewDrugs.Text = drugs >= 4 ? "4+" : drugs.ToString();
+            cls_Decision.RemoveTBManagement("NewOrCurrentDrugs", false);
+            if (drugs > 0)
+                cls_Decision.AddTBManagementItem("NewOrCurrentDrugs", drugs.ToString(), false);
+            cls_Decision.SetTBDiagnosis(plausible);
+            cls_Decision.SetDecision(tabcTrailblazers);
+        }
+
         private static ListView RiskList(string name)
         {
             var lsv = new ListView { Name = name, Dock = DockStyle.Fill, View = View.Details, HeaderStyle = ColumnHeaderStyle.None, FullRowSelect = true, MultiSelect = false };
@@ -474,6 +616,7 @@ namespace Mibemex
 
         private void CreateVisitScreen()
         {
+            InitializeDecisionTab();
             MibemexVariables.SetData("HelpText", rtxHelpText);
             MibemexVariables.SetData("CPTCodeLabel", lblCPTCode);
             MibemexVariables.SetData("ComponentLabel", lblComponent);
@@ -495,7 +638,7 @@ namespace Mibemex
             cls_Exam = new clsExamXML();
             cls_Patient = new clsPatientXML(this);
             cls_History = new clsHistoryXML();
-            cls_Decision = new clsDecisionXML(clsDecisionXML.MDMType.CMS);
+            cls_Decision = new clsDecisionXML(mdm_DecisionType);
             cls_End = new clsEndXML();
             cls_AuditPrep = new clsAuditPrepXML();
             cls_Questions = new clsQuestionsXML();
@@ -745,7 +888,7 @@ namespace Mibemex
             cls_History.Reset();
             cls_Exam.ResetExams();
             cls_Decision.Reset();
-            foreach (ComboBox cbo in new[] { cboSelf, cboVisualizationOfImage, cboMedicalSectionCPT, cboDiagnosis, cboDrugManagement })
+            foreach (ComboBox cbo in AllControls(pnlDecision).OfType<ComboBox>())
                 cbo.SelectedIndex = -1;
             if (bool_EndTablesLoaded)
                 cls_End.Reset();
@@ -838,9 +981,18 @@ namespace Mibemex
                     visit.History.Select(h => new XElement("row", new XAttribute("HistoryItemID", h.HistoryItemID), new XAttribute("HistoryElementValue", h.HistoryElementValue ?? ""))))));
             if (visit.ExamElements != null && visit.ExamElements.Any())
                 cls_Exam.Load(new XDocument(new XElement("table", visit.ExamElements.Select(x => new XElement("row", new XAttribute("ExamElementID", x.ExamElementID))))), visit.ExamElements.First().ExamTypeID);
-            if (visit.CMSDecision != null)
-                cls_Decision.LoadCMS(visit.CMSDecision);
-            cls_Decision.SetDecision(tabcMarshfield);
+            if (mdm_DecisionType == clsDecisionXML.MDMType.Trailblazer)
+            {
+                if (visit.TrailblazerDecision != null)
+                    cls_Decision.LoadTrailblazers(visit.TrailblazerDecision);
+                cls_Decision.SetDecision(tabcTrailblazers);
+            }
+            else
+            {
+                if (visit.CMSDecision != null)
+                    cls_Decision.LoadCMS(visit.CMSDecision);
+                cls_Decision.SetDecision(tabcMarshfield);
+            }
 
             SavedVisitsAuditedDocumentID = visit.AuditedDocumentID;
             if (visit.AuditedDocument != null)
