@@ -180,7 +180,7 @@ namespace Mibemex.Tests
                     new providerNetFeeTotalsReport().CreatePackage(path, Load<providerNetFeeTotalsData>(d => d.LoadData(Report("Provider Net Fee Totals", Visits()), Prefs)));
                     return new[] { "Dr Able", "P-1002", "$20.50" };
                 case "Diagnosis & Procedures":
-                    new diagnosisProceduresReport().CreatePackage(path, Load<diagnosisProceduresData>(d => d.LoadData(Report("Diagnosis and Procedures", Visits()), Prefs)));
+                    new diagnosisProceduresReport().CreatePackage(path, Load<diagnosisProceduresData>(d => d.LoadData(Report("Diagnosis & Procedures", Visits()), Prefs)));
                     return new[] { "Dr Able", "Dr Baker", "80%" };
                 case "Productivity Report":
                     new productivityReport().CreatePackage(path, Load<productivityReportData>(d => d.LoadData(Report("Productivity", Visits()), Prefs)));
@@ -188,7 +188,7 @@ namespace Mibemex.Tests
                 case "Issues & Recommendations":
                     string macros = new XElement("table", new XElement("row", new XElement("macroName", "Missing ROS"),
                         new XElement("macroContents", "Document the review of systems."), new XElement("macroType", "1"))).ToString();
-                    new issuesRecommendationsReport().CreatePackage(path, Load<issuesRecommendationsData>(d => d.LoadData(Report("Issues and Recommendations",
+                    new issuesRecommendationsReport().CreatePackage(path, Load<issuesRecommendationsData>(d => d.LoadData(Report("Issues & Recommendations",
                         new[] { Row(("issuesAndRecommendations", macros)) }, new XElement("TwoSignatureLines", "1"), new XElement("OneSignatureLine", "0")), Prefs)));
                     return new[] { "Missing ROS", "Document the review of systems." };
                 case "Garrirex":

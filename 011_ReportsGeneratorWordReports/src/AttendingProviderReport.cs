@@ -84,7 +84,7 @@ namespace ReportsGenerator.WordReports
             GenerateHeaderDefault(headerPart2);
 
             document.PackageProperties.Creator = "MIBEMEX\u00AE";
-            document.PackageProperties.Title = report.reportData.title;
+            document.PackageProperties.Title = WordReportParts.PackageTitle(report.reportData.title);
 
             document.MainDocumentPart.Document.Save();
         }

@@ -143,7 +143,7 @@ namespace ReportsGenerator.WordReports
             // Creator and title are written to the package core properties. Save must come before
             // Close so the main document changes are flushed.
             document.PackageProperties.Creator = "MIBEMEX®";
-            document.PackageProperties.Title = this.baseReportData.reportData.title;
+            document.PackageProperties.Title = WordReportParts.PackageTitle(this.baseReportData.reportData.title);
             document.MainDocumentPart.Document.Save();
             // Closing ends use of the document, so callers must not touch it after FinishReport.
             document.Close();

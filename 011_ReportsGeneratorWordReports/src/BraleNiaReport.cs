@@ -79,7 +79,7 @@ namespace ReportsGenerator.WordReports
             GenerateHeaderDefault(headerPart2);
             
             document.PackageProperties.Creator = "MIBEMEX®";
-            document.PackageProperties.Title = "BraleNia Report";
+            document.PackageProperties.Title = WordReportParts.PackageTitle("BraleNia Report");
             // The main document is saved explicitly before the package is disposed by the caller's
             // using block.
             document.MainDocumentPart.Document.Save();

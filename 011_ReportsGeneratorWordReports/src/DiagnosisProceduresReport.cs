@@ -71,7 +71,7 @@ namespace ReportsGenerator.WordReports
             // Set Creator
             document.PackageProperties.Creator = "MIBEMEX\xAE";
             // Set Title
-            document.PackageProperties.Title = this.report.reportData.title;
+            document.PackageProperties.Title = WordReportParts.PackageTitle(this.report.reportData.title);
 
             // The body is saved after all parts exist, so it is written along with its
             // relationships.

@@ -100,7 +100,7 @@ namespace ReportsGenerator.WordReports
             GenerateHeaderDefault(headerPart2);
 
             document.PackageProperties.Creator = "MIBEMEX®";
-            document.PackageProperties.Title = report.reportData.title;
+            document.PackageProperties.Title = WordReportParts.PackageTitle(report.reportData.title);
             document.MainDocumentPart.Document.Save();
         }
 

@@ -53,7 +53,7 @@ namespace ReportsGenerator.WordReports
             GenerateHeaderFirstPage(headerPart2);
 
             document.PackageProperties.Creator = "MIBEMEX®";
-            document.PackageProperties.Title = reportData.reportTitle;
+            document.PackageProperties.Title = WordReportParts.PackageTitle(reportData.reportTitle);
             document.MainDocumentPart.Document.Save();
         }
 

@@ -70,7 +70,7 @@ public class ModifierReport
         GenerateHeaderDefault(headerPart4);
 
         document.PackageProperties.Creator = "MIBEMEX®";
-        document.PackageProperties.Title = report.reportData.title;
+        document.PackageProperties.Title = WordReportParts.PackageTitle(report.reportData.title);
         // Saved inside the using block in CreatePackage, before the package is closed.
         document.MainDocumentPart.Document.Save();
     }

@@ -91,7 +91,7 @@ namespace ReportsGenerator.WordReports
 			GenerateHeaderDefault(headerPart3);
 
 			document.PackageProperties.Creator = "REPORTWARE®";
-			document.PackageProperties.Title = report.reportData.title;
+			document.PackageProperties.Title = WordReportParts.PackageTitle(report.reportData.title);
 			// Saved only after every part and property is attached, so the document XML is written
 			// in its final state.
 			document.MainDocumentPart.Document.Save();

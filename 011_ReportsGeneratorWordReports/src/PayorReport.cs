@@ -68,7 +68,7 @@ namespace ReportsGenerator.WordReports
 
 
             document.PackageProperties.Creator = "MIBEMEX®";
-            document.PackageProperties.Title = report.reportData.title;
+            document.PackageProperties.Title = WordReportParts.PackageTitle(report.reportData.title);
 
             document.MainDocumentPart.Document.Save();
         }

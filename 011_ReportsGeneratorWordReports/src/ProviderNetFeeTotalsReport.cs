@@ -142,7 +142,7 @@ namespace ReportsGenerator.WordReports
             HeaderPart headerPart2 = mainDocumentPart.AddNewPart<HeaderPart>("rId2");
             this.GenerateHeaderDefault(headerPart2);
             document.PackageProperties.Creator = "MIBEMEX®";
-            document.PackageProperties.Title = this.report.reportData.title;
+            document.PackageProperties.Title = WordReportParts.PackageTitle(this.report.reportData.title);
 
             // Saved after all parts are attached, so the saved document sees the relationships
             // above.

@@ -95,7 +95,7 @@ namespace ReportsGenerator.WordReports
             GenerateHeaderDefault(headerPart2);
 
             document.PackageProperties.Creator = "MIBEMEX®";
-            document.PackageProperties.Title = report.reportData.title;
+            document.PackageProperties.Title = WordReportParts.PackageTitle(report.reportData.title);
 
             // Saves the main part's DOM; header and footer parts are assumed to persist when the
             // package is disposed.

@@ -81,7 +81,7 @@ namespace ReportsGenerator.WordReports
             GenerateHeaderDefault(headerPart3);
 
             document.PackageProperties.Creator = "MIBEMEX®";
-            document.PackageProperties.Title = report.reportData.title;
+            document.PackageProperties.Title = WordReportParts.PackageTitle(report.reportData.title);
 
             // Saves the main document XML; the header and footer parts were given their content as
             // they were created.

@@ -75,7 +75,7 @@ namespace ReportsGenerator.WordReports {
             GenerateHeaderDefault(headerPartLandscape);
 
             document.PackageProperties.Creator = "MIBEMEX®";
-            document.PackageProperties.Title = report.reportData.title;
+            document.PackageProperties.Title = WordReportParts.PackageTitle(report.reportData.title);
 
             document.MainDocumentPart.Document.Save();
         }

@@ -66,7 +66,7 @@ namespace ReportsGenerator.WordReports
             GenerateHeaderDefault(headerPart2);
 
             document.PackageProperties.Creator = "MIBEMEX®";
-            document.PackageProperties.Title = report.reportData.title;
+            document.PackageProperties.Title = WordReportParts.PackageTitle(report.reportData.title);
 
             // Save the in memory WordProcessor document
             document.MainDocumentPart.Document.Save ();

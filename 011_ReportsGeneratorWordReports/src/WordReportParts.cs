@@ -69,6 +69,15 @@ namespace ReportsGenerator.WordReports
         /// Declares the usual Word namespace prefixes on the root so that markup using them, such
         /// as mc or wp14, serializes with the declarations it needs.
         /// </summary>
+        /// <summary>
+        /// The title as the package properties take it. Mono's packaging reads the title as XML markup, so there
+        /// it is escaped ("Diagnosis & Procedures" would not save otherwise).
+        /// </summary>
+        public static string PackageTitle(string title)
+        {
+            return Type.GetType("Mono.Runtime") == null ? title : System.Security.SecurityElement.Escape(title);
+        }
+
         public static Document GenerateStandardDocument()
         {
 

@@ -75,7 +75,7 @@ namespace ReportsGenerator.WordReports
             HeaderPart headerPart2 = mainDocumentPart1.AddNewPart<HeaderPart>("rId2");
             GenerateHeaderDefault(headerPart2);
             document.PackageProperties.Creator = "MIBEMEX®";
-            document.PackageProperties.Title = reportMetadata.reportData.title;
+            document.PackageProperties.Title = WordReportParts.PackageTitle(reportMetadata.reportData.title);
             document.MainDocumentPart.Document.Save();
         }
 

@@ -97,7 +97,7 @@ namespace ReportsGenerator.WordReports
 
 			// The Creator value is written as given, including the registered-trademark sign.
 			document.PackageProperties.Creator = "MIBEMEX®";
-			document.PackageProperties.Title = report.reportData.title;
+			document.PackageProperties.Title = WordReportParts.PackageTitle(report.reportData.title);
 
 			document.MainDocumentPart.Document.Save();
 		}

@@ -61,7 +61,7 @@ namespace ReportsGenerator.WordReports
 			footerPart2.AddExternalRelationship("http://schemas.openxmlformats.org/officeDocument/2006/relationships/image", WordReportUtilities.GetLogoImageURI(), "rId8");
 
 			document.PackageProperties.Creator = "MIBEMEX®";
-			document.PackageProperties.Title = report.reportData.title;
+			document.PackageProperties.Title = WordReportParts.PackageTitle(report.reportData.title);
 
 			document.MainDocumentPart.Document.Save();
 			document.Close();

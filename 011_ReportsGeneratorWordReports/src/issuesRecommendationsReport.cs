@@ -59,7 +59,7 @@ WordReportUtilities.GetLogoImageURI(), "rId8");
             GenerateHeaderFirstPage(headerPart2);
 
             document.PackageProperties.Creator = ("MIBEMEX®");
-            document.PackageProperties.Title = report.reportData.title;
+            document.PackageProperties.Title = WordReportParts.PackageTitle(report.reportData.title);
 
             // Save Document Part 1
             document.MainDocumentPart.Document.Save();

@@ -80,7 +80,7 @@ namespace ReportsGenerator.WordReports
             // Set up part properties information.
             document.PackageProperties.Creator = "MIBEMEX®";
             // The report title is used for both the package Title property and the page headers.
-            document.PackageProperties.Title = report.reportData.title;
+            document.PackageProperties.Title = WordReportParts.PackageTitle(report.reportData.title);
 
             // Save all the settings and data into the document part.
             document.MainDocumentPart.Document.Save();
