@@ -355,6 +355,54 @@ namespace Mibemex.Tests
         }
 
         [Fact]
+        public void OnAFreshProfileVisitSummariesTakeTheShippedDefaultLayoutThenFilterAndSaveTheLayout()
+        {
+            string start = Directory.GetCurrentDirectory();
+            string saved = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Mibemex", "GridLayout.xml");
+            File.Delete(saved);
+            clsVisitSummary.xml_GridLayout = null;
+            clsVisitSummary.xelm_Columns = null;
+            var visits = new DataTable();
+            foreach (string column in new[] { "Pat. ID", "Var", "Diff", "ProviderRVU", "UserRVU", "ProviderFee", "VisitMasterID", "Stat", "Service Type", "TP", "ProceduresTotal",
+                "ProceduresAccurate", "DiagnosisTotal", "DiagnosisAccurate", "Modifier Total", "Modifier Accurate", "Points", "PossiblePoints", "Notes", "issuesAndRecommendations" })
+                visits.Columns.Add(column);
+            foreach (string column in new[] { "Visit Dt.", "Audit Dt.", "Revision Dt.", "DOB" })
+                visits.Columns.Add(column, typeof(DateTime));
+            visits.Rows.Add("P1", "2", "$50.00", "3", "2", "$200.00", "V1");
+            visits.Rows.Add("P2", "0", "$0.00", "1", "1", "$100.00", "V2");
+            visits.Rows.Add("P3", "-1", "($25.00)", "1", "2", "$60.00", "V3");
+            OfficeSession();
+            // The program starts in its own folder; the layout ships two folders above it (MibemexDirectory).
+            Directory.SetCurrentDirectory(Path.GetDirectoryName(typeof(frmVisitSummaries).Assembly.Location));
+            try
+            {
+                using (var screen = new frmVisitSummaries(null, null))
+                {
+                    var summary = new clsVisitSummary(clsVisitSummary.SummaryType.VisitSummary, null, new OfficeServer.efOffice("data source=localhost"));
+                    typeof(frmVisitSummaries).GetField("cls_VisitSummary", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(screen, summary);
+                    summary.SetControls(screen.Controls);
+                    var grid = (DataGridView)screen.Controls["grdVisits"];
+                    summary.LoadGridLayout();
+                    summary.LoadFilterSettings(screen.Controls["pnlFilters"]);
+                    summary.dt_Visits = visits;
+                    summary.FilterVisits();
+                    Assert.False(grid.Columns["VisitMasterID"].Visible);
+
+                    var variance = (ComboBox)screen.Controls.Find("cboVariance", true).Single();
+                    variance.SelectedItem = "Overcoded";
+                    typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(variance, new object[] { EventArgs.Empty });
+                    Assert.Equal(new[] { "P1" }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["Pat. ID"].Value));
+                    summary.SaveGridLayout();
+                    Assert.True(File.Exists(saved));
+                }
+            }
+            finally
+            {
+                Directory.SetCurrentDirectory(start);
+            }
+        }
+
+        [Fact]
         public void VisitSummaryStatisticsCountTheVariances()
         {
             string[] columns = { "VisitID", "Service Type", "Var", "Diff", "ProviderFee", "ProviderRVU", "UserRVU", "TP", "ProceduresTotal", "ProceduresAccurate",

@@ -898,7 +898,7 @@ namespace Mibemex.Business.Visit_Summary
                 {
                     // The highest allowed display index is the grid column count minus one. Saved
                     // ordinals out of range are clamped to it.
-                    int maxVIC = grd.Columns.GetColumnCount(DataGridViewElementStates.None) - 1;
+                    int maxVIC = grd.Columns.Count - 1;
 
                     List<Tuple<int, XElement>> columns = new List<Tuple<int, XElement>>();
 
