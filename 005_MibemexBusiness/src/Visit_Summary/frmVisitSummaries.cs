@@ -75,7 +75,7 @@ namespace Mibemex.Business.Visit_Summary
             Filter("Reviewer:", new ComboBox { Name = "cboReviewerUser", DropDownStyle = ComboBoxStyle.DropDownList, DisplayMember = "Name" });
             var clear = Filter(null, new Button { Name = "bttnClearFilters", Text = "C&lear Filters" }, 24);
 
-            pnlStatistics = new Panel { Name = "pnlStatistics", Dock = DockStyle.Bottom, Height = 150 };
+            pnlStatistics = new Panel { Name = "pnlStatistics", Dock = DockStyle.Bottom, Height = 230 };
             string[] statistics = { "txtTotalVisits", "Visits", "txtTotalBilled", "Billed", "txtTotalPoints", "Points", "txtFinancialError", "Financial error",
                 "txtAccuratelyCoded", "Accurately coded", "txtAccuratelyCodedPercent", "%", "txtOverBilled", "Over billed", "txtOverBilledPercent", "%",
                 "txtOverBilledAmount", "Over billed $", "txtUnderBilled", "Under billed", "txtUnderBilledPercent", "%", "txtUnderBilledAmount", "Under billed $",
@@ -88,8 +88,8 @@ namespace Mibemex.Business.Visit_Summary
                 pnlStatistics.Controls.Add(new Label { Text = statistics[i * 2 + 1], Location = new Point(6 + column * 200, 6 + row * 22), Size = new Size(110, 18) });
                 pnlStatistics.Controls.Add(new TextBox { Name = statistics[i * 2], ReadOnly = true, Location = new Point(118 + column * 200, 4 + row * 22), Size = new Size(76, 20) });
             }
-            var notes = new RichTextBox { Name = "rtbxSelectedVisitNotes", ReadOnly = true, Location = new Point(806, 4), Size = new Size(180, 140) };
-            var macros = new RichTextBox { Name = "rtxNoteMacros", ReadOnly = true, Location = new Point(990, 4), Size = new Size(104, 140) };
+            var notes = new RichTextBox { Name = "rtbxSelectedVisitNotes", ReadOnly = true, Location = new Point(6, 140), Size = new Size(520, 84) };
+            var macros = new RichTextBox { Name = "rtxNoteMacros", ReadOnly = true, Location = new Point(530, 140), Size = new Size(300, 84) };
             pnlStatistics.Controls.AddRange(new Control[] { notes, macros });
 
             var pnlButtons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 34, FlowDirection = FlowDirection.RightToLeft };
