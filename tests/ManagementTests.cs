@@ -102,9 +102,10 @@ namespace Mibemex.Tests
             dt.Columns.Add("Provider ID");
             dt.Columns.Add("Last Name");
             dt.Columns.Add("First Name");
+            dt.Columns.Add("Archived", typeof(bool));
             dt.Columns.Add("Data", typeof(object));
-            dt.Rows.Add("AP1", "Smith, Jr.", "Ann \"Annie\"", new object());
-            dt.Rows.Add("AP2", "Doe", "Bob", new object());
+            dt.Rows.Add("AP1", "Smith, Jr.", "Ann \"Annie\"", true, new object());
+            dt.Rows.Add("AP2", "Doe", "Bob", false, new object());
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".csv");
             using (var grid = new DataGridView { BindingContext = new BindingContext(), DataSource = dt })
             {
@@ -115,8 +116,9 @@ namespace Mibemex.Tests
                     using (var import = new frmImport { origin = "AttendingProvider" })
                     {
                         import.LoadFile(file);
-                        Assert.Equal(new[] { "Provider ID", "Last Name", "First Name" }, import.resultDT.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
-                        Assert.Equal(dt.Rows.Cast<DataRow>().Select(r => new[] { r[0], r[1], r[2] }), import.resultDT.Rows.Cast<DataRow>().Select(r => r.ItemArray));
+                        // The grid's "Archived" arrives as the "Archive" the attending provider import reads.
+                        Assert.Equal(new[] { "Provider ID", "Last Name", "First Name", "Archive" }, import.resultDT.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
+                        Assert.Equal(dt.Rows.Cast<DataRow>().Select(r => new[] { r[0], r[1], r[2], r[3].ToString() }), import.resultDT.Rows.Cast<DataRow>().Select(r => r.ItemArray));
                     }
                 }
                 finally

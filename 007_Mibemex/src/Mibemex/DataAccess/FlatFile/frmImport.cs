@@ -14,7 +14,7 @@ namespace Mibemex.DataAccess.FlatFile
     /// The import dialog of the management screens and the billed frequency screen: picks a CSV
     /// file, reads it into resultDT (one column per header of the file's first line) and maps its
     /// headers onto the columns the importer of origin reads, so "Provider ID" and "ProviderID"
-    /// both arrive under the importer's name. With AddBlankColumns the importer's columns the file
+    /// (or a management grid's "Archived" and "Archive") both arrive under the importer's name. With AddBlankColumns the importer's columns the file
     /// lacks are added empty.
     /// </summary>
     public class frmImport : Form
@@ -35,6 +35,17 @@ namespace Mibemex.DataAccess.FlatFile
             { "Specialty", new[] { "Specialty Code", "Specialty" } },
             { "Payor", new[] { "PayorID", "Payor", "Default Fee Schedule" } },
             { "BilledFrequency", new[] { "Code", "Frequency" } },
+        };
+
+        /// <summary>
+        /// The management grids' headers (as their exports write them) that name an importer's
+        /// column otherwise, so a tab's export imports back whole.
+        /// </summary>
+        private static readonly Dictionary<string, string> HeaderAliases = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
+        {
+            { "Date of Birth", "DOB" },
+            { "Archived", "Archive" },
+            { "Type of Risk", "Risk Type" },
         };
 
         public string origin;
@@ -71,7 +82,9 @@ namespace Mibemex.DataAccess.FlatFile
                 foreach (string header in lines[0])
                 {
                     string name = header.Trim();
-                    string mapped = expected == null ? null : expected.FirstOrDefault(c => Normalize(c) == Normalize(name));
+                    string alias;
+                    HeaderAliases.TryGetValue(name, out alias);
+                    string mapped = expected == null ? null : expected.FirstOrDefault(c => Normalize(c) == Normalize(name) || c == alias);
                     name = mapped ?? name;
                     // A repeated header keeps its data under a numbered name.
                     string unique = name;
