@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
+using System.Linq;
 using System.Transactions;
 using System.Windows.Forms;
 using Mibemex.DataAccess.Office;
 using Mibemex.DataAccess.Downloader;
 using Mibemex.DataAccess.Office.Versioning;
+using Mibemex.DataAccess.Provided;
 using Mibemex.Dialog;
 using Mibemex.Dialog.DialogInfo;
 using Mibemex.Licensing;
@@ -71,15 +73,18 @@ namespace Mibemex
             try
             {
                 using (SqlConnection connection = new clsOffice().GetSQLConnection())
+                using (SqlConnection provided = new SqlConnection(clsProvided.GetSqlConnectionStringBuilder().ConnectionString))
                 {
                     connection.Open();
+                    provided.Open();
                     var versioning = new Versioning();
                     versioning.RunChanges(connection, versioning.checkVersion(connection), false);
+                    versioning.RunChanges(provided, versioning.checkVersion(provided), true);
                 }
             }
             catch (Exception ex)
             {
-                frmError.ShowErrorDialog(new DialogInfo { DlgTitle = "Office Database", DlgReason = "The office database could not be upgraded.", DlgMessage = ex.Message, DlgButtons = DialogButtons.OK, DlgType = DialogType.Error }, ex, null);
+                frmError.ShowErrorDialog(new DialogInfo { DlgTitle = "Database Upgrade", DlgReason = "The office or Provided database could not be upgraded.", DlgMessage = ex.Message, DlgButtons = DialogButtons.OK, DlgType = DialogType.Error }, ex, null);
                 return false;
             }
             if (config.GetBool("AutomaticUpdates", false))
@@ -95,9 +100,9 @@ namespace Mibemex
             }
             if (clsChangelog.ShouldShowNotice())
             {
-                ChangeData whatsNew = new clsChangelog(null, null).GetUpdateNotificationData();
-                if (whatsNew != null)
-                    frmError.ShowErrorDialog(new DialogInfo { DlgTitle = "What's New", DlgReason = "Mibemex " + whatsNew.version + " (" + whatsNew.DateString + ")", DlgMessage = string.Join(Environment.NewLine, whatsNew.issues ?? new List<string>()), DlgButtons = DialogButtons.OK, DlgType = DialogType.Information }, null, null);
+                List<ChangeData> whatsNew = new clsChangelog(null, null).GetPastChanges();
+                if (whatsNew != null && whatsNew.Count > 0)
+                    frmError.ShowErrorDialog(new DialogInfo { DlgTitle = "What's New", DlgReason = "Mibemex " + MibemexVariables.GetData<string>("MibemexVersion"), DlgMessage = string.Join(Environment.NewLine, whatsNew.Select(c => c.version + " (" + c.DateString + ")" + Environment.NewLine + string.Join(Environment.NewLine, c.issues ?? new List<string>()))), DlgButtons = DialogButtons.OK, DlgType = DialogType.Information }, null, null);
             }
             return true;
         }
