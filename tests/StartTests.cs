@@ -84,6 +84,18 @@ namespace Mibemex.Tests
         }
 
         [Fact]
+        public void TheLockCoversTheMenuBar()
+        {
+            using (var main = MainWindow())
+            {
+                main.SelectedUser = Ann;
+                main.Lock(main, System.EventArgs.Empty);
+                Control menu = main.MainMenuStrip;
+                Assert.Same(main.Controls["Redacted"], main.GetChildAtPoint(new System.Drawing.Point(menu.Left + 10, menu.Top + menu.Height / 2)));
+            }
+        }
+
+        [Fact]
         public void AWrongPasswordShowsTheRefusalAndStaysOnTheLogin()
         {
             using (var main = MainWindow())

@@ -87,7 +87,7 @@ namespace Mibemex
             lblLoginMessage = new Label { Name = "lblLoginMessage", Location = new Point(10, 102), Size = new Size(300, 40), ForeColor = Color.DarkRed };
             pnlLogin.Controls.AddRange(new Control[] { cboUsers, txtPassword, bttnLogin, lblLoginMessage });
 
-            Redacted = new Panel { Name = "Redacted", Dock = DockStyle.Fill, BackColor = SystemColors.ControlDark, Cursor = Cursors.Hand, Visible = false };
+            Redacted = new Panel { Name = "Redacted", Bounds = ClientRectangle, Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right, BackColor = SystemColors.ControlDark, Cursor = Cursors.Hand, Visible = false };
             Redacted.Controls.Add(new Label { Text = "Locked. Click to unlock.", Dock = DockStyle.Fill, TextAlign = ContentAlignment.MiddleCenter });
             Redacted.Controls[0].Click += Redacted_Click;
             Redacted.Click += Redacted_Click;
@@ -141,7 +141,7 @@ namespace Mibemex
             LoginResult result;
             try
             {
-                result = loginManager.AttemptLogin(user, txtPassword.Text, this);
+                result = loginManager.AttemptLogin(user, user is ADUser && new OfficeDatabase().GetADUserUsed() ? null : txtPassword.Text, this);
             }
             catch (Exception ex)
             {
@@ -253,7 +253,11 @@ namespace Mibemex
 
         public void OpenAuditLog()
         {
-            OpenScreen(new frmAuditLog(this, SelectedUser, SelectedOffice));
+            var auditLog = new frmAuditLog(this, SelectedUser, SelectedOffice);
+            auditLog.onUnlock += Unlock;
+            onLock += auditLog.Lock;
+            OpenScreen(auditLog);
+            onLock -= auditLog.Lock;
         }
 
         public void OpenAdmin()
