@@ -96,6 +96,15 @@ namespace Mibemex.Tests
         }
 
         [Fact]
+        public void AnEntryReadBackFromItsDatetimeColumnStillMatchesItsSignature()
+        {
+            var row = OfficeEntry(new clsOfficesData { Name = "Eastside" }, "Eastside", new DateTime(2024, 3, 1, 15, 0, 0, 2, DateTimeKind.Utc));
+            // SQL Server's datetime keeps 1/300 s: .002 is stored and read back as .00333.
+            row.TimeStamp = new DateTime(2024, 3, 1, 15, 0, 0).AddTicks(33333);
+            Assert.True(AuditTrail.ValidateSignature(row));
+        }
+
+        [Fact]
         public void ReceivedVisitsAreHeadedAsReceivedNotSent()
         {
             SetConnections();

@@ -248,7 +248,8 @@ namespace Mibemex.DataAccess.Office.Audit_Trail
         }
 
         /// <summary>
-        /// SHA-256 over every stored field of the entry but the checksum itself.
+        /// SHA-256 over every stored field of the entry but the checksum itself, the time stamp as
+        /// its datetime column keeps it (to 1/300 s).
         /// </summary>
         public static byte[] generateSignature(AuditTrailData row)
         {
@@ -258,7 +259,7 @@ namespace Mibemex.DataAccess.Office.Audit_Trail
               .Append(row.ActionID).Append('|')
               .Append(row.ActionType).Append('|')
               .Append(row.ElementName).Append('|')
-              .Append(row.TimeStamp.ToString("yyyy-MM-dd HH:mm:ss.fff")).Append('|')
+              .Append(new System.Data.SqlTypes.SqlDateTime(row.TimeStamp).Value.ToString("yyyy-MM-dd HH:mm:ss.fff")).Append('|')
               .Append(Flat(row.AffectedIDs)).Append('|')
               .Append(Flat(row.UserXML)).Append('|')
               .Append(Flat(row.OfficeXML)).Append('|')
