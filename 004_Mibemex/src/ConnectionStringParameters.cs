@@ -4,6 +4,7 @@ using System.Data.SqlClient;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
+using System.Xml;
 using System.Xml.Linq;
 
 namespace Mibemex {
@@ -126,9 +127,9 @@ namespace Mibemex {
                     if (!string.IsNullOrEmpty(param.Value)) {
                         // Last thing you want is an unsolved exception because of a bad/edited config file
                         try {
-                            // An entry that fails to unescape or decrypt is dropped and the rest
+                            // An entry that fails to decode or decrypt is dropped and the rest
                             // still load; a repeated name keeps the last value.
-                            ret[DataConversion.UnescapeString(param.Name.ToString())] = Encryption.Encryption.Decrypt(param.Value);
+                            ret[XmlConvert.DecodeName(param.Name.ToString())] = Encryption.Encryption.Decrypt(param.Value);
                         } catch {
                             // Ignore
                             // Data will not be populated after things are wrong anyway
@@ -141,9 +142,9 @@ namespace Mibemex {
         public XElement WriteToXElement(Dictionary<string, string> inParameters) {
             XElement connectionElem = new XElement(ConnectionNodeName);
             foreach (var kvp in inParameters) {
-                // Keys pass through escapeString here and UnescapeString on load, so the two must
-                // stay paired.
-                XElement el = new XElement(DataConversion.escapeString(kvp.Key));
+                // Keys pass through EncodeName here ("Connect Timeout" is stored as
+                // Connect_x0020_Timeout) and DecodeName on load, so the two must stay paired.
+                XElement el = new XElement(XmlConvert.EncodeName(kvp.Key));
                 // Values are stored encrypted as Base64 text and decrypted by LoadToDictionary.
                 el.Value = Encryption.Encryption.Encrypt(kvp.Value, Encryption.EncryptionReturnTypes.Base64);
                 connectionElem.Add(el);
