@@ -307,6 +307,7 @@ namespace Mibemex
                 _locked = value;
                 MyFilter.SuppressKeys = value;
                 Redacted.Visible = value;
+                mnuMain.Enabled = !value;
                 if (value)
                     Redacted.BringToFront();
                 else
