@@ -101,7 +101,10 @@ namespace Mibemex.Tests
                 ExamElement(101, 1, 9), ExamElement(102, 1, 10), ExamElement(103, 1, 11), ExamElement(501, 5, 9), ExamElement(502, 5, 10), ExamElement(503, 5, 11),
                 ExamElement(401, 4, 3), ExamElement(402, 4, 3), ExamElement(1501, 15, 3)
             });
-            MibemexVariables.SetData<IEnumerable<ProvidedRiskElement>>("RiskElements", new List<ProvidedRiskElement>());
+            MibemexVariables.SetData<IEnumerable<ProvidedRiskElement>>("RiskElements", new List<ProvidedRiskElement>
+            {
+                new ProvidedRiskElement { ElementID = 201, CategoryID = 1, LevelID = 2, Description = "Two or more self-limited problems" }
+            });
             MibemexVariables.SetData<IEnumerable<OfficeRiskElement>>("UserRiskElements", new List<OfficeRiskElement>());
 
             // Question types and questions are cached for the process by their loaders.
@@ -182,6 +185,50 @@ namespace Mibemex.Tests
                 Assert.Equal("4", MibemexVariables.GetData<clsExamXML>("ExamXML").ExamLevel);
                 Assert.Equal("Comprehensive (97)", Find<Label>(main, "lblComponent").Text);
                 Assert.Equal("99214", Find<Label>(main, "lblCPTCode").Text);
+            });
+        }
+
+        [Fact]
+        public void RiskChoiceChangesTheCode()
+        {
+            WithVisitScreen(main =>
+            {
+                ChooseService(main, OfficeVisit);
+                Header<RadioButton>(main, "rbtnEstablished").Checked = true;
+                foreach (string element in new[] { "Location", "Quality", "Severity", "Duration", "Constitutional", "Eyes", "Past" })
+                    AllControls(Find<Control>(main, "pnlHistory")).OfType<CheckBox>().First(c => c.Text == element).Checked = true;
+                Control decision = Find<Control>(main, "pnlDecision");
+                ((ComboBox)decision.Controls.Find("cboMedicalSectionCPT", true).Single()).SelectedItem = "1";
+                Assert.NotEqual("99213", Find<Label>(main, "lblCPTCode").Text);
+
+                // A low risk presenting problem, clicked on the Decision tab's risk list.
+                TabControl tabs = Find<TabControl>(main, "tabcPatientTabs"), mdm = Find<TabControl>(main, "tabcMarshfield");
+                tabs.SelectedTab = tabs.TabPages["tabDecision"];
+                mdm.SelectedTab = mdm.TabPages["tabMDMRisk"];
+                Application.DoEvents();
+                ListView risk = Find<ListView>(main, "lsvPresentingProblemRisk");
+                ListViewItem item = risk.Items.Cast<ListViewItem>().Single(i => i.Tag.Equals(201));
+                typeof(Control).GetMethod("OnMouseClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(risk, new object[] { new MouseEventArgs(MouseButtons.Left, 1, item.Bounds.X + 2, item.Bounds.Y + 2, 0) });
+                Assert.Equal("Low Complexity", MibemexVariables.GetData<Business.Decision.clsDecisionXML>("DecisionXML").DecisionValue);
+                Assert.Equal("99213", Find<Label>(main, "lblCPTCode").Text);
+            });
+        }
+
+        [Fact]
+        public void NewVisitAfterAnExamClearsTheScreen()
+        {
+            WithVisitScreen(main =>
+            {
+                ChooseService(main, OfficeVisit);
+                Header<TextBox>(main, "txtPatientID").Text = "P1";
+                var areas = AllControls(Find<TabControl>(main, "tabcExam")).OfType<DeprecatedExamCheckedListBox>().First();
+                areas.SetItemChecked(0, true);
+                areas.SetItemChecked(1, true);
+
+                ((ToolStrip)Find<Control>(main, "tsVisit")).Items["bttnNewVisit"].PerformClick();
+                Assert.Empty(areas.CheckedIndices);
+                Assert.Equal("", Header<TextBox>(main, "txtPatientID").Text);
             });
         }
 

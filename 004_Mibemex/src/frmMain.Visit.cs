@@ -187,7 +187,7 @@ namespace Mibemex
                 new ToolStripButton("&New Visit", null, (s, e) => NewVisit()) { Name = "bttnNewVisit" },
                 new ToolStripButton("&Save Visit", null, (s, e) => SaveVisit()) { Name = "bttnSaveVisit" },
                 new ToolStripButton("&Document Editor", null, (s, e) => OpenEditor()) { Name = "bttnEditor" },
-                new ToolStripButton("Visit &Management", null, (s, e) => OpenVisitManagement(null)) { Name = "bttnVisitManagement" },
+                new ToolStripButton("Visit &Management", null, (s, e) => OpenVisitManagement("Patient")) { Name = "bttnVisitManagement" },
                 new ToolStripButton("Encounter &Report", null, (s, e) => OpenEncounterDetailReport()) { Name = "bttnEncounterReport" } });
 
             tabcPatientTabs = new TabControl { Name = "tabcPatientTabs", Dock = DockStyle.Fill };
@@ -377,9 +377,9 @@ namespace Mibemex
             lsvPresentingProblemRisk = RiskList("lsvPresentingProblemRisk");
             lsvDiagnosticProblemsRisk = RiskList("lsvDiagnosticProblemsRisk");
             lsvManagementOptionsRisk = RiskList("lsvManagementOptionsRisk");
-            lsvPresentingProblemRisk.MouseClick += (s, e) => cls_Decision.PresentingProblemClick(s, e);
-            lsvDiagnosticProblemsRisk.MouseClick += (s, e) => cls_Decision.DiagnositicProblemClick(s, e);
-            lsvManagementOptionsRisk.MouseClick += (s, e) => cls_Decision.ManagementOptionsClick(s, e);
+            lsvPresentingProblemRisk.MouseClick += (s, e) => { cls_Decision.PresentingProblemClick(s, e); SetRiskDecision(); };
+            lsvDiagnosticProblemsRisk.MouseClick += (s, e) => { cls_Decision.DiagnositicProblemClick(s, e); SetRiskDecision(); };
+            lsvManagementOptionsRisk.MouseClick += (s, e) => { cls_Decision.ManagementOptionsClick(s, e); SetRiskDecision(); };
             var tabPresenting = new TabPage("Presenting Problem") { Name = "tabPresentingProblemRisk" };
             var tabDiagnostic = new TabPage("Diagnostic Procedures") { Name = "tabDiagnosticProblemsRisk" };
             var tabManagement = new TabPage("Management Options") { Name = "tabManagementOptionsRisk" };
@@ -584,6 +584,11 @@ namespace Mibemex
                 cls_Decision.AddTBManagementItem("NewOrCurrentDrugs", drugs.ToString(), false);
             cls_Decision.SetTBDiagnosis(plausible);
             cls_Decision.SetDecision(tabcTrailblazers);
+        }
+
+        private void SetRiskDecision()
+        {
+            cls_Decision.SetDecision(mdm_DecisionType == clsDecisionXML.MDMType.Trailblazer ? tabcTrailblazers : tabcMarshfield);
         }
 
         private static ListView RiskList(string name)
@@ -1652,6 +1657,7 @@ namespace Mibemex
                         if (lvi.ListView.Name == "lsvPresentingProblemRisk") decision.PresentingItem(lvi);
                         else if (lvi.ListView.Name == "lsvDiagnosticProblemsRisk") decision.DiagnositicItem(lvi);
                         else decision.ManagementOptionsItem(lvi);
+                        decision.SetDecision();
                     }
                 }
             }

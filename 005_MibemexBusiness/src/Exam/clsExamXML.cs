@@ -551,7 +551,7 @@ namespace Mibemex.Business.Exam
                 clbx.TabStop = true;
 
                 // Unchecking fires ItemCheck, which removes that area's elements and ExamItems.
-                foreach (int int_Index in clbx.CheckedIndices)
+                foreach (int int_Index in clbx.CheckedIndices.Cast<int>().ToList())
                     clbx.SetItemChecked(int_Index, false);
             }
         }
