@@ -146,9 +146,8 @@ namespace MideLia
                 txtFirstName.Text = patient.FirstName;
                 txtLastName.Text = patient.LastName;
                 txtGender.Text = patient.Gender;
-                // DateTime.Parse throws when DOB is empty or not a date. The flag would then stay
-                // true and block every later patient update.
-                dtpDOB.Value = DateTime.Parse(patient.DOB);
+                // An empty DOB (a new visit's patient) gives MinValue, the picker's blank.
+                dtpDOB.Value = DataConversion.ToDateTime(patient.DOB);
                 patientUpdatedProgrammatically = false;
             }
         }

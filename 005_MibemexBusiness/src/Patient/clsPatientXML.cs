@@ -1068,9 +1068,10 @@ namespace Mibemex.Business.Patient
             TreeNode[] nodes = clsPatientXML.LoadServiceTypes(tree, 1, -1, ShouldOrder, VisitDate.Year);
             tree.Invoke((MethodInvoker)(() => { tree.Nodes.AddRange(nodes); }));
 
+            // The service type chosen before is chosen again where the new tree has it.
             // Only when nothing ends up selected does the code pick the first root, or show label4
             // and disable the tree if there are no nodes at all.
-            tree.SelectedNode = oldSelectedNode;
+            if (oldSelectedNode != null) { setServiceSubserviceType(((serviceSubservicePoint)oldSelectedNode.Tag).serviceType.ServiceTypeID, -1); }
             if (tree.SelectedNode == null)
             {
                 if (tree.Nodes.Count > 0)

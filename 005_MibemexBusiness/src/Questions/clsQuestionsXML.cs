@@ -184,8 +184,8 @@ namespace Mibemex.Business.Questions
                 else
                 {
                     // A second No on a continue-on-Yes question clears the answer back to empty
-                    // instead of recording No again.
-                    if (ctrlQuestion.IsNo)
+                    // instead of recording No again; the control has already cleared itself then.
+                    if (ctrlQuestion.isNull)
                     {
                         QuestionXML.Element("Questions").Element("Question" + QuestionTypeID).Element("Row" + QuestionNumber).Value = "";
                         ctrlQuestion.isNull = true;
