@@ -396,5 +396,63 @@ namespace Mibemex.Tests
             Assert.Equal("75", Box("txtProcedureAccuracyPercent"));
             Assert.Equal("23/40", Box("txtTotalPoints"));
         }
-    }
+    
+        [Fact]
+        public void TheReportSidebarOfVisitSummariesWritesTheAuditSummaryOfTheListedVisits()
+        {
+            // The visit grid's columns as the office database names them (those the totals and the report read).
+            string[] columns = { "Pat. ID", "Patient", "Visit Dt.", "AuditDt", "RevisionDt", "Payor", "FeeSchedule", "Stat", "Service Type", "History", "Exam", "Decision",
+                "ExamTypeId", "ProviderID", "Provider", "SpecialtyID", "Specialty", "ReviewerID", "Reviewer", "OriginalReviewer", "ProviderCode", "TP", "ResidentID",
+                "Resident", "ReviewerCode", "Var", "Diff", "ProviderFee", "UserFee", "ProviderRVU", "UserRVU", "DC", "IT", "RequestingProviderID", "Requester", "DOB",
+                "Notes", "ChildVisitID", "ParentVisitID", "ProceduresTotal", "ProceduresAccurate", "DiagnosisTotal", "DiagnosisAccurate", "Modifier Total",
+                "Modifier Accurate", "ProviderMod", "ReviewerMod", "ReviewerDx", "ProviderDx", "UserProc", "ProviderProc", "UserProcMod", "ProviderProcMod", "Office",
+                "OfficeID", "Points", "PossiblePoints", "VisitID", "VisitMasterID", "AdditionalProviderID", "AdditionalProvider", "SplitShared", "ProblemLevel",
+                "DataLevel", "RiskLevel", "Diagnosis", "Procedures", "issuesAndRecommendations" };
+            var visits = new DataTable();
+            foreach (string column in columns)
+                visits.Columns.Add(column);
+            DataRow Visit(string patient, string provider, string var, string diff, string fee, string points) {
+                DataRow row = visits.Rows.Add();
+                foreach (DataColumn column in visits.Columns) row[column] = "";
+                foreach (var value in new[] { ("Pat. ID", patient), ("Provider", provider), ("ProviderID", provider.Substring(3)), ("Var", var), ("Diff", diff), ("ProviderFee", fee),
+                    ("OfficeID", "O1"), ("Service Type", "Office Visit"), ("ProviderRVU", "1"), ("UserRVU", "1"), ("Points", points), ("PossiblePoints", "10"),
+                    ("VisitID", patient), ("VisitMasterID", patient), ("Diagnosis", "<table/>"), ("Procedures", "<table/>") })
+                    row[value.Item1] = value.Item2;
+                return row;
+            }
+            Visit("P-1", "Dr A", "0", "0.00", "$100.00", "10");
+            Visit("P-2", "Dr B", "1", "40.00", "$200.00", "6");
+            Visit("P-3", "Dr B", "-1", "-20.00", "$100.00", "8");
+            OfficeSession();
+            var user = new DataAccess.Office.User.clsUsersData { UserID = "ann", FirstName = "Ann", LastName = "Lee" };
+
+            using (var screen = new frmVisitSummaries(user, null))
+            {
+                StartTests.WhileShown<Dialog.frmError>(screen.Show, error => error.Close());
+                var grid = (DataGridView)screen.Controls.Find("grdVisits", true).Single();
+                grid.DataSource = visits;
+                MibemexVariables.GetData<clsVisitSummary>("VisitSummaryXML").Calculate();
+                var reports = (ListBox)screen.Controls.Find("lbxReportType", true).Single();
+                reports.DataSource = new List<DataAccess.Provided.Reports.clsReportsData> { new DataAccess.Provided.Reports.clsReportsData { Name = "Audit Summary" } };
+                ((CheckBox)screen.Controls.Find("cbxByProvider", true).Single()).Checked = true;
+                string xml = null;
+                StartTests.WhileShown<frmReportOptionsMin>(((Button)screen.Controls.Find("bttnCreateReport", true).Single()).PerformClick, options =>
+                {
+                    xml = (string)typeof(frmReportOptionsMin).GetField("passedXML", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(options);
+                    options.Close();
+                });
+
+                byte[] docx = frmReportOptionsMin.generateReport(xml, "Audit Summary", user);
+                using (var document = WordprocessingDocument.Open(new MemoryStream(docx), false))
+                {
+                    string text = document.MainDocumentPart.Document.InnerText;
+                    // The visits by provider, and their totals: 3 visits, 1 accurate, 1 under-billed by $20 and 1 over-billed by $40 of $400.
+                    Assert.Contains("Dr AP-1", text);
+                    Assert.Contains("Dr BP-2", text);
+                    Assert.Contains("P-3", text);
+                    Assert.Contains("3133.33%133.33%133.33%00%15%$400.00$20.00$40.00", text);
+                }
+            }
+        }
+}
 }

@@ -4,19 +4,25 @@ using System.Data;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using System.Xml.Linq;
+using Mibemex.Business.Reports;
 using Mibemex.DataAccess.Office.Active_Directory;
+using Mibemex.DataAccess.Office.Office;
+using Mibemex.DataAccess.Office.ReportOptions;
 using Mibemex.DataAccess.Office.User;
 using Mibemex.Dialog;
 using Mibemex.UIControls;
+using Mibemex.UIControls.Reports;
 
 namespace Mibemex.Business.Visit_Summary
 {
     /// <summary>
     /// The Visit Summaries screen: the offices, dates and filters, the grid of visits with their notes and note
     /// macros, the statistics, and delete / restore / archive, all driven by clsVisitSummary over the controls it
-    /// finds by name. Double-clicking a visit opens it on the main window.
+    /// finds by name. Double-clicking a visit opens it on the main window. The Report Sidebar makes the visit reports
+    /// from the selected visits (iReportable).
     /// </summary>
-    public class frmVisitSummaries : Form
+    public class frmVisitSummaries : Form, iReportable
     {
         private readonly iLoginUser user;
         private readonly iLockable lockSource;
@@ -24,6 +30,7 @@ namespace Mibemex.Business.Visit_Summary
         private Panel pnlFilters, pnlStatistics;
         private DataGridView grdVisits;
         private ComboBox cboSummaryType;
+        private ReportSidebar ucReportSidebar;
 
         /// <summary>The visit double-clicked, which the main window opens.</summary>
         public string SelectedVisitID { get; private set; }
@@ -38,7 +45,7 @@ namespace Mibemex.Business.Visit_Summary
         private void InitializeComponent()
         {
             Text = "Visit Summaries";
-            ClientSize = new Size(1100, 700);
+            ClientSize = new Size(1350, 700);
             StartPosition = FormStartPosition.CenterParent;
 
             pnlFilters = new Panel { Name = "pnlFilters", Dock = DockStyle.Left, Width = 260, AutoScroll = true };
@@ -102,7 +109,8 @@ namespace Mibemex.Business.Visit_Summary
             pnlButtons.Controls.AddRange(new Control[] { close, restoreArchived, archive, restore, deletePermanent, delete });
 
             grdVisits = new DataGridView { Name = "grdVisits", Dock = DockStyle.Fill, ReadOnly = true, AllowUserToAddRows = false, SelectionMode = DataGridViewSelectionMode.FullRowSelect };
-            Controls.AddRange(new Control[] { grdVisits, pnlStatistics, pnlButtons, pnlFilters });
+            ucReportSidebar = new ReportSidebar(this);
+            Controls.AddRange(new Control[] { grdVisits, pnlStatistics, pnlButtons, ucReportSidebar, pnlFilters });
             CancelButton = close;
 
             query.Click += (s, e) => Query();
@@ -129,7 +137,7 @@ namespace Mibemex.Business.Visit_Summary
         {
             base.OnLoad(e);
             if (lockSource != null)
-                lockSource.onLock += LockScreen;
+                lockSource.onLock += Lock;
             LoadSummary();
         }
 
@@ -139,11 +147,13 @@ namespace Mibemex.Business.Visit_Summary
             {
                 cls_VisitSummary = new clsVisitSummary((clsVisitSummary.SummaryType)cboSummaryType.SelectedItem, user);
                 cls_VisitSummary.SetControls(Controls);
+                MibemexVariables.SetData("VisitSummaryXML", cls_VisitSummary);
                 cls_VisitSummary.LoadOffices();
                 cls_VisitSummary.LoadOfficeData();
                 LoadReviewers();
                 cls_VisitSummary.LoadGridLayout();
                 cls_VisitSummary.LoadFilterSettings(pnlFilters);
+                ucReportSidebar.LoadReports();
             }
             catch (Exception ex)
             {
@@ -206,10 +216,122 @@ namespace Mibemex.Business.Visit_Summary
             }
         }
 
+        #region iReportable Members
+
+        public event EventHandler onLock;
+        public event EventHandler onUnlock;
+        public bool Locked { get; set; }
+
+        /// <summary>Locks this screen with its lock source, and the report screens opened on it.</summary>
+        public void Lock(object sender, EventArgs e)
+        {
+            Locked = true;
+            onLock?.Invoke(this, e);
+            LockScreen(sender, e);
+        }
+
+        public void Unlock(object sender, EventArgs e)
+        {
+            Locked = false;
+            onUnlock?.Invoke(this, e);
+        }
+
+        public iLoginUser SelectedUser { get { return user; } set { } }
+
+        public clsOfficesData[] selectedOffices => ((ListBox)pnlFilters.Controls["lbxVisitMasterOffices"]).SelectedItems.Cast<clsOfficesData>().ToArray();
+
+        public DataGridView DataGrid => grdVisits;
+
+        public DateTime beginDate => ((DateTimePicker)pnlFilters.Controls["dateBegin"]).Value;
+
+        public DateTime endDate => ((DateTimePicker)pnlFilters.Controls["dateEnd"]).Value;
+
+        public bool isVisit => ((RadioButton)pnlFilters.Controls["rbtnVisitDate"]).Checked;
+
+        public string provider
+        {
+            get
+            {
+                var attending = (MultiDropDown.MultiDropDown)pnlFilters.Controls["mddAttending"];
+                var providers = attending.SelectedItems == null ? new List<string>() : attending.GetSelectedDisplays<string>().Where(o => o != "").ToList();
+                return providers.Count == 0 ? "All Providers" : string.Join("\n", providers);
+            }
+        }
+
+        /// <summary>The statistics the screen shows for its visits.</summary>
+        public summary stats
+        {
+            get
+            {
+                int Count(string name) => DataConversion.ToInteger(pnlStatistics.Controls[name].Text.Replace(",", ""));
+                float Percent(string name) => (float)DataConversion.ToDouble(pnlStatistics.Controls[name].Text);
+                decimal Amount(string name) => (decimal)DataConversion.ToDouble(pnlStatistics.Controls[name].Text.Replace(",", ""));
+                string[] points = (pnlStatistics.Controls["txtTotalPoints"].Text.Replace(",", "") + "/").Split('/');
+                return new summary
+                {
+                    totalVisits = Count("txtTotalVisits"), billed = Amount("txtTotalBilled"),
+                    NumAccuratelyCoded = Count("txtAccuratelyCoded"), PercentAccuratelyCoded = Percent("txtAccuratelyCodedPercent"),
+                    NumUnderCoded = Count("txtUnderBilled"), PercentUnderCoded = Percent("txtUnderBilledPercent"), Underbilled = Amount("txtUnderBilledAmount"),
+                    NumOverCoded = Count("txtOverBilled"), PercentOverCoded = Percent("txtOverBilledPercent"), Overbilled = Amount("txtOverBilledAmount"),
+                    NumWrongCategory = Count("txtWrongCategory"), PercentWrongCategory = Percent("txtWrongCategoryPercent"),
+                    NumDiagnosisAccuracy = Count("txtDiagnosisAccuracy"), PercentDiagnosisAccuracy = Percent("txtDiagnosisAccuracyPercent"),
+                    NumProcedureAccuracy = Count("txtProcedureAccuracy"), PercentProcedureAccuracy = Percent("txtProcedureAccuracyPercent"),
+                    NumNonCompliantTP = Count("txtNonCompliantTP"), PercentNonCompliantTP = Percent("txtNonCompliantTPPercent"),
+                    PercentFinancialError = Percent("txtFinancialError"),
+                    str_TotalProvRVU = DataConversion.ToDouble(pnlStatistics.Controls["txtProvRVU"].Text).ToString(),
+                    str_TotalUserRVU = DataConversion.ToDouble(pnlStatistics.Controls["txtUserRVU"].Text).ToString(),
+                    str_TotalPoints = DataConversion.ToInteger(points[0]).ToString(), str_PossiblePoints = DataConversion.ToInteger(points[1]).ToString()
+                };
+            }
+        }
+
+        /// <summary>Applies a saved report layout: its filters (and providers) and its grid columns.</summary>
+        public void updateControl(clsReportOptionsData savedReport, bool FilterOverride, bool ColumnSortOverride, bool UseFilteredProviders)
+        {
+            if (FilterOverride)
+            {
+                cls_VisitSummary.EMCode = savedReport.BilledEM;
+                cls_VisitSummary.Variance = savedReport.Variance;
+                cls_VisitSummary.Status = savedReport.Status;
+                cls_VisitSummary.NoteMacro = savedReport.NoteMacro;
+                cls_VisitSummary.User = savedReport.Reviewer;
+                cls_VisitSummary.ServiceType = savedReport.Service;
+                cls_VisitSummary.SubServiceType = savedReport.SubService;
+                cls_VisitSummary.Specialty = savedReport.Specialty;
+                if (UseFilteredProviders)
+                {
+                    ((MultiDropDown.MultiDropDown)pnlFilters.Controls["mddAttending"]).SetSelectedItems("ProviderID", savedReport.AttendingIDs);
+                    ((MultiDropDown.MultiDropDown)pnlFilters.Controls["mddRequesting"]).SetSelectedItems("ProviderID", savedReport.RequestingIDs);
+                }
+                Filter();
+            }
+            if (ColumnSortOverride)
+            {
+                XElement columns = XDocument.Parse(savedReport.VisitSummaryXML).Descendants("Columns").FirstOrDefault();
+                if (columns != null)
+                    cls_VisitSummary.LoadGridLayout(columns);
+            }
+        }
+
+        /// <summary>Holds the grid layout's saving (clsVisitSummary saves nothing while it loads).</summary>
+        public void SuspendGridSave()
+        {
+            cls_VisitSummary.isloading = true;
+        }
+
+        public void ResumeGridSave(bool DoSave)
+        {
+            cls_VisitSummary.isloading = false;
+            if (DoSave)
+                cls_VisitSummary.SaveGridLayout();
+        }
+
+        #endregion
+
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
             if (lockSource != null)
-                lockSource.onLock -= LockScreen;
+                lockSource.onLock -= Lock;
             if (cls_VisitSummary != null)
             {
                 cls_VisitSummary.SaveFilterSettings(pnlFilters);

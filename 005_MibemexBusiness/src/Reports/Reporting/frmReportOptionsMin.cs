@@ -523,6 +523,14 @@ namespace Mibemex.Business.Reports.Reporting
                 // other prefix goes through XSLT to an .mht file that Excel saves as .xlsx.
                 switch (locPrefix)
                 {
+                    case "Custom Provider Accuracy Report":
+                    case "Provider Accuracy Report":
+                    case "Provider Summary":
+                    case "Billed Code Totals":
+                    case "Provider Net Fee Totals":
+                    case "Diagnosis & Procedures":
+                    case "Issues & Recommendations":
+                    case "Productivity Report":
                     case "Resident":
                     case "Requesting Providers":
                     case "Attending Providers":
