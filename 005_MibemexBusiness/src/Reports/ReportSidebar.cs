@@ -66,7 +66,7 @@ namespace Mibemex.Business.Reports
             var delete = new Button { Name = "bttnDeleteLayout", Text = "Dele&te", Width = 68 };
             layoutButtons.Controls.AddRange(new Control[] { load, save, delete });
             clbxColumns = Add("Columns (click to choose):", new ListView { Name = "clbxColumns", View = View.List }, 100);
-            foreach (string caption in new[] { "By Provider", "By Office", "With Graph", "Work RVU Totals", "Diffs", "Modifiers", "Audit Points", "Audit Point Totals", "Show Attached Documentation" })
+            foreach (string caption in new[] { "By Provider", "By Office", "With Graph", "Work RVU Totals", "Diffs", "Modifiers", "Audit Points", "Audit Point Totals", "Show Attached Documentation", "One Signature Line", "Two Signature Lines", "Include Other Note Macros" })
                 flags.Add(Add(null, new CheckBox { Name = "cbx" + caption.Replace(" ", ""), Text = caption }, 18));
             txtOfficeName = Add("Office:", new TextBox { Name = "txtOfficeName" });
             txtOfficeAddress = Add("Address:", new TextBox { Name = "txtOfficeAddress" });

@@ -99,12 +99,14 @@ namespace ReportsGenerator.ExcelReports
         public static object[] Totals(clsReportTotals stats)
         {
             AuditSummaryStatistics a = stats.AuditSummaryStats;
-            var cells = new List<object>
-            {
+            var cells = new List<object>();
+            // The basic Custom Provider Accuracy totals have no audit summary.
+            if (a != null)
+                cells.AddRange(new object[] {
                 "Visits", a.VisitCount, "E/M", a.EMCount, "Accurate", a.EMAccurate, "Accurate %", a.EMAccuratePercentExcel,
                 "Under Coded", a.UnderCoded, "Over Coded", a.OverCoded, "Wrong Category", a.WrongCategory,
                 "Provider RVU", a.ProviderRVU, "User RVU", a.UserRVU, "Points", a.ProviderPointFraction
-            };
+            });
             if (stats.DxStats != null)
                 cells.AddRange(new object[] { "Diagnoses", stats.DxStats.Total, "Diagnoses Correct", stats.DxStats.Correct });
             if (stats.ProcedureStats != null)
