@@ -61,9 +61,9 @@ namespace Mibemex.Business.Reports
             lbxReportType = Add("Report:", new ListBox { Name = "lbxReportType" }, 108);
             lbxSavedReportFormats = Add("Saved report layouts:", new ListBox { Name = "lbxSavedReportFormats" }, 69);
             var layoutButtons = Add(null, new FlowLayoutPanel(), 28);
-            var load = new Button { Name = "bttnLoadLayout", Text = "&Load", Width = 68 };
-            var save = new Button { Name = "bttnSaveLayout", Text = "&Save...", Width = 68 };
-            var delete = new Button { Name = "bttnDeleteLayout", Text = "Dele&te", Width = 68 };
+            var load = new Button { Name = "bttnLoadLayout", Text = "&Load", Width = 64 };
+            var save = new Button { Name = "bttnSaveLayout", Text = "&Save...", Width = 64 };
+            var delete = new Button { Name = "bttnDeleteLayout", Text = "Dele&te", Width = 64 };
             layoutButtons.Controls.AddRange(new Control[] { load, save, delete });
             clbxColumns = Add("Columns (click to choose):", new ListView { Name = "clbxColumns", View = View.List }, 100);
             foreach (string caption in new[] { "By Provider", "By Office", "With Graph", "Work RVU Totals", "Diffs", "Modifiers", "Audit Points", "Audit Point Totals", "Show Attached Documentation", "One Signature Line", "Two Signature Lines", "Include Other Note Macros" })
@@ -98,11 +98,16 @@ namespace Mibemex.Business.Reports
             create.Click += (s, e) => CreateReport();
         }
 
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            l_ReportingXML = new clsReportingXML(parent.SelectedUser);
+            l_ReportingXML.SetControls(((Control)parent).Controls);
+        }
+
         /// <summary>Lists the report types and the saved layouts, and fills the office fields from the first selected office.</summary>
         public void LoadReports()
         {
-            l_ReportingXML = new clsReportingXML(parent.SelectedUser);
-            l_ReportingXML.SetControls(((Control)parent).Controls);
             clsReportOptions.updateControls(lbxReportType);
             l_ReportingXML.LoadReportOptions();
             var office = parent.selectedOffices.FirstOrDefault();
