@@ -205,7 +205,8 @@ namespace Mibemex.Business.Reports.Reporting
             // Keyed by display index, so visits come out in grid order whatever order the user
             // selected them in.
             SortedDictionary<int, DataRow> visibleSelectedVisitRows = new SortedDictionary<int, DataRow>();
-            int rowCount = parent.Rows.GetRowCount(DataGridViewElementStates.None);
+            // Rows.Count: Mono counts no row for the None filter.
+            int rowCount = parent.Rows.Count;
             int rowCountSelected = parent.Rows.GetRowCount(DataGridViewElementStates.Selected);
             int selectedRowsFound = 0;
             DataTable Source = (DataTable)parent.DataSource;
