@@ -330,7 +330,7 @@ namespace Mibemex.Business.Visit_Summary
             set
             {
                 var cbo = (ComboBox)ht_Controls["cboSpecialty"];
-                var _value = cbo.Items.Cast<clsSpecialtiesData>().Where(o => o.SpecialtyID == value).FirstOrDefault();
+                var _value = cbo.Items.Cast<clsSpecialtiesData>().Where(o => o.Specialty == value).FirstOrDefault();
                 ((ComboBox)this.ht_Controls["cboSpecialty"]).SelectedItem = (object)_value;
             }
         }

@@ -20,7 +20,7 @@ namespace Mibemex.Business.Visit_Summary
     /// The Visit Summaries screen: the offices, dates and filters, the grid of visits with their notes and note
     /// macros, the statistics, and delete / restore / archive, all driven by clsVisitSummary over the controls it
     /// finds by name. Double-clicking a visit opens it on the main window. The Report Sidebar makes the visit reports
-    /// from the selected visits (iReportable).
+    /// from the listed visits and statistics (iReportable), the Encounter Detail Report from the selected visits.
     /// </summary>
     public class frmVisitSummaries : Form, iReportable
     {
@@ -228,6 +228,7 @@ namespace Mibemex.Business.Visit_Summary
             Locked = true;
             onLock?.Invoke(this, e);
             LockScreen(sender, e);
+            Locked = false;
         }
 
         public void Unlock(object sender, EventArgs e)
