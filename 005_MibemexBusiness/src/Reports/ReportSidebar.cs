@@ -92,24 +92,31 @@ namespace Mibemex.Business.Reports
             {
                 using (var name = new frmReportOptionsName())
                     if (name.ShowDialog(this) == DialogResult.OK)
-                        l_ReportingXML.SaveReportOptions(name.ReportOptionName, "", name.isUserGlobal, name.isOfficeGlobal);
+                        ReportingXML.SaveReportOptions(name.ReportOptionName, "", name.isUserGlobal, name.isOfficeGlobal);
             };
-            delete.Click += (s, e) => l_ReportingXML.DeleteReportOption();
+            delete.Click += (s, e) => ReportingXML.DeleteReportOption();
             create.Click += (s, e) => CreateReport();
         }
 
-        protected override void OnLoad(EventArgs e)
+        /// <summary>The saved-layout store over the screen's controls (this sidebar's among them).</summary>
+        private clsReportingXML ReportingXML
         {
-            base.OnLoad(e);
-            l_ReportingXML = new clsReportingXML(parent.SelectedUser);
-            l_ReportingXML.SetControls(((Control)parent).Controls);
+            get
+            {
+                if (l_ReportingXML == null)
+                {
+                    l_ReportingXML = new clsReportingXML(parent.SelectedUser);
+                    l_ReportingXML.SetControls(((Control)parent).Controls);
+                }
+                return l_ReportingXML;
+            }
         }
 
         /// <summary>Lists the report types and the saved layouts, and fills the office fields from the first selected office.</summary>
         public void LoadReports()
         {
             clsReportOptions.updateControls(lbxReportType);
-            l_ReportingXML.LoadReportOptions();
+            ReportingXML.LoadReportOptions();
             var office = parent.selectedOffices.FirstOrDefault();
             if (office != null)
             {
