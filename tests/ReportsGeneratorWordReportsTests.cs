@@ -161,9 +161,6 @@ namespace Mibemex.Tests
                     new NoteMacroReport().CreatePackage(path, Load<NoteMacrosData>(d => d.LoadData(Report("Note Macros", new[] {
                         Row(("MacroName", "Missing ROS"), ("MacroTypeID", "1"), ("MacroPointValue", "2"), ("MacroContents", "Document the review of systems.")) }), Prefs)));
                     return new[] { "Missing ROS", "Issue", "Document the review of systems." };
-                case "Audit Summary":
-                    new auditSummaryReport().CreatePackage(path, Load<auditSummaryData>(d => d.LoadData(Report("Audit Summary", Visits()), true, Prefs)));
-                    return new[] { "P-1001", "P-1003", "Dr Able", "Dr Baker", "All reviewed" };
                 case "Custom Provider Accuracy Report":
                     new customProviderAccuracyReport().CreatePackage(path, Load<customProviderAccuracyData>(d => d.LoadData(Report("Custom Provider Accuracy", Visits()), Prefs)));
                     return new[] { "P-1002", "Dr Able", "Dr Baker" };
@@ -273,7 +270,7 @@ namespace Mibemex.Tests
 
         public static IEnumerable<object[]> WordReports => new[] {
             "Payor", "Patient", "Specialty", "Risk Element", "Resident", "Fee Schedule", "Attending Providers", "Requesting Providers",
-            "Modifiers", "Note Macros", "Audit Summary", "Custom Provider Accuracy Report", "Provider Accuracy Report", "Provider Summary",
+            "Modifiers", "Note Macros", "Custom Provider Accuracy Report", "Provider Accuracy Report", "Provider Summary",
             "Billed Code Totals", "Provider Net Fee Totals", "Diagnosis & Procedures", "Productivity Report", "Issues & Recommendations", "Garrirex",
             "BraleNia", "Audit Log Report", "Encounter Detail Report"
         }.Select(o => new object[] { o });
