@@ -142,11 +142,36 @@ namespace Mibemex.Tests
                     WhenDialogOpens("Import From File", d => ((Button)d.Controls.Find("bttnOK", true).Single()).PerformClick(), true);
                     Invoke(frm, "importUtilizationBilledFrequenciesToolStripMenuItem_Click");
                     Assert.Equal(exported, Frequencies(grid));
+                    Assert.Equal(1m, Percentage(grid, "99213"));
                 }
             }
             finally
             {
                     File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void ImportByPercentageTakesEachShareOfTheEnteredTotal()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".csv");
+            File.WriteAllText(file, "Code,Frequency\r\n99213,25%\r\n99214,12.5\r\n");
+            try
+            {
+                using (var frm = GridScreen())
+                {
+                    DataGridView grid = (DataGridView)frm.Controls.Find("grdGarrirex", true).Single();
+                    WhenDialogOpens("Import From File", d => PickFile(d, file, "Open"));
+                    WhenDialogOpens("Import From File", d => ((Button)d.Controls.Find("bttnOK", true).Single()).PerformClick(), true);
+                    WhenDialogOpens("Utilization Total", d => { d.Controls.Find("txtBilledFrequencyListName", true).Single().Text = "400"; ((Button)d.Controls.Find("bttnOK", true).Single()).PerformClick(); });
+                    Invoke(frm, "byPercentageToolStripMenuItem_Click");
+                    Assert.Equal(100, Frequencies(grid)["99213"]);
+                    Assert.Equal(50, Frequencies(grid)["99214"]);
+                }
+            }
+            finally
+            {
+                File.Delete(file);
             }
         }
 

@@ -1470,7 +1470,7 @@ namespace Garrirex_11
                                     int imported_percentage;
                                     if (percentsign)
                                     {
-                                        imported_percentage = (int)((double)double_Frequency * imported_total);
+                                        imported_percentage = (int)((double)(double_Frequency / 100d) * imported_total);
                                     }
                                     else
                                     {
@@ -1554,6 +1554,7 @@ namespace Garrirex_11
                         RestoreScroll(index_scroll);
                         cls_LoadingImage.CloseWorkingImage();
                     }
+                    SetPercentages();
                     if (problem_min || problem_max)
                     {
                         DialogInfo _DialogInfo = new DialogInfo();
