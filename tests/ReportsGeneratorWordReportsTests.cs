@@ -238,6 +238,13 @@ namespace Mibemex.Tests
         // One visit in memory, as the visit summary screen hands it to the encounter detail loader.
         static encounterDetailData EncounterDetail(string auditReason)
         {
+            var data = new encounterDetailData();
+            data.LoadData(EncounterDetailVisit(), false, new ReportInformation.ReportPreferences(), auditReason);
+            return data;
+        }
+
+        static Mibemex.DataAccess.Office.VisitSummaries.VisitSummaryObject EncounterDetailVisit()
+        {
             MibemexVariables.SetData("HistoryElements", new List<Mibemex.DataAccess.Provided.HistoryElements.clsHistoryElementsData> {
                 new Mibemex.DataAccess.Provided.HistoryElements.clsHistoryElementsData { HistoryElementID = 41, TypeID = 1, Element = "Chief Complaint" } });
             MibemexVariables.SetData("ExamElements", new List<Mibemex.DataAccess.Provided.ExamElements.clsExamElementsData> {
@@ -266,9 +273,22 @@ namespace Mibemex.Tests
             foreach (System.Data.DataColumn c in table.Columns) row[c] = cells.TryGetValue(c.ColumnName, out var v) ? v : "";
             var summary = new Mibemex.DataAccess.Office.VisitSummaries.VisitSummaryObject { visits = new List<System.Data.DataRow> { row },
                 offices = new List<Mibemex.DataAccess.Office.Office.clsOfficesData> { new Mibemex.DataAccess.Office.Office.clsOfficesData { OfficeID = "o1", Name = "North", City = "Austin", State = "TX", Zip = "78701" } } };
-            var data = new encounterDetailData();
-            data.LoadData(summary, false, new ReportInformation.ReportPreferences(), auditReason);
-            return data;
+            return summary;
+        }
+
+        [Fact]
+        public void AuditedVisitReport_IsTheEncounterDetailReportWithTheActionAsItsReason()
+        {
+            // As the audit trail asks for it when a visit is deleted, archived or restored; the
+            // office connection as the connection screen leaves it (no server is reached).
+            foreach (var key in new[] { "OfficePath", "OfficeDatabase", "OfficeUsername", "OfficePassword" })
+                MibemexVariables.SetData(key, "office");
+            MibemexVariables.SetData("IsWindowsAuthentication", false);
+            byte[] docx = Mibemex.Business.Reports.Reporting.frmReportOptionsMin.generateReport(EncounterDetailVisit(), "Encounter Detail Report", null, "MoveDeleted");
+
+            string path = TempFile(".docx");
+            File.WriteAllBytes(path, docx);
+            Assert.Contains("for reason: MoveDeleted", DocxText(path));
         }
 
         public static IEnumerable<object[]> WordReports => new[] {

@@ -391,15 +391,24 @@ namespace Mibemex.DataAccess.Office.Audit_Trail
         }
 
         /// <summary>
-        /// Logs a visit action with the visit's report (from generateReport) kept as the audited
-        /// document.
+        /// Logs a visit action with the visit's Encounter Detail report (from generateReport, the
+        /// action as its reason) kept as the audited document.
         /// </summary>
         private bool LogVisit(VisitMaster.clsVisitMasterData visit, LogAction action, Func<object, string, iLoginUser, string, byte[]> generateReport, Form form, iLoginUser user)
         {
             string auditedXMLID = null;
             if (generateReport != null)
             {
-                byte[] report = generateReport(visit, action.ToString(), user, null);
+                VisitSummaries.VisitSummaryObject visitReport = new VisitSummaries.VisitSummaryObject
+                {
+                    visits = new VisitSummaries.VisitSummaries().GetVisitSummaries(new[] { visit.OfficeID }, passedVisit: visit).Rows.Cast<System.Data.DataRow>().ToList(),
+                    offices = new List<Office.clsOfficesData> { visit.Office },
+                    fromDate = visit.VisitDate,
+                    toDate = visit.VisitDate,
+                    blnUserOtherServices = DataConversion.ToBoolean(new MibemexConfiguration().GetValue("UseOtherService", false, false)),
+                    blnDisplayPageNumbers = true
+                };
+                byte[] report = generateReport(visitReport, "Encounter Detail Report", user, action.ToString());
                 if (report != null)
                 {
                     auditedXMLID = SaveDocument(report);

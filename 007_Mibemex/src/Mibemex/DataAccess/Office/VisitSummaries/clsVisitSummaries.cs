@@ -285,7 +285,7 @@ namespace Mibemex.DataAccess.Office.VisitSummaries
                     }
 
                     DataRow dr = dt.NewRow();
-                    dr["Data"] = null;
+                    dr["Data"] = (clsVisitMasterData)visitMaster;
                     dr["EntityObject"] = visitMaster;
                     dr["VisitID"] = visitMaster.VisitSecondaryID;
                     dr["VisitMasterID"] = visitMaster.VisitID;
