@@ -175,6 +175,39 @@ namespace Mibemex.Tests
             }
         }
 
+        [Fact]
+        public void ReportSavedToExcelIsWrittenAsTheMhtExcelOpens()
+        {
+            var list = new GarrirexReportList();
+            list.Add("Office", new Dictionary<string, int> { { "99213", 30 }, { "99214", 10 } });
+            string xml = list.ToReportXml("Utilization", new clsOfficesData { Name = "Main St" }, 2020, "12", CPTCodes(), AddonCodes(),
+                new List<ProvidedServer.ServiceTypes> { new ProvidedServer.ServiceTypes { ServiceTypeID = 1, ServiceType = "Office Visit" } },
+                new List<ProvidedServer.SubServiceTypes>()).ToString(SaveOptions.DisableFormatting);
+            string xlsx = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xlsx");
+            string cwd = Environment.CurrentDirectory;
+            // Started from the program's folder, as the README's start command does.
+            Environment.CurrentDirectory = Path.GetDirectoryName(typeof(frmGarrirex).Assembly.Location);
+            try
+            {
+                using (var options = new Mibemex.Business.Reports.Reporting.frmReportOptionsMin(xml, "Garrirex", new LockSource()))
+                {
+                    IntPtr handle = options.Handle;
+                    ((RadioButton)options.Controls.Find("rbtnSendToExcel", true).Single()).Checked = true;
+                    WhenDialogOpens("Save As", d => PickFile(d, xlsx, "Save"));
+                    // Excel itself (COM) is a host these machines lack; its error ends the click.
+                    Assert.Throws<TargetInvocationException>(() => Invoke(options, "bttnPrint_Click"));
+                }
+                string mht = File.ReadAllText(Path.ChangeExtension(xlsx, ".mht"));
+                Assert.Contains("<td>99213</td>", mht);
+                Assert.Contains("<td>75.00%</td>", mht);
+            }
+            finally
+            {
+                Environment.CurrentDirectory = cwd;
+                File.Delete(Path.ChangeExtension(xlsx, ".mht"));
+            }
+        }
+
         /// <summary>The screen with its grid built for 2020 from a few codes, as the year box builds it.</summary>
         private static frmGarrirex GridScreen()
         {
