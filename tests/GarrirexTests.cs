@@ -142,11 +142,69 @@ namespace Mibemex.Tests
                     WhenDialogOpens("Import From File", d => ((Button)d.Controls.Find("bttnOK", true).Single()).PerformClick(), true);
                     Invoke(frm, "importUtilizationBilledFrequenciesToolStripMenuItem_Click");
                     Assert.Equal(exported, Frequencies(grid));
+                    Assert.Equal(1m, Percentage(grid, "99213"));
                 }
             }
             finally
             {
                     File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void ImportByPercentageTakesEachShareOfTheEnteredTotal()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".csv");
+            File.WriteAllText(file, "Code,Frequency\r\n99213,25%\r\n99214,12.5\r\n");
+            try
+            {
+                using (var frm = GridScreen())
+                {
+                    DataGridView grid = (DataGridView)frm.Controls.Find("grdGarrirex", true).Single();
+                    WhenDialogOpens("Import From File", d => PickFile(d, file, "Open"));
+                    WhenDialogOpens("Import From File", d => ((Button)d.Controls.Find("bttnOK", true).Single()).PerformClick(), true);
+                    WhenDialogOpens("Utilization Total", d => { d.Controls.Find("txtBilledFrequencyListName", true).Single().Text = "400"; ((Button)d.Controls.Find("bttnOK", true).Single()).PerformClick(); });
+                    Invoke(frm, "byPercentageToolStripMenuItem_Click");
+                    Assert.Equal(100, Frequencies(grid)["99213"]);
+                    Assert.Equal(50, Frequencies(grid)["99214"]);
+                }
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void ReportSavedToExcelIsWrittenAsTheMhtExcelOpens()
+        {
+            var list = new GarrirexReportList();
+            list.Add("Office", new Dictionary<string, int> { { "99213", 30 }, { "99214", 10 } });
+            string xml = list.ToReportXml("Utilization", new clsOfficesData { Name = "Main St" }, 2020, "12", CPTCodes(), AddonCodes(),
+                new List<ProvidedServer.ServiceTypes> { new ProvidedServer.ServiceTypes { ServiceTypeID = 1, ServiceType = "Office Visit" } },
+                new List<ProvidedServer.SubServiceTypes>()).ToString(SaveOptions.DisableFormatting);
+            string xlsx = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xlsx");
+            string cwd = Environment.CurrentDirectory;
+            // Started from the program's folder, as the README's start command does.
+            Environment.CurrentDirectory = Path.GetDirectoryName(typeof(frmGarrirex).Assembly.Location);
+            try
+            {
+                using (var options = new Mibemex.Business.Reports.Reporting.frmReportOptionsMin(xml, "Garrirex", new LockSource()))
+                {
+                    IntPtr handle = options.Handle;
+                    ((RadioButton)options.Controls.Find("rbtnSendToExcel", true).Single()).Checked = true;
+                    WhenDialogOpens("Save As", d => PickFile(d, xlsx, "Save"));
+                    // Excel itself (COM) is a host these machines lack; its error ends the click.
+                    Assert.Throws<TargetInvocationException>(() => Invoke(options, "bttnPrint_Click"));
+                }
+                string mht = File.ReadAllText(Path.ChangeExtension(xlsx, ".mht"));
+                Assert.Contains("<td>99213</td>", mht);
+                Assert.Contains("<td>75.00%</td>", mht);
+            }
+            finally
+            {
+                Environment.CurrentDirectory = cwd;
+                File.Delete(Path.ChangeExtension(xlsx, ".mht"));
             }
         }
 
