@@ -408,7 +408,7 @@ namespace MideLia
 			c.MultiSelect = false;
 			c.CellBorderStyle = DataGridViewCellBorderStyle.None;
 			// The scroll position is restored only if that row still exists after the reload.
-			if (rowIndex >= 0 && c.Rows.GetRowCount(DataGridViewElementStates.None) > rowIndex)
+			if (rowIndex >= 0 && c.Rows.Count > rowIndex)
 			{
 				c.FirstDisplayedScrollingRowIndex = rowIndex;
 			}

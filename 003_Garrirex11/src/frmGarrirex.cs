@@ -962,7 +962,7 @@ namespace Garrirex_11
             // to the last row.
             if (index > -1)
             {
-                int int_Rows = grdGarrirex.Rows.GetRowCount(DataGridViewElementStates.None);
+                int int_Rows = grdGarrirex.Rows.Count;
                 if (int_Rows > index)
                 {
                     grdGarrirex.FirstDisplayedScrollingRowIndex = index;

@@ -645,7 +645,7 @@ namespace Mibemex.Business.Management
                 this.grdFeeSchedule.ClearSelection();
                 // Setting FirstDisplayedScrollingRowIndex on an empty grid would throw, so it is
                 // set only when rows exist.
-                if (this.grdFeeSchedule.Rows.GetRowCount(DataGridViewElementStates.None) > 0)
+                if (this.grdFeeSchedule.Rows.Count > 0)
                 {
                     this.grdFeeSchedule.FirstDisplayedScrollingRowIndex = 0;
                 }

@@ -1448,7 +1448,7 @@ namespace Mibemex.Business.Visit_Summary
             if (!exclude_ProcedureOnly)
                 TotalVisits = MiscModCount;
             else
-                TotalVisits = grd.Rows.GetRowCount(DataGridViewElementStates.None);
+                TotalVisits = grd.Rows.Count;
             Int32 AccurateCount = AccuratelyCoded;
             double AccuratelyCodedPercent = (double)AccurateCount / MiscModCount;
             if (Double.IsNaN(AccuratelyCodedPercent))
@@ -1637,7 +1637,7 @@ namespace Mibemex.Business.Visit_Summary
         public void ColourRows()
         {
             DataGridView dgv = (DataGridView)ht_Controls["grdVisits"];
-            Int32 visit = dgv.Rows.GetRowCount(DataGridViewElementStates.None);
+            Int32 visit = dgv.Rows.Count;
             DataTable dtableData = (DataTable)dgv.DataSource;
 
             for (Int32 i = 0; i < visit; i++)
@@ -1866,7 +1866,7 @@ namespace Mibemex.Business.Visit_Summary
                     return;
 
                 // get total rows
-                Int32 totalRC = grd.Rows.GetRowCount(DataGridViewElementStates.None);
+                Int32 totalRC = grd.Rows.Count;
 
 
                 Dialog.frmError newdialog = new Dialog.frmError(new Dialog.DialogInfo.DialogInfo()
@@ -1978,7 +1978,7 @@ namespace Mibemex.Business.Visit_Summary
                 return;
 
             // get total rows
-            Int32 totalRC = grd.Rows.GetRowCount(DataGridViewElementStates.None);
+            Int32 totalRC = grd.Rows.Count;
 
             Dialog.frmError newdialog = new Dialog.frmError(new Dialog.DialogInfo.DialogInfo()
             {
@@ -2100,7 +2100,7 @@ namespace Mibemex.Business.Visit_Summary
                 return;
 
             // get total rows
-            Int32 totalRC = grd.Rows.GetRowCount(DataGridViewElementStates.None);
+            Int32 totalRC = grd.Rows.Count;
 
 
             String[] arrRestoredVisits = new String[selectedRC];
@@ -2184,7 +2184,7 @@ namespace Mibemex.Business.Visit_Summary
                     return;
 
                 // get total rows
-                Int32 totalRC = grd.Rows.GetRowCount(DataGridViewElementStates.None);
+                Int32 totalRC = grd.Rows.Count;
 
                 Dialog.frmError newdialog = new Dialog.frmError(new Dialog.DialogInfo.DialogInfo()
                 {
@@ -2288,7 +2288,7 @@ namespace Mibemex.Business.Visit_Summary
                 return;
 
             // get total rows
-            Int32 totalRC = grd.Rows.GetRowCount(DataGridViewElementStates.None);
+            Int32 totalRC = grd.Rows.Count;
 
 
             String[] arrRestoredVisits = new String[selectedRC];
