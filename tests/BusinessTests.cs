@@ -363,7 +363,7 @@ namespace Mibemex.Tests
             clsVisitSummary.xml_GridLayout = null;
             clsVisitSummary.xelm_Columns = null;
             var visits = new DataTable();
-            foreach (string column in new[] { "Pat. ID", "Var", "Diff", "ProviderRVU", "UserRVU", "ProviderFee", "VisitMasterID", "Stat", "Service Type", "TP", "ProceduresTotal",
+            foreach (string column in new[] { "Pat. ID", "Var", "Diff", "ProviderRVU", "UserRVU", "ProviderFee", "VisitMasterID", "ParentVisitID", "ChildVisitID", "Stat", "Service Type", "TP", "ProceduresTotal",
                 "ProceduresAccurate", "DiagnosisTotal", "DiagnosisAccurate", "Modifier Total", "Modifier Accurate", "Points", "PossiblePoints", "Notes", "issuesAndRecommendations" })
                 visits.Columns.Add(column);
             foreach (string column in new[] { "Visit Dt.", "Audit Dt.", "Revision Dt.", "DOB" })
