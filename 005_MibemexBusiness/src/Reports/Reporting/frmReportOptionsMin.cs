@@ -323,6 +323,9 @@ namespace Mibemex.Business.Reports.Reporting
 
             VisitSummaryObject tempObject = new VisitSummaryObject();
             // The report uses the expanded parent/visit/child rows, not the copied table above.
+            // A grid row holds no visit yet: it is read by its ID, as the grid's delete reads it.
+            foreach (DataRow visitRow in additionalRows.Where(o => o.IsNull("Data")))
+                visitRow["Data"] = new Mibemex.DataAccess.Office.VisitMaster.VisitMaster().GetVisitMaster(visitRow["VisitMasterID"].ToString(), true);
             tempObject.visits = additionalRows;
             tempObject.blnUserOtherServices = Boolean.Parse(l_UseBillingServices);
             ReportableData = tempObject;
