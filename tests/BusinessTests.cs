@@ -2,12 +2,15 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.Common;
+using System.Data.Entity.Infrastructure.Interception;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using System.Runtime.Serialization;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using Mibemex.Business;
@@ -445,6 +448,73 @@ namespace Mibemex.Tests
             Assert.Equal("23/40", Box("txtTotalPoints"));
         }
     
+        // The office database at the EF boundary: the connection opens with no server, the server is SQL Server 2016,
+        // the query of visit V-1 answers it (its other fields empty) and every other query answers no rows.
+        class OfficeConnection : RealProxy
+        {
+            public OfficeConnection() : base(typeof(IDbConnectionInterceptor)) { }
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                if (call.MethodName == "Opening") ((DbConnectionInterceptionContext)call.Args[1]).SuppressExecution();
+                if (call.MethodName == "StateGetting") ((DbConnectionInterceptionContext<ConnectionState>)call.Args[1]).Result = ConnectionState.Open;
+                if (call.MethodName == "ServerVersionGetting") ((DbConnectionInterceptionContext<string>)call.Args[1]).Result = "13.00.1601";
+                // DbInterception finds the interceptor again by Equals.
+                object result = call.MethodName == "Equals" ? call.Args[0] == GetTransparentProxy() : call.MethodName == "GetHashCode" ? (object)0 : null;
+                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+            }
+        }
+        class OfficeVisit : DbCommandInterceptor
+        {
+            public override void ReaderExecuting(DbCommand command, DbCommandInterceptionContext<DbDataReader> interceptionContext)
+            {
+                var answer = new DataTable();
+                if (command.CommandText.Contains("FROM [dbo].[VisitMaster]") && command.Parameters.Cast<DbParameter>().Any(o => "V-1".Equals(o.Value)))
+                {
+                    foreach (Match column in Regex.Matches(command.CommandText.Substring(0, command.CommandText.IndexOf("FROM")), @"AS \[(\w+)\]"))
+                    {
+                        Type type = typeof(OfficeServer.VisitMaster).GetProperty(column.Groups[1].Value).PropertyType;
+                        answer.Columns.Add(column.Groups[1].Value, Nullable.GetUnderlyingType(type) ?? type);
+                    }
+                    answer.Rows.Add(answer.Columns.Cast<DataColumn>().Select(o => o.ColumnName == "VisitID" ? "V-1" : o.DataType.IsValueType ? Activator.CreateInstance(o.DataType) : (object)DBNull.Value).ToArray());
+                }
+                interceptionContext.Result = answer.CreateDataReader();
+            }
+        }
+
+        [Fact]
+        public void TheEncounterDetailReportOfTheVisitSummariesGridReadsEachSelectedVisit()
+        {
+            // The grid's table as clsVisitSummaries fills it: the visit's ID, its Data column empty.
+            var visits = new DataTable();
+            foreach (string column in new[] { "Pat. ID", "Notes", "VisitMasterID", "ParentVisitID", "ChildVisitID" })
+                visits.Columns.Add(column);
+            visits.Columns.Add("Data", typeof(clsVisitMasterData));
+            visits.Rows.Add("P-1", "", "V-1", "", "");
+            OfficeSession();
+            var connection = (IDbConnectionInterceptor)new OfficeConnection().GetTransparentProxy();
+            var visit = new OfficeVisit();
+            DbInterception.Add(connection);
+            DbInterception.Add(visit);
+            try
+            {
+                using (var form = new Form())
+                using (var grid = new DataGridView { DataSource = visits })
+                {
+                    form.Controls.Add(grid);
+                    form.Show();
+                    grid.Rows[0].Selected = true;
+                    new frmReportOptionsMin(grid, "Encounter Detail Report", null).Dispose();
+                }
+            }
+            finally
+            {
+                DbInterception.Remove(connection);
+                DbInterception.Remove(visit);
+            }
+            Assert.Equal("V-1", ((clsVisitMasterData)visits.Rows[0]["Data"]).VisitID);
+        }
+
         [Fact]
         public void TheReportSidebarOfVisitSummariesWritesTheAuditSummaryOfTheListedVisits()
         {
