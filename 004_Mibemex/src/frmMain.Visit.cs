@@ -401,7 +401,7 @@ namespace Mibemex
                 flpSummary.Controls.Add(new TextBox { Name = name, Width = 110, ReadOnly = true });
             }
             var cboEndFeeSchedule = NewList("cboFeeSchedule", 150);
-            var cboVariance = new ComboBox { Name = "cboVariance", Width = 60, DropDownStyle = ComboBoxStyle.DropDownList };
+            var cboVariance = new ComboBox { Name = "cboVariance", Width = 60, DropDownStyle = ComboBoxStyle.DropDownList, Enabled = false };
             cboVariance.Items.AddRange(new object[] { "0", "1", "-1", "2", "-2", "3", "-3", "4", "-4", "WC" });
             flpSummary.Controls.AddRange(new Control[] { Caption("Fee Schedule"), cboEndFeeSchedule, Caption("Variance"), cboVariance });
 
@@ -419,7 +419,7 @@ namespace Mibemex
             var tabPage2 = new TabPage("Reviewer") { Name = "tabPage2" };
             tabControl1.TabPages.AddRange(new[] { tabPage1, tabPage2 });
             lbxProviderEM = new ListBox { Name = "lbxProviderEM", Dock = DockStyle.Left, Width = 120 };
-            lbxProviderEM.SelectedIndexChanged += (s, e) => { if (lbxProviderEM.SelectedItem != null) cls_End.GetEMProviderHelpText(lbxProviderEM.SelectedItem); };
+            lbxProviderEM.SelectedIndexChanged += (s, e) => { if (lbxProviderEM.SelectedItem != null) { cls_End.GetEMProviderHelpText(lbxProviderEM.SelectedItem); cls_End.SetProviderCode(); } };
             tabPage1.Controls.AddRange(new Control[] { new Panel { Name = "pnlProviderProcedures", Dock = DockStyle.Fill }, new Panel { Name = "pnlProviderEM", Dock = DockStyle.Top, Height = 60 }, lbxProviderEM });
             tabPage2.Controls.AddRange(new Control[] { new Panel { Name = "pnlReviewerProcedures", Dock = DockStyle.Fill }, new Panel { Name = "pnlReviewerEM", Dock = DockStyle.Top, Height = 60 } });
             var flpTotals = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 34 };
@@ -882,6 +882,8 @@ namespace Mibemex
             _Visit = visit;
             _AuditedDocument = null;
             SavedVisitsAuditedDocumentID = null;
+            lst_NoteMacros = new List<clsNoteMacrosData>();
+            rtxNoteMacros.Text = "";
             cls_BraleNia.reset();
             cls_Patient.clearAuditedDocument();
 
@@ -942,7 +944,12 @@ namespace Mibemex
                 return;
             }
             if (visit == null)
+            {
+                clsVisitMasterData other = new VisitMaster().GetVisitMaster(visitID, true);
+                if (other != null)
+                    frmError.ShowErrorDialog(new DialogInfo { DlgTitle = "Load Visit", DlgReason = "The visit belongs to another office.", DlgMessage = "This visit is of the office " + other.Office?.Name + ". Switch to that office to open it.", DlgButtons = DialogButtons.OK, DlgType = DialogType.Information }, null, this);
                 return;
+            }
             NewVisit();
             bool_IsLoadingVisit = true;
             _Visit = visit;
@@ -975,9 +982,11 @@ namespace Mibemex
                 txtPsychiatric.Text = visit.Final.PsychTime > 0 ? visit.Final.PsychTime.ToString() : "";
             }
 
-            if (visit.History != null && visit.History.Any())
+            if (visit.History.Any() || visit.HistoryUnobtainable != null)
                 cls_History.Load(new XDocument(new XElement("table",
                     new XAttribute("HistoryUnobtainable", visit.HistoryUnobtainable != null ? "True" : ""),
+                    new XAttribute("HistoryUnobtainableLevel", visit.HistoryUnobtainable?.HistoryUnobtainableLevel.ToString() ?? ""),
+                    new XAttribute("HistoryUnobtainableReason", visit.HistoryUnobtainable?.HistoryUnobtainableReason ?? ""),
                     visit.History.Select(h => new XElement("row", new XAttribute("HistoryItemID", h.HistoryItemID), new XAttribute("HistoryElementValue", h.HistoryElementValue ?? ""))))));
             if (visit.ExamElements != null && visit.ExamElements.Any())
                 cls_Exam.Load(new XDocument(new XElement("table", visit.ExamElements.Select(x => new XElement("row", new XAttribute("ExamElementID", x.ExamElementID))))), visit.ExamElements.First().ExamTypeID);
@@ -993,6 +1002,17 @@ namespace Mibemex
                     cls_Decision.LoadCMS(visit.CMSDecision);
                 cls_Decision.SetDecision(tabcMarshfield);
             }
+
+            foreach (DataAccess.Office.VisitOtherQuestions.clsVisitOtherQuestionsData answer in visit.OtherQuestion)
+            {
+                XElement row = cls_Questions.QuestionXML.Element("Questions").Element("Question" + answer.QuestionTypeID)?.Element("Row" + answer.QuestionNumber);
+                if (row != null)
+                    row.Value = answer.Continue == null ? "" : answer.Continue == true ? "Yes" : "No";
+            }
+            cls_Questions.loadXML(cls_Questions.QuestionXML, tabcQuestions);
+            foreach (XElement questionType in cls_Questions.QuestionXML.Element("Questions").Elements())
+                cls_Questions.ValidateQuestions(cls_Questions.QuestionXML, DataConversion.ToInteger(questionType.Name.LocalName.Replace("Question", "")));
+            setNoteMacros(visit.NoteMacros, visit.Notes);
 
             SavedVisitsAuditedDocumentID = visit.AuditedDocumentID;
             if (visit.AuditedDocument != null)
@@ -1042,9 +1062,17 @@ namespace Mibemex
                 final.DecisionLevel = DataConversion.ToInteger(cls_Decision.DecisionLevel);
                 final.FeeScheduleID = NullIfEmpty(cls_Patient.FeeScheduleID);
                 final.isNeonatalTransport = cls_Patient.isTransportingNeonate;
-                if (bool_EndTablesLoaded)
-                    final.Variance = cls_End.Variance;
                 visit.Final = final;
+                visit.Notes = rtxNoteMacros.Text;
+                visit.NoteMacros = lst_NoteMacros;
+                // The answers: Yes continues, No does not, an unanswered question has no value.
+                visit.OtherQuestion = cls_Questions.QuestionXML.Element("Questions").Elements().SelectMany(t => t.Elements().Select(q => new DataAccess.Office.VisitOtherQuestions.clsVisitOtherQuestionsData
+                {
+                    VisitID = visit.VisitID,
+                    QuestionTypeID = DataConversion.ToInteger(t.Name.LocalName.Replace("Question", "")),
+                    QuestionNumber = DataConversion.ToInteger(q.Name.LocalName.Replace("Row", "")),
+                    Continue = q.Value == "Yes" ? true : q.Value == "No" ? (bool?)false : null
+                })).ToList();
 
                 cls_History.SaveHistory(visit);
                 cls_Exam.Save(visit);
@@ -1056,6 +1084,7 @@ namespace Mibemex
                 visit.AuditedDocumentID = NullIfEmpty(cls_Patient.auditedDocumentID);
                 new VisitMaster().SaveVisitMaster(visit);
                 visit.isNewVisit = false;
+                SaveAuditPrep();
                 if (visit.Patient.isNewPatient)
                 {
                     visit.Patient.isNewPatient = false;
@@ -1130,6 +1159,38 @@ namespace Mibemex
                 cls_AuditPrep.AddDiagnosis(ordinal, txtPrepDiagnosis.Text.Trim().Split(' ')[0]);
             lbxPrepProcedures.Items.Add(ordinal + ". " + procedure + " " + cboPrepModifier.Text + " " + txtPrepDiagnosis.Text);
             txtPrepProcedure.Text = txtPrepDiagnosis.Text = cboPrepModifier.Text = "";
+        }
+
+        /// <summary>
+        /// The Audit Prep tab's entries, where it has procedures, as the office's audit prep: the
+        /// procedures with their modifiers, and their diagnoses, as the office database keeps them.
+        /// </summary>
+        private void SaveAuditPrep()
+        {
+            IEnumerable<XElement> procedures = cls_AuditPrep.AuditPrepXML.Element("AuditPrep").Element("ProviderProcedures").Elements();
+            if (!procedures.Any())
+                return;
+            new DataAccess.Office.VisitAuditPrep.clsVisitAuditPrep(new DataAccess.Office.clsOffice()).SaveAuditPrep(new DataAccess.Office.VisitAuditPrep.clsVisitAuditPrepData
+            {
+                VisitAuditPrepID = cls_AuditPrep.auditPrepID,
+                OfficeID = VisitMasterData.OfficeID,
+                PatientID = NullIfEmpty(cls_AuditPrep.PatientID),
+                AttendingProviderID = NullIfEmpty(cls_AuditPrep.AttendingProviderID),
+                RequestingProviderID = NullIfEmpty(cls_AuditPrep.RequestingProviderID),
+                UserID = NullIfEmpty(cls_AuditPrep.UserID),
+                PayorID = NullIfEmpty(cls_AuditPrep.PayorID),
+                FeeScheduleID = NullIfEmpty(cls_AuditPrep.FeeScheduleID),
+                VisitDate = cls_AuditPrep.VisitDate.Date,
+                PatientStatus = cls_AuditPrep.PatientStatus ? "Established" : "New",
+                RVUFacility = cls_AuditPrep.RVULocation,
+                Notes = cls_AuditPrep.Notes,
+                AuditedDocumentID = NullIfEmpty(cls_AuditPrep.auditedDocumentID),
+                Procedures = DataConversion.StringToGZip(new XElement("table", procedures.Select(p => new XElement("row",
+                    new XAttribute("Ordinal", p.Attribute("Ordinal").Value), new XAttribute("ProcedureCode", p.Attribute("Procedure").Value), new XAttribute("Primary", p.Attribute("Primary").Value),
+                    new XAttribute("Modifier", string.Join(";", p.Elements("Modifier").Select(m => m.Value))), new XAttribute("Provider", "1")))).ToString()),
+                Diagnosis = DataConversion.StringToGZip(new XElement("table", procedures.SelectMany(p => p.Elements("Diagnosis").Select(d => new XElement("row",
+                    new XAttribute("Ordinal", p.Attribute("Ordinal").Value), new XAttribute("DiagnosisCode", d.Value), new XAttribute("ProcedureCode", p.Attribute("Procedure").Value), new XAttribute("Provider", "1"))))).ToString())
+            });
         }
 
         #endregion
@@ -1252,6 +1313,7 @@ namespace Mibemex
                 }
                 cls_End.SetVisitData();
                 cls_End.SetEMProviderCodes(lbxProviderEM);
+                cls_End.ProviderEMList = cls_End.ProviderEM;
             }
             else if (tabcPatientTabs.SelectedTab == tabAuditPrep && !bool_AuditPrepLoaded)
             {
@@ -1459,10 +1521,7 @@ namespace Mibemex
         public void AddMacrosToVisit(List<clsNoteMacrosData> macros)
         {
             foreach (clsNoteMacrosData macro in macros.Where(m => !lst_NoteMacros.Any(n => n.NoteMacroID == m.NoteMacroID)))
-            {
                 lst_NoteMacros.Add(macro);
-                AddMacroToVisit(macro.MacroContents);
-            }
             VisitMasterData.NoteMacros = lst_NoteMacros;
             onNoteMacroUpdate?.Invoke(lst_NoteMacros, EventArgs.Empty);
         }
@@ -1479,8 +1538,12 @@ namespace Mibemex
 
         public void setNoteMacros(List<clsNoteMacrosData> macros, string noteText)
         {
-            lst_NoteMacros = macros ?? new List<clsNoteMacrosData>();
-            rtxNoteMacros.Text = noteText ?? "";
+            macros = macros ?? new List<clsNoteMacrosData>();
+            // Without a text, the notes keep theirs less the lines of the macros taken off.
+            if (string.IsNullOrEmpty(noteText))
+                noteText = lst_NoteMacros.Where(m => !macros.Any(n => n.NoteMacroID == m.NoteMacroID)).Aggregate(rtxNoteMacros.Text, (text, m) => text.Replace(m.MacroName + " - " + m.MacroContents + Environment.NewLine, ""));
+            lst_NoteMacros = macros;
+            rtxNoteMacros.Text = noteText;
             VisitMasterData.NoteMacros = lst_NoteMacros;
             VisitMasterData.Notes = rtxNoteMacros.Text;
             onNoteMacroUpdate?.Invoke(lst_NoteMacros, EventArgs.Empty);

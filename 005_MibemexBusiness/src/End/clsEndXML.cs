@@ -411,33 +411,57 @@ namespace Mibemex.Business.End
             FeeScheduleID = MibemexVariables.GetData<Business.Patient.clsPatientXML>("PatientXML").FeeScheduleID;
         }
 
+        /// <summary>
+        /// The variance of the provider's code against the reviewer's on the visit date, kept with
+        /// the visit's final data and shown on the End tab.
+        /// </summary>
         public void SetVariance()
         {
+            Calculator.VarianceCalculator calculator = new Calculator.VarianceCalculator(MibemexVariables.GetData<IEnumerable<CPTCodes.clsCPTCodeData>>("CPTCodes"), MibemexVariables.GetData<IEnumerable<DataAccess.Provided.Addons.clsAddonData>>("Addons"));
+            calculator.VisitDate = MibemexVariables.GetData<Business.Patient.clsPatientXML>("PatientXML").VisitDate;
+            calculator.CalculateVariance(ProviderEM, ReviewerEM);
+            MibemexVariables.GetData<DataAccess.Office.Visit_Final.clsVisitFinalData>("VisitFinalData").Variance = calculator.Variance;
+            ((ComboBox)ht_Controls["cboVariance"]).SelectedIndex = -1;
+            Variance = calculator.Variance;
         }
 
+        /// <summary>
+        /// The code picked in the provider's list is the provider's code; the variance follows it.
+        /// </summary>
         public void SetProviderCode()
         {
+            if (ProviderEMList != "")
+                ProviderEM = ProviderEMList;
+            SetVariance();
         }
 
         #region "Controls"
+        /// <summary>
+        /// The reviewer's code is the one the calculator gives the visit.
+        /// </summary>
         public string ReviewerEM
         {
             get 
             {
-                return "";
+                return MibemexVariables.GetData<Calculator.clsMibemexCalculator>("Calculator")?.CPTCode ?? "";
             }
             set 
             {
             }
         }
+        /// <summary>
+        /// The provider's code, kept with the visit's final data and selected in the provider's list.
+        /// </summary>
         public string ProviderEM
         {
             get 
             {
-                return "";
+                return MibemexVariables.GetData<DataAccess.Office.Visit_Final.clsVisitFinalData>("VisitFinalData")?.ProviderCode ?? "";
             }
             set 
             {
+                MibemexVariables.GetData<DataAccess.Office.Visit_Final.clsVisitFinalData>("VisitFinalData").ProviderCode = value;
+                ProviderEMList = value;
             }
         }
         public string Hypothermia
@@ -1454,6 +1478,9 @@ namespace Mibemex.Business.End
 
         public void Save(bool _IsSplitVisit, DataAccess.Office.VisitMaster.clsVisitMasterData Visit)
         {
+            SetVariance();
+            Visit.Final.ProviderCode = ProviderEM;
+            Visit.Final.Variance = MibemexVariables.GetData<DataAccess.Office.Visit_Final.clsVisitFinalData>("VisitFinalData").Variance;
         }
     }
 }

@@ -1356,7 +1356,6 @@ namespace Mibemex.Business.Exam
                 .Where(o => o.GetType() == typeof(ListView))
                 .Cast<ListView>();
 
-            // The document is built but not stored or returned from this method.
             XDocument xdoc_Save = new XDocument();
             XElement xel_VisitExamElements = new XElement("table");
             // The table holds the current exam id and its value; each row gives an exam page id
@@ -1389,6 +1388,8 @@ namespace Mibemex.Business.Exam
             }
 
             xdoc_Save.Add(xel_VisitExamElements);
+            // The visit takes the selected elements, each under its exam page's type.
+            Visit.ExamElements = xel_VisitExamElements.Elements("row").Select(o => new Mibemex.DataAccess.Office.VisitExamElements.clsVisitExamElementsData { VisitID = Visit.VisitID, ExamTypeID = DataConversion.ToInteger(o.Attribute("ExamID").Value), ExamElementID = DataConversion.ToInteger(o.Attribute("ExamElementID").Value) }).ToList();
         }
     
     }

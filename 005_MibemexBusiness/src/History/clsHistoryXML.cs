@@ -1238,6 +1238,9 @@ namespace Mibemex.Business.History
                 }
             }
             historyxml.Add(xmlelement);
+            // The visit takes the rows and the unobtainable history in the office database's form.
+            Visit.History = xmlelement.Elements("row").Select(o => new DataAccess.Office.VisitHistory.clsVisitHistoryData { VisitID = Visit.VisitID, HistoryItemID = DataConversion.ToInteger(o.Attribute("HistoryItemID").Value), HistoryElementValue = o.Attribute("HistoryElementValue").Value }).ToList();
+            Visit.HistoryUnobtainable = this.HistoryUnobtainable.Length == 0 ? null : new DataAccess.Office.VisitHistory.clsVisitHistoryUnobtainableData { VisitID = Visit.VisitID, HistoryUnobtainableLevel = DataConversion.ToInteger(this.HistoryUnobtainableLevel), HistoryUnobtainableReason = xmlelement.Attribute("HistoryUnobtainableReason").Value };
         }
 
         private bool IsIntervalHistory()

@@ -372,6 +372,11 @@ namespace Mibemex.DataAccess.Office.VisitMaster
             ReplaceRows(target.VisitOtherQuestions, ef_Office, orig.OtherQuestion.Select(o => (object)clsVisitOtherQuestionsData.CopyProperties(o, null, visitID, isOfficeServer)));
             ReplaceRows(target.VisitMedicalNecessity, ef_Office, orig.MedicalNecessity.Select(o => (object)clsVisitMedicalNecessityData.CopyProperties(o, null, visitID, isOfficeServer)));
             ReplaceRows(target.VisitProcedures, ef_Office, orig.Procedures.Select(o => (object)clsVisitProceduresData.CopyProperties(o, NewRow(isOfficeServer, "VisitProcedures"), ef_Office, visitID, isOfficeServer)));
+            // Note macros are the office's rows: the visit links to them and owns none.
+            dynamic macros = target.NoteMacros;
+            macros.Clear();
+            foreach (object macro in orig.NoteMacros.Select(o => ef_Office?.Set(NewRow(isOfficeServer, "NoteMacros").GetType()).Find(o.NoteMacroID)).Where(o => o != null).ToList())
+                macros.Add((dynamic)macro);
 
             if (orig.ChildVisit != null)
             {

@@ -567,7 +567,8 @@ namespace Mibemex.DataAccess.Office.VisitSummaries
                 }
                 else
                 {
-                    var efVisit = (OfficeServer.VisitMaster)visit.efVisitMaster;
+                    // A visit just saved from the screen was not read with its row: the row is read here.
+                    var efVisit = (OfficeServer.VisitMaster)visit.efVisitMaster ?? context.VisitMaster.Find(visit.VisitID);
 
                     // Attaching lets navigation properties such as ChildVisit load through this
                     // context.
