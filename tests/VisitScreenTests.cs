@@ -1,7 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
+using System.Data.Common;
+using System.Data.Entity.Infrastructure;
+using System.Data.Entity.Infrastructure.Interception;
+using System.Data.SqlClient;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Mibemex.Business.DocumentEditor;
 using Mibemex.Business.Exam;
@@ -43,7 +50,7 @@ namespace Mibemex.Tests
         static clsCPTCodeData Code(string code, int level) => new clsCPTCodeData
         {
             Code = code, ServiceTypeID = OfficeVisit, KeyComponents = 2, HistoryLevel = level, ExamLevel = level, DecisionLevel = level,
-            AgeLow = 0, AgeHigh = 100000, TimeHigh = 1000, Established = true, BeginDate = Begin, EndDate = End
+            AgeLow = 0, AgeHigh = 100000, TimeHigh = 1000, Established = true, VarianceValue = (byte)level, BeginDate = Begin, EndDate = End
         };
 
         static clsExamElementsData ExamElement(int id, int type, int area) => new clsExamElementsData
@@ -293,5 +300,199 @@ namespace Mibemex.Tests
                 Assert.Equal(new[] { 9, 10 }, Areas());
             });
         }
+    
+        [Fact]
+        public void SavedVisitLoadsBackAsCoded()
+        {
+            var office = new OfficeTables();
+            office.Insert("NoteMacros", new Dictionary<string, object> { ["NoteMacroID"] = "macro", ["OfficeID"] = "office", ["MacroName"] = "Smoking", ["MacroContents"] = "Counseled", ["MacroTypeID"] = 1, ["MacroPointValue"] = DBNull.Value, ["Revision"] = 1, ["RevisionDate"] = DBNull.Value, ["Archive"] = false });
+            // The connection's stand-in is an EF6 transaction handler, which adds itself to the interception.
+            var connection = new OfficeConnection();
+            DbInterception.Add(office);
+            try
+            {
+                WithVisitScreen(main =>
+                {
+                    ChooseService(main, OfficeVisit);
+                    Header<RadioButton>(main, "rbtnEstablished").Checked = true;
+                    foreach (string element in new[] { "Location", "Quality", "Severity", "Duration", "Constitutional", "Eyes", "Past" })
+                        AllControls(Find<Control>(main, "pnlHistory")).OfType<CheckBox>().First(c => c.Text == element).Checked = true;
+                    Control decision = Find<Control>(main, "pnlDecision");
+                    ((ComboBox)decision.Controls.Find("cboMedicalSectionCPT", true).Single()).SelectedItem = "1";
+                    ((CheckBox)decision.Controls.Find("cbxOpenPercutaneous", true).Single()).Checked = true;
+                    ((CheckBox)decision.Controls.Find("cbxClosed", true).Single()).Checked = true;
+                    new clsDocumentEditorInterface(false).SetExamItemSelected("401", true);
+                    TabControl tabs = Find<TabControl>(main, "tabcPatientTabs");
+                    tabs.SelectedTab = tabs.TabPages["tabQuestions"];
+                    ((ctrlPatientQuestion)main.Controls.Find("ctrlPatientQuestionScreening1", true).Single()).bttnYes.PerformClick();
+                    main.AddMacroToVisit("Smoking - Counseled" + Environment.NewLine);
+                    main.AddMacrosToVisit(new List<DataAccess.Office.NoteMacros.clsNoteMacrosData> { new DataAccess.Office.NoteMacros.clsNoteMacrosData { NoteMacroID = "macro", MacroName = "Smoking", MacroContents = "Counseled" } });
+                    // The provider billed one level above the reviewer's code.
+                    tabs.SelectedTab = tabs.TabPages["tabEnd"];
+                    ListBox providerCodes = Find<ListBox>(main, "lbxProviderEM");
+                    providerCodes.SelectedItem = providerCodes.Items.Cast<clsCPTCodeData>().Single(c => c.Code == "99215");
+                    string code = Find<Label>(main, "lblCPTCode").Text, visitID = MibemexVariables.GetData<string>("VisitID");
+                    Assert.Equal("99214", code);
+
+                    Assert.True(main.SaveVisit());
+                    main.NewVisit();
+                    Assert.False(AllControls(Find<Control>(main, "pnlHistory")).OfType<CheckBox>().Any(c => c.Checked));
+                    Assert.Equal("", Find<RichTextBox>(main, "rtxNoteMacros").Text);
+                    main.LoadVisit(visitID);
+
+                    Assert.Equal(new[] { "Constitutional", "Duration", "Eyes", "Location", "Past", "Quality", "Severity" },
+                        AllControls(Find<Control>(main, "pnlHistory")).OfType<CheckBox>().Where(c => c.Checked).Select(c => c.Text).OrderBy(t => t));
+                    Assert.Equal("4", MibemexVariables.GetData<clsExamXML>("ExamXML").ExamLevel);
+                    Assert.Equal(1, MibemexVariables.GetData<clsPatientXML>("PatientXML").getNumberYes(Screening));
+                    Assert.Equal(code, Find<Label>(main, "lblCPTCode").Text);
+                    Assert.Equal("Smoking - Counseled" + Environment.NewLine, Find<RichTextBox>(main, "rtxNoteMacros").Text);
+                    Assert.Equal("macro", main.getNoteMacros().Single().NoteMacroID);
+                    var final = MibemexVariables.GetData<DataAccess.Office.Visit_Final.clsVisitFinalData>("VisitFinalData");
+                    Assert.Equal("99215", final.ProviderCode);
+                    Assert.Equal("1", final.Variance);
+                });
+            }
+            finally
+            {
+                DbInterception.Remove(office);
+                DbInterception.Remove(connection);
+                connection.Dispose();
+            }
+        }
+    }
+
+    /// <summary>
+    /// The office database at EF6's boundary: the rows the program's commands write are kept per
+    /// table, and its queries are answered from them (equality filters and inner joins only).
+    /// </summary>
+    class OfficeTables : DbCommandInterceptor
+    {
+        readonly Dictionary<string, List<Dictionary<string, object>>> tables = new Dictionary<string, List<Dictionary<string, object>>>();
+        int identity;
+
+        public void Insert(string table, Dictionary<string, object> row) => Table(table).Add(row);
+
+        List<Dictionary<string, object>> Table(string name) => tables.TryGetValue(name, out var rows) ? rows : tables[name] = new List<Dictionary<string, object>>();
+
+        public override void NonQueryExecuting(DbCommand command, DbCommandInterceptionContext<int> context)
+        {
+            // While the program gathers a batch it runs the statements later, joined with ";\n".
+            if (context.DbContexts.OfType<OfficeServer.efOffice>().Any(o => o.IsBatching))
+                return;
+            context.Result = command.CommandText.Split(new[] { ";\n" }, StringSplitOptions.RemoveEmptyEntries).Sum(sql => Write(sql.Trim(), command));
+        }
+
+        public override void ReaderExecuting(DbCommand command, DbCommandInterceptionContext<DbDataReader> context)
+        {
+            context.Result = Read(command.CommandText, command);
+        }
+
+        static object Value(string token, DbCommand command) => token.Trim() == "NULL" ? DBNull.Value
+            : command.Parameters.Cast<DbParameter>().Single(p => p.ParameterName.TrimStart('@') == token.Trim().TrimStart('@')).Value;
+
+        static IEnumerable<KeyValuePair<string, string>> Pairs(string sql) => Regex.Matches(sql, @"\[(\w+)\]\.\[(\w+)\] = (@\w+)|\[(\w+)\] = (@\w+|NULL)").Cast<Match>()
+            .Select(m => m.Groups[1].Success ? new KeyValuePair<string, string>(m.Groups[1].Value + "." + m.Groups[2].Value, m.Groups[3].Value) : new KeyValuePair<string, string>(m.Groups[4].Value, m.Groups[5].Value));
+
+        int Write(string sql, DbCommand command)
+        {
+            Match insert = Regex.Match(sql, @"^INSERT \[dbo\]\.\[(\w+)\]\(([^)]*)\)\s*VALUES \(([^)]*)\)");
+            if (insert.Success)
+            {
+                string[] columns = insert.Groups[2].Value.Split(',').Select(c => c.Trim(' ', '[', ']')).ToArray(), values = insert.Groups[3].Value.Split(',');
+                Table(insert.Groups[1].Value).Add(columns.Select((c, i) => new { c, v = Value(values[i], command) }).ToDictionary(o => o.c, o => o.v));
+                return 1;
+            }
+            Match statement = Regex.Match(sql, @"^(UPDATE|DELETE) \[dbo\]\.\[(\w+)\](.*?)WHERE (.*)$", RegexOptions.Singleline);
+            if (!statement.Success)
+                return 0;
+            var where = Pairs(statement.Groups[4].Value).ToList();
+            var rows = Table(statement.Groups[2].Value).Where(r => where.All(w => Equals(r[w.Key], Value(w.Value, command)))).ToList();
+            foreach (var row in rows)
+                if (statement.Groups[1].Value == "DELETE")
+                    Table(statement.Groups[2].Value).Remove(row);
+                else
+                    foreach (var set in Pairs(statement.Groups[3].Value))
+                        row[set.Key] = Value(set.Value, command);
+            return rows.Count;
+        }
+
+        DbDataReader Read(string sql, DbCommand command)
+        {
+            var result = new DataTable();
+            Match inserted = Regex.Match(sql, @"SELECT (.*?)\s*FROM \[dbo\]\.\[(\w+)\]\s*WHERE @@ROWCOUNT > 0", RegexOptions.Singleline);
+            if (inserted.Success)
+            {
+                // An insert that reads back the columns the database fills (the identity).
+                Write(sql.Trim(), command);
+                var row = Table(inserted.Groups[2].Value).Last();
+                foreach (string column in inserted.Groups[1].Value.Split(',').Select(c => c.Trim(' ', '[', ']')))
+                {
+                    row[column] = ++identity;
+                    result.Columns.Add(column, typeof(object));
+                }
+                result.Rows.Add(result.Columns.Cast<DataColumn>().Select(c => row[c.ColumnName]).ToArray());
+                return result.CreateDataReader();
+            }
+            // The rows of the first table, joined to the others, kept where every equality holds.
+            var from = Regex.Match(sql, @"FROM\s+\[dbo\]\.\[(\w+)\] AS \[(\w+)\]");
+            IEnumerable<Dictionary<string, object>> rows = Table(from.Groups[1].Value).Select(r => r.ToDictionary(c => from.Groups[2].Value + "." + c.Key, c => c.Value));
+            foreach (Match join in Regex.Matches(sql, @"INNER JOIN\s+\[dbo\]\.\[(\w+)\] AS \[(\w+)\] ON \[(\w+)\]\.\[(\w+)\] = \[(\w+)\]\.\[(\w+)\]"))
+            {
+                var right = Table(join.Groups[1].Value).Select(r => r.ToDictionary(c => join.Groups[2].Value + "." + c.Key, c => c.Value)).ToList();
+                rows = rows.SelectMany(l => right.Where(r => Equals(l[join.Groups[3].Value + "." + join.Groups[4].Value], r[join.Groups[5].Value + "." + join.Groups[6].Value]))
+                    .Select(r => l.Concat(r).ToDictionary(c => c.Key, c => c.Value))).ToList();
+            }
+            var filters = Pairs(sql.Substring(sql.IndexOf("WHERE", StringComparison.Ordinal) + 1)).ToList();
+            rows = rows.Where(r => filters.All(f => r.TryGetValue(f.Key, out object v) && Equals(v, Value(f.Value, command)))).ToList();
+            if (sql.Contains("EXISTS (") || sql.Contains("COUNT(1)"))
+            {
+                result.Columns.Add("C1", typeof(object));
+                result.Rows.Add(sql.Contains("COUNT(1)") ? rows.Count() : (object)rows.Any());
+                return result.CreateDataReader();
+            }
+            var select = Regex.Matches(sql.Substring(0, from.Index), @"(?:\[(\w+)\]\.\[(\w+)\]|(\S+)) AS \[(\w+)\]").Cast<Match>().ToList();
+            foreach (Match column in select)
+                result.Columns.Add(column.Groups[4].Value + result.Columns.Count, typeof(object));
+            foreach (var row in rows)
+                result.Rows.Add(select.Select(c => c.Groups[1].Success ? (row.TryGetValue(c.Groups[1].Value + "." + c.Groups[2].Value, out object v) ? v : DBNull.Value) : (object)1).ToArray());
+            return result.CreateDataReader();
+        }
+    }
+
+    /// <summary>
+    /// The office server's connection at EF6's boundary: it is not opened (no server answers here)
+    /// but reads as open, as SQL Server 2008 R2, and its transactions do nothing.
+    /// </summary>
+    class OfficeConnection : TransactionHandler
+    {
+        public override string BuildDatabaseInitializationScript() => "";
+        readonly HashSet<DbConnection> open = new HashSet<DbConnection>();
+        public override void Opening(DbConnection connection, DbConnectionInterceptionContext context) => Change(connection, context, ConnectionState.Open);
+        public override void Closing(DbConnection connection, DbConnectionInterceptionContext context) => Change(connection, context, ConnectionState.Closed);
+        public override void StateGetting(DbConnection connection, DbConnectionInterceptionContext<ConnectionState> context) => context.Result = open.Contains(connection) ? ConnectionState.Open : ConnectionState.Closed;
+
+        // The state changes as a connection's own would tell it.
+        void Change(DbConnection connection, DbConnectionInterceptionContext context, ConnectionState state)
+        {
+            context.SuppressExecution();
+            if (state == ConnectionState.Open ? !open.Add(connection) : !open.Remove(connection))
+                return;
+            typeof(DbConnection).GetMethod("OnStateChange", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(connection, new object[] { new StateChangeEventArgs(state == ConnectionState.Open ? ConnectionState.Closed : ConnectionState.Open, state) });
+        }
+        public override void ServerVersionGetting(DbConnection connection, DbConnectionInterceptionContext<string> context) => context.Result = "10.50.0000";
+        // A transaction of the connection that nothing on the server stands behind.
+        public override void BeginningTransaction(DbConnection connection, BeginTransactionInterceptionContext context)
+        {
+            Type type = typeof(SqlTransaction);
+            object transaction = FormatterServices.GetUninitializedObject(type), inner = FormatterServices.GetUninitializedObject(type.Assembly.GetType("System.Data.SqlClient.SqlInternalTransaction"));
+            inner.GetType().GetField("_innerConnection", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(inner, FormatterServices.GetUninitializedObject(type.Assembly.GetType("System.Data.SqlClient.SqlInternalConnectionTds")));
+            type.GetField("_internalTransaction", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(transaction, inner);
+            type.GetField("_connection", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(transaction, connection);
+            context.Result = (DbTransaction)transaction;
+        }
+        public override void Committing(DbTransaction transaction, DbTransactionInterceptionContext context) => context.SuppressExecution();
+        public override void RollingBack(DbTransaction transaction, DbTransactionInterceptionContext context) => context.SuppressExecution();
+        public override void Disposing(DbTransaction transaction, DbTransactionInterceptionContext context) => context.SuppressExecution();
     }
 }

@@ -989,7 +989,11 @@ namespace Mibemex
                     new XAttribute("HistoryUnobtainableReason", visit.HistoryUnobtainable?.HistoryUnobtainableReason ?? ""),
                     visit.History.Select(h => new XElement("row", new XAttribute("HistoryItemID", h.HistoryItemID), new XAttribute("HistoryElementValue", h.HistoryElementValue ?? ""))))));
             if (visit.ExamElements != null && visit.ExamElements.Any())
+            {
                 cls_Exam.Load(new XDocument(new XElement("table", visit.ExamElements.Select(x => new XElement("row", new XAttribute("ExamElementID", x.ExamElementID))))), visit.ExamElements.First().ExamTypeID);
+                // The exam tab the load shows is the current exam.
+                CalculateCurrentExam();
+            }
             if (mdm_DecisionType == clsDecisionXML.MDMType.Trailblazer)
             {
                 if (visit.TrailblazerDecision != null)
@@ -1309,7 +1313,10 @@ namespace Mibemex
                 {
                     bool_EndTablesLoaded = true;
                     cls_End.LoadTables();
+                    // Its first reset leaves the visit's notes as they are.
+                    string notes = rtxNoteMacros.Text;
                     cls_End.Reset();
+                    rtxNoteMacros.Text = notes;
                 }
                 cls_End.SetVisitData();
                 cls_End.SetEMProviderCodes(lbxProviderEM);
