@@ -43,9 +43,12 @@ namespace Mibemex.Tests
             Code = code, ServiceTypeID = serviceTypeID, Established = true, VarianceValue = varianceValue, BeginDate = Begin, EndDate = End
         };
 
-        // The reference lists the variance reads, as the program caches them (static, first set wins).
+        // The reference lists the variance reads, as the program caches them (static, first set wins:
+        // the visit screen's tests may have set theirs).
         static VarianceCalculator Variance()
         {
+            foreach (string list in new[] { "cptCodes", "addonCodes" })
+                typeof(VarianceCalculator).GetField(list, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             var codes = new List<clsCPTCodeData> { Code("99214", 1, 4), Code("99215", 1, 5), Code("99233", 2, 3) };
             var addons = new List<clsAddonData>
             {
