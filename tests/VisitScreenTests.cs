@@ -305,7 +305,8 @@ namespace Mibemex.Tests
         public void SavedVisitLoadsBackAsCoded()
         {
             var office = new OfficeTables();
-            office.Insert("NoteMacros", new Dictionary<string, object> { ["NoteMacroID"] = "macro", ["OfficeID"] = "office", ["MacroName"] = "Smoking", ["MacroContents"] = "Counseled", ["MacroTypeID"] = 1, ["MacroPointValue"] = DBNull.Value, ["Revision"] = 1, ["RevisionDate"] = DBNull.Value, ["Archive"] = false });
+            office.Insert("NoteMacros", new Dictionary<string, object> { ["NoteMacroID"] = "macro", ["OfficeID"] = "office", ["MacroName"] = "Smoking", ["MacroContents"] = "Counseled", ["MacroTypeID"] = 1, ["Revision"] = 1, ["Archive"] = false });
+            office.Insert("Offices", new Dictionary<string, object> { ["OfficeID"] = "office", ["Name"] = "Office", ["RVUFacility"] = false, ["Revision"] = 1 });
             // The connection's stand-in is an EF6 transaction handler, which adds itself to the interception.
             var connection = new OfficeConnection();
             DbInterception.Add(office);
@@ -335,6 +336,9 @@ namespace Mibemex.Tests
                     Assert.Equal("99214", code);
 
                     Assert.True(main.SaveVisit());
+                    // The encounter detail report's row of the visit just saved.
+                    DataTable encounter = new DataAccess.Office.VisitSummaries.VisitSummaries().GetVisitSummaries(new[] { "office" }, passedVisit: MibemexVariables.GetData<DataAccess.Office.VisitMaster.clsVisitMasterData>("VisitMasterData"));
+                    Assert.Equal("99215", encounter.Rows.Cast<DataRow>().Single()["Provider Code"]);
                     main.NewVisit();
                     Assert.False(AllControls(Find<Control>(main, "pnlHistory")).OfType<CheckBox>().Any(c => c.Checked));
                     Assert.Equal("", Find<RichTextBox>(main, "rtxNoteMacros").Text);
