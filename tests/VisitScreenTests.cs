@@ -332,10 +332,15 @@ namespace Mibemex.Tests
                     tabs.SelectedTab = tabs.TabPages["tabEnd"];
                     ListBox providerCodes = Find<ListBox>(main, "lbxProviderEM");
                     providerCodes.SelectedItem = providerCodes.Items.Cast<clsCPTCodeData>().Single(c => c.Code == "99215");
+                    tabs.SelectedTab = tabs.TabPages["tabAuditPrep"];
+                    Find<TextBox>(main, "txtPrepProcedure").Text = "99215 Office visit";
+                    Find<Button>(main, "bttnPrepAddProcedure").PerformClick();
                     string code = Find<Label>(main, "lblCPTCode").Text, visitID = MibemexVariables.GetData<string>("VisitID");
                     Assert.Equal("99214", code);
 
                     Assert.True(main.SaveVisit());
+                    byte[] prepared = (byte[])office.Table("VisitAuditPrep").Single()["Procedures"];
+                    Assert.Equal("99215", System.Xml.Linq.XDocument.Parse(DataConversion.GZipToString(prepared)).Root.Element("row").Attribute("ProcedureCode").Value);
                     // The encounter detail report's row of the visit just saved.
                     DataTable encounter = new DataAccess.Office.VisitSummaries.VisitSummaries().GetVisitSummaries(new[] { "office" }, passedVisit: MibemexVariables.GetData<DataAccess.Office.VisitMaster.clsVisitMasterData>("VisitMasterData"));
                     Assert.Equal("99215", encounter.Rows.Cast<DataRow>().Single()["Provider Code"]);
@@ -376,7 +381,7 @@ namespace Mibemex.Tests
 
         public void Insert(string table, Dictionary<string, object> row) => Table(table).Add(row);
 
-        List<Dictionary<string, object>> Table(string name) => tables.TryGetValue(name, out var rows) ? rows : tables[name] = new List<Dictionary<string, object>>();
+        public List<Dictionary<string, object>> Table(string name) => tables.TryGetValue(name, out var rows) ? rows : tables[name] = new List<Dictionary<string, object>>();
 
         public override void NonQueryExecuting(DbCommand command, DbCommandInterceptionContext<int> context)
         {
