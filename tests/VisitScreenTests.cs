@@ -359,6 +359,8 @@ namespace Mibemex.Tests
                     var final = MibemexVariables.GetData<DataAccess.Office.Visit_Final.clsVisitFinalData>("VisitFinalData");
                     Assert.Equal("99215", final.ProviderCode);
                     Assert.Equal("1", final.Variance);
+                    tabs.SelectedTab = tabs.TabPages["tabEnd"];
+                    Assert.Equal("99215", ((clsCPTCodeData)providerCodes.SelectedItem).Code);
                 });
             }
             finally

@@ -419,7 +419,7 @@ namespace Mibemex
             var tabPage2 = new TabPage("Reviewer") { Name = "tabPage2" };
             tabControl1.TabPages.AddRange(new[] { tabPage1, tabPage2 });
             lbxProviderEM = new ListBox { Name = "lbxProviderEM", Dock = DockStyle.Left, Width = 120 };
-            lbxProviderEM.SelectedIndexChanged += (s, e) => { if (lbxProviderEM.SelectedItem != null) { cls_End.GetEMProviderHelpText(lbxProviderEM.SelectedItem); cls_End.SetProviderCode(); } };
+            lbxProviderEM.SelectedIndexChanged += (s, e) => { if (lbxProviderEM.SelectedItem != null) { cls_End.GetEMProviderHelpText(lbxProviderEM.SelectedItem); if (!bool_IsLoadingVisit) cls_End.SetProviderCode(); } };
             tabPage1.Controls.AddRange(new Control[] { new Panel { Name = "pnlProviderProcedures", Dock = DockStyle.Fill }, new Panel { Name = "pnlProviderEM", Dock = DockStyle.Top, Height = 60 }, lbxProviderEM });
             tabPage2.Controls.AddRange(new Control[] { new Panel { Name = "pnlReviewerProcedures", Dock = DockStyle.Fill }, new Panel { Name = "pnlReviewerEM", Dock = DockStyle.Top, Height = 60 } });
             var flpTotals = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 34 };
@@ -1319,8 +1319,11 @@ namespace Mibemex
                     rtxNoteMacros.Text = notes;
                 }
                 cls_End.SetVisitData();
+                // The list is filled and shows the provider's code; that is no pick of the provider.
+                bool_IsLoadingVisit = true;
                 cls_End.SetEMProviderCodes(lbxProviderEM);
                 cls_End.ProviderEMList = cls_End.ProviderEM;
+                bool_IsLoadingVisit = false;
             }
             else if (tabcPatientTabs.SelectedTab == tabAuditPrep && !bool_AuditPrepLoaded)
             {
