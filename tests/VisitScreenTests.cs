@@ -158,16 +158,21 @@ namespace Mibemex.Tests
             tree.SelectedNode = tree.Nodes.Cast<TreeNode>().Single(n => ((serviceSubservicePoint)n.Tag).serviceType.ServiceTypeID == serviceTypeID);
         }
 
+        // An established office visit with seven history elements: a detailed history.
+        static void DetailedHistory(frmMain main)
+        {
+            ChooseService(main, OfficeVisit);
+            Header<RadioButton>(main, "rbtnEstablished").Checked = true;
+            foreach (string element in new[] { "Location", "Quality", "Severity", "Duration", "Constitutional", "Eyes", "Past" })
+                AllControls(Find<Control>(main, "pnlHistory")).OfType<CheckBox>().First(c => c.Text == element).Checked = true;
+        }
+
         [Fact]
         public void TickedElementsShowTheLevelsAndTheCode()
         {
             WithVisitScreen(main =>
             {
-                ChooseService(main, OfficeVisit);
-                Header<RadioButton>(main, "rbtnEstablished").Checked = true;
-
-                foreach (string element in new[] { "Location", "Quality", "Severity", "Duration", "Constitutional", "Eyes", "Past" })
-                    AllControls(Find<Control>(main, "pnlHistory")).OfType<CheckBox>().First(c => c.Text == element).Checked = true;
+                DetailedHistory(main);
                 Assert.Equal("Detailed", MibemexVariables.GetData<Business.History.clsHistoryXML>("HistoryXML").HistoryValue);
                 Assert.Equal("Detailed", Find<Label>(main, "lblComponent").Text);
 
@@ -200,10 +205,7 @@ namespace Mibemex.Tests
         {
             WithVisitScreen(main =>
             {
-                ChooseService(main, OfficeVisit);
-                Header<RadioButton>(main, "rbtnEstablished").Checked = true;
-                foreach (string element in new[] { "Location", "Quality", "Severity", "Duration", "Constitutional", "Eyes", "Past" })
-                    AllControls(Find<Control>(main, "pnlHistory")).OfType<CheckBox>().First(c => c.Text == element).Checked = true;
+                DetailedHistory(main);
                 Control decision = Find<Control>(main, "pnlDecision");
                 ((ComboBox)decision.Controls.Find("cboMedicalSectionCPT", true).Single()).SelectedItem = "1";
                 Assert.NotEqual("99213", Find<Label>(main, "lblCPTCode").Text);
@@ -361,10 +363,7 @@ namespace Mibemex.Tests
             {
                 WithVisitScreen(main =>
                 {
-                    ChooseService(main, OfficeVisit);
-                    Header<RadioButton>(main, "rbtnEstablished").Checked = true;
-                    foreach (string element in new[] { "Location", "Quality", "Severity", "Duration", "Constitutional", "Eyes", "Past" })
-                        AllControls(Find<Control>(main, "pnlHistory")).OfType<CheckBox>().First(c => c.Text == element).Checked = true;
+                    DetailedHistory(main);
                     Control decision = Find<Control>(main, "pnlDecision");
                     ((ComboBox)decision.Controls.Find("cboMedicalSectionCPT", true).Single()).SelectedItem = "1";
                     ((CheckBox)decision.Controls.Find("cbxOpenPercutaneous", true).Single()).Checked = true;
