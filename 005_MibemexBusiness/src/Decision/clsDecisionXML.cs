@@ -2020,7 +2020,7 @@ namespace Mibemex.Business.Decision
                         // Skips the grid's last row, which is the new-row placeholder when
                         // AllowUserToAddRows is on. Otherwise the real last row would be dropped.
                         // IndexOf inside the loop makes this quadratic in row count.
-                        if (grdProblems.Rows.GetLastRow(DataGridViewElementStates.None) != grdProblems.Rows.IndexOf(o))
+                        if (grdProblems.Rows.Count - 1 != grdProblems.Rows.IndexOf(o))
                         {
                             XElement xer = new XElement("row");
                             foreach (DataGridViewColumn i in grdProblems.Columns)
