@@ -521,38 +521,33 @@ namespace Mibemex.Tests
         [Fact]
         public void TheReportSidebarOfVisitSummariesWritesTheAuditSummaryOfTheListedVisits()
         {
-            // The visit grid's columns as the office database names them (those the totals and the report read).
-            string[] columns = { "Pat. ID", "Patient", "Visit Dt.", "AuditDt", "RevisionDt", "Payor", "FeeSchedule", "Stat", "Service Type", "History", "Exam", "Decision",
-                "ExamTypeId", "ProviderID", "Provider", "SpecialtyID", "Specialty", "ReviewerID", "Reviewer", "OriginalReviewer", "ProviderCode", "TP", "ResidentID",
-                "Resident", "ReviewerCode", "Var", "Diff", "ProviderFee", "UserFee", "ProviderRVU", "UserRVU", "DC", "IT", "RequestingProviderID", "Requester", "DOB",
-                "Notes", "ChildVisitID", "ParentVisitID", "ProceduresTotal", "ProceduresAccurate", "DiagnosisTotal", "DiagnosisAccurate", "Modifier Total",
-                "Modifier Accurate", "ProviderMod", "ReviewerMod", "ReviewerDx", "ProviderDx", "UserProc", "ProviderProc", "UserProcMod", "ProviderProcMod", "Office",
-                "OfficeID", "Points", "PossiblePoints", "VisitID", "VisitMasterID", "AdditionalProviderID", "AdditionalProvider", "SplitShared", "ProblemLevel",
-                "DataLevel", "RiskLevel", "Diagnosis", "Procedures", "issuesAndRecommendations" };
-            var visits = new DataTable();
-            foreach (string column in columns)
-                visits.Columns.Add(column);
-            DataRow Visit(string patient, string provider, string var, string diff, string fee, string points) {
-                DataRow row = visits.Rows.Add();
-                foreach (DataColumn column in visits.Columns) row[column] = "";
-                foreach (var value in new[] { ("Pat. ID", patient), ("Provider", provider), ("ProviderID", provider.Substring(3)), ("Var", var), ("Diff", diff), ("ProviderFee", fee),
-                    ("OfficeID", "O1"), ("Service Type", "Office Visit"), ("ProviderRVU", "1"), ("UserRVU", "1"), ("Points", points), ("PossiblePoints", "10"),
-                    ("VisitID", patient), ("VisitMasterID", patient), ("Diagnosis", "<table/>"), ("Procedures", "<table/>") })
+            // The office query's own table (87 typed columns, "Risks" a byte[] that Mono's grid makes no column for), filled as its fill leaves a row.
+            var visits = (DataTable)typeof(DataAccess.Office.VisitSummaries.clsVisitSummaries).GetMethod("GetVisitSummariesSchema", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(FormatterServices.GetUninitializedObject(typeof(DataAccess.Office.VisitSummaries.clsVisitSummaries)), null);
+            void Visit(string patient, string provider, string var, string diff, string fee, int points) {
+                DataRow row = visits.NewRow();
+                foreach (DataColumn column in visits.Columns)
+                    row[column] = column.DataType == typeof(string) ? "" : column.DataType == typeof(int) ? 0 : column.DataType == typeof(DateTime) ? (object)new DateTime(2026, 3, 2) : DBNull.Value;
+                foreach (var value in new (string, object)[] { ("Pat. ID", patient), ("PatientID", patient), ("Provider", provider), ("ProviderID", provider.Substring(3)), ("Var", var), ("Diff", diff),
+                    ("ProviderFee", fee), ("OfficeID", "O1"), ("Service Type", "Office Visit"), ("ProviderRVU", "1"), ("UserRVU", "1"), ("Points", points), ("PossiblePoints", 10),
+                    ("VisitMasterID", patient), ("VisitID", visits.Rows.Count + 1), ("Diagnosis", XDocument.Parse("<table/>")), ("Procedures", XDocument.Parse("<table/>")) })
                     row[value.Item1] = value.Item2;
-                return row;
+                visits.Rows.Add(row);
             }
-            Visit("P-1", "Dr A", "0", "0.00", "$100.00", "10");
-            Visit("P-2", "Dr B", "1", "40.00", "$200.00", "6");
-            Visit("P-3", "Dr B", "-1", "-20.00", "$100.00", "8");
+            Visit("P-1", "Dr A", "0", "0.00", "$100.00", 10);
+            Visit("P-2", "Dr B", "1", "40.00", "$200.00", 6);
+            Visit("P-3", "Dr B", "-1", "-20.00", "$100.00", 8);
             OfficeSession();
             var user = new DataAccess.Office.User.clsUsersData { UserID = "ann", FirstName = "Ann", LastName = "Lee" };
 
             using (var screen = new frmVisitSummaries(user, null))
             {
                 StartTests.WhileShown<Dialog.frmError>(screen.Show, error => error.Close());
-                var grid = (DataGridView)screen.Controls.Find("grdVisits", true).Single();
-                grid.DataSource = visits;
-                MibemexVariables.GetData<clsVisitSummary>("VisitSummaryXML").Calculate();
+                // As the screen's load shows the office query's table.
+                var summary = MibemexVariables.GetData<clsVisitSummary>("VisitSummaryXML");
+                summary.dt_Visits = visits;
+                summary.SortDataTableColumns(visits);
+                summary.FilterVisits(loadGrid: true);
                 var reports = (ListBox)screen.Controls.Find("lbxReportType", true).Single();
                 reports.DataSource = new List<DataAccess.Provided.Reports.clsReportsData> { new DataAccess.Provided.Reports.clsReportsData { Name = "Audit Summary" } };
                 ((CheckBox)screen.Controls.Find("cbxByProvider", true).Single()).Checked = true;

@@ -307,8 +307,9 @@ namespace Mibemex {
         public delegate String getXML(object xml, string patientID);
         /// <summary>
         /// A DataTable source is read through its DefaultView, so rows follow the view's sort and
-        /// filter. View column j is paired with grid column j's name, so both need the same column
-        /// order. Any other source is read cell by cell from the grid.
+        /// filter. Each table column is written under the name of the grid column bound to it; a
+        /// table column the grid shows no column for is left out. Any other source is read cell by
+        /// cell from the grid.
         /// </summary>
         public static void ToXMLFragment(DataGridView _dgv, string fieldName, System.IO.Stream thestream, bool showOrdinals=true, getXML callback =null)
         {
@@ -322,15 +323,23 @@ namespace Mibemex {
                 DataTable _dt = (DataTable)_dgv.DataSource;
                 int rows = _dt.Rows.Count;
                 int cols = _dt.Columns.Count;
+                // Mono's grid makes no column for a byte[] table column, so grid and table columns
+                // are paired by the grid column's DataPropertyName, not by position.
+                DataGridViewColumn[] gridColumns = new DataGridViewColumn[cols];
+                foreach (DataGridViewColumn gridColumn in _dgv.Columns)
+                    if (_dt.Columns.Contains(gridColumn.DataPropertyName))
+                        gridColumns[_dt.Columns.IndexOf(gridColumn.DataPropertyName)] = gridColumn;
 
                 for (int i = 0; i < rows; i++)
                 {
                     tw.Write("<data>" + "\n");
                     for (int j = 0; j < cols; j++)
                     {
-                        string _colname = _dgv.Columns[j].Name;
+                        DataGridViewColumn column = gridColumns[j];
+                        if (column == null)
+                            continue;
+                        string _colname = column.Name;
                         tw.Write("<" + _colname.Replace(" ", "").Replace(".", "").Replace("&", "") + ">" + "\n");
-                        DataGridViewColumn column = _dgv.Columns[j];
                         string data = "";
                         // A DBNull value reaches the escape branch and writes empty text.
                         if (_dt.DefaultView[i][j]!=null)
