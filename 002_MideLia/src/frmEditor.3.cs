@@ -62,9 +62,9 @@ namespace MideLia
                         if (AuditedDocumentData != null)
                         {
                             // This is only true when exactly one element of this category is
-                            // placed and some audited point note holds "All Others Reviewed". In
+                            // placed and an audited point of it holds "All Others Reviewed". In
                             // that case the lone placed element is taken to be that macro.
-                            hasAllOthersReviewedMacro = AuditedDocumentData.points.Cast<clsPointsData>().Where(o => o.Note.Contains("All Others Reviewed")).FirstOrDefault() != null && count == 1;
+                            hasAllOthersReviewedMacro = AuditedDocumentData.points.Cast<clsPointsData>().Where(o => o.ElementTypeID == context.elem.ElementTypeID && o.ElementCategoryID == context.elem.ElementCategoryID && o.Note.Contains("All Others Reviewed")).FirstOrDefault() != null && count == 1;
                         }
                         else
                         {
@@ -91,7 +91,7 @@ namespace MideLia
                         {
                             // The list is copied with ToList before removing, because removeBox
                             // changes AuditedDocumentData.points while the loop runs.
-                            var source = AuditedDocumentData.points.Cast<clsPointsData>().Where(o => o.Note.Contains("All Others Reviewed")).ToList();
+                            var source = AuditedDocumentData.points.Cast<clsPointsData>().Where(o => o.ElementTypeID == context.elem.ElementTypeID && o.ElementCategoryID == context.elem.ElementCategoryID && o.Note.Contains("All Others Reviewed")).ToList();
                             // While documents are being switched, the existing points are left in
                             // place so that loading does not delete them.
                             if (!isChangingDocs)
