@@ -49,8 +49,8 @@ namespace MideLia
 
 			bool wasChanged = false;
 			// Originals replaced on an earlier call for a different document are appended back
-			// onto the list. The dictionary is cleared only when one was restored, so an entry for
-			// the current selectedDocID stays parked until another document is chosen.
+			// onto the list. Only the restored entries are removed from the dictionary, so an entry
+			// for the current selectedDocID stays parked until another document is chosen.
 			foreach (string dID in this.dictReplaced.Keys)
 			{
 				if (dID != selectedDocID)
@@ -61,7 +61,11 @@ namespace MideLia
 			}
 			if (wasChanged)
 			{
-				this.dictReplaced.Clear();
+				var restoredIDs = this.dictReplaced.Keys.Where(k => k != selectedDocID).ToList();
+				foreach (string restoredID in restoredIDs)
+				{
+					this.dictReplaced.Remove(restoredID);
+				}
 			}
 
 			return newList;
