@@ -512,7 +512,7 @@ namespace MideLia
 
                 selectedAuditedDocProgrammaticallyChanged = true;
                 this.lsvAuditedDocuments.ClearSelection();
-                this.lsvAuditedDocuments.Rows[selectedRow.Index].Selected = true;
+                if (selectedRow != null) this.lsvAuditedDocuments.Rows[selectedRow.Index].Selected = true;
                 selectedAuditedDocProgrammaticallyChanged = false;
 
                 if (dictAuditedDocuments.ContainsKey(_DocumentID))
