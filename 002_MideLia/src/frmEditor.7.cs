@@ -359,7 +359,7 @@ namespace MideLia
                 // Picking the "new" entry resets the combo to the first item and then opens
                 // provider management. The flag keeps the reset from raising the update event or
                 // changing the prep a second time.
-                if ((string)((DataRowView)cboProvider.SelectedItem)["ProviderID"] == NEW_MANAGEMENT_ITEM_ID)
+                if (cboProvider.SelectedItem is DataRowView && (((DataRowView)cboProvider.SelectedItem)["ProviderID"] as string) == NEW_MANAGEMENT_ITEM_ID)
                 {
                     providerChangedByMibemex = true;
 
@@ -725,10 +725,10 @@ namespace MideLia
         private void frmEditor_DragEnter(object sender, DragEventArgs e)
         {
 
-            // GetData gives null when the drag carries no file list, and then the foreach throws.
+            // GetData gives null when the drag carries no file list, and then the drag is refused.
             var data = ((string[])e.Data.GetData(DataFormats.FileDrop, false));
             var isDocument = false;
-            foreach (var d in data)
+            foreach (var d in data ?? new string[0])
             {
                 // The extension is what remains after removing the name without extension, for
                 // example "Scan.PDF" gives ".pdf". The drag is refused unless every file matches
