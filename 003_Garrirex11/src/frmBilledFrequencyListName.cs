@@ -65,14 +65,15 @@ namespace Garrirex_11
         }
 
         /// <summary>
-        /// Empty text gives 0; otherwise the text is parsed as an int.
+        /// Empty text, or text that is not a valid int, gives 0; otherwise the text is parsed as an int.
         /// </summary>
         public int UtilizationTotal
         {
             get
             {
-                if (this.txtBilledFrequencyListName.Text.Length > 0)
-                    return int.Parse(this.txtBilledFrequencyListName.Text);
+                int value;
+                if (this.txtBilledFrequencyListName.Text.Length > 0 && int.TryParse(this.txtBilledFrequencyListName.Text, out value))
+                    return value;
                 else
                     return 0;
             }
