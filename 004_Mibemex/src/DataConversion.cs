@@ -579,17 +579,18 @@ namespace Mibemex {
                 if (pro == null)
                 {
                     pro = t.GetType().GetProperties();
-                    foreach (PropertyInfo p in pro)
-                    {
-                        Type theType = p.PropertyType;
+                }
+                foreach (PropertyInfo p in pro)
+                {
+                    Type theType = p.PropertyType;
 
-                        xml += "<" + p.Name + ">";
-                        xml += (p.GetValue(t, null) == null ? "" : p.GetValue(t, null));
-                        xml += "</" + p.Name + ">";
-                    }
+                    xml += "<" + p.Name + ">";
+                    xml += (p.GetValue(t, null) == null ? "" : p.GetValue(t, null));
+                    xml += "</" + p.Name + ">";
                 }
 
             }
+            xml += "</table>";
             return xml;
         }
 
@@ -841,9 +842,9 @@ namespace Mibemex {
                         string name = prop.Name;
 
                         PropertyInfo targetProp = _TargetType.GetProperty(prop.Name);
-                        if (prop.CanWrite == true)
+                        if (targetProp != null && targetProp.CanWrite == true)
                         {
-                            MethodInfo mi = prop.SetMethod;
+                            MethodInfo mi = targetProp.SetMethod;
                             if (mi != null && mi.IsPublic)
                             {
                                 targetProp.SetValue(_Return, prop.GetValue(_Data, null), null);
