@@ -214,10 +214,16 @@ namespace Mibemex
 
         /// <summary>
         /// Returns at once. Binding happens later on the UI thread, so the items may not exist yet
-        /// when the caller continues.
+        /// when the caller continues. Before the control handle exists, binding runs on the calling thread.
         /// </summary>
         public void LoadItems<T>(T _Data, string _KeyField, string _ValueField)
         {
+            Control ctl = (Control)cbo_Control ?? (Control)lbx_Control ?? clbx_Control;
+            if (ctl != null && !ctl.IsHandleCreated)
+            {
+                Run(_Data, _KeyField, _ValueField);
+                return;
+            }
             Thread t = new Thread(() => Run(_Data, _KeyField, _ValueField));
             t.Start();
         }
