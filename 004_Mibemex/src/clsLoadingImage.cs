@@ -33,7 +33,7 @@ namespace Mibemex {
             // onFinish stays null until the thread has built the form and subscribed, so wait for
             // that; if the thread is not running, only unregister.
             while (onFinish == null) {
-                if (Working_Thread == null || Working_Thread.ThreadState != ThreadState.Running) {
+                if (Working_Thread == null || !Working_Thread.IsAlive) {
                     Images.Remove(this);
                     return;
                 }
