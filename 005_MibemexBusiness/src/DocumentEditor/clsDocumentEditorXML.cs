@@ -49,14 +49,17 @@ namespace Mibemex.Business.DocumentEditor
             // hooked through setClick or the set*Handle methods.
             if (MibemexVariables.DataExists("ExamXML"))
             {
+                MibemexVariables.GetData<clsExamXML>("ExamXML").Click -= new clsDelegates.elemClicked(handleElement);
                 MibemexVariables.GetData<clsExamXML>("ExamXML").Click += new clsDelegates.elemClicked(handleElement);
             }
             if (MibemexVariables.DataExists("HistoryXML"))
             {
+                MibemexVariables.GetData<clsHistoryXML>("HistoryXML").Click -= new clsDelegates.elemClicked(handleElement);
                 MibemexVariables.GetData<clsHistoryXML>("HistoryXML").Click += new clsDelegates.elemClicked(handleElement);
             }
             if (MibemexVariables.DataExists("DecisionXML"))
             {
+                MibemexVariables.GetData<clsDecisionXML>("DecisionXML").Click -= new clsDelegates.elemClicked(handleElement);
                 MibemexVariables.GetData<clsDecisionXML>("DecisionXML").Click += new clsDelegates.elemClicked(handleElement);
             }
         }
@@ -121,8 +124,8 @@ namespace Mibemex.Business.DocumentEditor
         public void reset()
         {
             this.AuditedDocument = null;
-            // Hooks the registered panels again without removing earlier hooks, so a panel
-            // registered before can receive handleElement more than once per click.
+            // Hooks the registered panels again; setClicks removes its earlier hook on each panel
+            // before adding it, so those hooks do not pile up.
             this.setClicks();
         }
 
