@@ -198,12 +198,12 @@ namespace Mibemex.Business.End
         }
 
         /// <summary>
-        /// Reassigns ordinals 1, 2, 3… in order of the current ordinal text, for one side only. The
-        /// EM row with "-1" is included in this ordering.
+        /// Reassigns ordinals 1, 2, 3… in numeric order of the current ordinals, for one side only. The
+        /// EM row with "-1" keeps its ordinal.
         /// </summary>
         private void UpdateOrdinals(bool _bIsProvider)
         {
-            var lst = from o in xdoc_End.Element(m_strEnd).Element(m_strProcedures).Elements(m_strProcedure) where o.Attribute(m_strProvider).Value == _bIsProvider.ToString() orderby o.Attribute(m_strOrdinal).Value ascending select o;
+            var lst = from o in xdoc_End.Element(m_strEnd).Element(m_strProcedures).Elements(m_strProcedure) where o.Attribute(m_strProvider).Value == _bIsProvider.ToString() && o.Attribute(m_strOrdinal).Value != "-1" orderby DataConversion.ToInteger(o.Attribute(m_strOrdinal).Value) ascending select o;
 
             int i = 1;
             foreach (XElement xelm in lst)
@@ -1071,9 +1071,17 @@ namespace Mibemex.Business.End
             thw_loadTablesThread.Wait();
             ComboBox cboFeeSchedule = (ComboBox)ht_Controls["cboFeeSchedule"];
             if (cboFeeSchedule != null) {
-                cboFeeSchedule.DataSource = dt_FeeSchedules;
-                cboFeeSchedule.ValueMember = "FeeScheduleID";
-                cboFeeSchedule.DisplayMember = "Name";
+                MethodInvoker bind = delegate
+                {
+                    cboFeeSchedule.DataSource = dt_FeeSchedules;
+                    cboFeeSchedule.ValueMember = "FeeScheduleID";
+                    cboFeeSchedule.DisplayMember = "Name";
+                };
+                // BeginInvoke: the UI thread may be blocked in tw_LoadTables.Wait() on this thread.
+                if (cboFeeSchedule.InvokeRequired)
+                    cboFeeSchedule.BeginInvoke(bind);
+                else
+                    bind();
             }
         }
         #endregion
@@ -1082,14 +1090,15 @@ namespace Mibemex.Business.End
         #region "Functions"
         /// <summary>
         /// Prepares the form for the next visit. The conversion factor falls back to "100.00" when
-        /// it is not configured, and it is parsed with the current culture.
+        /// it is not configured. It is parsed with the invariant culture, as MibemexConfiguration
+        /// writes its "100.00" default.
         /// </summary>
         public void Reset()
         {
             string confactor = new MibemexConfiguration().GetValue("conversionFactor", false, false);
             if (confactor == "")
                 confactor = "100.00";
-            MibemexVariables.SetData<float>("conversionFactor", float.Parse(confactor));
+            MibemexVariables.SetData<float>("conversionFactor", float.Parse(confactor, System.Globalization.CultureInfo.InvariantCulture));
 
             // Replaces the document with a fresh skeleton, which drops every procedure, EM item
             // and medical-necessity answer.
