@@ -343,7 +343,8 @@ namespace Mibemex.Business.Exam
                 // tab, so 3 selects TabPages[2]. This is a position, not an ExamTypeID.
                 int_DefaultExamTypeID = int_DefaultExamTypeID > 0 ? int_DefaultExamTypeID - 1 : 0;
 
-                _ExamTab.SelectedTab = _ExamTab.TabPages[int_DefaultExamTypeID];
+                if (int_DefaultExamTypeID < _ExamTab.TabPages.Count)
+                    _ExamTab.SelectedTab = _ExamTab.TabPages[int_DefaultExamTypeID];
                 
                 bool_IsExamsLoaded = true;
             }
@@ -503,7 +504,8 @@ namespace Mibemex.Business.Exam
                     _Exam.TabPages.Add(tp_Exam);
             }
 
-            _Exam.TabPages.Remove((TabPage)ht_Pages[15]);
+            if (ht_Pages[15] != null)
+                _Exam.TabPages.Remove((TabPage)ht_Pages[15]);
 
             try
             {
@@ -901,10 +903,11 @@ namespace Mibemex.Business.Exam
                     // checked.
                     if ((int)e.CurrentValue == 0)
                         foreach (clsExamSystemAreasData s in qry_SystemArea)
-                        {
-                            clbx.Items.Insert(int_Index, s);
-                            int_Index++;
-                        }
+                            if (!clbx.Items.Contains(s))
+                            {
+                                clbx.Items.Insert(int_Index, s);
+                                int_Index++;
+                            }
                 }
             }
         }
@@ -1226,9 +1229,10 @@ namespace Mibemex.Business.Exam
                     // CheckedIndices is a live view; unchecking items while enumerating can shift
                     // what it yields, so this guard stops once an index runs past the item count.
                     if (length <= (int)item) { break; }
-                    // Positions 17 to 22 are left alone here; the test compares list positions,
-                    // not SystemAreaID values.
-                    if ((int)item < 17 || (int)item > 22)
+                    // Areas 17 to 22 are left alone here; the test compares SystemAreaID values,
+                    // not list positions.
+                    int int_AreaID = ((clsExamSystemAreasData)chkbox.Items[(int)item]).SystemAreaID;
+                    if (int_AreaID < 17 || int_AreaID > 22)
                         if (chkbox.GetItemText(chkbox.Items[(int)item]) == "Musculoskeletal")
                         {
                             bool_isMSK = true;
