@@ -1115,7 +1115,7 @@ namespace Mibemex.Business.History
         {
             // The chief complaint combo is cleared before loading, so a visit without row 41 does
             // not keep the last visit's value.
-            if (ht_Controls.Contains("cboAddChiefComplaint")) { ((ComboBox)ht_Controls["cboAddChiefComplaint"]).SelectedItem = ""; }
+            if (ht_Controls.Contains("cboAddChiefComplaint")) { ((ComboBox)ht_Controls["cboAddChiefComplaint"]).SelectedIndex = -1; }
             if (HistoryElements != null)
             {
                 foreach (var HistoryElementData in HistoryElements.Element("table").Elements("row"))
