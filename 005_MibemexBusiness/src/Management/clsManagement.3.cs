@@ -444,9 +444,8 @@ namespace Mibemex.Business.Management
             {
                 IEnumerable<clsProvidersRequestingData> requestingProvidersData = new ProvidersRequesting().GetProvidersRequesting(MibemexVariables.GetData<String>("OfficeID"));
                 IEnumerable<clsSpecialtiesData> specialtyData = (new Specialties()).GetSpecialties(MibemexVariables.GetData<String>("OfficeID"));
-                // ToDictionary throws on duplicate SpecialtyIDs, and it runs before the null check
-                // that follows.
-                Dictionary<String, clsSpecialtiesData> specialtyIDToData = specialtyData.ToDictionary(o => o.SpecialtyID);
+                // ToDictionary throws on duplicate SpecialtyIDs; a null list gives no map.
+                Dictionary<String, clsSpecialtiesData> specialtyIDToData = specialtyData == null ? null : specialtyData.ToDictionary(o => o.SpecialtyID);
                 if (specialtyData != null)
                 {
                     ComboBox cboRequestingProviderSpecialty = (ComboBox)ht_Controls["cboRequestingProviderSpecialty"];
