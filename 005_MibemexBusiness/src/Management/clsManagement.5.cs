@@ -510,7 +510,8 @@ namespace Mibemex.Business.Management
             // first and the cell after, so both hold the same text.
             if (_ColumnName != "Modifier")
             {
-                propSvFs.SetValue(sv_FS, CurrencyFilter.Replace(row_FeeSchedule.Cells[_ColumnName].Value.ToString(), ""), null);
+                string str_Stripped = CurrencyFilter.Replace(row_FeeSchedule.Cells[_ColumnName].Value.ToString(), "");
+                propSvFs.SetValue(sv_FS, propSvFs.PropertyType == typeof(double) ? (object)DataConversion.ToDouble(str_Stripped) : str_Stripped, null);
 
                 row_FeeSchedule.Cells[_ColumnName].Value = CurrencyFilter.Replace(row_FeeSchedule.Cells[_ColumnName].Value.ToString(), "");
             }
