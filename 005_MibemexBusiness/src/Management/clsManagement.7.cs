@@ -224,7 +224,7 @@ namespace Mibemex.Business.Management
 				// doNotUpdateText row added for multi-select. A real schedule sets the ID.
 				// Anything else clears it, unless the placeholder shown is doNotUpdateText, in
 				// which case nothing is changed.
-				if (comboBox.SelectedIndex != 0 && comboBox.Text.Trim() != "")
+				if (comboBox.SelectedIndex > 0 && comboBox.Text.Trim() != "")
 				{
 					text += "DefaultFeeScheduleID = @FeeScheduleID";
 					flag = true;
@@ -283,7 +283,7 @@ namespace Mibemex.Business.Management
 
 					if (flag.HasValue)
 					{
-						if ((payor.DefaultFeeScheduleID ?? "") != ((clsFeeScheduleWithoutXMLData)comboBox.SelectedItem).FeeScheduleID)
+						if ((payor.DefaultFeeScheduleID ?? "") != ((comboBox.SelectedItem as clsFeeScheduleWithoutXMLData)?.FeeScheduleID ?? ""))
 						{
 							if (flag == true)
 							{
