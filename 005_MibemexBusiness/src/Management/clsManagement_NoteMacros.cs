@@ -52,15 +52,15 @@ namespace Mibemex.Business.Management
                                     else if (s_Data.MacroTypeID == 3) { MacroType = "O"; }
 
                                     // Quotes are doubled first and the field is then wrapped in
-                                    // quotes. Fields holding a comma, CR or LF are wrapped, so
+                                    // quotes. Fields holding a comma, quote, CR or LF are wrapped, so
                                     // multi-line contents stay in one CSV cell. A null value is
                                     // written as an empty field.
                                     s_Data.MacroContents = (s_Data.MacroContents != null) ? s_Data.MacroContents.Replace("\"", "\"\"") : "";
-                                    if (s_Data.MacroContents.Contains(",") || s_Data.MacroContents.Contains("\r") || s_Data.MacroContents.Contains("\n")) {
+                                    if (s_Data.MacroContents.Contains(",") || s_Data.MacroContents.Contains("\"") || s_Data.MacroContents.Contains("\r") || s_Data.MacroContents.Contains("\n")) {
                                         s_Data.MacroContents = "\"" + s_Data.MacroContents + "\"";
                                     }
                                     s_Data.MacroName = (s_Data.MacroName != null) ? s_Data.MacroName.Replace("\"", "\"\"") : "";
-                                    if (s_Data.MacroName.Contains(",") || s_Data.MacroName.Contains("\r") || s_Data.MacroName.Contains("\n")) {
+                                    if (s_Data.MacroName.Contains(",") || s_Data.MacroName.Contains("\"") || s_Data.MacroName.Contains("\r") || s_Data.MacroName.Contains("\n")) {
                                         s_Data.MacroName = "\"" + s_Data.MacroName + "\"";
                                     }
 
