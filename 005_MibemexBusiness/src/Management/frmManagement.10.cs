@@ -493,6 +493,7 @@ namespace Mibemex.Business.Management
                         // sent to every office, so the overwrite question is asked once and reused
                         // for the other offices.
                         var userResponse = new Dictionary<string, DialogResult>();
+                        var sourceFeeScheduleID = (cboFeeSchedule.SelectedItem as clsFeeScheduleWithoutXMLData)?.FeeScheduleID;
                         foreach (var id in ids)
                         {
                             using (efOffice officeEntity = Offices.GetEntity())
@@ -538,12 +539,12 @@ namespace Mibemex.Business.Management
                                         userResponse[((clsFeeScheduleWithoutXMLData)sentToFeeSchedule).FeeScheduleName] = dialogResult;
                                     }
 
-                                    // Any answer other than Yes ends the whole send. Offices
+                                    // Any answer other than Yes or All ends the whole send. Offices
                                     // already processed keep their copies and their saved log
                                     // entries.
-                                    if (dialogResult == DialogResult.Yes)
+                                    if (dialogResult == DialogResult.Yes || dialogResult == DialogResult.Retry)
                                     {
-                                        fs.CopyReplaceFeeSchedule(selectedFS.OfficeID, id, newFeeScheduleID, selectedFS.FeeScheduleID);
+                                        fs.CopyReplaceFeeSchedule(myOfficeID, id, newFeeScheduleID, sourceFeeScheduleID);
                                         clsManagement.LogManagement((clsFeeScheduleWithoutXMLData)sentToFeeSchedule, "Fee Schedule");
                                     }
                                     else
@@ -558,7 +559,7 @@ namespace Mibemex.Business.Management
                                     // dashes). It is generated for each target office, so copies
                                     // never share an id.
                                     var temp = Guid.NewGuid().ToString("N");
-                                    fs.CopyFeeSchedule(myOfficeID, id, temp, selectedFS.FeeScheduleID);
+                                    fs.CopyFeeSchedule(myOfficeID, id, temp, sourceFeeScheduleID);
                                     // The selected item is updated to describe the new copy so the
                                     // log entry records the target office, the new id and revision
                                     // 0. LoadData at the end rebuilds the list.
