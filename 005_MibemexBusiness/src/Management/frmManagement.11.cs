@@ -475,12 +475,13 @@ namespace Mibemex.Business.Management {
                 cls_LoadingImage.ShowWorkingImage(false);
                 try {
                     // Deleted macros are also taken out of the insert list when editing a visit.
-                    // Removal is by reference, so a cloned copy in that list may not match.
+                    // Removal matches by NoteMacroID, so a cloned copy in that list is also removed.
                     List<DataAccess.Office.NoteMacros.clsNoteMacrosData> ret_macros = cls_Management.DeleteNoteMacro();
                     if (callingParent != null && this.isUpdatingVisit) {
                         foreach (DataAccess.Office.NoteMacros.clsNoteMacrosData NM in ret_macros) {
-                            if (this.lbxMacroToInsert.Items.Contains(NM))
-                                this.lbxMacroToInsert.Items.Remove(NM);
+                            DataAccess.Office.NoteMacros.clsNoteMacrosData match = (from m in this.lbxMacroToInsert.Items.Cast<DataAccess.Office.NoteMacros.clsNoteMacrosData>() where m.NoteMacroID == NM.NoteMacroID select m).FirstOrDefault();
+                            if (match != null)
+                                this.lbxMacroToInsert.Items.Remove(match);
                         }
                     }
                     clsManagement.SaveMangementLog(this.SelectedUser, "Deleted", "Note Macro", null);
