@@ -127,6 +127,9 @@ namespace Mibemex.Business.Management
                                             }
                                             else if (dlgResult == DialogResult.Cancel)
                                             {
+                                                // Elements copied before Cancel are already written.
+                                                if (iCopiedPerOffice > 0)
+                                                    clsManagement.SaveMangementLog(SelectedUser, "Received From", "Risk Element", sourceOfficeID, false);
                                                 cls_LoadingImage.CloseWorkingImage();
                                                 return;
                                             }
@@ -381,9 +384,9 @@ namespace Mibemex.Business.Management
                         bool b_DoProcess = false;
 
                         RiskElements cls_RiskElements = new RiskElements();
-                        // The existing entry is looked up in the office held in MibemexVariables,
-                        // while new entries are created with this.officeID.
-                        clsRiskElementsData res_cls_RiskElements = cls_RiskElements.GetRiskElement(MibemexVariables.GetData<string>("OfficeID"), importRiskElements);
+                        // The existing entry is looked up in the same office that new entries
+                        // are created with, this.officeID.
+                        clsRiskElementsData res_cls_RiskElements = cls_RiskElements.GetRiskElement(this.officeID, importRiskElements);
 
                         // Prompts only for the first occurrence of a record and only until an
                         // "all" choice is made. After Abort, existing names are skipped while new
@@ -426,7 +429,10 @@ namespace Mibemex.Business.Management
                             else if (dlgResult == DialogResult.Cancel)
                             {
                                 // Cancel restarts the timers here before returning. The finally
-                                // block starts them again as well.
+                                // block starts them again as well. Rows imported before it are
+                                // already written, so their log is saved.
+                                if (iImported > 0)
+                                    clsManagement.SaveMangementLog(SelectedUser, "Imported", "Risk Element", null, false);
                                 cls_LoadingImage.CloseWorkingImage();
                                 if (frm_Main_IdleTimer != null)
                                 {
