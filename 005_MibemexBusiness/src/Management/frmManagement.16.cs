@@ -195,9 +195,9 @@ namespace Mibemex.Business.Management
 
 							// The "as string" cast turns a DBNull or non-text cell into null, and
 							// null clears the payor's default fee schedule. When the column is
-							// absent, every imported payor also gets its default cleared.
+							// absent, the payor's default is left as it was.
 							string fsName = containsFeeSchedule ? dr["Default Fee Schedule"] as string : null;
-							if (fsName == null) { cls_Payor.DefaultFeeScheduleID = null; }
+							if (fsName == null) { if (containsFeeSchedule) { cls_Payor.DefaultFeeScheduleID = null; } }
 							else if (ht_PreviousValues.ContainsKey(fsName)) { cls_Payor.DefaultFeeScheduleID = ht_PreviousValues[fsName]; }
 							else
 							{
@@ -676,13 +676,13 @@ namespace Mibemex.Business.Management
                         visitMonth = callingParent.VisitDate.Month;
                     }
 
-                    // visitYear holds a quarter number rather than a year. Month 1 gives 1, months
-                    // 2–4 give 2, months 5–7 give 3 and months 8–12 give 4. For example, a June
-                    // visit selects quarter 3.
+                    // visitYear holds a quarter number rather than a year. Months 1–3 give 1, months
+                    // 4–6 give 2, months 7–9 give 3 and months 10–12 give 4. For example, a June
+                    // visit selects quarter 2.
                     int visitYear = 1;
-                    if (visitMonth >= 8) { visitYear = 4; }
-                    else if (visitMonth >= 5) { visitYear = 3; }
-                    else if (visitMonth >= 2) { visitYear = 2; }
+                    if (visitMonth >= 10) { visitYear = 4; }
+                    else if (visitMonth >= 7) { visitYear = 3; }
+                    else if (visitMonth >= 4) { visitYear = 2; }
                     else { visitYear = 1; }
 
                     cboCreateFeescheduleQuarter.SelectedItem = visitYear.ToString();
