@@ -303,6 +303,11 @@ namespace Mibemex.Business.Management {
                                                 ovr_all = true;
                                             } else if (dp == DialogResult.Cancel)
                                             {
+                                                if (num_upd > 0) {
+                                                    officeDataContext.SaveChanges();
+                                                    clsManagement.SaveMangementLog(this.SelectedUser, "Sent To", "Patient", targetOfficeID);
+                                                }
+                                                LoadData();
                                                 cls_LoadingImage.CloseWorkingImage();
                                                 return;
                                             }
