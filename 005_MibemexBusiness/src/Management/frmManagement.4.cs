@@ -113,7 +113,7 @@ namespace Mibemex.Business.Management
                                     Dictionary<string, string> dicSpecMatch = null;
                                     Dictionary<string, string> dicIDMatch = null;
 
-                                    if (resultRorDY == System.Windows.Forms.DialogResult.Yes)
+                                    if (qrySelectedProviders != null)
                                     {
                                         // dicSpecMatch maps the source Specialty text plus
                                         // SpecialtyNumber to a specialty ID in the target office.
