@@ -70,7 +70,7 @@ public partial class frmManagement
         else
         {
             savedMany = true;
-            cls_Management.SavePayors(officeID).FirstOrDefault();
+            lastSavedPY = cls_Management.SavePayors(officeID).FirstOrDefault();
         }
 
         // A null result from a single save is treated as the ID already being taken by another
