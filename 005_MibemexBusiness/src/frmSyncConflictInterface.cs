@@ -346,9 +346,9 @@ namespace Mibemex.Business
 
             if (passwordFocused == false && (showUserUpdateConfirmationFocused == false || area != "Users"))
             {
-                // addNewUsersData is shared by all rows, so unticking the add check box on any row
-                // turns off these checks for Users in every row.
-                if (addNewUsersData || area != "Users")
+                // Unticking a row's add check box disables that row's ID box, so these checks are
+                // turned off for Users only in that row.
+                if (txtNewID.Enabled || area != "Users")
                 {
                     if (txtNewID.Text.Trim() != "")
                     {
@@ -476,7 +476,7 @@ namespace Mibemex.Business
                     }
                 }
             }
-            else if (passwordFocused || showUserUpdateConfirmationFocused)
+            else if (passwordFocused)
             {
                 // Focus moved within the row, so the row is marked complete and the passwords are
                 // blanked and hidden.
