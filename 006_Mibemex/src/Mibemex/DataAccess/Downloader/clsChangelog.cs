@@ -122,6 +122,9 @@ namespace Mibemex.DataAccess.Downloader
                 ShowErrorMessage(parentForm, exp, null);
             }
 
+            if (cls_LoadingImage != null)
+                cls_LoadingImage.CloseWorkingImage();
+
             if (updateData == null)
             {
                 wasError = true;
