@@ -81,10 +81,10 @@ namespace Mibemex.DataAccess
 
                         // Any "+" characters are stripped from the typed id.
                         id = frmErr.txtPrompt.Text.Replace("+", "");
-                        // This id is returned without being added to destElems, unlike the other
-                        // paths that set shouldAdd.
+                        // This id is added to destElems, like the other paths that set shouldAdd.
                         if (!destElems.ContainsKey(id))
                         {
+                            destElems.Add(id, input.Value);
                             shouldAdd = true;
                             return id;
                         }
