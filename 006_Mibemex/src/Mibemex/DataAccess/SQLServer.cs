@@ -114,6 +114,7 @@ namespace Mibemex.DataAccess
         public void UpdateTable(DataTable _Source)
         {
             SetDataAdapter();
+            SqlCommandBuilder sql_Builder = new SqlCommandBuilder(sql_DataAdapter);
 
             sql_DataAdapter.Update(_Source);
         }
