@@ -55,7 +55,7 @@ namespace Mibemex.DataAccess.Office.Active_Directory
                 ObjectSID = (byte[])row["ObjectSID"],
                 DisplayName = row["DisplayName"].ToString(),
                 IsGroup = (bool)row["IsGroup"],
-                UserSecurityLevelID = row["UserSecurityLevelID"]?.ToString()
+                UserSecurityLevelID = row.IsNull("UserSecurityLevelID") ? null : row["UserSecurityLevelID"].ToString()
             };
         }
 
