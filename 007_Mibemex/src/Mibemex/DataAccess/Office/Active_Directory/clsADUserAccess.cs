@@ -303,6 +303,9 @@ namespace Mibemex.DataAccess.Office.Active_Directory
                     // if no user is found, add one to the dataset as well as the user office.
                     if (user == null)
                     {
+                        // drop the link queued by the first attempt so it is not inserted twice
+                        foreach (ADUserOffices queued in efOffice.ADUserOffices.Local.ToList())
+                            efOffice.ADUserOffices.Remove(queued);
                         user = (ADUserData)User;
                         user.LastSeen = DateTime.UtcNow;
                         efOffice.ADUserData.Add(user);
