@@ -351,7 +351,7 @@ namespace Mibemex.DataAccess.Office.BilledFrequency
             // matching record, returns false.
             var data = obj as clsBilledFrequencyData;
             return data != null &&
-                   data == this;
+                   BilledFrequencyID == data.BilledFrequencyID && OfficeID == data.OfficeID && ProviderID == data.ProviderID && SpecialityID == data.SpecialityID && BilledFrequencyListName == data.BilledFrequencyListName && BilledFrequencyData == data.BilledFrequencyData;
         }
 
         /// <summary>
