@@ -71,7 +71,7 @@ namespace Mibemex.DataAccess.Office.Document
             blnReturn &= first.DocumentParentID == second.DocumentParentID;
             blnReturn &= first.DocumentName == second.DocumentName;
             // An empty VisitID on the entity matches a null VisitID here.
-            blnReturn &= first.VisitID == (second.VisitID == "" ? null : second.VisitID);
+            blnReturn &= (first.VisitID == "" ? null : first.VisitID) == (second.VisitID == "" ? null : second.VisitID);
             // A null Visible on the entity counts as visible, the same default the casts use.
             blnReturn &= first.Visible == (second.Visible == null || second.Visible.Value == true ? true : false);
             blnReturn &= first.OfficeID == second.OfficeID;
