@@ -30,7 +30,7 @@ namespace Mibemex.DataAccess.Office.Documents
         public int CurrentPage = 1;
         int int_TotalPages;
         /// <summary>
-        /// Keyed by PageNumber. Loading assigns by key and never clears the dictionary first.
+        /// Keyed by PageNumber. Releasing the document clears the dictionary, and loading assigns by key.
         /// </summary>
         public Dictionary<int, Mibemex.DataAccess.Office.Pages.PageGraphics> dictPages;
         clsOffice cls_Office;
@@ -118,6 +118,7 @@ namespace Mibemex.DataAccess.Office.Documents
                 }
                 CurrentPages = null;
             }
+            dictPages.Clear();
             if (CurrentDocument != null)
             {
                 if (CurrentDocument is clsAuditedDocumentData)
@@ -261,9 +262,11 @@ namespace Mibemex.DataAccess.Office.Documents
                                 // Every page is set to 96 DPI, so point coordinates line up with
                                 // pixels whatever DPI the file records.
                                 myImage.SetResolution(96F, 96F);
-                                // The clone is what the page keeps, so the source bitmap and the
+                                // The copy is what the page keeps, so the source bitmap and the
                                 // stream can be disposed right away.
-                                pageGraphics.PageImage = (Image)myImage.Clone();
+                                Bitmap pageImage = new Bitmap(myImage);
+                                pageImage.SetResolution(96F, 96F);
+                                pageGraphics.PageImage = pageImage;
                                 myImage.Dispose();
                                 ms.Dispose();
                             }
