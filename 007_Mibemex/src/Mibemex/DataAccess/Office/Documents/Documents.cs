@@ -351,13 +351,13 @@ namespace Mibemex.DataAccess.Office.Documents
             {
                 using (efOffice ef_Office = cls_Office.GetEntity())
                 {
-                    // Unlike the other audited queries, this one tests DocumentParentID against ""
-                    // rather than null. A document may also be used in a visit when it is
+                    // Like the other audited queries, this one tests DocumentParentID against
+                    // null. A document may also be used in a visit when it is
                     // CurrentSavedDocument, so the one being saved stays listed while hidden.
                     var qry_Documents = from d in ef_Office.Documents
                                         where
                                             d.OfficeID == OfficeID &&
-                                            d.DocumentParentID != "" && //audited
+                                            d.DocumentParentID != null && //audited
                                             d.Visible == false &&
                                             (d.VisitID == "" || d.VisitID == null) &&
                                             ((!ef_Office.VisitMaster.Any(o => o.AuditedDocumentID == d.DocumentID) &&
