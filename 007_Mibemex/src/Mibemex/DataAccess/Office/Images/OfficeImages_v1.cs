@@ -72,6 +72,7 @@ namespace Mibemex.DataAccess.Office.Images
                     }
                     imageStream.SetLength(imageSource.Length);
                     imageStream.Write(imageSource, 0, imageSource.Length);
+                    imageStream.Position = 0;
                     imgPhysicalImage = new System.Drawing.Bitmap(imageStream);
                 }
                 return imgPhysicalImage;
