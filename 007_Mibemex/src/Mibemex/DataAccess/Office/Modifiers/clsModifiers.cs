@@ -47,7 +47,7 @@ namespace Mibemex.DataAccess.Office.Modifiers
 
         /// <summary>
         /// WriteToServer and Complete are inside the transaction, so a failed copy rolls back on
-        /// disposal. If conversion fails, nothing is written and no error is raised. Every row is
+        /// disposal. If conversion fails, nothing is written and the error is passed on. Every row is
         /// stored as revision 1 with one shared timestamp, and the MData objects are not updated.
         /// </summary>
         public void AddModifiers(IEnumerable<clsModifiersData> MData)
@@ -76,7 +76,7 @@ namespace Mibemex.DataAccess.Office.Modifiers
 
         /// <summary>
         /// Without column mappings SqlBulkCopy maps by position, so column order must follow the
-        /// Modifiers table. Any exception returns null.
+        /// Modifiers table. Any exception is passed on to the caller.
         /// </summary>
         private DataTable ConvertToDataTable(IEnumerable<clsModifiersData> modifiers)
         // for bulk copies
@@ -108,7 +108,7 @@ namespace Mibemex.DataAccess.Office.Modifiers
             }
             catch (Exception)
             {
-                return null;
+                throw;
             }
         }
 
