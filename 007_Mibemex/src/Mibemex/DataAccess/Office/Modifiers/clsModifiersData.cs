@@ -424,7 +424,12 @@ namespace Mibemex.DataAccess.Office.Modifiers
         public override bool Equals(object obj)
         {
             return obj is clsModifiersData data
-                && this == data;
+                && Modifier == data.Modifier
+                && OfficeID == data.OfficeID
+                && Description == data.Description
+                && ModifierID == data.ModifierID
+                && Revision == data.Revision
+                && RevisionDate.ToShortDateString() == data.RevisionDate.ToShortDateString();
         }
 
         public override int GetHashCode()
