@@ -518,7 +518,7 @@ namespace Mibemex.DataAccess.Office.NoteMacros
 
                 // One query loads every remaining record for the office. Contains becomes an SQL
                 // IN list, which avoids a query per item.
-                if (OfficeID != null)
+                if (isOfficeServer && OfficeID != null)
                 {
                     QueryNoteMacros = (from o in (ef_Office as OfficeServer.efOffice).NoteMacros
                                        where o.OfficeID == OfficeID
