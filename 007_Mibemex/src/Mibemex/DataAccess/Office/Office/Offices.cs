@@ -103,6 +103,7 @@ namespace Mibemex.DataAccess.Office.Office
             XDocument XDoc_Office = XDocument.Parse("<table />");
             AuditTrail auditTrail = new AuditTrail();
             auditTrail.getAffectedIDs(cls_OfficeData, 16, ref retDes);
+            XDoc_Office = retDes;
             int ColDesignation;
             // This stays null for a new office, which sends the code to the single-row branch
             // below. For an edit it is always a list, even an empty one.
