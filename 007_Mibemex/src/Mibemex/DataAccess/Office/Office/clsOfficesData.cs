@@ -293,8 +293,8 @@ namespace Mibemex.DataAccess.Office.Office
         }
 
         /// <summary>
-        /// Unlike the OfficeServer conversion, Revision and RevisionDate are not copied from the
-        /// source, so they keep the constructor defaults of 1 and null.
+        /// Like the OfficeServer conversion, Revision and RevisionDate are copied from the
+        /// source.
         /// </summary>
         public static explicit operator clsOfficesData(OfficeServerSqlite.Offices orig)
         {
@@ -311,6 +311,8 @@ namespace Mibemex.DataAccess.Office.Office
                 Visible = orig.Visible == null ? false : orig.Visible.Value,
                 RVUFacility = orig.RVUFacility,
                 PointPreferences = (clsPointPreferencesData)orig.PointPreferences,
+                Revision = orig.Revision,
+                RevisionDate = orig.RevisionDate
             };
             return retval;
         }
