@@ -53,10 +53,10 @@ namespace Mibemex.DataAccess.Office
             DepTable.Rows.Add(26, 0, "VisitChartNote", "dbo");
             // dependency level 1 (need level zero table in database first by seq)
             DepTable.Rows.Add(27, 1, "AuditTrail", "dbo");
-            // FeeSchedules sits in the level 1 block but carries lvl 0, and its seq 29 comes after
-            // FeeScheduleData's 28.
-            DepTable.Rows.Add(29, 0, "FeeSchedules", "dbo");
-            DepTable.Rows.Add(28, 1, "FeeScheduleData", "dbo");
+            // FeeSchedules sits in the level 1 block but carries lvl 0, and its seq 28 comes before
+            // FeeScheduleData's 29.
+            DepTable.Rows.Add(28, 0, "FeeSchedules", "dbo");
+            DepTable.Rows.Add(29, 1, "FeeScheduleData", "dbo");
             DepTable.Rows.Add(30, 1, "Modifiers", "dbo");
             DepTable.Rows.Add(31, 1, "NoteMacros", "dbo");
             DepTable.Rows.Add(32, 1, "Patients", "dbo");
@@ -205,10 +205,9 @@ namespace Mibemex.DataAccess.Office
             da2.Fill(dtTTByName);
             foreach (DataRow row in dtTTByName.Rows)
             {
-                // "int,bit".Contains does a substring test, so the types "int", "bit" and also
-                // "in" or "t" would match; every other key type gets a case-sensitive collation so
+                // Only character key types get a case-sensitive collation so
                 // that keys differing only by case stay distinct rows.
-                if ("int,bit".Contains(row["DATA_TYPE"].ToString()))
+                if (System.Array.IndexOf(new[] { "char", "varchar", "nchar", "nvarchar", "text", "ntext" }, row["DATA_TYPE"].ToString()) < 0)
                 {
                     keyStr = keyStr + "TGT." + row["COLUMN"].ToString() + "=SRC." + row["COLUMN"].ToString() + " AND ";
                 }
