@@ -297,11 +297,11 @@ namespace Mibemex.DataAccess.Office.Pages
         /// </summary>
         public void DrawSection(Rectangle section)
         {
-            Image sampfe = new Bitmap(img_Page);
-
-            Graphics dfgx = Graphics.FromImage(bmp_Page);
-
-            dfgx.DrawImage(sampfe, section, section, GraphicsUnit.Pixel);
+            using (Image sampfe = new Bitmap(img_Page))
+            using (Graphics dfgx = Graphics.FromImage(bmp_Page))
+            {
+                dfgx.DrawImage(sampfe, section, section, GraphicsUnit.Pixel);
+            }
         }
 
         /// <summary>
