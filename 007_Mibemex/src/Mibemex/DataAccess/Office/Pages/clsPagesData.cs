@@ -372,7 +372,7 @@ namespace Mibemex.DataAccess.Office.Pages
             {
                 if (isOfficeServer)
                 {
-                    IQueryable<OfficeServer.Pages> oExisting = ((OfficeServer.efOffice)ef_Office).Pages.Where(o => o.DocumentID == orig.DocumentID);
+                    IQueryable<OfficeServer.Pages> oExisting = ((OfficeServer.efOffice)ef_Office).Pages.Where(o => o.PageID == orig.PageID);
                     if (oExisting.Any())
                         dest = oExisting.First();
                     else if (dest == null)
@@ -380,7 +380,7 @@ namespace Mibemex.DataAccess.Office.Pages
                 }
                 else
                 {
-                    IQueryable<OfficeServerSqlite.Pages> oExisting = ((OfficeServerSqlite.efOfficeSqlite)ef_Office).Pages.Where(o => o.DocumentID == orig.DocumentID);
+                    IQueryable<OfficeServerSqlite.Pages> oExisting = ((OfficeServerSqlite.efOfficeSqlite)ef_Office).Pages.Where(o => o.PageID == orig.PageID);
                     if (oExisting.Any())
                         dest = oExisting.First();
                     else if (dest == null)
@@ -607,7 +607,8 @@ namespace Mibemex.DataAccess.Office.Pages
         public override bool Equals(object obj)
         {
             clsPagesData pg = obj as clsPagesData;
-            return pg != null && this == pg;
+            return pg != null && DocumentID == pg.DocumentID && PageID == pg.PageID
+                && ImageID == pg.ImageID && PageNumber == pg.PageNumber;
         }
 
         /// <summary>
@@ -616,14 +617,13 @@ namespace Mibemex.DataAccess.Office.Pages
         /// <returns>The hash code.</returns>
         public override int GetHashCode()
         {
-            // Points is hashed by list reference, and every field here can change. A page changed
+            // Every field here can change. A page changed
             // while it sits in a hashed collection can no longer be found there.
             int iHashCode = 632947172;
             iHashCode = iHashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(strDocumentID);
             iHashCode = iHashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(strPageID);
             iHashCode = iHashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(strImageID);
             iHashCode = iHashCode * -1521134295 + intPageNumber.GetHashCode();
-            iHashCode = iHashCode * -1521134295 + EqualityComparer<List<Points.clsPointsData>>.Default.GetHashCode(ptPoints);
             return iHashCode;
         }
 
