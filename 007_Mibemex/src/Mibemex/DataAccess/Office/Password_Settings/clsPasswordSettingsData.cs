@@ -301,7 +301,11 @@ namespace Mibemex.DataAccess.Office.Password_Settings
         {
             // Only another clsPasswordSettingsData can be equal; other types and null give false.
             clsPasswordSettingsData pg = obj as clsPasswordSettingsData;
-            return pg != null && this == pg;
+            return pg != null
+                && PasswordSettingID == pg.PasswordSettingID
+                && PasswordSettingName == pg.PasswordSettingName
+                && PasswordSettingValue == pg.PasswordSettingValue
+                && Selected == pg.Selected;
         }
 
         /// <summary>
