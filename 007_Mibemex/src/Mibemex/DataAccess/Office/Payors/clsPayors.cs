@@ -637,7 +637,18 @@ namespace Mibemex.DataAccess.Office.Payors
         /// </summary>
         public override bool Equals(object obj)
         {
-            return this == obj as clsPayorsData;
+            var other = obj as clsPayorsData;
+            if ((object)other == null)
+            {
+                return false;
+            }
+
+            return PayorID == other.PayorID &&
+                OfficeID == other.OfficeID &&
+                PayorName == other.PayorName &&
+                DefaultFeeScheduleID == other.DefaultFeeScheduleID &&
+                Revision == other.Revision &&
+                RevisionDate == other.RevisionDate;
         }
 
         public override int GetHashCode()
