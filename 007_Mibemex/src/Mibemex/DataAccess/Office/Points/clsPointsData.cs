@@ -251,11 +251,11 @@ namespace Mibemex.DataAccess.Office.Points
                 return false;
 
             int ordinal = 0;
-            // Only first is sorted by PointID, while second is indexed in its given order. Equal
-            // sets match only when second is already in PointID order.
+            // Both lists are sorted by PointID, so equal sets match whatever their given order.
+            List<clsPointsData> sortedSecond = second.OrderBy(p => p.PointID).ToList();
             foreach (clsPointsData a in first.OrderBy(a => a.PointID))
             {
-                clsPointsData b = second[ordinal];
+                clsPointsData b = sortedSecond[ordinal];
 
                 tmp &= a.PointID == b.PointID;
                 tmp &= a.Ordinal == b.Ordinal;
