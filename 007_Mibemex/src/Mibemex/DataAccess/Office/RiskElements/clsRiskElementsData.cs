@@ -133,7 +133,7 @@ namespace Mibemex.DataAccess.Office.RiskElements
                     RiskCategoryID = orig.RiskCategoryID,
                     RiskLevelID = orig.RiskLevelID,
                     RiskDescription = orig.RiskDescription,
-                    Archive = orig.Archive == null ? true : (bool)orig.Archive,
+                    Archive = orig.Archive == null ? false : (bool)orig.Archive,
                     Revision = orig.Revision,
                     RevisionDate = orig.RevisionDate == null ? DateTime.MinValue : (DateTime)orig.RevisionDate,
                 };
