@@ -374,15 +374,16 @@ namespace Mibemex.DataAccess.Office.User
             {
                 OfficeServer.Users user = ef_Office.Users.Include("UserOffices")
                                             .Where(o => o.UserID == SelectedUser.UserID).FirstOrDefault();
-                // SaveUser opens its own context and only creates the user, so in this branch no
-                // office link is added. The SaveChanges at the end then has nothing pending from
-                // this context.
+                // SaveUser opens its own context and only creates the user, so the new user is
+                // read back into this context before the office link is added.
                 if (user == null)
                 {
                     //add user
                     SaveUser(SelectedUser);
+                    user = ef_Office.Users.Include("UserOffices")
+                                          .Where(o => o.UserID == SelectedUser.UserID).FirstOrDefault();
                 }
-                else
+                if (user != null)
                 {
                     // The user can have only one link per office. An existing link is made visible
                     // again instead of being duplicated.
