@@ -107,9 +107,9 @@ namespace Mibemex.DataAccess.Office.UserOffices
         {
             using (var ef_Office = cls_Office.GetEntity())
             {
-                // Looks up by OfficeID alone. The first row for that office is overwritten
-                // whatever its UserID; otherwise a new row is added.
-                var DbItem = ef_Office.UserOffices.Where(o => o.OfficeID == OData.OfficeID).FirstOrDefault();
+                // Looks up by OfficeID and UserID. A matching row is overwritten; otherwise a new
+                // row is added.
+                var DbItem = ef_Office.UserOffices.Where(o => o.OfficeID == OData.OfficeID && o.UserID == OData.UserID).FirstOrDefault();
                 if (DbItem == null)
                 {
                     DbItem = new OfficeServer.UserOffices();
