@@ -101,7 +101,10 @@ namespace Mibemex.DataAccess.Office.UserOffices
 						_Office.PropertyChanged -= this.SubElementPropertyChange;
 					}
 					this._Office = value;
-					this.OfficeID = value.OfficeID;
+					if (value != null)
+					{
+						this.OfficeID = value.OfficeID;
+					}
 					if (_Office != null)
 					{
 						_Office.PropertyChanged += this.SubElementPropertyChange;
@@ -175,7 +178,7 @@ namespace Mibemex.DataAccess.Office.UserOffices
 				UserID = orig.UserID,
 				OfficeID = orig.OfficeID,
 				Visible = orig.Visible.HasValue ? orig.Visible.Value : false,
-				Office = (clsOfficesData)orig.Offices
+				Office = orig.Offices == null ? null : (clsOfficesData)orig.Offices
 			};
 
 			return dest;
@@ -193,7 +196,7 @@ namespace Mibemex.DataAccess.Office.UserOffices
 				UserID = orig.UserID,
 				OfficeID = orig.OfficeID,
 				Visible = orig.Visible.HasValue ? orig.Visible.Value : false,
-				Office = (clsOfficesData)orig.Offices
+				Office = orig.Offices == null ? null : (clsOfficesData)orig.Offices
 			};
 
 			return dest;
