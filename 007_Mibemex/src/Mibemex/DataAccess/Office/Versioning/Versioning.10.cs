@@ -29,6 +29,8 @@ namespace Mibemex.DataAccess.Office.Versioning
 				myprog.ShowDialog();
 			});
 			dt.Start();
+			while (!myprog.IsHandleCreated)
+				Thread.Sleep(10);
 
 			int max = 0;
 			string sql = "select count(*) as max from VisitAuditPrep;";
