@@ -51,18 +51,18 @@ namespace Mibemex.DataAccess.Office.Versioning
                 {
                     // Records without Procedures are not rewritten at all, even when they have
                     // Diagnosis data.
-                    if (rdr["Procedures"] != null && rdr["Procedures"] != DBNull.Value)
+                    if (rdr["Procedures"] != null && (object)rdr["Procedures"] != DBNull.Value)
                     {
                         XDocument htmlpro = XDocument.Parse(DataConversion.GZipToString((byte[])rdr["Procedures"]));
                         // An empty table stands in for a missing Modifiers or Diagnosis column, so
                         // the lookups below find no rows.
                         XDocument htmlpromod = XDocument.Parse("<table />");
                         XDocument htmldiag = XDocument.Parse("<table />");
-                        if (rdr["Modifiers"] != null && rdr["Modifiers"] != DBNull.Value)
+                        if (rdr["Modifiers"] != null && (object)rdr["Modifiers"] != DBNull.Value)
                         {
                             htmlpromod = XDocument.Parse(DataConversion.GZipToString((byte[])rdr["Modifiers"]));
                         }
-                        if (rdr["Diagnosis"] != null && rdr["Diagnosis"] != DBNull.Value)
+                        if (rdr["Diagnosis"] != null && (object)rdr["Diagnosis"] != DBNull.Value)
                         {
                             htmldiag = XDocument.Parse(DataConversion.GZipToString((byte[])rdr["Diagnosis"]));
                         }
