@@ -5,6 +5,7 @@ using System.Data.SqlClient;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Security.Principal;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
@@ -49,11 +50,11 @@ namespace Mibemex.DataAccess.Office.Versioning {
 				if (visitDiagnosis.ContainsKey(visitRuns["VisitID"].ToString()) == true) {
 					XDocument diagnosisRows = visitDiagnosis[visitRuns["VisitID"].ToString()];
 					// A diagnosis row matches when its VisitDiagnosis equals the procedure's and
-					// the procedure's Ordinal appears as a substring of its VisitProcedure
+					// the procedure's Ordinal appears as a whole number in its VisitProcedure
 					// attribute, so several diagnosis rows can take the same Ordinal.
 					foreach (XElement rw in visitDiag.Element("table").Elements("row").Select(SelectRow)) {
 						IEnumerable<XElement> refRows = from vdia in diagnosisRows.Element("table").Elements("row")
-						where vdia.Attribute("VisitDiagnosis").Value.Equals(rw.Attribute("VisitDiagnosis").Value) && vdia.Attribute("VisitProcedure").Value.IndexOf(rw.Attribute("Ordinal").Value) > -1
+						where vdia.Attribute("VisitDiagnosis").Value.Equals(rw.Attribute("VisitDiagnosis").Value) && Regex.Split(vdia.Attribute("VisitProcedure").Value, @"\D+").Contains(rw.Attribute("Ordinal").Value)
 						select vdia;
 						if (refRows.Any() == true) {
 							foreach (XElement rw2 in refRows) {
