@@ -81,7 +81,7 @@ namespace Mibemex.DataAccess.Office.Versioning
 			            			(SELECT * FROM INFORMATION_SCHEMA.COLUMNS
 			            			WHERE COLUMN_NAME = @ColumnName
 			            			AND TABLE_NAME = @TableName
-			            			AND (IS_NULLABLE = 'YES' OR TABLE_NAME = 'VisitNoteMacros' OR TABLE_NAME = 'vVisitAuditPrepNoteMacros')
+			            			AND (IS_NULLABLE = 'YES' OR TABLE_NAME = 'VisitNoteMacros' OR TABLE_NAME = 'VisitAuditPrepNoteMacros')
 			            			)
 			            		BEGIN
 
