@@ -168,6 +168,7 @@ namespace Mibemex.DataAccess.Office.Versioning
                               "	    @oldToNewNoteMacros NoteMacroChanges READONLY--Table value parameter. Columns are sourceVisitID, sourceNoteMacroID, targetNoteMacroID\r\n" +
                               "    AS\r\n" +
                               "    SET NOCOUNT OFF;\r\n" +
+                              "    SET XACT_ABORT ON;\r\n" +
                               "\r\n" +
                               "    BEGIN TRANSACTION VisitSend;\r\n" +
                               "\r\n" +
@@ -183,6 +184,7 @@ namespace Mibemex.DataAccess.Office.Versioning
                               "    INSERT INTO #VisitIDs --Fill the table with source - target visit IDs. Create a new GUID for each sent visit\r\n" +
                               "    SELECT Split.Item as sourceVisitID, LOWER(REPLACE(NEWID(), '-', '')) as targetVisitID\r\n" +
                               "    FROM SplitStrings_CTE(@sourceVisits,',') as Split\r\n" +
+                              "    DELETE visitIDs FROM #VisitIDs AS visitIDs INNER JOIN VisitMaster AS vmSource ON visitIDs.sourceVisitID = vmSource.VisitID WHERE vmSource.OfficeID = @receivingOfficeID COLLATE SQL_Latin1_General_CP1_CS_AS; --Visits already in the receiving office are not sent\r\n" +
                               "    --Insert new rows based on existing visits, replacing some IDs. The underlying items should have already been copied by Mibemex\r\n" +
                               "    INSERT INTO VisitMaster\r\n" +
                               "	    SELECT targetVisitID AS VisitID\r\n" +
