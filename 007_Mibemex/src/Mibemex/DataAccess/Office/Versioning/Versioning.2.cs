@@ -114,6 +114,7 @@ namespace Mibemex.DataAccess.Office.Versioning
                 }
             }
             myreader.Close();
+            while (!stuff.myprog.IsHandleCreated) { System.Threading.Thread.Sleep(50); }
             stuff.myprog.Invoke(new MethodInvoker(stuff.EndReadProgress));
             stuff.tot = 0;
             stuff.max = 0;
