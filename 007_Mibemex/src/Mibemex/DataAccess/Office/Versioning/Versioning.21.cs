@@ -149,7 +149,7 @@ namespace Mibemex.DataAccess.Office.Versioning
         /// FeeScheduleID, which becomes null. Note macros are copied only when a non-null target
         /// macro is given. ChildVisitID is rewritten to the new ID only when the child visit is in
         /// the same send; otherwise the subquery yields NULL. Visits already in the receiving
-        /// office are skipped in VisitMaster. The COLLATE clauses make every ID comparison
+        /// office are not sent. The COLLATE clauses make every ID comparison
         /// case-sensitive.
         /// </summary>
         private void build64Sub1(SqlConnection connection)
@@ -167,6 +167,7 @@ namespace Mibemex.DataAccess.Office.Versioning
 		                        @oldToNewNoteMacros NoteMacroChanges READONLY--Table value parameter. Columns are sourceVisitID, sourceNoteMacroID, targetNoteMacroID
 	                        AS
 	                        SET NOCOUNT OFF;
+	                        SET XACT_ABORT ON;
 	
 	                        BEGIN TRANSACTION VisitSend;
 	
@@ -181,6 +182,7 @@ namespace Mibemex.DataAccess.Office.Versioning
 	                        INSERT INTO #VisitIDs --Fill the table with source - target visit IDs. Create a new GUID for each sent visit
 	                        SELECT Split.Item as sourceVisitID, LOWER(REPLACE(NEWID(), '-', '')) as targetVisitID
 	                        FROM SplitStrings_CTE(@sourceVisits,',') as Split
+	                        DELETE visitIDs FROM #VisitIDs AS visitIDs INNER JOIN VisitMaster AS vmSource ON visitIDs.sourceVisitID = vmSource.VisitID COLLATE SQL_Latin1_General_CP1_CS_AS WHERE vmSource.OfficeID = @receivingOfficeID COLLATE SQL_Latin1_General_CP1_CS_AS;
 	                        --Insert new rows based on existing visits, replacing some IDs. The underlying items should have already been copied by Mibemex
 	                        INSERT INTO VisitMaster
 		                        SELECT targetVisitID AS VisitID
