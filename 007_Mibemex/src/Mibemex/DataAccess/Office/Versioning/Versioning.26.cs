@@ -347,12 +347,12 @@ namespace Mibemex.DataAccess.Office.Versioning
                 // differ between databases, so they are looked up at run time and gathered into
                 // one dynamic statement. When none match, @statement stays empty and the exec runs
                 // nothing.
-                cmd.CommandText = @"SELECT Name
+                cmd.CommandText = @"SELECT d.name AS Name
                                       INTO #constraints 
                                       FROM sys.default_constraints d 
-                                      join INFORMATION_SCHEMA.columns c on c.ORDINAL_POSITION = d.parent_column_id
+                                      join sys.columns c on c.object_id = d.parent_object_id and c.column_id = d.parent_column_id
                                       WHERE 
-                                      parent_object_id = object_id('dbo.VisitFinal')and Column_Name in 
+                                      d.parent_object_id = object_id('dbo.VisitFinal')and c.name in 
                                       ('ProviderEMFee', 
                                       'ReviewerEMFee', 
                                       'ProviderOtherFee', 
