@@ -154,6 +154,7 @@ namespace Mibemex.DataAccess.Office.Versioning
                 "\t\t                       @oldToNewNoteMacros NoteMacroChanges READONLY--Table value parameter. Columns are sourceVisitID, sourceNoteMacroID, targetNoteMacroID\r\n" +
                 "\t                       AS\r\n" +
                 "\t                       SET NOCOUNT OFF;\r\n" +
+                "\t                       SET XACT_ABORT ON;\r\n" +
                 "\t\r\n" +
                 "\t                       BEGIN TRANSACTION VisitSend;\r\n" +
                 "\t\r\n" +
