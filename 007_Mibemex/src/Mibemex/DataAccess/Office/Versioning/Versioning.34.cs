@@ -656,7 +656,7 @@ namespace Mibemex.DataAccess.Office.Versioning
                     @UserSID varbinary(85),
                     @OfficeID varchar(50),
                     @FirstName nvarchar(128),
-                    @LastName varchar(128),
+                    @LastName nvarchar(128),
                     @AutoName bit,
                     @LoggedIn bit,
                     @MachineName varchar(255),
