@@ -28,7 +28,10 @@ namespace Mibemex.DataAccess.Office.Versioning
                 myprog.Text = "Updating VisitIncidentTo(Part " + curStep + "/" + numSteps + ")";
                 myprog.ShowDialog();
             });
+            var ready = new System.Threading.ManualResetEvent(false);
+            myprog.HandleCreated += (sender, args) => ready.Set();
             t.Start();
+            ready.WaitOne();
             // When VisitExamElements is empty, no data is moved and only the returned SQL remains.
             var cmd = this.getCommand("select count(*) as max from VisitExamElements;", connection);
             var rdr = cmd.ExecuteReader();
@@ -168,11 +171,11 @@ namespace Mibemex.DataAccess.Office.Versioning
                     trans.Rollback();
                     throw e;
                 }
-                myprog.Invoke(new MethodInvoker(() =>
-                {
-                    myprog.Close();
-                }));
             }
+            myprog.Invoke(new MethodInvoker(() =>
+            {
+                myprog.Close();
+            }));
             // The column is added only when COLUMNPROPERTY finds it missing, so running this again
             // does not fail. Status 'True' and 'False' become 'Established' and 'New'.
             return "if COLUMNPROPERTY( OBJECT_ID('dbo.Offices'),'RVUFacility','ColumnId') is null begin alter table Offices add RVUFacility bit not null default 0 end;update VisitMaster set Status='Established' where Status='True';update VisitMaster set Status='New' where Status='False';UPDATE DatabaseVersion SET Version='28.0';";
