@@ -151,7 +151,7 @@ namespace Mibemex.DataAccess.Office.Versioning {
                         and (@areaID=-1 or AreaID=@areaID) 
                         and (@UserID='' 
 		                        or (@UserID=UserXML.value('(table/row[1]/*[1]/text())[1]','nvarchar(50)'))
-		                        or ((AreaID<>16 or AreaID<>17) and UserXML.value('(table/row[1]/*[1]/text())[1]','nvarchar(50)') is null and @UserID=PrimaryIds.value('(PrimaryIds/table/row[1]/UID[1]/text())[1]','nvarchar(50)'))
+		                        or ((AreaID<>16 and AreaID<>17) and UserXML.value('(table/row[1]/*[1]/text())[1]','nvarchar(50)') is null and @UserID=PrimaryIds.value('(PrimaryIds/table/row[1]/UID[1]/text())[1]','nvarchar(50)'))
 	                        )
                         DROP TABLE #auditLog
                         DROP TABLE #tmpVisitIDs";
@@ -210,7 +210,7 @@ namespace Mibemex.DataAccess.Office.Versioning {
                                             WHERE 
 		                                    (@UserID='' 
 			                                    or (@UserID=UserXML.value('(table/row[1]/*[1]/text())[1]','nvarchar(50)'))
-			                                    or ((AreaID<>16 or AreaID<>17) and UserXML.value('(table/row[1]/*[1]/text())[1]','nvarchar(50)') is null and @UserID=PrimaryIds.value('(PrimaryIds/table/row[1]/UID[1]/text())[1]','nvarchar(50)'))
+			                                    or ((AreaID<>16 and AreaID<>17) and UserXML.value('(table/row[1]/*[1]/text())[1]','nvarchar(50)') is null and @UserID=PrimaryIds.value('(PrimaryIds/table/row[1]/UID[1]/text())[1]','nvarchar(50)'))
 		                                    )
 		                                    and (@actionID=-1 or @actionID = ActionID) 
                                             and (@areaID=-1 or AreaID=@areaID) 
@@ -229,6 +229,7 @@ namespace Mibemex.DataAccess.Office.Versioning {
 		                        @oldToNewNoteMacros NoteMacroChanges READONLY--Table value parameter. Columns are sourceVisitID, sourceNoteMacroID, targetNoteMacroID
 	                        AS
 	                        SET NOCOUNT OFF;
+	                        SET XACT_ABORT ON;
 	
 	                        BEGIN TRANSACTION VisitSend;
 	
