@@ -27,6 +27,9 @@ namespace Mibemex.DataAccess.Office.Versioning
 
                 });
                 t.Start();
+                dynamic reader = null;
+                try
+                {
                 //build visit history item IDs for code change
                 Dictionary<int, int> oldVisitHIDs = new Dictionary<int, int>(); ;
                 oldVisitHIDs[43] = 43;
@@ -55,7 +58,7 @@ namespace Mibemex.DataAccess.Office.Versioning
                 oldVisitHIDs[102] = 102;
                 String SQL = "select count(*) as max from VisitHistory as h left join VisitMaster as m on m.VisitID=h.VisitID where ServiceTypeID=2800 and SubServiceTypeID in (3870,3880,3890);";
                 var command = getCommand(SQL, connection);
-                var reader = command.ExecuteReader();
+                reader = command.ExecuteReader();
                 Dictionary<string, Byte[]> UpdatedVisits = new Dictionary<string, byte[]>();
                 reader.Read();
                 // The count only decides whether the read pass runs at all.
@@ -185,10 +188,22 @@ namespace Mibemex.DataAccess.Office.Versioning
                     }
                     catch (Exception) { }
                 }
+                }
+                finally
+                {
+                if (reader != null)
+                {
+                    reader.Close();
+                }
+                while (!_progress.IsHandleCreated)
+                {
+                    System.Threading.Thread.Sleep(50);
+                }
                 _progress.Invoke(new MethodInvoker(delegate
                 {
                     _progress.Close();
                 }));
+                }
                 #endregion
                 return "UPDATE DatabaseVersion SET Version='25.0';";
             }
