@@ -252,8 +252,7 @@ namespace Mibemex.DataAccess.Office.VisitAMADecision
         }
 
         /// <summary>
-        /// Compares field by field against a database row. ProblemLevel, DataLevel, RiskLevel,
-        /// StableAcute, AcuteUncomplicatedHospital and MultipleMorbidities take no part. Risk is
+        /// Compares field by field against a database row. Risk is
         /// compared by its decompressed text, not by its bytes.
         /// </summary>
         public static bool operator ==(clsVisitAMADecisionData first, iVisitAMADecision second)
@@ -277,6 +276,12 @@ namespace Mibemex.DataAccess.Office.VisitAMADecision
                 && first.Historian == second.Historian
                 && first.Interpretation == second.Interpretation
                 && first.Discussion == second.Discussion
+                && first.ProblemLevel == second.ProblemLevel
+                && first.DataLevel == second.DataLevel
+                && first.RiskLevel == second.RiskLevel
+                && first.StableAcute == second.StableAcute
+                && first.AcuteUncomplicatedHospital == second.AcuteUncomplicatedHospital
+                && first.MultipleMorbidities == second.MultipleMorbidities
                 && CompareGZIPFields(first.Risk, second.Risk);
         }
 
@@ -413,7 +418,7 @@ namespace Mibemex.DataAccess.Office.VisitAMADecision
 
         /// <summary>
         /// Returns a row filled from orig. If orig is null, dest comes back as given, which is null
-        /// when dest is null. If dest is null, the existing row for orig.VisitID is loaded, or else
+        /// when dest is null. If dest is null, the existing row for visitID is loaded, or else
         /// a new entity is created that is not added to ef_Office here. isOfficeServer must match
         /// the types of both ef_Office and dest, otherwise the casts throw InvalidCastException.
         /// </summary>
@@ -428,9 +433,9 @@ namespace Mibemex.DataAccess.Office.VisitAMADecision
             {
                 if (isOfficeServer)
                 {
-                    // The lookup key is orig.VisitID, while the copy below writes the visitID
-                    // argument into the row.
-                    var temp = ((ias.efOffice)ef_Office).VisitAMADecision.Where(o => o.VisitID == orig.VisitID).FirstOrDefault();
+                    // The lookup key is the visitID argument, which the copy below also writes
+                    // into the row.
+                    var temp = ((ias.efOffice)ef_Office).VisitAMADecision.Where(o => o.VisitID == visitID).FirstOrDefault();
                     if (temp != null)
                         dest = temp;
                     else if (dest == null)
@@ -438,7 +443,7 @@ namespace Mibemex.DataAccess.Office.VisitAMADecision
                 }
                 else
                 {
-                    var temp = ((isa.efOfficeSqlite)ef_Office).VisitAMADecision.Where(o => o.VisitID == orig.VisitID).FirstOrDefault();
+                    var temp = ((isa.efOfficeSqlite)ef_Office).VisitAMADecision.Where(o => o.VisitID == visitID).FirstOrDefault();
                     if (temp != null)
                         dest = temp;
                     else if (dest == null)
