@@ -37,14 +37,14 @@ namespace Mibemex.DataAccess.Office.VisitConsult
         /// <param name="visitID">the visitID where the VisitConsult object belongs.</param>
         public void SaveVisitConsult(clsVisitConsultData VCData, string visitID)
         {
-            // Only the first row stored for the visit is updated. Any further rows for the same
-            // visit are left as they are.
+            // Only the row stored for the visit with the same question number is updated. Rows
+            // for other questions of the same visit are left as they are.
             using (OfficeServer.efOffice ef_Office = cls_Office.GetEntity(false))
             {
                 OfficeServer.VisitConsult savVisitConsult = null;
                 var q =
                     from p in ef_Office.VisitConsult
-                    where p.VisitID == visitID
+                    where p.VisitID == visitID && p.QuestionNumber == VCData.QuestionNumber
                     select p;
                 if (q.Any())
                 {
@@ -91,10 +91,9 @@ namespace Mibemex.DataAccess.Office.VisitConsult
         {
             using (OfficeServer.efOffice ef_Office = cls_Office.GetEntity(false))
             {
-                // First throws InvalidOperationException when the visit has no row. Only that
-                // first matching row is removed.
-                OfficeServer.VisitConsult deleteVisitConsult = ef_Office.VisitConsult.Where(p => p.VisitID == _VisitID).First();
-                ef_Office.VisitConsult.Remove(deleteVisitConsult);
+                // Every row of the visit is removed. A visit with no row removes nothing.
+                List<OfficeServer.VisitConsult> deleteVisitConsult = ef_Office.VisitConsult.Where(p => p.VisitID == _VisitID).ToList();
+                ef_Office.VisitConsult.RemoveRange(deleteVisitConsult);
                 ef_Office.SaveChanges();
             }
 
