@@ -295,7 +295,7 @@ namespace Mibemex.DataAccess.Office.VisitHistory
         }
 
         /// <summary>
-        /// Delegates to operator ==, so only another clsVisitHistoryUnobtainableData can be equal.
+        /// Compares the same three fields as operator ==, so only another clsVisitHistoryUnobtainableData can be equal.
         /// Entity objects passed here give false.
         /// </summary>
         public override bool Equals(object obj)
@@ -304,7 +304,9 @@ namespace Mibemex.DataAccess.Office.VisitHistory
 
             if (obj1 != (clsVisitHistoryUnobtainableData)null)
             {
-                return (obj1 == this);
+                return (obj1.VisitID == this.VisitID)
+                    && (obj1.HistoryUnobtainableLevel == this.HistoryUnobtainableLevel)
+                    && (obj1.HistoryUnobtainableReason == this.HistoryUnobtainableReason);
             }
 
             return false;
