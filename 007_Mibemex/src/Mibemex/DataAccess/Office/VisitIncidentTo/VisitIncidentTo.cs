@@ -92,10 +92,9 @@ namespace Mibemex.DataAccess.Office.VisitIncidentTo
         {
             using (OfficeServer.efOffice ef_Office = cls_Office.GetEntity(false))
             {
-                // First throws InvalidOperationException when the visit has no row. Only that
-                // first matching row is removed.
-                OfficeServer.VisitIncidentTo deleteVitIncidentTo = ef_Office.VisitIncidentTo.Where(p => p.VisitID == _VisitID).First();
-                ef_Office.VisitIncidentTo.Remove(deleteVitIncidentTo);
+                // Every row stored for the visit is removed. A visit with no row leaves nothing
+                // to remove.
+                ef_Office.VisitIncidentTo.RemoveRange(ef_Office.VisitIncidentTo.Where(p => p.VisitID == _VisitID));
                 ef_Office.SaveChanges();
             }
 
@@ -530,10 +529,10 @@ namespace Mibemex.DataAccess.Office.VisitIncidentTo
                         if (isOfficeServer)
                         {
                             // Reuses a row the context already holds for this question rather than
-                            // creating a second one. The lookup uses dat.VisitID, while the copy
-                            // below writes the visitID argument.
+                            // creating a second one. The lookup uses the visitID argument, as does
+                            // the copy below.
                             var q = from o in ((OfficeServer.efOffice)ef_Office).VisitIncidentTo
-                                    where o.VisitID == dat.VisitID && o.QuestionNumber == dat.QuestionNumber
+                                    where o.VisitID == visitID && o.QuestionNumber == dat.QuestionNumber
                                     select o;
                             if (q.Any())
                                 viti = q.First();
@@ -543,7 +542,7 @@ namespace Mibemex.DataAccess.Office.VisitIncidentTo
                         else
                         {
                             var q = from o in ((OfficeServerSqlite.efOfficeSqlite)ef_Office).VisitIncidentTo
-                                    where o.VisitID == dat.VisitID && o.QuestionNumber == dat.QuestionNumber
+                                    where o.VisitID == visitID && o.QuestionNumber == dat.QuestionNumber
                                     select o;
                             if (q.Any())
                                 viti = q.First();
