@@ -56,9 +56,9 @@ namespace Mibemex.DataAccess.Office.Visit_Final
         {
             using (OfficeServer.efOffice ef_Office = cls_Office.GetEntity(false))
             {
-                // Looks the row up by VFData.VisitID but writes visitID into it. First throws
+                // Looks the row up by visitID and writes visitID into it. First throws
                 // InvalidOperationException when no row matches.
-                OfficeServer.VisitFinal dest = ef_Office.VisitFinal.Where(p => p.VisitID == VFData.VisitID).First();
+                OfficeServer.VisitFinal dest = ef_Office.VisitFinal.Where(p => p.VisitID == visitID).First();
 
                 clsVisitFinalData.CopyProperties(VFData, dest, ef_Office, visitID);
                 ef_Office.SaveChanges();
