@@ -985,7 +985,39 @@ namespace Mibemex.DataAccess.Office.Visit_Final
         public override bool Equals(object obj)
         {
             var data = obj as clsVisitFinalData;
-            return data != null && (data == this);
+            return data != null
+                && strVisitID == data.strVisitID
+                && intnFaceToFaceTime == data.intnFaceToFaceTime
+                && intCounselingTime == data.intCounselingTime
+                && strProviderCode == data.strProviderCode
+                && strProviderModifiers == data.strProviderModifiers
+                && strUserCode == data.strUserCode
+                && strUserModifiers == data.strUserModifiers
+                && strFeeScheduleID == data.strFeeScheduleID
+                && strVariance == data.strVariance
+                && intHistoryTypeID == data.intHistoryTypeID
+                && intHistoryLevel == data.intHistoryLevel
+                && intExamTypeID == data.intExamTypeID
+                && intExamLevel == data.intExamLevel
+                && intDecisionTypeID == data.intDecisionTypeID
+                && intDecisionLevel == data.intDecisionLevel
+                && blnDC == data.blnDC
+                && intPsychTime == data.intPsychTime
+                && intProlongedTime == data.intProlongedTime
+                && intClinicalStaffTime == data.intClinicalStaffTime
+                && intProlongedClinicalStaffTime == data.intProlongedClinicalStaffTime
+                && blnIsNeonatalTransport == data.blnIsNeonatalTransport
+                && blnIsHypothermic == data.blnIsHypothermic
+                && blnTimeBased == data.blnTimeBased
+                && blnMDMRequired == data.blnMDMRequired
+                && blnPreferTime == data.blnPreferTime
+                && blnMultipleHPI == data.blnMultipleHPI
+                && intDaysHypothermic == data.intDaysHypothermic
+                && intArea == data.intArea
+                && intProcedureAccurate == data.intProcedureAccurate
+                && intProcedureTotal == data.intProcedureTotal
+                && intDiagnosisAccurate == data.intDiagnosisAccurate
+                && intDiagnosisTotal == data.intDiagnosisTotal;
 
             
         }
