@@ -70,9 +70,9 @@ namespace Mibemex.DataAccess.Office
             using (var ef_Office = cls_Office.GetEntity(false))
             {
 
-                // The row is found by DData.VisitID, and visitID only goes to CopyProperties.
+                // The row is found by visitID, which also goes to CopyProperties.
                 // First throws InvalidOperationException when no row matches.
-                OfficeServer.VisitCMSDecision dpt = ef_Office.VisitCMSDecision.Where(p => p.VisitID == DData.VisitID).First();
+                OfficeServer.VisitCMSDecision dpt = ef_Office.VisitCMSDecision.Where(p => p.VisitID == visitID).First();
 
                 clsVisitCMSDecisionData.CopyProperties(DData, dpt, ef_Office,visitID);
 
