@@ -21,16 +21,16 @@ namespace Mibemex.DataAccess.Provided.ConsultQuestions
         {
             using (ProvidedServer.efProvided _Context = this.cls_Provided.GetEntity(false, false, false))
             {
-                // Entity properties drive the copy. MasterID has no source, so the failed lookup
-                // is swallowed and it stays null.
+                // Entity properties drive the copy. MasterID has no source in CQData, so it is
+                // given a new GUID string.
                 ProvidedServer.ConsultQuestions _NewConsultQuest = new ProvidedServer.ConsultQuestions();
                 PropertyInfo[] ConsultPropertyInfo = _NewConsultQuest.GetType().GetProperties();
                 Type CQDataType = CQData.GetType();
 
                 foreach (PropertyInfo item in ConsultPropertyInfo)
                 {
-                    // Number is never taken from CQData in this overload.
-                    if (item.Name == "Number")
+                    // MasterID is never taken from CQData in this overload.
+                    if (item.Name == "MasterID")
                     {
                         try
                         {
@@ -118,7 +118,7 @@ namespace Mibemex.DataAccess.Provided.ConsultQuestions
                     // Declaration for adding .
                     ProvidedServer.ConsultQuestions _NewConsultQuest = new ProvidedServer.ConsultQuestions();
 
-                    // Unlike the single-item overload, this one does take Number from the input.
+                    // Like the single-item overload, this one takes Number from the input.
                     _NewConsultQuest.Number = DataConversion.ToInteger(dr["Number"].ToString());
                     _NewConsultQuest.Question = dr["Question"].ToString();
                     _NewConsultQuest.Continue = DataConversion.ToInteger(dr["Continue"].ToString());
