@@ -44,10 +44,10 @@ namespace Mibemex.DataAccess.Provided.Fee_Schedule {
                     DataRow dr = dt.NewRow();
                     dr["CarrierID"] = c.CarrierID;
                     // Name joins state and area, for example "CA - 18"; the area is null-guarded
-                    // here but not in the FeeScheduleArea column below.
+                    // here and in the FeeScheduleArea column below.
                     dr["Name"] = c.State.Trim() + " - " + c.FeeScheduleArea?.Trim();
                     dr["State"] = c.State.Trim();
-                    dr["FeeScheduleArea"] = c.FeeScheduleArea.Trim();
+                    dr["FeeScheduleArea"] = (object)c.FeeScheduleArea?.Trim() ?? DBNull.Value;
                     dr["County"] = c.Counties.Trim();
 
                     dt.Rows.Add(dr);
