@@ -29,11 +29,11 @@ namespace Mibemex.DataAccess.Provided.NationalBilledData
                 Type _NationalBilledDataType = _NationalBilledData.GetType();
                 Type _NationalBilledDataDataType = NBDData.GetType();
 
-                // The ID property gets a new GUID string; if the entity's ID is not a string,
-                // SetValue throws and the ID is left unset.
+                // The MasterID property gets a new GUID string; every other property, ID included,
+                // is copied from the input by name.
                 foreach (PropertyInfo _PropertyInfo in _NationalBilledDataType.GetProperties())
                 {
-                    if (_PropertyInfo.Name == "ID")
+                    if (_PropertyInfo.Name == "MasterID")
                     {
                         try
                         {
