@@ -54,12 +54,12 @@ namespace Mibemex.DataAccess.Provided.Questions
         }
 
         /// <summary>
-        /// Unlike GetAvailableQuestionTypeIDs, this does not treat ServiceTypeID -1 as matching
+        /// Like GetAvailableQuestionTypeIDs, this treats ServiceTypeID -1 as matching
         /// every service type.
         /// </summary>
         public static bool CheckQuestionTypeAvailable(int QuestionTypeID, clsServiceTypesData ServiceType, DateTime VisitDate)
         {
-            return QuestionTypes.Where(o => ServiceType.isChildOf(o.ServiceTypeID) && VisitDate >= o.BeginDate && VisitDate <= o.EndDate && o.QuestionTypeID == QuestionTypeID).Any();
+            return QuestionTypes.Where(o => (o.ServiceTypeID == -1 || ServiceType.isChildOf(o.ServiceTypeID)) && VisitDate >= o.BeginDate && VisitDate <= o.EndDate && o.QuestionTypeID == QuestionTypeID).Any();
         }
 
         /// <summary>
