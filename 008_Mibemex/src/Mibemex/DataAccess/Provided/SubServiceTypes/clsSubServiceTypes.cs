@@ -32,10 +32,10 @@ namespace Mibemex.DataAccess.Provided.SubServiceTypes
                 Type TEntityData = SSTData.GetType();
                 foreach (System.Reflection.PropertyInfo pi in TEntity.GetProperties())
                 {
-                    // A property named ID is filled with a new GUID in "N" form instead of the
-                    // caller's value. If the ID property is not a string, SetValue throws, the
-                    // catch swallows it, and ID stays at its default.
-                    if (pi.Name == "ID")
+                    // A property named MasterID is filled with a new GUID in "N" form instead of the
+                    // caller's value. If the MasterID property is not a string, SetValue throws, the
+                    // catch swallows it, and MasterID stays at its default.
+                    if (pi.Name == "MasterID")
                     {
                         try { pi.SetValue(SST, Guid.NewGuid().ToString("N"), null); }
                         catch { }
