@@ -87,10 +87,11 @@ namespace ReportsGenerator.DataLoading {
           fRes = ((float)bmpPage.HorizontalResolution)/96f;
         }
 
-        // 914400 is the number of EMUs per inch used by Office XML. Here it multiplies the raw
-        // pixel count, so a 2000 px tall page gives 1,828,800,000.
-        long lPageHeight = bmpPage.Height * 914400L;
-        long lPageWidth = bmpPage.Width * 914400L;
+        // 914400 is the number of EMUs per inch used by Office XML. Pixels divided by DPI give
+        // inches, which are then converted to EMUs. A missing resolution counts as 96 DPI, as
+        // for fRes.
+        long lPageHeight = (long)Math.Round((double)((float)bmpPage.Height / (bmpPage.VerticalResolution > 0 ? bmpPage.VerticalResolution : 96f) * 914400), digits: 0);
+        long lPageWidth = (long)Math.Round((double)((float)bmpPage.Width / (bmpPage.HorizontalResolution > 0 ? bmpPage.HorizontalResolution : 96f) * 914400), digits: 0);
 
 
         if (page.Points != null && page.Points.Any())
@@ -131,7 +132,7 @@ namespace ReportsGenerator.DataLoading {
           // handle attached image file Landscape scanned document photo for Portrait report
             if (lPageWidth > lPageHeight && lPageWidth > Width)
             {
-              // A Rotate270 turn swaps width and height, so the sizes are recomputed after the
+              // A Rotate270 turn swaps width and height, so the sizes are swapped after the
               // turn and the stored sizes match the encoded image.
               bmpPage.RotateFlip(RotateFlipType.Rotate270FlipNone);
 
@@ -143,10 +144,10 @@ namespace ReportsGenerator.DataLoading {
               MemoryStream ms = new MemoryStream();
               bmpPage.Save(ms, myImageCodecInfo, myEncoderParameters);
               base64Page = System.Convert.ToBase64String(ms.ToArray());
-              // These must come after RotateFlip. Reading them before it would store the
-              // pre-rotation dimensions.
-              lPageHeight = bmpPage.Height * 914400L;
-              lPageWidth = bmpPage.Width * 914400L;
+              // The sides swap with the turn, so the sizes measured before it are swapped too.
+              long lTurned = lPageHeight;
+              lPageHeight = lPageWidth;
+              lPageWidth = lTurned;
             }
           else {
             EncoderParameters myEncoderParameters = new EncoderParameters(1);
@@ -170,8 +171,9 @@ namespace ReportsGenerator.DataLoading {
               MemoryStream ms = new MemoryStream();
               bmpPage.Save(ms, myImageCodecInfo, myEncoderParameters);
               base64Page = System.Convert.ToBase64String(ms.ToArray());
-              lPageHeight = bmpPage.Height * 914400L;
-              lPageWidth = bmpPage.Width * 914400L;
+              long lTurned = lPageHeight;
+              lPageHeight = lPageWidth;
+              lPageWidth = lTurned;
             }
           else
             {
