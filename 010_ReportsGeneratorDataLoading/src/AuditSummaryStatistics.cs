@@ -132,9 +132,9 @@ namespace ReportsGenerator.DataLoading
             get
             {
                 // Stored percentages are fractions, so when the set percent is used, the Word
-                // variant returns the same 0-1 value as the Excel one.
+                // variant scales it back to the 0-100 range.
                 if (UseSetPercent)
-                    return _EMAccuratePercent;
+                    return _EMAccuratePercent * 100;
 
                 return (EMCount > 0) ? Math.Round((double)EMAccurate / EMCount, 4) * 100 : 0;
             }
