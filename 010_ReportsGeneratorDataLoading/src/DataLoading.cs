@@ -165,15 +165,15 @@ namespace ReportsGenerator.DataLoading
                 }
                 else
                 {
-                    // Unlike the branches above, this branch has no " #" check. A line without "
-                    // #" makes Remove(-1) throw ArgumentOutOfRangeException.
+                    // As in the branches above, a line without " #" is shown as
+                    // "Error retrieving provider name".
                     string[] providers = providerFilter.Split('\n');
                     providerFilter = "";
                     totalProvidersFilteredBy = providers.Count();
                     int count = 1;
                     foreach (string provider in providers)
                     {
-                        providerFilter += provider.Remove(provider.IndexOf(" #"));
+                        providerFilter += provider.IndexOf(" #") >= 0 ? provider.Remove(provider.IndexOf(" #")) : "Error retrieving provider name";
                         if (count < totalProvidersFilteredBy)
                             providerFilter += "\n";
                         count++;
