@@ -99,7 +99,7 @@ namespace ReportsGenerator.DataLoading
             result.totalDiagnosesCorrect = LoadDataUtilities.sumFunction(xmlReportData.Element("table").Element("ReportInformation").Elements("data")
                     .Where(a => a.Element("Provider").Element("Column").Element("Value").Value == provider.name &&
                         a.Element("ProviderID").Element("Column").Element("Value").Value == provider.ID)
-                    .Select(a => LoadDataUtilities.ParseInt(a.Element("DiagnosisAccurate").Element("Column").Element("Value").Value)));
+                    .Select(a => LoadDataUtilities.ParseInt(ProcessXMLUtilities.Unescape(a.Element("DiagnosisAccurate").Element("Column").Element("Value").Value))));
             result.totalProceduresCorrect = LoadDataUtilities.sumFunction(xmlReportData.Element("table").Element("ReportInformation").Elements("data")
                     .Where(a => a.Element("Provider").Element("Column").Element("Value").Value == provider.name &&
                         a.Element("ProviderID").Element("Column").Element("Value").Value == provider.ID)
