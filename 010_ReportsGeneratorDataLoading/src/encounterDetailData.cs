@@ -1568,14 +1568,13 @@ namespace ReportsGenerator.DataLoading
         private void AddTBMedicalDecisionData(clsVisitMasterData visitData, ref visitStruct tempStruct)
         {
             tempStruct.trailblazer.problems = new List<string[]>();
+            // Amount and complexity are loaded whether or not the problems blob exists.
+            tempStruct.trailblazer.amountComplexity = LoadTBAmountComplexity(visitData);
             if (visitData.TrailblazerDecision.DecisionProblems != null)
             {
                 // The problems blob is GZip-compressed XML. Each row gives problem text, plausible
                 // diagnoses and drug status, stored in that order as a three-slot array.
                 XElement problemsXml = XElement.Parse(DataConversion.GZipToString(visitData.TrailblazerDecision.DecisionProblems));
-                // Amount and complexity are only loaded when the problems blob exists. Without it
-                // they keep their default values.
-                tempStruct.trailblazer.amountComplexity = LoadTBAmountComplexity(visitData);
                 if (ProcessXMLUtilities.NodeChecker(problemsXml, "row"))
                 {
                     foreach (XElement item in problemsXml.Elements("row"))
@@ -1908,8 +1907,8 @@ namespace ReportsGenerator.DataLoading
                 tempStruct.ReviewerCode = tempStruct.ReviewerCode.Replace("/", "/ ");
             }
             tempStruct.variance = visit["Var"].ToString();
-            // FaceToFaceTime is read through .Value, so this line expects it to have a value.
-            tempStruct.faceToFace = visitData.Final.FaceToFaceTime.Value.ToString();
+            // A missing FaceToFaceTime gives an empty string.
+            tempStruct.faceToFace = visitData.Final.FaceToFaceTime.ToString();
             tempStruct.counseling = visitData.Final.CounselingTime.ToString();
             tempStruct.psychotherapyFaceToFace = visitData.Final.PsychTime.ToString();
             tempStruct.prolongedFaceToFace = visitData.Final.ProlongedTime.ToString();
@@ -2166,12 +2165,11 @@ namespace ReportsGenerator.DataLoading
                 int maxLevel = 0;
                 foreach (XElement row in riskLevelData.Elements("row"))
                 {
-                    if (row.Attribute("RiskElementID") == null)
+                    if (row.Attribute("RiskElementID") == null || !riskElements.ContainsKey(row.Attribute("RiskElementID").Value.ToString()))
                     {
                         continue;
                     }
-                    // This lookup has no contains check, so each ID must be in the combined
-                    // element list.
+                    // IDs not in the combined element list are skipped.
                     riskElementData element = riskElements[row.Attribute("RiskElementID").Value.ToString()];
                     switch (element.typeId)
                     {
