@@ -20,6 +20,7 @@ namespace ReportsGenerator.WordReports
         public void CreatePackage(string filePath, AttendingProvidersData a)
         {
             report = a;
+            pageHeaderColumns.Clear();
             // When the caller names columns, only those with header text are kept, in the caller's
             // order. Otherwise a fixed six-column layout is used.
             if(report.headerColumns.Count > 0)
@@ -179,8 +180,8 @@ namespace ReportsGenerator.WordReports
             // footer distances.
             sectionProperties.Append(new PageMargin() { Top = 432, Right = (UInt32Value)720U, Bottom = 432, Left = (UInt32Value)720U, Header = (UInt32Value)720U, Footer = (UInt32Value)720U });
             sectionProperties.Append(new Columns() { Space = "720" });
-            // TitlePage lets the first page use a separate header and footer.
-            sectionProperties.Append(new TitlePage());
+            // TitlePage is off, so the first page uses the same header and footer as other pages.
+            sectionProperties.Append(new TitlePage() { Val = false });
             sectionProperties.Append(new DocGrid() { LinePitch = 360 });
 
             body.Append(sectionProperties);
