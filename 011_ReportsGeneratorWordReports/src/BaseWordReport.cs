@@ -215,7 +215,7 @@ namespace ReportsGenerator.WordReports
         protected void AddSelectedColumnValues(List<WordHeaders.HeaderValues> visitDataColumns, LoadVisitData visit, Boolean blankIfEmpty = false)
         {
             //used for the patient v.visit headers
-            if (baseReportData.headerColumns.Count > 0)
+            if (baseReportData.headerColumns != null && baseReportData.headerColumns.Count > 0)
             {
                 foreach (string c in baseReportData.headerColumns)
                 {
@@ -458,7 +458,7 @@ namespace ReportsGenerator.WordReports
             // WordprocessingML requires text box content that ends in a table to be followed by a
             // paragraph. A 1 half-point font keeps that required paragraph from adding visible
             // height to the box.
-            statsParagraph3.Append(new FontSize() { Val = "1" });
+            statsParagraph3.ParagraphProperties.ParagraphMarkRunProperties = new ParagraphMarkRunProperties(new FontSize() { Val = "1" });
 
             textBoxContent3.Append(statsParagraph3);
             textBox3.Append(textBoxContent3);
@@ -474,7 +474,7 @@ namespace ReportsGenerator.WordReports
             // this point reaches only the fallback, not the clone.
             textBoxContent2.Append(content.CloneNode(true));
             var statsParagraph2 = WordParagraphs.GenerateStandardParagraph("1", "0", "0");
-            statsParagraph2.Append(new FontSize() { Val = "1" });
+            statsParagraph2.ParagraphProperties.ParagraphMarkRunProperties = new ParagraphMarkRunProperties(new FontSize() { Val = "1" });
             textBoxContent2.Append(statsParagraph2);
             textBoxInfo2.Append(textBoxContent2);
 
