@@ -110,6 +110,7 @@ namespace ReportsGenerator.WordReports
             // different number.
             int currentRel = 10;
             int currentPage = 1;
+            DocumentFormat.OpenXml.Wordprocessing.Body documentBody = new DocumentFormat.OpenXml.Wordprocessing.Body();
 
             foreach (AttachedDocumentLoadUtilities.PageStruct b64Page in report.attachedDocumentStruct.base64Pages)
             {
@@ -277,9 +278,9 @@ namespace ReportsGenerator.WordReports
                 }
 
 
-                // Each image page is built as its own Body and appended to the document in page
-                // order. The section properties are appended last.
-                document.Append(bodyPageContent);
+                // Each image page is built as its own Body and its content is copied into the
+                // single document body in page order. The section properties are appended last.
+                documentBody.Append(bodyPageContent.ChildElements.Select(e => e.CloneNode(true)));
                 
                 currentPage = currentPage + 1;
                 currentRel = currentRel + 1;
@@ -290,7 +291,7 @@ namespace ReportsGenerator.WordReports
 
             // The section properties are appended after all page content, so they apply to the
             // whole document.
-            DocumentFormat.OpenXml.Wordprocessing.Body endBody = new DocumentFormat.OpenXml.Wordprocessing.Body();
+            DocumentFormat.OpenXml.Wordprocessing.Body endBody = documentBody;
             DocumentFormat.OpenXml.Wordprocessing.SectionProperties sectionProperties1 = new DocumentFormat.OpenXml.Wordprocessing.SectionProperties();
 
             // These ids must match the ids given to the header and footer parts in CreateParts. A
