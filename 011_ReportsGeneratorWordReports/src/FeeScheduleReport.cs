@@ -175,7 +175,7 @@ namespace ReportsGenerator.WordReports
                 }
                 else
                 {
-                    // The fixed layout uses nine cells whose widths sum to 96.7.
+                    // The fixed layout uses ten cells whose widths sum to 100.
                     dataHeaderValues.Add(new WordHeaders.HeaderValues(result.code, 6.9f));
                     dataHeaderValues.Add(new WordHeaders.HeaderValues(result.facilityFee.ToString(), 9.2f));
                     dataHeaderValues.Add(new WordHeaders.HeaderValues(result.nonFacilityFee.ToString(), 10.7f));
@@ -185,6 +185,7 @@ namespace ReportsGenerator.WordReports
                     dataHeaderValues.Add(new WordHeaders.HeaderValues(result.nonFacilityPERVU.ToString(), 13.6f));
                     dataHeaderValues.Add(new WordHeaders.HeaderValues(result.nonFacilityTotalRVU.ToString(), 13.7f));
                     dataHeaderValues.Add(new WordHeaders.HeaderValues(result.malpracticeRVU.ToString(), 10.7f));
+                    dataHeaderValues.Add(new WordHeaders.HeaderValues(result.modifier, 3.3f));
 
                     var visionProviderDataTable = WordTables.GenerateVisitDataTable(dataHeaderValues, 17);
                     // This index path depends on the exact element layout returned by
