@@ -34,16 +34,16 @@ public class ModifierReport
         MainDocumentPart mainDocumentPart = document.AddMainDocumentPart();
         GenerateMainDocumentPart1Content(mainDocumentPart);
 
-        // The time is read once so both footers print the same creation date.
+        // The time is read once so every footer prints the same creation date.
         var date = DateTime.Now;
 
-        // The ids rId1 to rId4 must match the HeaderReference and FooterReference ids set in
+        // The ids rId1 to rId6 must match the HeaderReference and FooterReference ids set in
         // GenerateMainDocumentPart1Content, or Word cannot resolve the section's headers and
         // footers.
         FooterPart footerPart3 = mainDocumentPart.AddNewPart<FooterPart>("rId3");
         WordFooter.GenerateFooter(footerPart3, false, report.reportData.displayPageNumbers, date, null);
 
-        // Relationship ids are scoped to their owning part, so both footers can use rId7 and rId8
+        // Relationship ids are scoped to their owning part, so every footer can use rId7 and rId8
         // without clashing.
         ImagePart ft2image1 = footerPart3.AddNewPart<ImagePart>("image/png", "rId7");
         WordFooter.GenerateFooterImagePart(ft2image1);
@@ -68,6 +68,20 @@ public class ModifierReport
 
         HeaderPart headerPart4 = mainDocumentPart.AddNewPart<HeaderPart>("rId2");
         GenerateHeaderDefault(headerPart4);
+
+        FooterPart footerPart5 = mainDocumentPart.AddNewPart<FooterPart>("rId6");
+        WordFooter.GenerateFooter(footerPart5, false, report.reportData.displayPageNumbers, date, null);
+
+        ImagePart ft4image1 = footerPart5.AddNewPart<ImagePart>("image/png", "rId7");
+        WordFooter.GenerateFooterImagePart(ft4image1);
+
+        footerPart5.AddExternalRelationship(
+            @"http://schemas.openxmlformats.org/officeDocument/2006/relationships/image",
+            WordReportUtilities.GetLogoImageURI(),
+            "rId8");
+
+        HeaderPart headerPart5 = mainDocumentPart.AddNewPart<HeaderPart>("rId5");
+        GenerateHeaderDefault(headerPart5);
 
         document.PackageProperties.Creator = "MIBEMEX®";
         document.PackageProperties.Title = WordReportParts.PackageTitle(report.reportData.title);
@@ -103,6 +117,8 @@ public class ModifierReport
 
         sectionProperties1.Append(new FooterReference() { Type = HeaderFooterValues.Default, Id = "rId3" });
         sectionProperties1.Append(new FooterReference() { Type = HeaderFooterValues.Even, Id = "rId4" });
+        sectionProperties1.Append(new HeaderReference() { Type = HeaderFooterValues.First, Id = "rId5" });
+        sectionProperties1.Append(new FooterReference() { Type = HeaderFooterValues.First, Id = "rId6" });
 
         // Sizes are in twentieths of a point: 12240 by 15840 is 8.5 by 11 inches, US Letter
         // portrait.
