@@ -172,7 +172,7 @@ namespace ReportsGenerator.WordReports
 			// 432 is 0.3 inch top and bottom, and 720 is 0.5 inch for the sides and the header and
 			// footer distances.
 			sectionProperties1.Append(new PageMargin() { Top = new Int32Value(432), Right = 720U, Bottom = new Int32Value(432), Left = 720U, Header = 720U, Footer = 720U });
-			sectionProperties1.Append(new TitlePage());
+			sectionProperties1.Append(new TitlePage() { Val = false });
 
 			body1.Append(sectionProperties1);
 			document1.Append(body1);
