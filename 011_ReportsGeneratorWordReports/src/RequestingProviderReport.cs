@@ -170,25 +170,26 @@ namespace ReportsGenerator.WordReports
                 }
                 else
                 {
-                    // Default row sums to 42+25+33 = 100 but has no archived cell, while the
-                    // default page heading has four columns summing to 38+24+31+7 = 100.
+                    // Default row has four cells summing to 38+24+31+7 = 100, matching the
+                    // default page heading columns.
                     if (r.lastName.Length < 1)
                     {
 
-                        row1.Add(new WordHeaders.HeaderValues(r.firstName, 42.0f));
+                        row1.Add(new WordHeaders.HeaderValues(r.firstName, 38.0f));
                     }
                     else if (r.firstName.Length < 1)
                     {
 
-                        row1.Add(new WordHeaders.HeaderValues(r.lastName, 42.0f));
+                        row1.Add(new WordHeaders.HeaderValues(r.lastName, 38.0f));
                     }
                     else
                     {
 
-                        row1.Add(new WordHeaders.HeaderValues(r.lastName + ", " + r.firstName, 42.0f));
+                        row1.Add(new WordHeaders.HeaderValues(r.lastName + ", " + r.firstName, 38.0f));
                     }
-                    row1.Add(new WordHeaders.HeaderValues(r.ID, 25.0f));
-                    row1.Add(new WordHeaders.HeaderValues(r.specialty, 33.0f));
+                    row1.Add(new WordHeaders.HeaderValues(r.ID, 24.0f));
+                    row1.Add(new WordHeaders.HeaderValues(r.specialty, 31.0f));
+                    row1.Add(new WordHeaders.HeaderValues(r.archived.ToString(), 7.0f));
                     body1.Append(WordTables.GenerateVisitDataTable(row1, 20));
                 }
             }
