@@ -109,8 +109,7 @@ namespace ReportsGenerator.WordReports
                         if (report.headerText.TryGetValue(k, out string columnValue))
                         {
                             // Matching is on the display text, not the key; a column whose text is
-                            // none of these four gets a heading but no data cell, shifting that
-                            // row short.
+                            // none of these four gets a heading and an empty data cell.
                             if (columnValue == @"Resident ID")
                             {
                                 currentValues.Add(new WordHeaders.HeaderValues(c.ID, report.headerWidth[k]));
@@ -126,6 +125,10 @@ namespace ReportsGenerator.WordReports
                             else if (columnValue == @"Archived?")
                             {
                                 currentValues.Add(new WordHeaders.HeaderValues(c.archived.ToString(), report.headerWidth[k]));
+                            }
+                            else
+                            {
+                                currentValues.Add(new WordHeaders.HeaderValues(string.Empty, report.headerWidth[k]));
                             }
                         }
 
