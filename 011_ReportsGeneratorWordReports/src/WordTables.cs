@@ -1253,13 +1253,9 @@ namespace ReportsGenerator.WordReports {
       // percent.
       TableCell tc = GenerateStandardCell("1600", 1);
 #pragma warning disable S109 // Magic numbers should not be used
-      tc.Append(new OpenXmlElement[] {
-        new TableCellProperties() {
-          // The shading fill is the caller's backColor, given as a hex color string, and applies
-          // to this cell only.
-          Shading = new Shading() {Fill=backColor}
-        }
-      });
+      // The shading fill is the caller's backColor, given as a hex color string, and applies
+      // to this cell only.
+      tc.TableCellProperties.Shading = new Shading() {Fill=backColor};
 #pragma warning restore S109 
       Paragraph cp = WordParagraphs.GenerateStandardParagraph("240", "0", "0");
       Run cr = WordReportParts.GenerateStandardRun("20");
@@ -1276,11 +1272,7 @@ namespace ReportsGenerator.WordReports {
       tr.Append(new OpenXmlElement[] { tc });
       tc = GenerateStandardCell("1600", 1);
 #pragma warning disable S109 // Magic numbers should not be used
-      tc.Append(new OpenXmlElement[] {
-        new TableCellProperties() {
-          Shading = new Shading() {Fill=backColor}
-        }
-      });
+      tc.TableCellProperties.Shading = new Shading() {Fill=backColor};
 #pragma warning restore S109 
       cp = WordParagraphs.GenerateStandardParagraph("240", "0", "0");
       // The phone and fax cells are right-justified so they line up against the right edge,
@@ -1301,11 +1293,7 @@ namespace ReportsGenerator.WordReports {
       tr = GenerateStandardRow("0", 240, false);
       tc = GenerateStandardCell("1600", 1);
 #pragma warning disable S109 // Magic numbers should not be used
-      tc.Append(new OpenXmlElement[] {
-        new TableCellProperties() {
-          Shading = new Shading() {Fill=backColor}
-        }
-      });
+      tc.TableCellProperties.Shading = new Shading() {Fill=backColor};
 #pragma warning restore S109 
       cp = WordParagraphs.GenerateStandardParagraph("240", "0", "0");
       cr = WordReportParts.GenerateStandardRun("20");
@@ -1321,11 +1309,7 @@ namespace ReportsGenerator.WordReports {
       tr.Append(new OpenXmlElement[] { tc });
       tc = GenerateStandardCell("1600", 1);
 #pragma warning disable S109 // Magic numbers should not be used
-      tc.Append(new OpenXmlElement[] {
-        new TableCellProperties() {
-          Shading = new Shading() {Fill=backColor}
-        }
-      });
+      tc.TableCellProperties.Shading = new Shading() {Fill=backColor};
 #pragma warning restore S109 
       cp = WordParagraphs.GenerateStandardParagraph("240", "0", "0");
       cp.ParagraphProperties.Justification = new Justification() { Val = JustificationValues.Right };
@@ -1346,11 +1330,7 @@ namespace ReportsGenerator.WordReports {
       // two-column rows.
       tc = GenerateStandardCell("1600", 3);
 #pragma warning disable S109 // Magic numbers should not be used
-      tc.Append(new OpenXmlElement[] {
-        new TableCellProperties() {
-          Shading = new Shading() {Fill=backColor}
-        }
-      });
+      tc.TableCellProperties.Shading = new Shading() {Fill=backColor};
 #pragma warning restore S109 
       cp = WordParagraphs.GenerateStandardParagraph("240", "0", "0");
       cr = WordReportParts.GenerateStandardRun("20");
