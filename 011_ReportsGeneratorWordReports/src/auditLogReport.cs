@@ -87,18 +87,18 @@ namespace ReportsGenerator.WordReports
             Paragraph paragraph = WordParagraphs.GenerateStandardParagraph("200", "0", "0");
             Run run1 = new Run();
             int level = 0;
-            if (reportData != null)
-            {
-                // All entries go into one run in one paragraph, separated by breaks, not into a
-                // paragraph each.
-                WriteTree(reportData, level, ref run1);
-            }
             SpacingBetweenLines spacingBetweenLines = new SpacingBetweenLines() { Line = "200", LineRule = (EnumValue<LineSpacingRuleValues>)LineSpacingRuleValues.Auto };
             ParagraphProperties paragraphProperties = new ParagraphProperties();
             paragraphProperties.Append(new OpenXmlElement[] { spacingBetweenLines });
             paragraph.Append(new OpenXmlElement[] { paragraphProperties });
 
             paragraph.Append(new OpenXmlElement[] { run1 });
+            if (reportData != null)
+            {
+                // All entries go into one paragraph, separated by breaks, not into a
+                // paragraph each.
+                WriteTree(reportData, level, ref run1);
+            }
             body.Append(new OpenXmlElement[] { paragraph });
             SectionProperties sectionProperties = new SectionProperties();
             HeaderReference headerReference = new HeaderReference() { Type = (EnumValue<HeaderFooterValues>)HeaderFooterValues.Default, Id = "rId1" };
@@ -187,8 +187,14 @@ namespace ReportsGenerator.WordReports
                 runProperties2.Highlight = new Highlight() { Val = HighlightColorValues.None };
             }
 
-            // Every node appends another RunProperties to the same run, so one run carries
-            // properties for all entries.
+            // Every node after the first starts a new run after the previous one, so each entry
+            // carries its own properties.
+            if (run1.HasChildren)
+            {
+                Run nextRun = new Run();
+                run1.InsertAfterSelf(nextRun);
+                run1 = nextRun;
+            }
             run1.Append(new OpenXmlElement[] { runProperties2 });
 
             // Indentation is the tab string repeated once per depth, e.g. level 2 gives two copies
