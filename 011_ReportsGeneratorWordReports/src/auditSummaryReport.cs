@@ -248,11 +248,11 @@ namespace ReportsGenerator.WordReports
                 Break breakForProv = new Break() { Type = BreakValues.Page };
                 Paragraph paraForProv = new Paragraph();
                 Run runForProv = new Run();
-                // The page break is cloned into a run and paragraph that are then never appended,
-                // while the bare Break itself is put straight into the body.
+                // The page break is cloned into a run inside a paragraph, and that paragraph is
+                // put into the body.
                 runForProv.Append((Break)breakForProv.CloneNode(true));
                 paraForProv.Append((Run)runForProv.CloneNode(true));
-                provListBody.Append(breakForProv);
+                provListBody.Append(paraForProv);
 
                 Paragraph provListTitleParagraph = WordParagraphs.GenerateStandardParagraph("240", "0", "0");
                 // create the title
