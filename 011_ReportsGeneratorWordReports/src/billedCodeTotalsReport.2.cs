@@ -93,10 +93,10 @@ namespace ReportsGenerator.WordReports
 
                 NumericPoint numericPoint = new NumericPoint() { Index = numericIndex };
                 NumericPoint numericPoint1 = numericPoint;
-                // ToString uses the current culture, so on a system with a comma decimal separator
-                // the cached value would not parse as a chart number; the cache expects invariant
-                // formatting.
-                numericPoint1.Append(new NumericValue() { Text = item.feeDifference.ToString() });
+                // The value is written with the invariant culture, so a system with a comma decimal
+                // separator still yields a cached value that parses as a chart number; the cache
+                // expects invariant formatting.
+                numericPoint1.Append(new NumericValue() { Text = Convert.ToString(item.feeDifference, System.Globalization.CultureInfo.InvariantCulture) });
                 numberingCache1.Append(numericPoint1);
                 numericIndex += 1;
             }
