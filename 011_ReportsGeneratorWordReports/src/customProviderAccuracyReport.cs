@@ -468,9 +468,9 @@ namespace ReportsGenerator.WordReports
 
 
 
-                // Billing row: the amounts sit under the count columns, and the filler cells sit
-                // under the percent columns. The last four columns carry either the RVU and points
-                // titles or fillers, so the row still adds up to 11.
+                // Billing row: the amounts sit under the total, under and over count columns, and the
+                // filler cells under the accurate and percent columns. The last four columns carry
+                // either the RVU and points titles or fillers, so the row still adds up to 11.
                 tableRow = WordTables.GenerateStandardRow("0", 288, true);
 
                 tableRow.Append(
@@ -480,8 +480,7 @@ namespace ReportsGenerator.WordReports
                    
 
                 tableRow.Append(
-                    CreateSummaryTableCell(WordReportUtilities.DisplayAsMoney(totals.AuditSummaryStats.UnderBilled),
-                    boldTitle: false, colSpan: 1, minWidth: "350"));
+                    CreateFillerCell(width:"350", colSpan: 1));
 
                    
 
@@ -491,7 +490,7 @@ namespace ReportsGenerator.WordReports
                     CreateFillerCell(width:"350", colSpan: 1));
 
                 tableRow.Append(
-                    CreateSummaryTableCell(WordReportUtilities.DisplayAsMoney(totals.AuditSummaryStats.OverBilled),
+                    CreateSummaryTableCell(WordReportUtilities.DisplayAsMoney(totals.AuditSummaryStats.UnderBilled),
                     boldTitle: false, colSpan: 1, minWidth: "350"));
 
                 
@@ -499,7 +498,7 @@ namespace ReportsGenerator.WordReports
                     CreateFillerCell(width: "350", colSpan: 1));
 
                 tableRow.Append(
-                    CreateSummaryTableCell(WordReportUtilities.DisplayAsMoney(totals.AuditSummaryStats.UnderBilled),
+                    CreateSummaryTableCell(WordReportUtilities.DisplayAsMoney(totals.AuditSummaryStats.OverBilled),
                     boldTitle: false, colSpan: 1, minWidth: "350"));
 
                
