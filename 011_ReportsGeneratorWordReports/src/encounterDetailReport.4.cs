@@ -132,7 +132,7 @@ namespace ReportsGenerator.WordReports
             // invisible: font size "1" is in half-points, so 0.5pt.
             Paragraph paragraph2 = WordParagraphs.GenerateStandardParagraph("1", "0","0");
             FontSize fontSize11 = new FontSize() { Val = "1" };
-            paragraph2.Append(fontSize11);
+            paragraph2.ParagraphProperties.ParagraphMarkRunProperties = new ParagraphMarkRunProperties(fontSize11);
 
             textBoxContent1.Append(summaryTable);
             textBoxContent1.Append(paragraph2);
@@ -152,7 +152,7 @@ namespace ReportsGenerator.WordReports
             // its own element, not a shared one.
             Paragraph paragraph3 = WordParagraphs.GenerateStandardParagraph("1", "0", "0");
             FontSize fontSize7 = new FontSize() { Val = "1" };
-            paragraph3.Append(fontSize7);
+            paragraph3.ParagraphProperties.ParagraphMarkRunProperties = new ParagraphMarkRunProperties(fontSize7);
 
             textBoxContent2.Append(paragraph3);
             textBoxInfo21.Append(textBoxContent2);
