@@ -307,8 +307,8 @@ namespace ReportsGenerator.WordReports
             // GenerateStandardCell in the other rows.
             tcel2 = new Word.TableCell();
             Word.TableCellProperties tcp2 = new Word.TableCellProperties(new Word.TableCellWidth() { Width = "50", Type = Word.TableWidthUnitValues.Pct },
-                new Word.GridSpan() { Val = new Int32Value(1) }, WordTables.GenerateNoBorders(), new Word.TableCellVerticalAlignment() { Val = Word.TableVerticalAlignmentValues.Top },
-                new Word.TableCellMargin(new Word.TableCellRightMargin() { Width = 25, Type = Word.TableWidthValues.Dxa }));
+                new Word.GridSpan() { Val = new Int32Value(1) }, WordTables.GenerateNoBorders(),
+                new Word.TableCellMargin(new Word.TableCellRightMargin() { Width = 25, Type = Word.TableWidthValues.Dxa }), new Word.TableCellVerticalAlignment() { Val = Word.TableVerticalAlignmentValues.Top });
             pcm2 = WordParagraphs.GenerateStandardParagraph("244", "0", "0");
             run2 = WordReportParts.GenerateStandardRun("20", false);
             // Shows achieved over possible points, e.g. 45 and 50 give "45/ 50". The space comes
