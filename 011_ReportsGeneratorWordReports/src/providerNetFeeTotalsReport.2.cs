@@ -98,10 +98,9 @@ namespace ReportsGenerator.WordReports
             {
                 NumericPoint numericPoint1 = new NumericPoint() { Index = order1 };
                 NumericValue numericValue2 = new NumericValue();
-                // The value goes in through ToString with the current culture. Where that culture
-                // uses a comma as the decimal mark, the cached number will not parse as a chart
-                // number.
-                numericValue2.Text = feeDifferenceCode.feeDifference.ToString();
+                // The value goes in through ToString with the invariant culture, so the cached
+                // number always uses a period as the decimal mark and parses as a chart number.
+                numericValue2.Text = feeDifferenceCode.feeDifference.ToString(System.Globalization.CultureInfo.InvariantCulture);
                 numericPoint1.Append(numericValue2);
                 numberingCache1.Append(numericPoint1);
 
