@@ -38,12 +38,12 @@ namespace Mibemex.UIControls
                     format.LineAlignment = (StringAlignment)(align / 4);
                     format.Alignment = (StringAlignment)(align % 4);
                 }
-                pe.Graphics.DrawRectangle(Pens.Navy, new Rectangle((int)pe.Graphics.VisibleClipBounds.X, (int)pe.Graphics.VisibleClipBounds.Y, (int)pe.Graphics.VisibleClipBounds.Width, (int)pe.Graphics.VisibleClipBounds.Height));
-                pe.Graphics.FillRectangle(DisabledBackBrush, new Rectangle((int)pe.Graphics.VisibleClipBounds.X + 1, (int)pe.Graphics.VisibleClipBounds.Y + 1,
-                    (int)pe.Graphics.VisibleClipBounds.Width - 2, (int)pe.Graphics.VisibleClipBounds.Height - 2));
+                pe.Graphics.DrawRectangle(Pens.Navy, new Rectangle(ClientRectangle.X, ClientRectangle.Y, ClientRectangle.Width, ClientRectangle.Height));
+                pe.Graphics.FillRectangle(DisabledBackBrush, new Rectangle(ClientRectangle.X + 1, ClientRectangle.Y + 1,
+                    ClientRectangle.Width - 2, ClientRectangle.Height - 2));
                 // White text offset by one pixel, then grey text over it, gives an embossed look.
-                pe.Graphics.DrawString(this.Text, this.Font, Brushes.White, new Rectangle((int)pe.Graphics.ClipBounds.X + 1, (int)pe.Graphics.ClipBounds.Y + 1, (int)pe.Graphics.ClipBounds.Width, (int)pe.Graphics.ClipBounds.Height), format);
-                pe.Graphics.DrawString(this.Text, this.Font, DisabledTextBrush, pe.Graphics.ClipBounds, format);
+                pe.Graphics.DrawString(this.Text, this.Font, Brushes.White, new Rectangle(ClientRectangle.X + 1, ClientRectangle.Y + 1, ClientRectangle.Width, ClientRectangle.Height), format);
+                pe.Graphics.DrawString(this.Text, this.Font, DisabledTextBrush, ClientRectangle, format);
             }
         }
 
