@@ -79,12 +79,17 @@ namespace Mibemex.UIControls
                         {
                             if (!IsDisposed)
                             {
-                                // With a live owner, runs on its UI thread via BeginInvoke.
-                                // Otherwise the action runs on the pool thread while holding the
-                                // lock.
-                                if (Owner != null && Owner.InvokeRequired && !Owner.Disposing && !Owner.IsDisposed)
+                                // With a live owner, runs on its UI thread via BeginInvoke; a
+                                // closed owner skips it. With no owner the action runs on the
+                                // pool thread while holding the lock.
+                                var owner = Owner;
+                                if (owner != null)
                                 {
-                                    Owner.BeginInvoke(_action);
+                                    if (owner.IsHandleCreated && !owner.Disposing && !owner.IsDisposed)
+                                    {
+                                        try { owner.BeginInvoke(_action); }
+                                        catch (InvalidOperationException) { }
+                                    }
                                 }
                                 else { _action(); }
                             }
