@@ -52,6 +52,24 @@ namespace Mibemex.UIControls
                     this.Reposition();
                 }
             }
+            else if (e.Action == NotifyCollectionChangedAction.Reset)
+            {
+                foreach (Control control in panel1.Controls)
+                {
+                    CheckBox item = control as CheckBox;
+                    if (item != null && !this.Items.Contains(item))
+                    {
+                        item.Checked = false;
+                    }
+                }
+                panel1.Controls.Clear();
+                foreach (CheckBox item in this.Items)
+                {
+                    item.AutoSize = true;
+                    panel1.Controls.Add(item);
+                    item.Location = new Point(BorderLeft, item.Height * this.Items.IndexOf(item));
+                }
+            }
         }
         private void Reposition()
         {
