@@ -38,6 +38,10 @@ namespace Mibemex.UIControls
                     item.Location = new Point(item.Location.X, item.Height * this.Items.IndexOf(item) + panel1.AutoScrollPosition.Y);
                 }
             }
+            else if (e.Action == NotifyCollectionChangedAction.Reset)
+            {
+                panel1.Controls.Clear();
+            }
             else if (e.Action == NotifyCollectionChangedAction.Remove)
             {
                 foreach (CheckedLabel item in e.OldItems)
