@@ -115,8 +115,9 @@ namespace Mibemex.UIControls
             if (IsEnabled)
             {
                 float Ratio = GetScreenRatio(form);
-                int bestWidth = (int)(form.Size.Width / Ratio);
-                int bestHeight = (int)(form.Size.Height / Ratio);
+                Size formSize = form.WindowState == FormWindowState.Minimized ? form.RestoreBounds.Size : form.Size;
+                int bestWidth = (int)(formSize.Width / Ratio);
+                int bestHeight = (int)(formSize.Height / Ratio);
 
                 Registry.Registry.SetKeyValue(REG_LOCATION, form.Name + "State", form.WindowState.ToString());
                 Registry.Registry.SetKeyValue(REG_LOCATION, form.Name + "X", bestWidth.ToString());
