@@ -124,7 +124,11 @@ namespace Mibemex.UIControls
                 // would clear bIsNull again.
                 this.Value = DateTime.MinValue;
                 base.OnValueChanged(e);
-                this.Parent.GetNextControl(this, true).Focus();
+                Control next = this.Parent.GetNextControl(this, true);
+                if (next != null)
+                {
+                    next.Focus();
+                }
             }
         }
 
@@ -213,8 +217,11 @@ namespace Mibemex.UIControls
             CustomFormat = "MM/dd/yyyy";
             this.SetStyle(ControlStyles.UserPaint, false);
             base.OnEnter(e);
-            Value = DateTime.Parse(this.Text);
-            base.OnValueChanged(e);
+            if (!bIsNull)
+            {
+                Value = DateTime.Parse(this.Text);
+                base.OnValueChanged(e);
+            }
 
         }
         
