@@ -21,6 +21,7 @@ namespace MultiDropDown
         int ListWidth;  //form width (added from textbox)
         private string _ExpandedText = "";  //the text to show when select items are expanded
         private string _NoFilterText;  //the text value when nothing is selected
+        private string _CollapsedText = "";  //the text shown before the list was expanded
 
         private System.ComponentModel.IContainer components = null;
         private TextBox textBox;
@@ -204,7 +205,7 @@ namespace MultiDropDown
         private void processCloseActions()
         {
             //clear the current list
-            string old_list = textBox.Text;
+            string old_list = DroppedDown ? _CollapsedText : textBox.Text;
             textBox.Text = "";
             string list = "";
             // Set-based change detection only applies to tables with an OfficeID column. Without
@@ -318,6 +319,7 @@ namespace MultiDropDown
             // open. processCloseActions re-enables it.
             textBox.Enabled = false;
             textBox.BackColor = System.Drawing.Color.White;
+            _CollapsedText = textBox.Text;
             if (_ExpandedText != "")
             {
                 textBox.Text = _ExpandedText;
@@ -480,6 +482,13 @@ namespace MultiDropDown
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing)
+            {
+                form.Dispose();
+                listBox.Dispose();
+                bttnClose.Dispose();
+                textBoxTip.Dispose();
             }
             base.Dispose(disposing);
         }
