@@ -289,6 +289,10 @@ namespace Mibemex.UIControls
                                         {
                                             AppendBlock(ref CurrentBlock, ref BlockStack, ref strCleanRTF, LinkText);
                                         }
+                                        else
+                                        {
+                                            AppendBlock(ref CurrentBlock, ref BlockStack, ref strCleanRTF);
+                                        }
                                     }
 
                                 }
@@ -300,9 +304,10 @@ namespace Mibemex.UIControls
                                 {
                                     //This block is an image block, so dump it
                                     isImage = true;
-                                    // The cleared builder stays current. Text after the picture
-                                    // collects in it until the next '}' merges it into the parent.
+                                    // The cleared builder is merged into the parent, which
+                                    // becomes current again for the text after the picture.
                                     ClearBlock(ref CurrentBlock);
+                                    AppendBlock(ref CurrentBlock, ref BlockStack, ref strCleanRTF);
                                 }
                             }
                             else
