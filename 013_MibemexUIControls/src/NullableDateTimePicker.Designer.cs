@@ -53,7 +53,7 @@ namespace Mibemex.UIControls
             this.dtpBackground.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
             this.dtpBackground.Format = System.Windows.Forms.DateTimePickerFormat.Short;
             this.dtpBackground.Location = new System.Drawing.Point(0, 0);
-            this.dtpBackground.MaxDate = new System.DateTime(2020, 12, 31, 0, 0, 0, 0);
+            this.dtpBackground.MaxDate = System.DateTime.Today.AddDays(1).AddSeconds(-1);
             this.dtpBackground.MinDate = new System.DateTime(1880, 1, 1, 0, 0, 0, 0);
             this.dtpBackground.Name = "dtpBackground";
             this.dtpBackground.Size = new System.Drawing.Size(104, 20);
