@@ -137,13 +137,13 @@ namespace Mibemex.UIControls
 
         #region UIEvents
         /// <summary>
-        /// TryParse uses the current culture, so how month and day are read from the mask follows
-        /// the system date settings.
+        /// The mask is read month-first as MM/dd/yyyy, with the current culture's date separator,
+        /// matching how the Value setter writes it.
         /// </summary>
         private void mtbDate_Validated(object sender, EventArgs e)
         {
             DateTime dtParsed;
-            if (DateTime.TryParse(mtbDate.Text, out dtParsed))
+            if (DateTime.TryParseExact(mtbDate.Text, "MM/dd/yyyy", CultureInfo.CurrentCulture, DateTimeStyles.None, out dtParsed))
             {
                 if (dtParsed >= dtpBackground.MinDate && dtParsed <= dtpBackground.MaxDate)
                 {
@@ -280,7 +280,7 @@ namespace Mibemex.UIControls
             if (e.KeyCode == Keys.Up && mtbDate.Text.Length == 10)
             {
                 DateTime dtToken;
-                if (DateTime.TryParse(mtbDate.Text, out dtToken))
+                if (DateTime.TryParseExact(mtbDate.Text, "MM/dd/yyyy", CultureInfo.CurrentCulture, DateTimeStyles.None, out dtToken))
                 {
                     GetDatePart();
                     if (dtToken < MinDate) dtToken = MinDate;
@@ -321,7 +321,7 @@ namespace Mibemex.UIControls
             else if (e.KeyCode == Keys.Down && mtbDate.Text.Length == 10)
             {
                 DateTime dtToken;
-                if (DateTime.TryParse(mtbDate.Text, out dtToken))
+                if (DateTime.TryParseExact(mtbDate.Text, "MM/dd/yyyy", CultureInfo.CurrentCulture, DateTimeStyles.None, out dtToken))
                 {
                     if (dtToken < MinDate) dtToken = MinDate;
                     if (dtToken > MaxDate) dtToken = DateTime.Now;
