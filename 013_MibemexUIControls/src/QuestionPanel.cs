@@ -31,7 +31,7 @@ namespace Mibemex.UIControls
                     if (value > this.VerticalScroll.Maximum)
                         value = this.VerticalScroll.Maximum;
                 }
-                this.AutoScrollPosition = new Point(this.AutoScrollPosition.X, value);
+                this.AutoScrollPosition = new Point(-this.AutoScrollPosition.X, value);
                 this.VerticalScroll.Value = value;
             }
             else base.OnMouseWheel(e);
