@@ -35,7 +35,9 @@ namespace Mibemex.UIControls
 
             // Key codes for A–Z and 0–9 equal their uppercase characters, so those keys trigger a
             // search.
-            if (char.IsLetterOrDigit((char)e.KeyCode) || char.IsPunctuation((char)e.KeyCode))
+            if ((char.IsLetterOrDigit((char)e.KeyCode) || char.IsPunctuation((char)e.KeyCode))
+                && !(e.KeyCode >= Keys.PageUp && e.KeyCode <= Keys.Down)
+                && !(e.KeyCode >= Keys.F1 && e.KeyCode <= Keys.F24))
             {
 
                 if (DataSourceSearchFunction != null)
@@ -44,6 +46,7 @@ namespace Mibemex.UIControls
                     {
                         src.Clear();
                         src.AddRange(DataSourceSearchFunction.Invoke(this.Text, isCodeFirst));
+                        ((CurrencyManager)this.BindingContext[src]).Refresh();
                     
                         if (src.Count > 0)
                         {
@@ -69,6 +72,7 @@ namespace Mibemex.UIControls
                     else if(this.Text.Length == 0)
                     {
                         src.Clear();
+                        ((CurrencyManager)this.BindingContext[src]).Refresh();
                     }
                 }
             }
