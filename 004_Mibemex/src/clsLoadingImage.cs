@@ -16,7 +16,7 @@ namespace Mibemex {
         }
         public void ShowWorkingImage(bool isBlocking = false) {
             // One animation thread per instance; a second call while it is running does nothing.
-            if (Working_Thread != null && Working_Thread.ThreadState == ThreadState.Running) {
+            if (Working_Thread != null && Working_Thread.IsAlive) {
                 return;
             }
             // While another instance holds the blocking slot, this call shows nothing and is not
