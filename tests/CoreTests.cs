@@ -54,6 +54,9 @@ namespace Mibemex.Tests
             Assert.Equal(2.5, "2.5".ToDouble());
             Assert.True("True".ToBoolean());
             Assert.Equal(new DateTime(2020, 2, 29), "2020-02-29".ToDateTime());
+            // An anonymous object copied onto a class by its own properties.
+            var office = DataConversion.CopyProperties<Mibemex.DataAccess.Office.Office.clsOfficesData, object>(new { Name = "Eastside", City = "Lund" }, false);
+            Assert.Equal(new[] { "Eastside", "Lund" }, new[] { office.Name, office.City });
         }
 
         [Fact]

@@ -93,6 +93,17 @@ namespace Mibemex.Tests
             }
         }
 
+        [Fact]
+        public void DraggingTextOverTheEditorIsRefused()
+        {
+            using (var editor = new frmEditor(new Owner(), null, null, new LockSource()))
+            {
+                var drag = new DragEventArgs(new DataObject(DataFormats.Text, "some text"), 0, 10, 10, DragDropEffects.All, DragDropEffects.Copy);
+                Invoke(editor, "frmEditor_DragEnter", drag);
+                Assert.Equal(DragDropEffects.None, drag.Effect);
+            }
+        }
+
         /// <summary>
         /// An editor showing a one-page audited copy, with a History element node (ID 42 of
         /// category 7) selected in its tree.

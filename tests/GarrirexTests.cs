@@ -92,6 +92,22 @@ namespace Mibemex.Tests
         }
 
         [Fact]
+        public void TotalThatIsNoWholeNumberGivesNoTotal()
+        {
+            using (var dialog = new frmBilledFrequencyListName(true))
+            {
+                Control total = dialog.Controls.Find("txtBilledFrequencyListName", true).Single();
+                foreach (string pasted in new[] { "1,200", "12345678901" })
+                {
+                    total.Text = pasted;
+                    Assert.Equal(0, dialog.UtilizationTotal);
+                }
+                total.Text = "400";
+                Assert.Equal(400, dialog.UtilizationTotal);
+            }
+        }
+
+        [Fact]
         public void ReportDataOfTwoListsLoadsIntoTheReportWithTheirShares()
         {
             var list = new GarrirexReportList();
