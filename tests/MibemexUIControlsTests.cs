@@ -106,6 +106,42 @@ namespace Mibemex.Tests
             }
         }
 
+        /// <summary>Calls the key and focus handlers as the form would.</summary>
+        private class KeyedDatePicker : MibemexDateTimePicker
+        {
+            public void ReleaseKey(Keys key) { OnKeyUp(new KeyEventArgs(key)); }
+            public void TabThrough() { OnEnter(EventArgs.Empty); OnLeave(EventArgs.Empty); }
+        }
+
+        [Fact]
+        public void MibemexDateTimePickerStaysBlankWhenTabbedThroughAndClearsAsTheLastControl()
+        {
+            using (var form = new Form())
+            {
+                var picker = new KeyedDatePicker();
+                form.Controls.Add(picker);
+                form.Show();
+                picker.Value = null;
+                picker.TabThrough();
+                Assert.Equal(DateTime.MinValue, picker.Value);
+
+                // Delete empties the picker and moves on; the last control has nothing to move to.
+                picker.Value = new DateTime(1980, 7, 4);
+                picker.ReleaseKey(Keys.Delete);
+                Assert.Equal(DateTime.MinValue, picker.Value);
+            }
+        }
+
+        [Fact]
+        public void PastedTextAfterAWordPictureIsKept()
+        {
+            using (var box = new NoImageRichTextBox())
+            {
+                var strip = typeof(NoImageRichTextBox).GetMethod("StripImages", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                Assert.Equal(@"{\rtf1 ab}", (string)strip.Invoke(box, new object[] { @"{\rtf1 a{\*\shppict{\pict 01}}b}" }));
+            }
+        }
+
         [Fact]
         public void MultiDropDownReturnsThePickedItems()
         {
