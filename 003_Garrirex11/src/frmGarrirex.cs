@@ -1622,12 +1622,12 @@ namespace Garrirex_11
                               .Where(c => c.Visible && !c.OwningRow.IsNewRow && c.OwningColumn.HeaderText != "Fee")
                               .Select(c => c.Value.ToString())
                               .ToArray();
-                        // Quotes are doubled, and a field containing a comma is wrapped in quotes.
+                        // Quotes are doubled, and a field containing a comma or quote is wrapped in quotes.
                         // Example: A,B is written as "A,B".
                         for (int int_Index = 0; int_Index < o.Length; int_Index++)
                         {
                             o[int_Index] = o[int_Index].Replace("\"", "\"\"");
-                            if (o[int_Index].Contains(","))
+                            if (o[int_Index].Contains(",") || o[int_Index].Contains("\""))
                             {
                                 o[int_Index] = "\"" + o[int_Index] + "\"";
                             }

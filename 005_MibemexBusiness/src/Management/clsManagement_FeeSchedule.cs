@@ -33,10 +33,10 @@ namespace Mibemex.Business.Management
                             using (StreamWriter sw = new StreamWriter(fs)) {
                                 sw.WriteLine("FeeScheduleName, Code, FacilityFee, NonFacilityFee, WorkRVU, FacilityPERVU, NonFacilityPERVU, MalpracticeRVU, FacilityTotalRVU, NonFacilityTotalRVU, Modifier");
                                 // Quotes are doubled and the name is wrapped in quotes only when
-                                // it holds a comma, so a comma in the name does not shift the CSV
+                                // it holds a comma or quote, so a comma in the name does not shift the CSV
                                 // columns. Line breaks in the name are not handled here.
                                 string FeeSchduleName = (cbo_Schedules.SelectedItem as clsFeeScheduleWithoutXMLData).FeeScheduleName.Replace("\"", "\"\"");
-                                if (FeeSchduleName.Contains(",")) {
+                                if (FeeSchduleName.Contains(",") || FeeSchduleName.Contains("\"")) {
                                     FeeSchduleName = "\"" + FeeSchduleName + "\"";
                                 }
                                 foreach (clsFeeSchedulesDataData s_Fee in this.xdoc_FeeSchedule) {
