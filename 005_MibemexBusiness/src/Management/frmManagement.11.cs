@@ -60,7 +60,7 @@ namespace Mibemex.Business.Management {
                         Mibemex.DataAccess.Office.FeeSchedules.FeeSchedules cls_FeeSchedule = new Mibemex.DataAccess.Office.FeeSchedules.FeeSchedules();
                         // The schedule is looked up by office and name. A non-null result means
                         // the import will overwrite that schedule rather than create a new one.
-                        string FeescheduleID = cls_FeeSchedule.GetFeeScheduleID(MibemexVariables.GetData<string>("OfficeID"), fsName);
+                        string FeescheduleID = cls_FeeSchedule.GetFeeScheduleID(officeID, fsName);
                         Mibemex.DataAccess.Office.FeeSchedules.clsFeeScheduleData cls_FeeScheduleData = cls_FeeSchedule.GetFeeSchedule(FeescheduleID);
                         bool userCancelled = false, importSchedule = false;
                         // Check for an existing fee schedule with this name

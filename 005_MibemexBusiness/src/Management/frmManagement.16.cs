@@ -120,7 +120,7 @@ namespace Mibemex.Business.Management
 						if (payorName != null && payorName.Length > PayorNameIndex) { payorLengthToBig++; continue; }
 
 						DataAccess.Office.Payors.Payors cls_Payors = new DataAccess.Office.Payors.Payors();
-						clsPayorsData cls_Payor = cls_Payors.GetPayor(MibemexVariables.GetData<string>("OfficeID"), payorID);
+						clsPayorsData cls_Payor = cls_Payors.GetPayor(this.officeID, payorID);
 						Boolean doImport = false;
 						// Only the first existing payor prompts. Yes overwrites this one. Retry
 						// (userOverwriteContinue) overwrites this one and every later existing
@@ -166,6 +166,8 @@ namespace Mibemex.Business.Management
 								if (frm_Main_PollTimer != null) { frm_Main_PollTimer.Start(); }
 								// Cancel ends the import without SaveChanges, so rows handled
 								// before it in this run are not committed through OfficeServerDB.
+								// AddPayors and UpdatePayors have written them already, so their log is saved.
+								if (int_ImportedPayors > 0) { clsManagement.SaveMangementLog(this.SelectedUser, "Imported", "Payor"); }
 								return;
 							}
 							if (userOverwriteContinue) { cls_LoadingImage.ShowWorkingImage(); }
