@@ -83,6 +83,20 @@ namespace Mibemex.Tests
         }
 
         [Fact]
+        public void RemovingAProcedureKeepsTheEMRowAndRenumbersTheRestInOrder()
+        {
+            var end = new clsEndXML();
+            end.AddProcedure("99214", null, 0, 0, true, true);
+            for (int i = 1; i <= 10; i++)
+                end.AddProcedure("C" + i, i.ToString(), 0, 0, true, false);
+            end.RemoveProcedure("1", true);
+            var ordinals = end.EndXML.Descendants("Procedure").ToDictionary(p => p.Attribute("Code").Value, p => p.Attribute("Ordinal").Value);
+            Assert.Equal("-1", ordinals["99214"]);
+            Assert.Equal("1", ordinals["C2"]);
+            Assert.Equal("9", ordinals["C10"]);
+        }
+
+        [Fact]
         public void LoadingBarClosesWhenTheLastKeyIsDone()
         {
             var totals = new Hashtable { { "a", 1 }, { "b", 1 }, { "c", 1 } };
