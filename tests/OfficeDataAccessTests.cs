@@ -119,5 +119,36 @@ namespace Mibemex.Tests
             changed.ActionID = (int)LogAction.Deleted;
             Assert.False(AuditTrail.ValidateSignature(changed));
         }
+
+        [Fact]
+        public void NewOfficeAuditRowCarriesTheOfficeItNames()
+        {
+            var office = new Mibemex.DataAccess.Office.Office.clsOfficesData { OfficeID = "O1", Name = "Westside" };
+            var rows = new Mibemex.DataAccess.Office.Office.Offices().GetOfficeLogs(true, office, out bool hasUser);
+            Assert.Equal("Westside", rows.Single().OfficeXML.Root.Element("row").Element("Name").Value);
+        }
+
+        [Fact]
+        public void ALaterShorterDocumentKeepsOnlyItsOwnPages()
+        {
+            Func<int, Mibemex.DataAccess.Office.Document.clsDocumentsData> scan = count => new Mibemex.DataAccess.Office.Document.clsDocumentsData
+            {
+                DocumentName = "Scan",
+                Pages = Enumerable.Range(1, count).Select(n => new Mibemex.DataAccess.Office.Pages.clsPagesData { PageID = "p" + n, ImageID = "i" + n, PageNumber = n, Image = new Mibemex.DataAccess.Office.Images.clsImagesData { ImageID = "i" + n, PhysicalImage = new System.Drawing.Bitmap(40, 30) }, Points = new List<Mibemex.DataAccess.Office.Points.clsPointsData>() }).ToList()
+            };
+            var document = new Mibemex.DataAccess.Office.Documents.Document();
+            document.LoadDocument(scan(3));
+            document.LoadDocument(scan(1));
+            Assert.Equal(1, document.TotalPages);
+        }
+
+        [Fact]
+        public void SavingAnUnchangedDocumentWithAnEmptyVisitKeepsItsRevision()
+        {
+            var row = new OfficeServer.Documents { DocumentID = "d1", DocumentName = "Scan", VisitID = "", OfficeID = "O1", Visible = true, Revision = 3, RevisionDate = new DateTime(2024, 3, 1) };
+            var data = (Mibemex.DataAccess.Office.Document.clsDocumentsData)row;
+            Mibemex.DataAccess.Office.Document.clsDocumentsData.CopyProperties(data, row, null, true);
+            Assert.Equal(3, row.Revision);
+        }
     }
 }
