@@ -114,7 +114,7 @@ namespace Mibemex.DataAccess.Office.NoteMacros
             }
             catch
             {
-                return null;
+                throw;
             }
         }
 
