@@ -292,14 +292,13 @@ namespace Mibemex.DataAccess.Office.Images
 
             clsImagesData data = obj as clsImagesData;
             return data != null &&
-                   data == this;
+                   data.ImageID == ImageID;
         }
 
         public override int GetHashCode()
         {
             var hashCode = -1497331681;
             hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(strImageID);
-            hashCode = hashCode * -1521134295 + EqualityComparer<byte[]>.Default.GetHashCode(imageSource);
             return hashCode;
         }
     }
