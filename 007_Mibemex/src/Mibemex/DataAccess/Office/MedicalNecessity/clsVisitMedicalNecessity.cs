@@ -542,7 +542,7 @@ namespace Mibemex.DataAccess.Office.MedicalNecessity
       if (data == null)
         return false;
       else
-      if (this == data)
+      if (VisitID == data.VisitID && QuestionNumber == data.QuestionNumber && Selection == data.Selection)
         return true;
       else
         return false;

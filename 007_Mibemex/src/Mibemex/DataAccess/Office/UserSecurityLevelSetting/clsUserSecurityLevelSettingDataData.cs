@@ -398,7 +398,9 @@ namespace Mibemex.DataAccess.Office.UserSecurityLevelSetting
 
         public override bool Equals(object obj)
         {
-            return (obj as clsUserSecurityLevelSettingDataData) == this && this != null;
+            var data = obj as clsUserSecurityLevelSettingDataData;
+            return data != null && data.UserSecurityLevelSettingDataID == UserSecurityLevelSettingDataID && data.UserSecurityLevelID == UserSecurityLevelID
+                && data.UserSecurityLevelSettingID == UserSecurityLevelSettingID && data.Selected == Selected;
         }
 
         /// <summary>
