@@ -271,7 +271,7 @@ namespace Mibemex.DataAccess.Office.Versioning
                                                 and (LogMasterID in (Select LogMasterID from vwAuditLogMasterCrossVisit where VisitID = @visitToAdd AND @visitToAdd <> ''))
                                                 and ([timestamp] <= @sentDate AND @sentDate is not null) --do not list any visit changes after it was sent to this office..
                                                 order by AffectedIds.value('(table/row[1]/revision[1]/text())[1]','nvarchar(255)'),AffectedIds.value('(table/row[1]/visitID[1]/text())[1]','nvarchar(255)'),[timestamp]
-                                                DELETE FROM @tblVisitsToAdd WHERE visitToAdd = @visitToAdd AND officeIDToUse = @officeIDToUse
+                                                DELETE FROM @tblVisitsToAdd WHERE (visitToAdd = @visitToAdd OR (visitToAdd is null AND @visitToAdd is null)) AND (officeIDToUse = @officeIDToUse OR (officeIDToUse is null AND @officeIDToUse is null))
                                             END --while loop through visits to add
                                         END --if
                                     END --while
