@@ -378,7 +378,7 @@ namespace Mibemex.DataAccess.Office.Versioning
 					and (@areaID=-1 or AreaID=@areaID) 
 					and (@UserID='' 
 							or (@UserID=UX.N.value('(text())[1]','nvarchar(50)'))
-							or ((AreaID<>16 or AreaID<>17) and UX.N.value('(text())[1]','nvarchar(50)') is null and @UserID=PrimaryIds.value('(PrimaryIds/table/row[1]/UID[1]/text())[1]','nvarchar(50)'))
+							or ((AreaID<>16 and AreaID<>17) and UX.N.value('(text())[1]','nvarchar(50)') is null and @UserID=PrimaryIds.value('(PrimaryIds/table/row[1]/UID[1]/text())[1]','nvarchar(50)'))
 						)
 					DROP TABLE #auditLog
 					DROP TABLE #tmpVisitIDs");
@@ -434,7 +434,7 @@ namespace Mibemex.DataAccess.Office.Versioning
 							WHERE 
 							(@UserID='' 
 								or (@UserID=UX.N.value('(text())[1]','nvarchar(50)'))
-								or ((AreaID<>16 or AreaID<>17) and UX.N.value('(text())[1]','nvarchar(50)') is null and @UserID=PrimaryIds.value('(PrimaryIds/table/row[1]/UID[1]/text())[1]','nvarchar(50)'))
+								or ((AreaID<>16 and AreaID<>17) and UX.N.value('(text())[1]','nvarchar(50)') is null and @UserID=PrimaryIds.value('(PrimaryIds/table/row[1]/UID[1]/text())[1]','nvarchar(50)'))
 							)
 							and (@actionID=-1 or @actionID = ActionID) 
 							and (@areaID=-1 or AreaID=@areaID) 
