@@ -43,6 +43,7 @@ namespace Mibemex.DataAccess.Office.Versioning
 		            @oldToNewNoteMacros NoteMacroChanges READONLY--Table value parameter. Columns are sourceVisitID, sourceNoteMacroID, targetNoteMacroID
 	            AS
 	            SET NOCOUNT OFF;
+	            SET XACT_ABORT ON;
 	
 	            BEGIN TRANSACTION VisitSend;
 	

@@ -229,6 +229,7 @@ namespace Mibemex.DataAccess.Office.Versioning
                                    AS
 
                                    SET NOCOUNT OFF;
+                                   SET XACT_ABORT ON;
 
                     BEGIN TRANSACTION VisitSend;
 
