@@ -66,6 +66,7 @@ namespace Mibemex.DataAccess.Office.Versioning
 	                                       INSERT INTO #VisitIDs --Fill the table with source - target visit IDs. Create a new GUID for each sent visit
 	                                       SELECT Split.Item as sourceVisitID, LOWER(REPLACE(NEWID(), '-', '')) as targetVisitID
 	                                       FROM SplitStrings_CTE(@sourceVisits,',') as Split
+	                                       DELETE visitIDs FROM #VisitIDs AS visitIDs INNER JOIN VisitMaster AS vmSource ON visitIDs.sourceVisitID = vmSource.VisitID WHERE vmSource.OfficeID = @receivingOfficeID COLLATE SQL_Latin1_General_CP1_CS_AS;
 	                                       --Insert new rows based on existing visits, replacing some IDs. The underlying items should have already been copied by Mibemex
 	                                       INSERT INTO VisitMaster
 	                                           SELECT targetVisitID AS VisitID

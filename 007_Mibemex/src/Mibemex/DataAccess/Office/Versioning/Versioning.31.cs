@@ -169,6 +169,7 @@ namespace Mibemex.DataAccess.Office.Versioning
                 "\t                       INSERT INTO #VisitIDs --Fill the table with source - target visit IDs. Create a new GUID for each sent visit\r\n" +
                 "\t                       SELECT Split.Item as sourceVisitID, LOWER(REPLACE(NEWID(), '-', '')) as targetVisitID\r\n" +
                 "\t                       FROM SplitStrings_CTE(@sourceVisits,',') as Split\r\n" +
+                "\t                       DELETE visitIDs FROM #VisitIDs AS visitIDs INNER JOIN VisitMaster AS vmSource ON visitIDs.sourceVisitID = vmSource.VisitID COLLATE SQL_Latin1_General_CP1_CS_AS WHERE vmSource.OfficeID = @receivingOfficeID COLLATE SQL_Latin1_General_CP1_CS_AS;\r\n" +
                 "\t                       --Insert new rows based on existing visits, replacing some IDs. The underlying items should have already been copied by Mibemex\r\n" +
                 "\t                       INSERT INTO VisitMaster\r\n" +
                 "\t\t                       SELECT targetVisitID AS VisitID\r\n" +
