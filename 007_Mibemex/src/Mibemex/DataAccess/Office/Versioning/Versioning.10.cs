@@ -28,6 +28,7 @@ namespace Mibemex.DataAccess.Office.Versioning
 				myprog.Text = "Updating VisitIncidentTo(Part " + curStep.ToString() + "/" + numSteps.ToString() + ")";
 				myprog.ShowDialog();
 			});
+			dt.IsBackground = true;
 			dt.Start();
 			while (!myprog.IsHandleCreated)
 				Thread.Sleep(10);

@@ -31,6 +31,7 @@ namespace Mibemex.DataAccess.Office.Versioning
                 myprog.Text = "Updating AuditPrep(Part 1/2)";
                 myprog.ShowDialog();
             });
+            bif.IsBackground = true;
             bif.Start();
             string sql = "select count(*) as max from visitAuditPrep;";
             dynamic cmd = getCommand(sql, connection);

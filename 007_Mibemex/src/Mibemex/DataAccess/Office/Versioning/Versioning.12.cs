@@ -21,6 +21,7 @@ namespace Mibemex.DataAccess.Office.Versioning {
 			ProgressState progressState = new ProgressState();
 			progressState.myprog = new progress();
 			Thread thread = new Thread(new ThreadStart(progressState.ShowProgress));
+			thread.IsBackground = true;
 			thread.Start();
 			string visitCommand = "";
 			visitCommand = "select VisitID,VisitDiagnosis from visitdiagnosis";

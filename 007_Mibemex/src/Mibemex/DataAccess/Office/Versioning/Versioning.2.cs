@@ -19,6 +19,7 @@ namespace Mibemex.DataAccess.Office.Versioning
             var stuff = new ProgressState { myprog = new progress() };
 
             System.Threading.Thread t = new System.Threading.Thread(stuff.ShowProgress);
+            t.IsBackground = true;
             t.Start();
 
 

@@ -25,6 +25,7 @@ namespace Mibemex.DataAccess.Office.Versioning
                 myprog.opt1();
             }));
 
+            mythread.IsBackground = true;
             mythread.Start();
 
             string query;

@@ -15,6 +15,7 @@ namespace Mibemex.DataAccess.Office.Versioning
       progress myprog = new progress();
       System.Threading.Thread T = new System.Threading.Thread(
         new System.Threading.ThreadStart(myprog.doprog));
+      T.IsBackground = true;
       T.Start();
 
       string cstr = "select count(*) as max from UserSecurityLevels;";

@@ -20,6 +20,7 @@ namespace Mibemex.DataAccess.Office.Versioning
               myprog.Text = "Updating visitMaster(Part 1/2)";
               myprog.ShowDialog();
             });
+            pworker.IsBackground = true;
             pworker.Start();
 
             string sql = "select count(*) as max from visitMaster;";

@@ -26,6 +26,7 @@ namespace Mibemex.DataAccess.Office.Versioning
                     myprog.Text = "Updating VistNoteMacros(Part 1/2)";
                     myprog.ShowDialog();
                 });
+            myth.IsBackground = true;
             myth.Start();
             string command = "select count(*) as max from visitMaster where visitID not in (select visitId from visitNoteMacros)";
             dynamic comm = getCommand(command, connection);

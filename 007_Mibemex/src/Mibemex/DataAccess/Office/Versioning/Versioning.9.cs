@@ -30,6 +30,7 @@ namespace Mibemex.DataAccess.Office.Versioning
             });
             var ready = new System.Threading.ManualResetEvent(false);
             myprog.HandleCreated += (sender, args) => ready.Set();
+            t.IsBackground = true;
             t.Start();
             ready.WaitOne();
             // When VisitExamElements is empty, no data is moved and only the returned SQL remains.

@@ -23,6 +23,7 @@ namespace Mibemex.DataAccess.Office.Versioning
                 prog.Text = "Updating visitMaster(Part 1/2)";
                 prog.ShowDialog();
             });
+            t.IsBackground = true;
             t.Start();
 
             string strsql = "alter table points ADD DocumentID nvarchar(50) not null default ''";
