@@ -26,14 +26,14 @@ namespace Mibemex.DataAccess.Provided.IncidentToQuestions
             {
                 ProvidedServer.IncidentToQuestions _NewIncidentQuest = new ProvidedServer.IncidentToQuestions();
                 // The copy runs over the entity's properties. MasterID finds no match on
-                // clsIncidentToQuestionsData, and the empty catch leaves it at its default.
+                // clsIncidentToQuestionsData, so it is given a new GUID string.
                 PropertyInfo[] IncidentPropertyInfo = _NewIncidentQuest.GetType().GetProperties();
                 Type ITQDataType = ITQData.GetType();
 
                 foreach (PropertyInfo item in IncidentPropertyInfo)
                 {
-                    // Number is skipped in the normal copy and is never read from ITQData.
-                    if (item.Name == "Number")
+                    // MasterID is skipped in the normal copy and is never read from ITQData.
+                    if (item.Name == "MasterID")
                     {
                         try
                         {

@@ -31,9 +31,9 @@ namespace Mibemex.DataAccess.Provided.MedicalNecessityQuestions
                 // defaults.
                 foreach (PropertyInfo pi in tx.GetProperties())
                 {
-                    // Number is an int on the data object, so setting a hex key string to it fails
-                    // silently if the entity type is int, leaving the default.
-                    if (pi.Name == "Number")
+                    // MasterID has no source on the data object, so it is given a new hex key
+                    // string.
+                    if (pi.Name == "MasterID")
                     {
                         try
                         {

@@ -27,16 +27,15 @@ namespace Mibemex.DataAccess.Provided.TeachingPhysicianQuestions
                 ProvidedServer.TeachingPhysicianQuestions _NewTeachingPhysQuest = new ProvidedServer.TeachingPhysicianQuestions();
 
                 // Properties are iterated from the entity side. MasterID has no counterpart on
-                // clsTeachPhysicianQuestionsData, so the null-lookup failure is swallowed and
-                // MasterID is left null.
+                // clsTeachPhysicianQuestionsData, so it is given a new GUID string.
                 PropertyInfo[] TeachPhysPropertyInfo = _NewTeachingPhysQuest.GetType().GetProperties();
                 Type TPQDataType = TPQData.GetType();
 
                 foreach (PropertyInfo item in TeachPhysPropertyInfo)
                 {
-                    // Number is never copied from TPQData. This branch only makes its own attempt,
+                    // MasterID is never copied from TPQData. This branch only makes its own attempt,
                     // swallows any failure, and skips the normal copy.
-                    if (item.Name == "Number")
+                    if (item.Name == "MasterID")
                     {
                         try
                         {

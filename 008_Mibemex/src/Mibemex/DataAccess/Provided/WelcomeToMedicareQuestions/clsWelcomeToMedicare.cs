@@ -29,17 +29,17 @@ namespace Mibemex.DataAccess.Provided.WelcomeToMedicareQuestions
                 ProvidedServer.WelcomeToMedicareQuestions _NewWelcome = new ProvidedServer.WelcomeToMedicareQuestions();
 
                 // The copy is driven by the entity's properties, not the data class's. Entity
-                // properties with no counterpart on clsWelcomeToMedicareData, such as MasterID,
-                // make GetProperty return null; the empty catch swallows the error and leaves the
-                // property at its default.
+                // properties with no counterpart on clsWelcomeToMedicareData make GetProperty
+                // return null; the empty catch swallows the error and leaves the property at its
+                // default.
                 PropertyInfo[] ProvidedServerPropertyInfo = _NewWelcome.GetType().GetProperties();
                 Type clsWelcomeType = WTMData.GetType();
 
                 foreach (PropertyInfo item in ProvidedServerPropertyInfo)
                 {
-                    // Number is never taken from the caller. This branch sets it from a fresh Guid
+                    // MasterID is never taken from the caller. This branch sets it from a fresh Guid
                     // string, any failure is swallowed, and the loop moves on.
-                    if (item.Name == "Number")
+                    if (item.Name == "MasterID")
                     {
                         try
                         {
