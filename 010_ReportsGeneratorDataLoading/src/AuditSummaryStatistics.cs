@@ -155,7 +155,7 @@ namespace ReportsGenerator.DataLoading
             get
             {
                 if (UseSetPercent)
-                    return _UnderCodedPercent;
+                    return _UnderCodedPercent * 100;
 
                 return (EMCount > 0) ? Math.Round((double)UnderCoded / EMCount, 4) * 100 : 0;
             }
@@ -176,7 +176,7 @@ namespace ReportsGenerator.DataLoading
             get
             {
                 if (UseSetPercent)
-                    return _OverCodedPercent;
+                    return _OverCodedPercent * 100;
 
                 return (EMCount > 0) ? Math.Round((double)OverCoded / EMCount, 4) * 100 : 0;
             }
@@ -197,7 +197,7 @@ namespace ReportsGenerator.DataLoading
             get
             {
                 if (UseSetPercent)
-                    return _WrongCategoryPercent;
+                    return _WrongCategoryPercent * 100;
 
                 return (EMCount > 0) ? Math.Round((double)WrongCategory / EMCount, 4) * 100 : 0;
             }
