@@ -71,7 +71,7 @@ namespace Mibemex.DataAccess.Provided.Questions
             using (efProvided _Provided = new clsProvided().GetEntity())
             {
                 var questions = QuestionTypes.ToList();
-                var q = questions.Where(p => p.BeginDate <= visitDate && p.EndDate >= visitDate).ToList().Where(o => ServiceType.isChildOf(o.ServiceTypeID)).ToList();
+                var q = questions.Where(p => p.BeginDate <= visitDate && p.EndDate >= visitDate).ToList().Where(o => o.ServiceTypeID == -1 || ServiceType.isChildOf(o.ServiceTypeID)).ToList();
                 int i = 0;
                 _QT = new clsQuestionTypesData[q.Count()];
                 foreach (clsQuestionTypesData data in q){ _QT[i] = data; i++; }                
