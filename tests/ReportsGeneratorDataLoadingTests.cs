@@ -182,8 +182,8 @@ namespace Mibemex.Tests
         [Fact]
         public void AttachedDocument_PagesBecomeJpegsInPageOrderWithOneNotePerDescription()
         {
-            using (var landscape = new System.Drawing.Bitmap(40, 20))
-            using (var portrait = new System.Drawing.Bitmap(20, 40))
+            using (var landscape = new System.Drawing.Bitmap(800, 400))
+            using (var portrait = new System.Drawing.Bitmap(400, 800))
             {
                 var marks = new List<Mibemex.DataAccess.Office.Points.clsPointsData> {
                     new Mibemex.DataAccess.Office.Points.clsPointsData { StartX = 1, StartY = 1, EndX = 10, EndY = 10, ElementTypeID = 1, Note = "Exam" },
