@@ -123,6 +123,17 @@ namespace Mibemex.Tests
         }
 
         [Fact]
+        public void AuditSummaryStatistics_StoredPercentagesShowOnTheWordScale()
+        {
+            var stats = new AuditSummaryStatistics(new ReportInformation { percentAccuratelyCoded = 85, percentUnderCoded = 10, percentOverCoded = 4, percentWrongCategory = 1 });
+            Assert.Equal(0.85, stats.EMAccuratePercentExcel, 6);
+            Assert.Equal(85, stats.EMAccuratePercentWord, 6);
+            Assert.Equal(10, stats.UnderCodedPercentWord, 6);
+            Assert.Equal(4, stats.OverCodedPercentWord, 6);
+            Assert.Equal(1, stats.WrongCategoryPercentWord, 6);
+        }
+
+        [Fact]
         public void ProviderSummary_ByOffice_TotalsOnlyThatOfficesRows()
         {
             var xml = Report("Provider Summary", true, true, new[] { Office("o1", "North"), Office("o2", "South") },
@@ -207,6 +218,23 @@ namespace Mibemex.Tests
         }
 
         [Fact]
+        public void AttachedDocument_PageSizesAreTheScannedPageInEmus()
+        {
+            using (var letter = new System.Drawing.Bitmap(850, 1100))
+            {
+                letter.SetResolution(100, 100);
+                var doc = new AttachedDocumentLoadUtilities();
+                doc.AddPagesAndNotes(new List<Mibemex.DataAccess.Office.Pages.clsPagesData> {
+                    new Mibemex.DataAccess.Office.Pages.clsPagesData { PageNumber = 1, Image = new Mibemex.DataAccess.Office.Images.clsImagesData { PhysicalImage = letter } } }, true);
+
+                // 8.5 by 11 inches at 914400 EMUs an inch.
+                var page = Assert.Single(doc.attachedDocumentStruct.base64Pages);
+                Assert.Equal(7772400, page.pageWidth);
+                Assert.Equal(10058400, page.pageHeight);
+            }
+        }
+
+        [Fact]
         public void EncounterDetail_LoadsOneVisitFromItsSummaryRow()
         {
             MibemexVariables.SetData("HistoryElements", new List<Mibemex.DataAccess.Provided.HistoryElements.clsHistoryElementsData> {
@@ -261,6 +289,12 @@ namespace Mibemex.Tests
             Assert.StartsWith("Visit Edited by Ann Auditor", data.AuditReasonText);
             Assert.EndsWith("None Entered", data.AuditReasonText);
             Assert.Equal("North", data.officeData.dictOffices["o1"].name);
+
+            // A visit with no face-to-face time recorded still loads.
+            visit.Final.FaceToFaceTime = null;
+            data = new encounterDetailData();
+            data.LoadData(summary, false, new ReportInformation.ReportPreferences(), "");
+            Assert.Equal("", Assert.Single(data.visits).faceToFace);
         }
 
         [Fact]
