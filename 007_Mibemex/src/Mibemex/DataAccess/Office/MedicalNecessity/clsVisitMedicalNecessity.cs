@@ -440,10 +440,9 @@ namespace Mibemex.DataAccess.Office.MedicalNecessity
             DestLookup.Add(vMNecessity.QuestionNumber, vMNecessity);
           }
         }
-        // Loaded once per call from the VisitID of the first item that has no match in dest, then
-        // searched in memory by QuestionNumber. Later unmatched items are looked for only in this
-        // list, so every item in orig should carry the same VisitID. It starts as null so the
-        // first unmatched item triggers the load.
+        // Loaded once per call for the visitID argument when the first item has no match in dest,
+        // then searched in memory by QuestionNumber. It starts as null so the first unmatched item
+        // triggers the load.
         List<OfficeServer.VisitMedicalNecessity> VisitMedicalNecessityDbList = null;
 
         foreach (clsVisitMedicalNecessityData dat in orig)
@@ -463,7 +462,7 @@ namespace Mibemex.DataAccess.Office.MedicalNecessity
               if(VisitMedicalNecessityDbList == null)
               {
                 VisitMedicalNecessityDbList = ((OfficeServer.efOffice)ef_Office).VisitMedicalNecessity.Where(
-                  o => o.VisitID == dat.VisitID).ToList();
+                  o => o.VisitID == visitID).ToList();
               }
 
               var ObjMedicalNecessity = VisitMedicalNecessityDbList.Where(
@@ -485,7 +484,7 @@ namespace Mibemex.DataAccess.Office.MedicalNecessity
 
               // The local-store path runs one query per item instead of using a preloaded list.
               var ObjMedicalNecessity = ((OfficeServerSqlite.efOfficeSqlite)ef_Office).VisitMedicalNecessity.Where(
-                                      o => o.VisitID == dat.VisitID
+                                      o => o.VisitID == visitID
                                         && o.QuestionNumber == dat.QuestionNumber);
 
               if (ObjMedicalNecessity.Any())

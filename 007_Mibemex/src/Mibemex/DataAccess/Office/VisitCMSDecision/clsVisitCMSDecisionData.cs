@@ -479,7 +479,7 @@ namespace Mibemex.DataAccess.Office.VisitCMSDecision
 
         /// <summary>
         /// Resolves the target entity and then copies into it. With a record but no target, the
-        /// existing row is looked up by orig.VisitID, and a new entity is made if none exists; the
+        /// existing row is looked up by visitID, and a new entity is made if none exists; the
         /// new entity is not added to the context here. The copied VisitID comes from the visitID
         /// argument, not from orig. With no record, the target is returned untouched, or null if
         /// there is none.
@@ -496,7 +496,7 @@ namespace Mibemex.DataAccess.Office.VisitCMSDecision
                     // InvalidCastException.
                     var ef_office = (OfficeServer.efOffice)ef_Office;
                     var VCDecision =
-                        ef_office.VisitCMSDecision.Where(o => o.VisitID == orig.VisitID).FirstOrDefault();
+                        ef_office.VisitCMSDecision.Where(o => o.VisitID == visitID).FirstOrDefault();
                     if (VCDecision != null)
                     {
                         dest = VCDecision;
@@ -512,7 +512,7 @@ namespace Mibemex.DataAccess.Office.VisitCMSDecision
                     // throws.
                     var ef_office = (OfficeServerSqlite.efOfficeSqlite)ef_Office;
                     var VCDecision =
-                        ef_office.VisitCMSDecision.Where(o => o.VisitID == orig.VisitID).FirstOrDefault();
+                        ef_office.VisitCMSDecision.Where(o => o.VisitID == visitID).FirstOrDefault();
                     if (VCDecision != null)
                     {
                         dest = VCDecision;

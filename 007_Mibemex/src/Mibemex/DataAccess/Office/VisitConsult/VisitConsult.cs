@@ -469,9 +469,9 @@ namespace Mibemex.DataAccess.Office.VisitConsult
                         if (isOfficeServer)
                         {
                             // Reuses a row the context already holds for this question. The lookup
-                            // uses dat.VisitID, not the visitID argument.
+                            // uses the visitID argument, as does the copy below.
                             var q = from o in ((OfficeServer.efOffice)ef_Office).VisitConsult
-                                    where o.VisitID == dat.VisitID && o.QuestionNumber == dat.QuestionNumber
+                                    where o.VisitID == visitID && o.QuestionNumber == dat.QuestionNumber
                                     select o;
                             if (q.Any())
                                 vc = q.First();
@@ -481,7 +481,7 @@ namespace Mibemex.DataAccess.Office.VisitConsult
                         else
                         {
                             var q = from o in ((OfficeServerSqlite.efOfficeSqlite)ef_Office).VisitConsult
-                                    where o.VisitID == dat.VisitID && o.QuestionNumber == dat.QuestionNumber
+                                    where o.VisitID == visitID && o.QuestionNumber == dat.QuestionNumber
                                     select o;
                             if (q.Any())
                                 vc = q.First();

@@ -431,10 +431,9 @@ namespace Mibemex.DataAccess.Office.VisitOtherQuestions
 
             if (isOfficeServer)
             {
-              // The lookup uses dat.VisitID, but CopyProperties writes the visitID argument. Both
-              // must name the same visit for an existing row to be reused.
+              // The lookup uses the visitID argument, which CopyProperties also writes.
               var ObjVisitOtherQuestion = ((OfficeServer.efOffice)ef_Office).VisitOtherQuestions.Where(
-                                          o => o.VisitID == dat.VisitID
+                                          o => o.VisitID == visitID
                                           && o.QuestionNumber == dat.QuestionNumber
                                           && o.QuestionTypeID == dat.QuestionTypeID);
 
@@ -467,7 +466,7 @@ namespace Mibemex.DataAccess.Office.VisitOtherQuestions
                   ObjVisitOtherQuestions = ((OfficeServerSqlite.efOfficeSqlite)ef_Office)
                                                   .VisitOtherQuestions
                                                   .Where(
-                                                    o => o.VisitID == dat.VisitID
+                                                    o => o.VisitID == visitID
                                                       && o.QuestionNumber == dat.QuestionNumber
                                                       && o.QuestionTypeID == dat.QuestionTypeID)
                                                   .FirstOrDefault();
@@ -478,7 +477,7 @@ namespace Mibemex.DataAccess.Office.VisitOtherQuestions
                 ObjVisitOtherQuestions = ((OfficeServerSqlite.efOfficeSqlite)ef_Office)
                   .VisitOtherQuestions
                   .Where(
-                    o => o.VisitID == dat.VisitID
+                    o => o.VisitID == visitID
                       && o.QuestionNumber == dat.QuestionNumber
                       && o.QuestionTypeID == dat.QuestionTypeID)
                   .FirstOrDefault();
