@@ -38,14 +38,14 @@ namespace Mibemex.DataAccess.Office.VisitIncidentTo
         /// <param name="visitID">the visitID where the VisitIncidentTo object belongs.</param>
         public void SaveVisitIncidentTo(clsVisitIncidentToData VCData, string visitID)
         {
-            // Only the first row stored for the visit is updated. Any further rows for the same
-            // visit are left as they are.
+            // Only the row stored for the visit with the same question number is updated. Rows
+            // for other questions of the same visit are left as they are.
             using (OfficeServer.efOffice ef_Office = cls_Office.GetEntity(false))
             {
                 OfficeServer.VisitIncidentTo savVisitIncidentTo = null;
                 var q =
                     from p in ef_Office.VisitIncidentTo
-                    where p.VisitID == visitID
+                    where p.VisitID == visitID && p.QuestionNumber == VCData.QuestionNumber
                     select p;
                 if (q.Any())
                 {
