@@ -82,9 +82,7 @@ namespace Mibemex.DataAccess.Office.MedicalNecessity
         // A visit with no record is left alone and no exception is thrown.
         if (QVMedNecessity.Count() > 0)
         {
-          OfficeServer.VisitMedicalNecessity dbVisitMedicalNecessity = QVMedNecessity.First();
-
-          dbOffice.VisitMedicalNecessity.Remove(dbVisitMedicalNecessity);
+          dbOffice.VisitMedicalNecessity.RemoveRange(QVMedNecessity);
           dbOffice.SaveChanges();
         }
       }

@@ -58,11 +58,8 @@ namespace Mibemex.DataAccess.Office.VisitDiagnosis
         {
             using (var entity = cls_Office.GetEntity(false))
             {
-                // First throws InvalidOperationException when the visit has no record, and only
-                // the first match is removed.
-                var visit = entity.VisitDiagnosis.Where(p => p.VisitID == _VisitID).First();
-
-                entity.VisitDiagnosis.Remove(visit);
+                // Every record of the visit is removed. A visit with no record removes nothing.
+                entity.VisitDiagnosis.RemoveRange(entity.VisitDiagnosis.Where(p => p.VisitID == _VisitID));
                 entity.SaveChanges();
             }
         }

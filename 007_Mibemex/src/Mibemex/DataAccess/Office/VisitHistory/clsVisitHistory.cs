@@ -55,10 +55,8 @@ namespace Mibemex.DataAccess.Office.VisitHistory
         {
             using (var ef_Office = cls_Office.GetEntity())
             {
-                // First throws when the visit has no history row, so call this only for visits
-                // known to have one.
-                var vh = ef_Office.VisitHistory.Where(p => p.VisitID == _VisitID).First() ;
-                ef_Office.VisitHistory.Remove(vh);
+                // Every history row of the visit is removed. A visit with none removes nothing.
+                ef_Office.VisitHistory.RemoveRange(ef_Office.VisitHistory.Where(p => p.VisitID == _VisitID));
                 ef_Office.SaveChanges();
             }
         }

@@ -28,11 +28,8 @@ namespace Mibemex.DataAccess.Office.VisitOtherQuestions
     {
       using (OfficeServer.efOffice dbOffice = cls_Office.GetEntity(false))
       {
-        // A record for the visit must exist, since First throws InvalidOperationException when
-        // none does.
-        OfficeServer.VisitOtherQuestions dbVisitOtherQuestion = dbOffice.VisitOtherQuestions.Where(p => p.VisitID == _VisitID).First();
-
-        dbOffice.VisitOtherQuestions.Remove(dbVisitOtherQuestion);
+        // Every record of the visit is removed. A visit with no record removes nothing.
+        dbOffice.VisitOtherQuestions.RemoveRange(dbOffice.VisitOtherQuestions.Where(p => p.VisitID == _VisitID));
         dbOffice.SaveChanges();
       }
     }
