@@ -539,7 +539,7 @@ namespace Mibemex.DataAccess.Office.VisitOtherQuestions
       if (data == null)
         return false;
       else
-      if (this == data)
+      if (VisitID == data.VisitID && QuestionTypeID == data.QuestionTypeID && QuestionNumber == data.QuestionNumber && Continue == data.Continue)
         return true;
       else
         return false;
