@@ -5,6 +5,7 @@ using Mibemex.DataAccess.Office;
 using Mibemex.DataAccess.Office.Audit_Trail;
 using Mibemex.DataAccess.Office.Password_Settings;
 using Mibemex.DataAccess.Office.RiskElements;
+using Mibemex.DataAccess.Office.UserOffices;
 using Mibemex.DataAccess.Office.VisitDiagnosis;
 using Mibemex.DataAccess.Office.VisitMaster;
 using Mibemex.DataAccess.Office.VisitProcedures;
@@ -17,6 +18,16 @@ namespace Mibemex.Tests
     public class OfficeDataAccessTests
     {
         public OfficeDataAccessTests() { Program.SetSessionValues(); }
+
+        [Fact]
+        public void RowsWithoutTheirOfficeOrArchiveValueConvertWithTheirOwnValues()
+        {
+            var link = (clsUserOfficesData)new OfficeServer.UserOffices { UserID = "U1", OfficeID = "O1", Visible = true };
+            Assert.Equal("O1", link.OfficeID);
+            Assert.Null(link.Office);
+            // A local risk element with no Archive value is active, as on the server.
+            Assert.False(((clsRiskElementsData)new OfficeServerSqlite.RiskElements { RiskElementID = "R1", OfficeID = "O1", Archive = null }).Archive);
+        }
 
         [Fact]
         public void CopyPropertiesWritesBothModelsAndRaisesTheRevisionOnce()
