@@ -222,11 +222,11 @@ namespace ReportsGenerator.WordReports
             //Gross/net financial error detail header
             tableRow = WordTables.GenerateStandardRow("0", 288U, true);
             tableRow.Append(CreateSummaryTableCell(WordReportUtilities.DisplayAsMoney(ass.TotalBilled), false, 1, "700", false, false));
+            tableRow.Append(CreateFillerCell("350"));
+            tableRow.Append(CreateFillerCell("350"));
             tableRow.Append(CreateSummaryTableCell(WordReportUtilities.DisplayAsMoney(ass.UnderBilled), false, 1, "350", false, false));
             tableRow.Append(CreateFillerCell("350"));
             tableRow.Append(CreateSummaryTableCell(WordReportUtilities.DisplayAsMoney(ass.OverBilled), false, 1, "350", false, false));
-            tableRow.Append(CreateFillerCell("350"));
-            tableRow.Append(CreateSummaryTableCell(WordReportUtilities.DisplayAsMoney(ass.UnderBilled), false, 1, "350", false, false));
             tableRow.Append(CreateFillerCell("350"));
 
             // The RVU label pair, or a two-column filler, keeps the row at eleven columns either
