@@ -156,7 +156,7 @@ namespace ReportsGenerator.WordReports
           // Every code must have a data set at seriesCount, otherwise the indexer throws. The
           // points keep the same order as the category labels, so each bar lines up with its code.
           GarrirexData.DataSetStruct ds = sc.dataSets[seriesCount];
-          numericValue3.Text = ds.percent.ToString();
+          numericValue3.Text = ds.percent.ToString(System.Globalization.CultureInfo.InvariantCulture);
           numericPoint1.Append(numericValue3);
           numberingCache1.Append(numericPoint1);
           j++;
