@@ -28,6 +28,7 @@ namespace ReportsGenerator.WordReports
         /// </summary>
         protected void LoadSelectedPageHeaderColumns()
         {
+            pageHeaderColumns.Clear();
             //loads the page header text for the graphs 
 
             this.pageHeaderText = ReportColumns.GetColumnHeaderText(true);

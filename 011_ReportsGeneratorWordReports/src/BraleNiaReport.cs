@@ -28,8 +28,8 @@ namespace ReportsGenerator.WordReports
         {
             this.report = a;
             
-            // Appended on every call. Calling CreatePackage twice on one instance doubles this
-            // list.
+            // Cleared and filled again on every call.
+            pageHeaderColumns.Clear();
             pageHeaderColumns.Add(new WordHeaders.HeaderValues("Patient ID", 27.7f));
             pageHeaderColumns.Add(new WordHeaders.HeaderValues("Patient Name", 11.8f));
             pageHeaderColumns.Add(new WordHeaders.HeaderValues("Gender", 16.3f));

@@ -24,9 +24,8 @@ using wp = DocumentFormat.OpenXml.Drawing.Wordprocessing;
 namespace ReportsGenerator.WordReports
 {
     /// <summary>
-    /// Writes one fee schedule document per call. pageHeaderColumns is filled by CreatePackage and
-    /// never cleared, so a second call on the same instance appends a second set of heading
-    /// columns.
+    /// Writes one fee schedule document per call. pageHeaderColumns is cleared and filled by
+    /// CreatePackage.
     /// </summary>
     public class FeeScheduleReport
     {
@@ -39,6 +38,7 @@ namespace ReportsGenerator.WordReports
         public void CreatePackage(string filePath, FeeScheduleData a)
         {
             this.report = a;
+            pageHeaderColumns.Clear();
             // With no user layout, a fixed set of ten equal-width headings is used instead.
             if (report.headerColumns.Count > 0)
             {

@@ -17,6 +17,7 @@ public class ModifierReport
     public void CreatePackage(string filePath, ModifiersData a)
     {
         report = a;
+        pageHeaderColumns.Clear();
         // Widths 20 and 80 match the widths used for each body row, so headings line up with the
         // data columns.
         pageHeaderColumns.Add(new WordHeaders.HeaderValues("Modifier", 20));

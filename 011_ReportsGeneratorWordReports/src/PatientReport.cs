@@ -22,6 +22,7 @@ namespace ReportsGenerator.WordReports
 		/// </summary>
 		public void CreatePackage(string filePath, Patients patients)
 		{
+			pageHeaderColumns.Clear();
 			// Stored before the parts are built, because both the body and the header generators
 			// read it.
 			report = patients;

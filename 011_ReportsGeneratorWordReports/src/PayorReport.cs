@@ -13,13 +13,10 @@ namespace ReportsGenerator.WordReports
         private Payor report;
         private List<WordHeaders.HeaderValues> pageHeaderColumns = new List<WordHeaders.HeaderValues>();
 
-        /// <summary>
-        /// Calling this twice on one instance appends the headings again, so the page header would
-        /// show six columns; use a new instance per report.
-        /// </summary>
         public void CreatePackage(string filePath, Payor payor)
         {
             report = payor;
+            pageHeaderColumns.Clear();
             // Column widths here must stay equal to the widths used for each data row in
             // GenerateMainDocumentPart1Content so headings line up over their values; the three
             // widths add up to 98.9.

@@ -72,6 +72,7 @@ namespace ReportsGenerator.WordReports
 
             // Widths are paired one-to-one with the row values for each visit; a change to a width
             // or an order here needs the same change there.
+            this.pageHeaderColumns.Clear();
             this.pageHeaderColumns.Add(new HeaderValues("Patient ID", 10));
             this.pageHeaderColumns.Add(new HeaderValues("Patient", 14));
             this.pageHeaderColumns.Add(new HeaderValues("Visit Date", 7));

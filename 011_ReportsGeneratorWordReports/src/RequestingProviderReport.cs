@@ -12,13 +12,13 @@ namespace ReportsGenerator.WordReports
     {
         private RequestingProviderData report;
         /// <summary>
-        /// Filled once per CreatePackage call and never cleared, so reusing one instance appends a
-        /// second set of headings.
+        /// Cleared and filled again by each CreatePackage call.
         /// </summary>
         List<WordHeaders.HeaderValues> pageHeaderColumns = new List<WordHeaders.HeaderValues>();
         public void CreatePackage(string filePath, RequestingProviderData a)
         {
             report = a;
+            pageHeaderColumns.Clear();
 
             // An empty column list selects the fixed four-column default layout; the same test
             // picks the matching row layout when the body is built.

@@ -11,8 +11,7 @@ namespace ReportsGenerator.WordReports
     public class ResidentReport
     {
         /// <summary>
-        /// Filled once per CreatePackage call and never cleared, so calling CreatePackage twice on
-        /// the same instance appends a second set of headings.
+        /// Cleared and filled again by each CreatePackage call.
         /// </summary>
         List<WordHeaders.HeaderValues> pageHeaderColumns = new List<WordHeaders.HeaderValues>();
         ResidentData report;
@@ -20,6 +19,7 @@ namespace ReportsGenerator.WordReports
         public void CreatePackage(string filePath, ResidentData residentData)
         {
             report = residentData;
+            pageHeaderColumns.Clear();
             // With user column settings, only keys that have heading text become columns; an empty
             // setting list falls back to the four default columns below.
             if (report.headerColumns.Count > 0)

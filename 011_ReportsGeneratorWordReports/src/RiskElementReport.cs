@@ -12,12 +12,9 @@ namespace ReportsGenerator.WordReports {
         private List<WordHeaders.HeaderValues> pageHeaderColumns = new List<WordHeaders.HeaderValues>();
         private ReportsGenerator.DataLoading.RiskElement report;
 
-        /// <summary>
-        /// pageHeaderColumns is a field that is never cleared, so calling this twice on one
-        /// instance appends a second set of header columns.
-        /// </summary>
         public void CreatePackage(string filePath, ReportsGenerator.DataLoading.RiskElement a) {
             report = a;
+            pageHeaderColumns.Clear();
             //Create header
             if (report.headerColumns.Count > 0) {
                 foreach (string headerType in report.headerColumns) {

@@ -15,13 +15,10 @@ namespace ReportsGenerator.WordReports
         private List<WordHeaders.HeaderValues> pageHeaderColumns = new List<WordHeaders.HeaderValues> ();
         private SpecialtyData report;
 
-        /// <summary>
-        /// Call once per instance: each call appends the two heading columns again, so a second
-        /// call gives four headings per page.
-        /// </summary>
         public void CreatePackage (string filePath, SpecialtyData a)
         {
             report = a;
+            pageHeaderColumns.Clear ();
 
             // The widths 29 and 71 add up to 100 and must stay equal to the widths of each data
             // row in GenerateMainDocumentPart1Content, or the headings and the data columns will

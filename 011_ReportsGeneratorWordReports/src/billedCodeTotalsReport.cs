@@ -41,6 +41,7 @@ namespace ReportsGenerator.WordReports
 			}
 
 			//Define header columns
+			pageHeaderColumns.Clear();
 			pageHeaderColumns.Add(new WordHeaders.HeaderValues("Patient ID", (float)14.0));
 			pageHeaderColumns.Add(new WordHeaders.HeaderValues("Patient", (float)20.0));
 			pageHeaderColumns.Add(new WordHeaders.HeaderValues("Visit Date.", (float)10.0));

@@ -26,6 +26,7 @@ namespace ReportsGenerator.WordReports
             // Kept in a field because the header generation later reads the office data and title
             // from it.
             report = noteMacrosData;
+            pageHeaderColumns.Clear();
             //define header page columns: Use up to 100
             pageHeaderColumns.Add(new WordHeaders.HeaderValues("Macro Name", 23.5f));
             // Columns are added in display order, and the header table lays them out in this

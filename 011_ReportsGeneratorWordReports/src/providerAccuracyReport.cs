@@ -15,9 +15,8 @@ namespace ReportsGenerator.WordReports {
 			report = a;
 
 			// These widths must stay identical to the visit row widths set in
-			// GenerateMainDocumentPart1Content, or the columns will not line up. Calling
-			// CreatePackage twice on one instance adds the columns again, duplicating the header
-			// row.
+			// GenerateMainDocumentPart1Content, or the columns will not line up.
+			pageHeaderColumns.Clear();
 			pageHeaderColumns.Add(new WordHeaders.HeaderValues("Patient ID", 10));
 			pageHeaderColumns.Add(new WordHeaders.HeaderValues("Visit Dt.", 5.6f));
 			pageHeaderColumns.Add(new WordHeaders.HeaderValues("Patient", 15.84f));
