@@ -307,6 +307,77 @@ namespace Mibemex.Tests
                 Assert.Contains(value, text);
         }
 
+        // With no columns chosen, the default page heading names ten fee columns and four
+        // requesting provider columns; each row carries a value under every one of them.
+        [Fact]
+        public void ListReport_DefaultRowHasAValueUnderEveryHeading()
+        {
+            XElement Hidden(XElement row) { foreach (var o in row.Descendants("Visible")) o.Value = "False"; return row; }
+            string fees = TempFile(".docx"), requesters = TempFile(".docx");
+            new FeeScheduleReport().CreatePackage(fees, Load<FeeScheduleData>(d => d.LoadData(Report("Fee Schedule", new[] { Hidden(
+                Row(("Code", "99213"), ("FacilityFee", "50.5"), ("NonFacilityFee", "75"), ("WorkRVU", "1.3"), ("FacilityPERVU", "0.5"),
+                    ("FacilityTotalRVU", "1.9"), ("NonFacilityPERVU", "1"), ("NonFacilityTotalRVU", "2.4"), ("MalpracticeRVU", "0.1"), ("Modifier", "26"))) }), Prefs)));
+            new RequestingProviderReport().CreatePackage(requesters, Load<RequestingProviderData>(d => d.LoadData(Report("Requesting Providers", new[] { Hidden(
+                Row(("ProviderID", "RP-4"), ("FirstName", "Eve"), ("LastName", "Gray"), ("Specialty", "Neurology"), ("Archived", "False"))) }), Prefs)));
+
+            foreach (var (path, count, last) in new[] { (fees, 10, "26"), (requesters, 4, "False") })
+                using (var doc = WordprocessingDocument.Open(path, false))
+                {
+                    var cells = doc.MainDocumentPart.Document.Body.Elements<Table>().First().Descendants<TableCell>().ToList();
+                    Assert.Equal(count, cells.Count);
+                    Assert.Equal(last, cells.Last().InnerText);
+                }
+        }
+
+        // Dr Baker's visit was under billed by $30 and Dr Able's over billed by $20.50; in the
+        // report's totals each amount stands under its own heading.
+        [Fact]
+        public void CustomProviderAccuracy_BilledAmountsStandUnderTheirHeadings()
+        {
+            string path = TempFile(".docx");
+            new customProviderAccuracyReport().CreatePackage(path, Load<customProviderAccuracyData>(d => d.LoadData(
+                Report("Custom Provider Accuracy", Visits(), new XElement("AdditionalStatistics", "True")), Prefs)));
+
+            using (var doc = WordprocessingDocument.Open(path, false))
+            {
+                var rows = doc.MainDocumentPart.Document.Body.Descendants<TableRow>().ToList();
+                int Column(TableRow row, string text) => row.Elements<TableCell>().TakeWhile(c => c.InnerText != text)
+                    .Sum(c => c.TableCellProperties?.GridSpan?.Val?.Value ?? 1);
+                TableRow headings = rows.Last(r => r.InnerText.Contains("Under Coded/Billed"));
+                TableRow amounts = rows[rows.IndexOf(headings) + 2];
+                Assert.Equal(Column(headings, "Under Coded/Billed*"), Column(amounts, "$30.00"));
+                Assert.Equal(Column(headings, "Over Coded/Billed(+)*"), Column(amounts, "$20.50"));
+            }
+        }
+
+        // Where the decimal mark is a comma, the charts' cached values still hold plain numbers.
+        [Fact]
+        public void Chart_CachedValuesAreNumbersWhateverTheCulture()
+        {
+            var billed = Load<billedCodeTotalsData>(d => d.LoadData(Report("Billed Code Totals", Visits()), Prefs));
+            var net = Load<providerNetFeeTotalsData>(d => d.LoadData(Report("Provider Net Fee Totals", Visits()), Prefs));
+            string billedPath = TempFile(".docx"), netPath = TempFile(".docx");
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                new billedCodeTotalsReport().CreatePackage(billedPath, billed);
+                new providerNetFeeTotalsReport().CreatePackage(netPath, net);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+
+            foreach (string path in new[] { billedPath, netPath })
+                using (var doc = WordprocessingDocument.Open(path, false))
+                {
+                    var values = doc.MainDocumentPart.ChartParts.Single().ChartSpace.Descendants<C.Values>().Single().Descendants<C.NumericPoint>()
+                        .Select(o => decimal.Parse(o.InnerText, System.Globalization.CultureInfo.InvariantCulture));
+                    Assert.Contains(20.5m, values);
+                }
+        }
+
         [Fact]
         public void Footer_ShowsTheTimeAndPageNumbersWhenAskedFor()
         {
