@@ -132,9 +132,9 @@ namespace ReportsGenerator.DataLoading
             get
             {
                 // Stored percentages are fractions, so when the set percent is used, the Word
-                // variant returns the same 0-1 value as the Excel one.
+                // variant scales it back to the 0-100 range.
                 if (UseSetPercent)
-                    return _EMAccuratePercent;
+                    return _EMAccuratePercent * 100;
 
                 return (EMCount > 0) ? Math.Round((double)EMAccurate / EMCount, 4) * 100 : 0;
             }
@@ -155,7 +155,7 @@ namespace ReportsGenerator.DataLoading
             get
             {
                 if (UseSetPercent)
-                    return _UnderCodedPercent;
+                    return _UnderCodedPercent * 100;
 
                 return (EMCount > 0) ? Math.Round((double)UnderCoded / EMCount, 4) * 100 : 0;
             }
@@ -176,7 +176,7 @@ namespace ReportsGenerator.DataLoading
             get
             {
                 if (UseSetPercent)
-                    return _OverCodedPercent;
+                    return _OverCodedPercent * 100;
 
                 return (EMCount > 0) ? Math.Round((double)OverCoded / EMCount, 4) * 100 : 0;
             }
@@ -197,7 +197,7 @@ namespace ReportsGenerator.DataLoading
             get
             {
                 if (UseSetPercent)
-                    return _WrongCategoryPercent;
+                    return _WrongCategoryPercent * 100;
 
                 return (EMCount > 0) ? Math.Round((double)WrongCategory / EMCount, 4) * 100 : 0;
             }

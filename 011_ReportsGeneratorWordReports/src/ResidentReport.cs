@@ -11,8 +11,7 @@ namespace ReportsGenerator.WordReports
     public class ResidentReport
     {
         /// <summary>
-        /// Filled once per CreatePackage call and never cleared, so calling CreatePackage twice on
-        /// the same instance appends a second set of headings.
+        /// Cleared and filled again by each CreatePackage call.
         /// </summary>
         List<WordHeaders.HeaderValues> pageHeaderColumns = new List<WordHeaders.HeaderValues>();
         ResidentData report;
@@ -20,6 +19,7 @@ namespace ReportsGenerator.WordReports
         public void CreatePackage(string filePath, ResidentData residentData)
         {
             report = residentData;
+            pageHeaderColumns.Clear();
             // With user column settings, only keys that have heading text become columns; an empty
             // setting list falls back to the four default columns below.
             if (report.headerColumns.Count > 0)
@@ -109,8 +109,7 @@ namespace ReportsGenerator.WordReports
                         if (report.headerText.TryGetValue(k, out string columnValue))
                         {
                             // Matching is on the display text, not the key; a column whose text is
-                            // none of these four gets a heading but no data cell, shifting that
-                            // row short.
+                            // none of these four gets a heading and an empty data cell.
                             if (columnValue == @"Resident ID")
                             {
                                 currentValues.Add(new WordHeaders.HeaderValues(c.ID, report.headerWidth[k]));
@@ -126,6 +125,10 @@ namespace ReportsGenerator.WordReports
                             else if (columnValue == @"Archived?")
                             {
                                 currentValues.Add(new WordHeaders.HeaderValues(c.archived.ToString(), report.headerWidth[k]));
+                            }
+                            else
+                            {
+                                currentValues.Add(new WordHeaders.HeaderValues(string.Empty, report.headerWidth[k]));
                             }
                         }
 

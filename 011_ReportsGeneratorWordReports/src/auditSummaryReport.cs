@@ -248,11 +248,11 @@ namespace ReportsGenerator.WordReports
                 Break breakForProv = new Break() { Type = BreakValues.Page };
                 Paragraph paraForProv = new Paragraph();
                 Run runForProv = new Run();
-                // The page break is cloned into a run and paragraph that are then never appended,
-                // while the bare Break itself is put straight into the body.
+                // The page break is cloned into a run inside a paragraph, and that paragraph is
+                // put into the body.
                 runForProv.Append((Break)breakForProv.CloneNode(true));
                 paraForProv.Append((Run)runForProv.CloneNode(true));
-                provListBody.Append(breakForProv);
+                provListBody.Append(paraForProv);
 
                 Paragraph provListTitleParagraph = WordParagraphs.GenerateStandardParagraph("240", "0", "0");
                 // create the title
@@ -286,6 +286,12 @@ namespace ReportsGenerator.WordReports
 
             document21.Append(sectionBody0);
 
+            // A document holds one body, so the content of each later body is moved into the first.
+            foreach (Body laterBody in document21.Elements<Body>().Skip(1).ToList())
+            {
+                document21.GetFirstChild<Body>().Append(laterBody.ChildElements.Select(o => o.CloneNode(true)));
+                laterBody.Remove();
+            }
             // The document is attached to the part only after it is fully built, so nothing is
             // saved while the body is half made.
             mainDocumentPart1.Document = document21;

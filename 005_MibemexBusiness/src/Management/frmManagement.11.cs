@@ -60,7 +60,7 @@ namespace Mibemex.Business.Management {
                         Mibemex.DataAccess.Office.FeeSchedules.FeeSchedules cls_FeeSchedule = new Mibemex.DataAccess.Office.FeeSchedules.FeeSchedules();
                         // The schedule is looked up by office and name. A non-null result means
                         // the import will overwrite that schedule rather than create a new one.
-                        string FeescheduleID = cls_FeeSchedule.GetFeeScheduleID(MibemexVariables.GetData<string>("OfficeID"), fsName);
+                        string FeescheduleID = cls_FeeSchedule.GetFeeScheduleID(officeID, fsName);
                         Mibemex.DataAccess.Office.FeeSchedules.clsFeeScheduleData cls_FeeScheduleData = cls_FeeSchedule.GetFeeSchedule(FeescheduleID);
                         bool userCancelled = false, importSchedule = false;
                         // Check for an existing fee schedule with this name
@@ -475,12 +475,13 @@ namespace Mibemex.Business.Management {
                 cls_LoadingImage.ShowWorkingImage(false);
                 try {
                     // Deleted macros are also taken out of the insert list when editing a visit.
-                    // Removal is by reference, so a cloned copy in that list may not match.
+                    // Removal matches by NoteMacroID, so a cloned copy in that list is also removed.
                     List<DataAccess.Office.NoteMacros.clsNoteMacrosData> ret_macros = cls_Management.DeleteNoteMacro();
                     if (callingParent != null && this.isUpdatingVisit) {
                         foreach (DataAccess.Office.NoteMacros.clsNoteMacrosData NM in ret_macros) {
-                            if (this.lbxMacroToInsert.Items.Contains(NM))
-                                this.lbxMacroToInsert.Items.Remove(NM);
+                            DataAccess.Office.NoteMacros.clsNoteMacrosData match = (from m in this.lbxMacroToInsert.Items.Cast<DataAccess.Office.NoteMacros.clsNoteMacrosData>() where m.NoteMacroID == NM.NoteMacroID select m).FirstOrDefault();
+                            if (match != null)
+                                this.lbxMacroToInsert.Items.Remove(match);
                         }
                     }
                     clsManagement.SaveMangementLog(this.SelectedUser, "Deleted", "Note Macro", null);

@@ -82,9 +82,7 @@ namespace Mibemex.DataAccess.Office.MedicalNecessity
         // A visit with no record is left alone and no exception is thrown.
         if (QVMedNecessity.Count() > 0)
         {
-          OfficeServer.VisitMedicalNecessity dbVisitMedicalNecessity = QVMedNecessity.First();
-
-          dbOffice.VisitMedicalNecessity.Remove(dbVisitMedicalNecessity);
+          dbOffice.VisitMedicalNecessity.RemoveRange(QVMedNecessity);
           dbOffice.SaveChanges();
         }
       }
@@ -440,10 +438,9 @@ namespace Mibemex.DataAccess.Office.MedicalNecessity
             DestLookup.Add(vMNecessity.QuestionNumber, vMNecessity);
           }
         }
-        // Loaded once per call from the VisitID of the first item that has no match in dest, then
-        // searched in memory by QuestionNumber. Later unmatched items are looked for only in this
-        // list, so every item in orig should carry the same VisitID. It starts as null so the
-        // first unmatched item triggers the load.
+        // Loaded once per call for the visitID argument when the first item has no match in dest,
+        // then searched in memory by QuestionNumber. It starts as null so the first unmatched item
+        // triggers the load.
         List<OfficeServer.VisitMedicalNecessity> VisitMedicalNecessityDbList = null;
 
         foreach (clsVisitMedicalNecessityData dat in orig)
@@ -463,7 +460,7 @@ namespace Mibemex.DataAccess.Office.MedicalNecessity
               if(VisitMedicalNecessityDbList == null)
               {
                 VisitMedicalNecessityDbList = ((OfficeServer.efOffice)ef_Office).VisitMedicalNecessity.Where(
-                  o => o.VisitID == dat.VisitID).ToList();
+                  o => o.VisitID == visitID).ToList();
               }
 
               var ObjMedicalNecessity = VisitMedicalNecessityDbList.Where(
@@ -485,7 +482,7 @@ namespace Mibemex.DataAccess.Office.MedicalNecessity
 
               // The local-store path runs one query per item instead of using a preloaded list.
               var ObjMedicalNecessity = ((OfficeServerSqlite.efOfficeSqlite)ef_Office).VisitMedicalNecessity.Where(
-                                      o => o.VisitID == dat.VisitID
+                                      o => o.VisitID == visitID
                                         && o.QuestionNumber == dat.QuestionNumber);
 
               if (ObjMedicalNecessity.Any())
@@ -542,7 +539,7 @@ namespace Mibemex.DataAccess.Office.MedicalNecessity
       if (data == null)
         return false;
       else
-      if (this == data)
+      if (VisitID == data.VisitID && QuestionNumber == data.QuestionNumber && Selection == data.Selection)
         return true;
       else
         return false;

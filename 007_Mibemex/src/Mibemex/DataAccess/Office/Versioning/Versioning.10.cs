@@ -28,7 +28,10 @@ namespace Mibemex.DataAccess.Office.Versioning
 				myprog.Text = "Updating VisitIncidentTo(Part " + curStep.ToString() + "/" + numSteps.ToString() + ")";
 				myprog.ShowDialog();
 			});
+			dt.IsBackground = true;
 			dt.Start();
+			while (!myprog.IsHandleCreated)
+				Thread.Sleep(10);
 
 			int max = 0;
 			string sql = "select count(*) as max from VisitAuditPrep;";

@@ -19,6 +19,7 @@ namespace Mibemex.DataAccess.Office.Versioning
             var stuff = new ProgressState { myprog = new progress() };
 
             System.Threading.Thread t = new System.Threading.Thread(stuff.ShowProgress);
+            t.IsBackground = true;
             t.Start();
 
 
@@ -114,6 +115,7 @@ namespace Mibemex.DataAccess.Office.Versioning
                 }
             }
             myreader.Close();
+            while (!stuff.myprog.IsHandleCreated) { System.Threading.Thread.Sleep(50); }
             stuff.myprog.Invoke(new MethodInvoker(stuff.EndReadProgress));
             stuff.tot = 0;
             stuff.max = 0;

@@ -51,6 +51,7 @@ namespace Mibemex.DataAccess.Office.Versioning
 	                                           @oldToNewNoteMacros NoteMacroChanges READONLY--Table value parameter. Columns are sourceVisitID, sourceNoteMacroID, targetNoteMacroID
 	                                       AS
 	                                       SET NOCOUNT OFF;
+	                                       SET XACT_ABORT ON;
 	                                      
 	                                       BEGIN TRANSACTION VisitSend;
 	                                      
@@ -65,6 +66,7 @@ namespace Mibemex.DataAccess.Office.Versioning
 	                                       INSERT INTO #VisitIDs --Fill the table with source - target visit IDs. Create a new GUID for each sent visit
 	                                       SELECT Split.Item as sourceVisitID, LOWER(REPLACE(NEWID(), '-', '')) as targetVisitID
 	                                       FROM SplitStrings_CTE(@sourceVisits,',') as Split
+	                                       DELETE visitIDs FROM #VisitIDs AS visitIDs INNER JOIN VisitMaster AS vmSource ON visitIDs.sourceVisitID = vmSource.VisitID COLLATE SQL_Latin1_General_CP1_CS_AS WHERE vmSource.OfficeID = @receivingOfficeID COLLATE SQL_Latin1_General_CP1_CS_AS;
 	                                       --Insert new rows based on existing visits, replacing some IDs. The underlying items should have already been copied by Mibemex
 	                                       INSERT INTO VisitMaster
 	                                           SELECT targetVisitID AS VisitID
@@ -347,12 +349,12 @@ namespace Mibemex.DataAccess.Office.Versioning
                 // differ between databases, so they are looked up at run time and gathered into
                 // one dynamic statement. When none match, @statement stays empty and the exec runs
                 // nothing.
-                cmd.CommandText = @"SELECT Name
+                cmd.CommandText = @"SELECT d.name AS Name
                                       INTO #constraints 
                                       FROM sys.default_constraints d 
-                                      join INFORMATION_SCHEMA.columns c on c.ORDINAL_POSITION = d.parent_column_id
+                                      join sys.columns c on c.object_id = d.parent_object_id and c.column_id = d.parent_column_id
                                       WHERE 
-                                      parent_object_id = object_id('dbo.VisitFinal')and Column_Name in 
+                                      d.parent_object_id = object_id('dbo.VisitFinal')and c.name in 
                                       ('ProviderEMFee', 
                                       'ReviewerEMFee', 
                                       'ProviderOtherFee', 

@@ -229,6 +229,7 @@ namespace Mibemex.DataAccess.Office.Versioning
                                    AS
 
                                    SET NOCOUNT OFF;
+                                   SET XACT_ABORT ON;
 
                     BEGIN TRANSACTION VisitSend;
 
@@ -245,6 +246,7 @@ namespace Mibemex.DataAccess.Office.Versioning
 	                               SELECT Split.Item as sourceVisitID, LOWER(REPLACE(NEWID(), '-', '')) as targetVisitID
 
                                    FROM SplitStrings_CTE(@sourceVisits,',') as Split
+                                   DELETE visitIDs FROM #VisitIDs AS visitIDs INNER JOIN VisitMaster AS vmSource ON visitIDs.sourceVisitID = vmSource.VisitID COLLATE SQL_Latin1_General_CP1_CS_AS WHERE vmSource.OfficeID = @receivingOfficeID COLLATE SQL_Latin1_General_CP1_CS_AS;
 
                                    --Insert new rows based on existing visits, replacing some IDs. The underlying items should have already been copied by Mibemex
 
@@ -656,7 +658,7 @@ namespace Mibemex.DataAccess.Office.Versioning
                     @UserSID varbinary(85),
                     @OfficeID varchar(50),
                     @FirstName nvarchar(128),
-                    @LastName varchar(128),
+                    @LastName nvarchar(128),
                     @AutoName bit,
                     @LoggedIn bit,
                     @MachineName varchar(255),

@@ -151,7 +151,7 @@ namespace Mibemex.DataAccess.Office.Versioning {
                         and (@areaID=-1 or AreaID=@areaID) 
                         and (@UserID='' 
 		                        or (@UserID=UserXML.value('(table/row[1]/*[1]/text())[1]','nvarchar(50)'))
-		                        or ((AreaID<>16 or AreaID<>17) and UserXML.value('(table/row[1]/*[1]/text())[1]','nvarchar(50)') is null and @UserID=PrimaryIds.value('(PrimaryIds/table/row[1]/UID[1]/text())[1]','nvarchar(50)'))
+		                        or ((AreaID<>16 and AreaID<>17) and UserXML.value('(table/row[1]/*[1]/text())[1]','nvarchar(50)') is null and @UserID=PrimaryIds.value('(PrimaryIds/table/row[1]/UID[1]/text())[1]','nvarchar(50)'))
 	                        )
                         DROP TABLE #auditLog
                         DROP TABLE #tmpVisitIDs";
@@ -210,7 +210,7 @@ namespace Mibemex.DataAccess.Office.Versioning {
                                             WHERE 
 		                                    (@UserID='' 
 			                                    or (@UserID=UserXML.value('(table/row[1]/*[1]/text())[1]','nvarchar(50)'))
-			                                    or ((AreaID<>16 or AreaID<>17) and UserXML.value('(table/row[1]/*[1]/text())[1]','nvarchar(50)') is null and @UserID=PrimaryIds.value('(PrimaryIds/table/row[1]/UID[1]/text())[1]','nvarchar(50)'))
+			                                    or ((AreaID<>16 and AreaID<>17) and UserXML.value('(table/row[1]/*[1]/text())[1]','nvarchar(50)') is null and @UserID=PrimaryIds.value('(PrimaryIds/table/row[1]/UID[1]/text())[1]','nvarchar(50)'))
 		                                    )
 		                                    and (@actionID=-1 or @actionID = ActionID) 
                                             and (@areaID=-1 or AreaID=@areaID) 
@@ -229,6 +229,7 @@ namespace Mibemex.DataAccess.Office.Versioning {
 		                        @oldToNewNoteMacros NoteMacroChanges READONLY--Table value parameter. Columns are sourceVisitID, sourceNoteMacroID, targetNoteMacroID
 	                        AS
 	                        SET NOCOUNT OFF;
+	                        SET XACT_ABORT ON;
 	
 	                        BEGIN TRANSACTION VisitSend;
 	
@@ -243,6 +244,7 @@ namespace Mibemex.DataAccess.Office.Versioning {
 	                        INSERT INTO #VisitIDs --Fill the table with source - target visit IDs. Create a new GUID for each sent visit
 	                        SELECT Split.Item as sourceVisitID, LOWER(REPLACE(NEWID(), '-', '')) as targetVisitID
 	                        FROM SplitStrings_CTE(@sourceVisits,',') as Split
+	                        DELETE visitIDs FROM #VisitIDs AS visitIDs INNER JOIN VisitMaster AS vmSource ON visitIDs.sourceVisitID = vmSource.VisitID COLLATE SQL_Latin1_General_CP1_CS_AS WHERE vmSource.OfficeID = @receivingOfficeID COLLATE SQL_Latin1_General_CP1_CS_AS;
 	                        --Insert new rows based on existing visits, replacing some IDs. The underlying items should have already been copied by Mibemex
 	                        INSERT INTO VisitMaster
 		                        SELECT targetVisitID AS VisitID

@@ -28,11 +28,8 @@ namespace Mibemex.DataAccess.Office.VisitOtherQuestions
     {
       using (OfficeServer.efOffice dbOffice = cls_Office.GetEntity(false))
       {
-        // A record for the visit must exist, since First throws InvalidOperationException when
-        // none does.
-        OfficeServer.VisitOtherQuestions dbVisitOtherQuestion = dbOffice.VisitOtherQuestions.Where(p => p.VisitID == _VisitID).First();
-
-        dbOffice.VisitOtherQuestions.Remove(dbVisitOtherQuestion);
+        // Every record of the visit is removed. A visit with no record removes nothing.
+        dbOffice.VisitOtherQuestions.RemoveRange(dbOffice.VisitOtherQuestions.Where(p => p.VisitID == _VisitID));
         dbOffice.SaveChanges();
       }
     }
@@ -431,10 +428,9 @@ namespace Mibemex.DataAccess.Office.VisitOtherQuestions
 
             if (isOfficeServer)
             {
-              // The lookup uses dat.VisitID, but CopyProperties writes the visitID argument. Both
-              // must name the same visit for an existing row to be reused.
+              // The lookup uses the visitID argument, which CopyProperties also writes.
               var ObjVisitOtherQuestion = ((OfficeServer.efOffice)ef_Office).VisitOtherQuestions.Where(
-                                          o => o.VisitID == dat.VisitID
+                                          o => o.VisitID == visitID
                                           && o.QuestionNumber == dat.QuestionNumber
                                           && o.QuestionTypeID == dat.QuestionTypeID);
 
@@ -467,7 +463,7 @@ namespace Mibemex.DataAccess.Office.VisitOtherQuestions
                   ObjVisitOtherQuestions = ((OfficeServerSqlite.efOfficeSqlite)ef_Office)
                                                   .VisitOtherQuestions
                                                   .Where(
-                                                    o => o.VisitID == dat.VisitID
+                                                    o => o.VisitID == visitID
                                                       && o.QuestionNumber == dat.QuestionNumber
                                                       && o.QuestionTypeID == dat.QuestionTypeID)
                                                   .FirstOrDefault();
@@ -478,7 +474,7 @@ namespace Mibemex.DataAccess.Office.VisitOtherQuestions
                 ObjVisitOtherQuestions = ((OfficeServerSqlite.efOfficeSqlite)ef_Office)
                   .VisitOtherQuestions
                   .Where(
-                    o => o.VisitID == dat.VisitID
+                    o => o.VisitID == visitID
                       && o.QuestionNumber == dat.QuestionNumber
                       && o.QuestionTypeID == dat.QuestionTypeID)
                   .FirstOrDefault();
@@ -543,7 +539,7 @@ namespace Mibemex.DataAccess.Office.VisitOtherQuestions
       if (data == null)
         return false;
       else
-      if (this == data)
+      if (VisitID == data.VisitID && QuestionTypeID == data.QuestionTypeID && QuestionNumber == data.QuestionNumber && Continue == data.Continue)
         return true;
       else
         return false;
