@@ -22,6 +22,7 @@ using System.Data.SqlClient;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using UserPermissions;
 
 namespace Mibemex.Business.Management
 {
@@ -426,8 +427,8 @@ namespace Mibemex.Business.Management
 
             // In each tab, the add permission also controls the send, copy and import buttons;
             // delete has its own permission.
-            bool canAdd = !isSnapshotOfS3 && SelectedUser.HasPermission("c586d1a3787c4fdc9cd342ed6534f67b");
-            bool canDelete = !isSnapshotOfS3 && SelectedUser.HasPermission("7605351161f34e83be9af83ebc461b6f");
+            bool canAdd = !isSnapshotOfS3 && SelectedUser.HasPermission(PermissionTypes.Create_Edit_Patients);
+            bool canDelete = !isSnapshotOfS3 && SelectedUser.HasPermission(PermissionTypes.Delete_Patients);
 
             bttnSavePatient.Enabled = canAdd;
             bttnDeletePatient.Enabled = canDelete;
@@ -439,8 +440,8 @@ namespace Mibemex.Business.Management
 
             #region ATTENDING PROVIDERS
 
-            bool canAddAP = !isSnapshotOfS3 && SelectedUser.HasPermission("fda07dd59f0b432ea668a067a8b88b98");
-            bool canDeleteAP = !isSnapshotOfS3 && SelectedUser.HasPermission("da8f58348ea24335ad7a82c70ab6eec0");
+            bool canAddAP = !isSnapshotOfS3 && SelectedUser.HasPermission(PermissionTypes.Create_Edit_Attending_Providers);
+            bool canDeleteAP = !isSnapshotOfS3 && SelectedUser.HasPermission(PermissionTypes.Delete_Attending_Providers);
 
             bttnSaveAttendingProvider.Enabled = canAddAP;
             bttnDeleteAttendingProvider.Enabled = canDeleteAP;
@@ -452,8 +453,8 @@ namespace Mibemex.Business.Management
 
             #region REQUESTING PROVIDERS
 
-            bool canAddRP = !isSnapshotOfS3 && SelectedUser.HasPermission("f76b5fb293ef44ce9618f391a8332315");
-            bool canDeleteRP = !isSnapshotOfS3 && SelectedUser.HasPermission("6902695ca5f24e72adae67cfb81b453e");
+            bool canAddRP = !isSnapshotOfS3 && SelectedUser.HasPermission(PermissionTypes.Create_Edit_Requesting_Providers);
+            bool canDeleteRP = !isSnapshotOfS3 && SelectedUser.HasPermission(PermissionTypes.Delete_Requesting_Providers);
 
             bttnSaveRequestingProvider.Enabled = canAddRP;
             bttnDeleteRequestingProvider.Enabled = canDeleteRP;
@@ -465,8 +466,8 @@ namespace Mibemex.Business.Management
 
             #region RESIDENTS
 
-            bool canAddResident = !isSnapshotOfS3 && SelectedUser.HasPermission("1664b97f2c2248ca9046ba06f7f4dac3");
-            bool canDeleteResident = !isSnapshotOfS3 && SelectedUser.HasPermission("c4304902790a490e8e9f6b55319172be");
+            bool canAddResident = !isSnapshotOfS3 && SelectedUser.HasPermission(PermissionTypes.Create_Edit_Residents);
+            bool canDeleteResident = !isSnapshotOfS3 && SelectedUser.HasPermission(PermissionTypes.Delete_Residents);
 
             bttnSaveResident.Enabled = canAddResident;
             bttnDeleteResident.Enabled = canDeleteResident;
@@ -478,8 +479,8 @@ namespace Mibemex.Business.Management
 
             #region FEES
 
-            bool canAddFee = !isSnapshotOfS3 && SelectedUser.HasPermission("e0b0a6cf45e042ec8f1ba0ff013d9a75");
-            bool canDeleteFee = !isSnapshotOfS3 && SelectedUser.HasPermission("187652afd6d147668f645c5a9b8efdc4");
+            bool canAddFee = !isSnapshotOfS3 && SelectedUser.HasPermission(PermissionTypes.Create_Edit_Fee_Schedules);
+            bool canDeleteFee = !isSnapshotOfS3 && SelectedUser.HasPermission(PermissionTypes.Delete_Fee_Schedules);
 
             bttnSaveFees.Enabled = canAddFee;
             bttnDeleteFees.Enabled = canDeleteFee;
@@ -494,8 +495,8 @@ namespace Mibemex.Business.Management
 
             #region =NOTES MACROS=
 
-            bool canAddNoteMacro = !isSnapshotOfS3 && SelectedUser.HasPermission("6c574a6ee72d410ebe3845deead77805");
-            bool canDeleteNoteMacro = !isSnapshotOfS3 && SelectedUser.HasPermission("a218088620c5419e9df36b343e73d814");
+            bool canAddNoteMacro = !isSnapshotOfS3 && SelectedUser.HasPermission(PermissionTypes.Create_Edit_Note_Macros);
+            bool canDeleteNoteMacro = !isSnapshotOfS3 && SelectedUser.HasPermission(PermissionTypes.Delete_Note_Macros);
 
             bttnNoteMacrosSave.Enabled = canAddNoteMacro;
             bttnNoteMacrosDelete.Enabled = canDeleteNoteMacro;
@@ -507,8 +508,8 @@ namespace Mibemex.Business.Management
 
             #region MODIFIERS
 
-            bool canAddModifier = !isSnapshotOfS3 && SelectedUser.HasPermission("edf0573fc1444cb688301b209be26cd4");
-            bool canDeleteModifier = !isSnapshotOfS3 && SelectedUser.HasPermission("abd376c2de4942b2aaf598da181738f3");
+            bool canAddModifier = !isSnapshotOfS3 && SelectedUser.HasPermission(PermissionTypes.Create_Edit_Modifiers);
+            bool canDeleteModifier = !isSnapshotOfS3 && SelectedUser.HasPermission(PermissionTypes.Delete_Modifiers);
 
             bttnSaveModifiers.Enabled = canAddModifier;
             bttnDeleteModifiers.Enabled = canDeleteModifier;
@@ -521,8 +522,8 @@ namespace Mibemex.Business.Management
 
             #region SPECIALTIES
 
-            bool canAddSpecialty = !isSnapshotOfS3 && SelectedUser.HasPermission("aff7f8f7380e4500bcbf881fdd228e5d");
-            bool canDeleteSpecialty = !isSnapshotOfS3 && SelectedUser.HasPermission("5960d0f9b94f45959a18e9ff6492b083");
+            bool canAddSpecialty = !isSnapshotOfS3 && SelectedUser.HasPermission(PermissionTypes.Create_Edit_Specialties);
+            bool canDeleteSpecialty = !isSnapshotOfS3 && SelectedUser.HasPermission(PermissionTypes.Delete_Specialties);
 
             bttnSpecialtySave.Enabled = canAddSpecialty;
             bttnSpecialtyDelete.Enabled = canDeleteSpecialty;
@@ -536,8 +537,8 @@ namespace Mibemex.Business.Management
             #region RISK ELEMENTS
 
             // Risk element buttons are controlled by the same permissions as note macros.
-            canAddNoteMacro = !isSnapshotOfS3 && SelectedUser.HasPermission("6c574a6ee72d410ebe3845deead77805");
-            canDeleteNoteMacro = !isSnapshotOfS3 && SelectedUser.HasPermission("a218088620c5419e9df36b343e73d814");
+            canAddNoteMacro = !isSnapshotOfS3 && SelectedUser.HasPermission(PermissionTypes.Create_Edit_Note_Macros);
+            canDeleteNoteMacro = !isSnapshotOfS3 && SelectedUser.HasPermission(PermissionTypes.Delete_Note_Macros);
 
             bttnNewRiskElement.Enabled = canAddNoteMacro;
             bttnSaveRiskElement.Enabled = canAddNoteMacro;
@@ -552,8 +553,8 @@ namespace Mibemex.Business.Management
 
             // canAdd and canDelete from the Patients block are reused here with the payor
             // permissions.
-            canAdd = !isSnapshotOfS3 && SelectedUser.HasPermission("4cd30dcad8b242d9858ffbfd3cd10810");
-            canDelete = !isSnapshotOfS3 && SelectedUser.HasPermission("81c760c40617476ba84700f4966abc17");
+            canAdd = !isSnapshotOfS3 && SelectedUser.HasPermission(PermissionTypes.Create_Edit_Payors);
+            canDelete = !isSnapshotOfS3 && SelectedUser.HasPermission(PermissionTypes.Delete_Payors);
             bttnSavePayer.Enabled = canAdd;
             bttnDeletePayer.Enabled = canDelete;
             bttnSendPayers.Enabled = canAdd;

@@ -23,6 +23,7 @@ namespace Mibemex.Business.Visit_Summary
     using Mibemex.DataAccess.Office.VisitSummaries;
     using Mibemex.DataAccess.Provided.CPTCodes;
     using System.Transactions;
+    using UserPermissions;
     using Mibemex.Business.Reports.Reporting;
     using OfficeServer;
     using System.Security.Principal;
@@ -436,7 +437,7 @@ namespace Mibemex.Business.Visit_Summary
             if (xelm_Filter.Value != null)
             {
                 // A missing user is treated as allowed to view other reviewers' visits.
-                bool_CanViewOtherVisits = this.user?.HasPermission("3c86c8e8b09f406fb47f54339e55e1a1") ?? true;
+                bool_CanViewOtherVisits = this.user?.HasPermission(PermissionTypes.Access_Other_Users_Visits) ?? true;
 
                 foreach (XElement xelm_Element in xelm_Filter.Elements())
                 {

@@ -10,6 +10,7 @@ using Mibemex.DataAccess.Office.User;
 using Mibemex.Security.Administration;
 using System.Timers;
 using Mibemex.Dialog.DialogInfo;
+using UserPermissions;
 
 namespace Mibemex.Security.Office_Login
 {
@@ -211,7 +212,7 @@ namespace Mibemex.Security.Office_Login
             LoadOffices(false, "", "");
             // Create needs both the permission and a product id above 1, while rename needs only a
             // product id above 0.
-            bool haspermission = this.SelectedUser.HasPermission("cb218ab9caa94f77bfc4c8fa39d65c22");
+            bool haspermission = this.SelectedUser.HasPermission(PermissionTypes.Create_And_Edit_Offices);
             int pID = MibemexVariables.GetData<string>("productid").ToInteger();
             this.bttnCreateOffice.Enabled = haspermission && pID > 1;
             this.bttnRenameOffice.Enabled = haspermission && pID > 0;
