@@ -1702,9 +1702,8 @@ namespace Garrirex_11
                 }
                 else
                 {
-                    const int maxFrequency = MAX_FREQUENCY;
                     int int_Frequency;
-                    if (!int.TryParse(str_Frequency, out int_Frequency) || int_Frequency < 0 || int_Frequency > maxFrequency)
+                    if (!int.TryParse(str_Frequency, out int_Frequency) || int_Frequency < 0 || int_Frequency > MAX_FREQUENCY)
                     {
                         string errorMessage = "Please enter a whole number between 0 and 1 billion for a frequency";
                         grdGarrirex.Rows[e.RowIndex].ErrorText = errorMessage + ".";

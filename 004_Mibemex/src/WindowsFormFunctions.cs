@@ -88,8 +88,7 @@ namespace Mibemex
             // instead of an exception.
             Int32 _height = Convert.ToInt32(ht_ControlHeight[_ctrl]);
             Int32 _width = Convert.ToInt32(ht_ControlWidth[_ctrl]);
-            Size _size = new Size(_width, _height);
-            return _size;
+            return new Size(_width, _height);
         }
 
         private Point GetControlLocation(Control _ctrl)
@@ -98,8 +97,7 @@ namespace Mibemex
             // As with size, a control that was never recorded gives location (0, 0).
             Int32 _Left = Convert.ToInt32(ht_ControlLeft[_ctrl]);
             Int32 _Top = Convert.ToInt32(ht_ControlTop[_ctrl]);
-            Point _point = new Point(_Left, _Top);
-            return _point;
+            return new Point(_Left, _Top);
         }
     }
 }

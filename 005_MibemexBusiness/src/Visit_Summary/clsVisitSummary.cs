@@ -128,9 +128,9 @@ namespace Mibemex.Business.Visit_Summary
         {
             foreach (Control c in _Controls)
             {
-                if (c.Name.Length > 0 && !this.ht_Controls.Contains((object)c.Name))
+                if (c.Name.Length > 0 && !this.ht_Controls.Contains(c.Name))
                 {
-                    this.ht_Controls.Add((object)c.Name, (object)c);
+                    this.ht_Controls.Add(c.Name, c);
                 }
                 if (c.HasChildren)
                 {
