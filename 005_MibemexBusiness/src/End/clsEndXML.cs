@@ -1049,7 +1049,7 @@ namespace Mibemex.Business.End
         public void LoadTables()
         {
             Thread[] thrds = new Thread[1];
-            thrds[0] = new Thread(this.loadstuff);
+            thrds[0] = new Thread(this.RunLoadTables);
             this.tw_LoadTables.AddThreads(thrds, 1);
         }
 
@@ -1057,7 +1057,7 @@ namespace Mibemex.Business.End
         /// Runs the four loads in parallel and waits for all of them before binding the
         /// fee-schedule combo to the finished table.
         /// </summary>
-        private void loadstuff()
+        private void RunLoadTables()
         {
             ThreadWaiter thw_loadTablesThread = new ThreadWaiter(50);
             Thread[] thrds = new Thread[4];

@@ -297,10 +297,10 @@ namespace Mibemex.DataAccess.Office.Pages
         /// </summary>
         public void DrawSection(Rectangle section)
         {
-            using (Image sampfe = new Bitmap(img_Page))
-            using (Graphics dfgx = Graphics.FromImage(bmp_Page))
+            using (Image pageCopy = new Bitmap(img_Page))
+            using (Graphics gfx = Graphics.FromImage(bmp_Page))
             {
-                dfgx.DrawImage(sampfe, section, section, GraphicsUnit.Pixel);
+                gfx.DrawImage(pageCopy, section, section, GraphicsUnit.Pixel);
             }
         }
 
