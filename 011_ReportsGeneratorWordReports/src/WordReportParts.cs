@@ -78,6 +78,18 @@ namespace ReportsGenerator.WordReports
             return Type.GetType("Mono.Runtime") == null ? title : System.Security.SecurityElement.Escape(title);
         }
 
+        /// <summary>
+        /// A document holds one body, so the content of each later body is moved into the first.
+        /// </summary>
+        public static void MergeBodies(Document document)
+        {
+            foreach (Body laterBody in document.Elements<Body>().Skip(1).ToList())
+            {
+                document.GetFirstChild<Body>().Append(laterBody.ChildElements.Select(o => o.CloneNode(true)));
+                laterBody.Remove();
+            }
+        }
+
         public static Document GenerateStandardDocument()
         {
 

@@ -286,12 +286,7 @@ namespace ReportsGenerator.WordReports
 
             document21.Append(sectionBody0);
 
-            // A document holds one body, so the content of each later body is moved into the first.
-            foreach (Body laterBody in document21.Elements<Body>().Skip(1).ToList())
-            {
-                document21.GetFirstChild<Body>().Append(laterBody.ChildElements.Select(o => o.CloneNode(true)));
-                laterBody.Remove();
-            }
+            WordReportParts.MergeBodies(document21);
             // The document is attached to the part only after it is fully built, so nothing is
             // saved while the body is half made.
             mainDocumentPart1.Document = document21;

@@ -395,12 +395,7 @@ namespace ReportsGenerator.WordReports
 
 				attachmentPage++;
 			}
-			// A document holds one body, so the content of each later body is moved into the first.
-			foreach (Body laterBody in document1.Elements<Body>().Skip(1).ToList())
-			{
-				document1.GetFirstChild<Body>().Append(laterBody.ChildElements.Select(o => o.CloneNode(true)));
-				laterBody.Remove();
-			}
+			WordReportParts.MergeBodies(document1);
 			mainDocumentPart1.Document = document1;
 		}
 
