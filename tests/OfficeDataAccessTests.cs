@@ -70,6 +70,20 @@ namespace Mibemex.Tests
         }
 
         [Fact]
+        public void AReportLayoutReadsBackTheProvidersItWasLastGiven()
+        {
+            var layout = new Mibemex.DataAccess.Office.ReportOptions.clsReportOptionsData();
+            layout.SetAttending(new List<string> { "7" });
+            layout.SetRequesting(new List<string> { "3" });
+            Assert.Equal(new[] { "7" }, layout.AttendingIDs);
+            Assert.Equal(new[] { "3" }, layout.RequestingIDs);
+            layout.SetAttending(new List<string> { "9" });
+            layout.SetRequesting(new List<string> { "4" });
+            Assert.Equal(new[] { "9" }, layout.AttendingIDs);
+            Assert.Equal(new[] { "4" }, layout.RequestingIDs);
+        }
+
+        [Fact]
         public void GeneratedPasswordsTakeEachCharacterSetOncePerRound()
         {
             // The office connection as the connection screen leaves it; no server is reached.

@@ -486,6 +486,7 @@ namespace Mibemex.DataAccess.Office.ReportOptions
                 if (strAttending != value)
                 {
                     strAttending = value;
+                    _AttendingIDs = null;
                     OnPropertyChanged("Attending");
                 }
             }
@@ -502,6 +503,7 @@ namespace Mibemex.DataAccess.Office.ReportOptions
                 if (strRequesting != value)
                 {
                     strRequesting = value;
+                    _RequestingIDs = null;
                     OnPropertyChanged("Requesting");
                 }
             }
@@ -584,8 +586,9 @@ namespace Mibemex.DataAccess.Office.ReportOptions
         }
 
         /// <summary>
-        /// Parsed from Attending on first read and then cached. Stays null while Attending is null,
-        /// empty or not valid Providers XML; in that case it is parsed again on every read.
+        /// Parsed from Attending on first read and then cached until Attending changes. Stays null
+        /// while Attending is null, empty or not valid Providers XML; in that case it is parsed
+        /// again on every read.
         /// </summary>
         public List<string> AttendingIDs
         {
