@@ -374,6 +374,21 @@ namespace Mibemex.Tests
             }
         }
 
+        // Three visits as the grid of visit summaries lists them, by reviewers ann, bob and ann.
+        static DataTable SummaryVisits()
+        {
+            var visits = new DataTable();
+            foreach (string column in new[] { "Pat. ID", "Var", "Diff", "ProviderRVU", "UserRVU", "ProviderFee", "VisitMasterID", "ReviewerID", "ParentVisitID", "ChildVisitID", "Stat", "Service Type", "TP",
+                "ProceduresTotal", "ProceduresAccurate", "DiagnosisTotal", "DiagnosisAccurate", "Modifier Total", "Modifier Accurate", "Points", "PossiblePoints", "Notes", "issuesAndRecommendations" })
+                visits.Columns.Add(column);
+            foreach (string column in new[] { "Visit Dt.", "Audit Dt.", "Revision Dt.", "DOB" })
+                visits.Columns.Add(column, typeof(DateTime));
+            visits.Rows.Add("P1", "2", "$50.00", "3", "2", "$200.00", "V1", "ann");
+            visits.Rows.Add("P2", "0", "$0.00", "1", "1", "$100.00", "V2", "bob");
+            visits.Rows.Add("P3", "-1", "($25.00)", "1", "2", "$60.00", "V3", "ann");
+            return visits;
+        }
+
         [Fact]
         public void OnAFreshProfileVisitSummariesTakeTheShippedDefaultLayoutThenFilterAndSaveTheLayout()
         {
@@ -382,15 +397,7 @@ namespace Mibemex.Tests
             File.Delete(saved);
             clsVisitSummary.xml_GridLayout = null;
             clsVisitSummary.xelm_Columns = null;
-            var visits = new DataTable();
-            foreach (string column in new[] { "Pat. ID", "Var", "Diff", "ProviderRVU", "UserRVU", "ProviderFee", "VisitMasterID", "ParentVisitID", "ChildVisitID", "Stat", "Service Type", "TP", "ProceduresTotal",
-                "ProceduresAccurate", "DiagnosisTotal", "DiagnosisAccurate", "Modifier Total", "Modifier Accurate", "Points", "PossiblePoints", "Notes", "issuesAndRecommendations" })
-                visits.Columns.Add(column);
-            foreach (string column in new[] { "Visit Dt.", "Audit Dt.", "Revision Dt.", "DOB" })
-                visits.Columns.Add(column, typeof(DateTime));
-            visits.Rows.Add("P1", "2", "$50.00", "3", "2", "$200.00", "V1");
-            visits.Rows.Add("P2", "0", "$0.00", "1", "1", "$100.00", "V2");
-            visits.Rows.Add("P3", "-1", "($25.00)", "1", "2", "$60.00", "V3");
+            DataTable visits = SummaryVisits();
             OfficeSession();
             // The program starts in its own folder; the layout ships two folders above it (MibemexDirectory).
             Directory.SetCurrentDirectory(Path.GetDirectoryName(typeof(frmVisitSummaries).Assembly.Location));
@@ -419,6 +426,24 @@ namespace Mibemex.Tests
             finally
             {
                 Directory.SetCurrentDirectory(start);
+            }
+        }
+
+        [Fact]
+        public void AReviewerWhoMayNotViewOthersVisitsSeesOnlyTheirOwnWithNoReviewerChosen()
+        {
+            OfficeSession();
+            var ann = new DataAccess.Office.User.clsUsersData { UserID = "ann" };
+            using (var screen = new frmVisitSummaries(null, null))
+            {
+                var summary = new clsVisitSummary(clsVisitSummary.SummaryType.VisitSummary, ann, new OfficeServer.efOffice("data source=localhost"));
+                typeof(frmVisitSummaries).GetField("cls_VisitSummary", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(screen, summary);
+                summary.SetControls(screen.Controls);
+                // As LoadFilterSettings leaves it for a user without the permission to view other users' visits.
+                typeof(clsVisitSummary).GetField("bool_CanViewOtherVisits", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(summary, false);
+                summary.dt_Visits = SummaryVisits();
+                summary.FilterVisits(loadGrid: false);
+                Assert.Equal(new[] { "P1", "P3" }, ((DataGridView)screen.Controls["grdVisits"]).Rows.Cast<DataGridViewRow>().Select(r => r.Cells["Pat. ID"].Value));
             }
         }
 

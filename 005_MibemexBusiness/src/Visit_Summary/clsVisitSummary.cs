@@ -1750,7 +1750,7 @@ namespace Mibemex.Business.Visit_Summary
                             }
 
                             // Reviewer
-                            if (!string.IsNullOrEmpty(User))
+                            if (!string.IsNullOrEmpty(User) || !bool_CanViewOtherVisits)
                                 if (bool_CanViewOtherVisits)
                                     lst_Return = lst_Return.Where(o => o["ReviewerID"].ToString() == User);
                                 else
