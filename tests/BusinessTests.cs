@@ -430,6 +430,42 @@ namespace Mibemex.Tests
         }
 
         [Fact]
+        public void WithNoLayoutSavedOrShippedVisitSummariesStillFilter()
+        {
+            string start = Directory.GetCurrentDirectory();
+            File.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Mibemex", "GridLayout.xml"));
+            clsVisitSummary.xml_GridLayout = null;
+            clsVisitSummary.xelm_Columns = null;
+            OfficeSession();
+            // MibemexDirectory, two folders above the program's, holds no DefaultGridLayout.xml.
+            string root = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.SetCurrentDirectory(Directory.CreateDirectory(Path.Combine(root, "bin", "Release")).FullName);
+            try
+            {
+                using (var screen = new frmVisitSummaries(null, null))
+                {
+                    var summary = new clsVisitSummary(clsVisitSummary.SummaryType.VisitSummary, null, new OfficeServer.efOffice("data source=localhost"));
+                    typeof(frmVisitSummaries).GetField("cls_VisitSummary", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(screen, summary);
+                    summary.SetControls(screen.Controls);
+                    summary.LoadGridLayout();
+                    summary.LoadFilterSettings(screen.Controls["pnlFilters"]);
+                    summary.dt_Visits = SummaryVisits();
+                    summary.FilterVisits();
+
+                    var variance = (ComboBox)screen.Controls.Find("cboVariance", true).Single();
+                    variance.SelectedItem = "Overcoded";
+                    typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(variance, new object[] { EventArgs.Empty });
+                    Assert.Equal(new[] { "P1" }, ((DataGridView)screen.Controls["grdVisits"]).Rows.Cast<DataGridViewRow>().Select(r => r.Cells["Pat. ID"].Value));
+                }
+            }
+            finally
+            {
+                Directory.SetCurrentDirectory(start);
+                Directory.Delete(root, true);
+            }
+        }
+
+        [Fact]
         public void AReviewerWhoMayNotViewOthersVisitsSeesOnlyTheirOwnWithNoReviewerChosen()
         {
             OfficeSession();

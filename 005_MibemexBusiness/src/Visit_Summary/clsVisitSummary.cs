@@ -885,6 +885,7 @@ namespace Mibemex.Business.Visit_Summary
                             this.LoadDefaultGridLayout();
                             this.NeedsColumnHide = true;
                             this.GetVisitNotes();
+                            isloading = tempisLoading;
                             return;
                         }
                     }
