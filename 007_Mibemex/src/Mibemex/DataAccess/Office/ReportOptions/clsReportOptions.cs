@@ -162,6 +162,7 @@ namespace Mibemex.DataAccess.Office.ReportOptions
         {
             clsProvided provided = new clsProvided();
             var reports = new Provided.Reports.Reports().GetReports().Where(o => o.TypeID == 1).OrderBy(o => o.SortOrderID);
+            sideListBox.DataSource = null;
             sideListBox.Items.Clear();
             // These members are set before DataSource so that the first binding already uses Name.
             sideListBox.ValueMember = "Name";
