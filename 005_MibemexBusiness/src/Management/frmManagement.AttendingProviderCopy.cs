@@ -297,6 +297,7 @@ namespace Mibemex.Business.Management
                                                 // reaches the SaveChanges below, while offices
                                                 // processed earlier have already been saved and
                                                 // logged.
+                                                Business.Management.clsManagement.ClearManagementLog();
                                                 return;
                                             }
                                             // Any other dialog result skips this provider.

@@ -298,6 +298,7 @@ namespace Mibemex.Business.Management
                                                 // already finished stay saved, changes pending for
                                                 // the current office are never saved, and the
                                                 // finally block closes the working image.
+                                                clsManagement.ClearManagementLog();
                                                 return;
                                             }
                                             else if (resultRorDY == System.Windows.Forms.DialogResult.No)

@@ -211,6 +211,7 @@ namespace Mibemex.Business.Management
                                     frm_Main_PollTimer.Start();
                                 }
 
+                                clsManagement.ClearManagementLog();
                                 return;
                             }
 

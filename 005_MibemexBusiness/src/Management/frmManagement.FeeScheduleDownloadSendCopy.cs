@@ -714,6 +714,7 @@ namespace Mibemex.Business.Management
                                                     // Cancel stops everything. Offices already saved
                                                     // keep their copies, and this office's pending
                                                     // changes are not saved.
+                                                    clsManagement.ClearManagementLog();
                                                     return;//Cancel All
                                                 }
                                             }

@@ -188,6 +188,7 @@ namespace Mibemex.Business.Management
                                                     // Cancel leaves at once. Offices already handled
                                                     // keep their saved changes, while updates made so
                                                     // far for the current office are never saved.
+                                                    clsManagement.ClearManagementLog();
                                                     return;
                                                 }
                                             }
@@ -430,6 +431,7 @@ namespace Mibemex.Business.Management
                                             else if (dlgRes == DialogResult.Cancel)
                                             {
                                                 cls_LoadingImage.CloseWorkingImage();
+                                                clsManagement.ClearManagementLog();
                                                 return;
                                             }
                                         }
@@ -723,6 +725,7 @@ namespace Mibemex.Business.Management
                                 {
                                     this.frm_Main_PollTimer.Start();
                                 }
+                                clsManagement.ClearManagementLog();
                                 return;
                             }
                             if (blnOverwriteYesToAll)

@@ -180,6 +180,7 @@ namespace Mibemex.Business.Management
 										frm_Main_PollTimer.Start();
 									}
 
+									clsManagement.ClearManagementLog();
 									return;
 								}
 
@@ -763,8 +764,9 @@ namespace Mibemex.Business.Management
                                                 cls_LoadingImage.CloseWorkingImage();
                                                 // Cancel returns from inside the office loop.
                                                 // SaveChanges has already run for earlier offices,
-                                                // and their log entries stay pending until a later
-                                                // save or clear.
+                                                // and this office's pending log entries are
+                                                // dropped.
+                                                clsManagement.ClearManagementLog();
                                                 return;
                                             }
 

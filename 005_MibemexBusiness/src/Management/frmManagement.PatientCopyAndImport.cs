@@ -163,6 +163,7 @@ namespace Mibemex.Business.Management
                                                 // Offices already processed in earlier loop passes
                                                 // have been saved. The finally block closes the
                                                 // working image again.
+                                                clsManagement.ClearManagementLog();
                                                 return;
                                             }
                                         }
@@ -516,6 +517,7 @@ namespace Mibemex.Business.Management
                                 // Cancel stops the import before SaveChanges. The timers are
                                 // restarted here because this return bypasses the restart at the
                                 // end of the try block.
+                                clsManagement.ClearManagementLog();
                                 return;
                             }
                         }

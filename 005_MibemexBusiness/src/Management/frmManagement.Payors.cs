@@ -362,6 +362,7 @@ public partial class frmManagement
                                         // are already saved, but the current office's pending
                                         // changes are never saved. The finally block still closes
                                         // the working image.
+                                        clsManagement.ClearManagementLog();
                                         return;
                                     }
                                 }

@@ -194,6 +194,7 @@ namespace Mibemex.Business.Management
                                                             // SaveChanges stay saved. Pending changes in
                                                             // otherOfficeDb are not saved here, and LoadData and
                                                             // the summary dialog are skipped.
+                                                            clsManagement.ClearManagementLog();
                                                             return;
                                                         }
                                                     }
@@ -460,6 +461,7 @@ namespace Mibemex.Business.Management
                                                     else if (eResult == DialogResult.Cancel) //stop copying macros
                                                     {
                                                         cls_LoadingImage.CloseWorkingImage();
+                                                        clsManagement.ClearManagementLog();
                                                         return;
                                                     }
                                                     else

@@ -260,6 +260,7 @@ namespace Mibemex.Business.Management
                                             if (option == DialogResult.Cancel)
                                             {
                                                 cls_LoadingImage.CloseWorkingImage();
+                                                clsManagement.ClearManagementLog();
                                                 return;
                                             }
                                             // Any other dialog result leaves this existing
@@ -645,6 +646,7 @@ namespace Mibemex.Business.Management
                                         if (dlgResponse == DialogResult.Cancel)
                                         {
                                             cls_LoadingImage.CloseWorkingImage();
+                                            clsManagement.ClearManagementLog();
                                             return;
                                         }
                                     }

@@ -164,6 +164,7 @@ namespace Mibemex.Business.Management
                                 cls_LoadingImage.CloseWorkingImage();
                                 if (frm_Main_IdleTimer != null) { frm_Main_IdleTimer.Start(); }
                                 if (frm_Main_PollTimer != null) { frm_Main_PollTimer.Start(); }
+                                clsManagement.ClearManagementLog();
                                 return;
                             }
 
@@ -637,6 +638,7 @@ namespace Mibemex.Business.Management
                                                     cls_LoadingImage.CloseWorkingImage();
                                                     // Cancel stops at once. Target offices already saved
                                                     // keep their changes.
+                                                    clsManagement.ClearManagementLog();
                                                     return;
                                                 }
                                                 else

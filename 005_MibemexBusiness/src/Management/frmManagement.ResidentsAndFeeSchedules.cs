@@ -122,6 +122,7 @@ namespace Mibemex.Business.Management
                                             // Cancel leaves the method at once. Offices already
                                             // processed have been saved. The office in progress
                                             // never reaches its SaveChanges call here.
+                                            clsManagement.ClearManagementLog();
                                             return;
                                         } //End user decision
                                     }
@@ -327,6 +328,7 @@ namespace Mibemex.Business.Management
                                 // Turn idle polling back on if Cancel
                                 if (frm_Main_IdleTimer != null) { frm_Main_IdleTimer.Start(); }
                                 if (frm_Main_PollTimer != null) { frm_Main_PollTimer.Start(); }
+                                clsManagement.ClearManagementLog();
                                 return;
                             }
                             // The Yes and Retry branches have already reopened the working image,
