@@ -168,6 +168,23 @@ namespace Mibemex.Tests
         }
 
         [Fact]
+        public void CopiesHoldingTheSameValuesAreEqual()
+        {
+            var document = new Mibemex.DataAccess.Office.Document.clsDocumentsData { DocumentName = "Scan", Pages = new List<Mibemex.DataAccess.Office.Pages.clsPagesData> { new Mibemex.DataAccess.Office.Pages.clsPagesData { PageID = "p1", PageNumber = 1, Points = new List<Mibemex.DataAccess.Office.Points.clsPointsData>() } } };
+            var copy = document.Clone();
+            Assert.True(document.Equals(copy));
+            Assert.Equal(document.GetHashCode(), copy.GetHashCode());
+            copy.Pages[0].PageNumber = 2;
+            Assert.False(document.Equals(copy));
+            // The same slip in the report layouts, fee schedules, note macros and decision records.
+            Assert.True(new Mibemex.DataAccess.Office.ReportOptions.clsReportOptionsData { ReportOptionsID = "r1" }.Equals(new Mibemex.DataAccess.Office.ReportOptions.clsReportOptionsData { ReportOptionsID = "r1" }));
+            Assert.True(new Mibemex.DataAccess.Office.FeeSchedules.clsFeeScheduleWithoutXMLData { FeeScheduleID = "f1" }.Equals(new Mibemex.DataAccess.Office.FeeSchedules.clsFeeScheduleWithoutXMLData { FeeScheduleID = "f1" }));
+            var macro = new Mibemex.DataAccess.Office.NoteMacros.clsNoteMacrosData { MacroName = "ROS" };
+            Assert.True(macro.Equals(macro.Clone()));
+            Assert.True(new Mibemex.DataAccess.Office.VisitAMADecision.clsVisitAMADecisionData { VisitID = "v1", SelfLimited = 2 }.Equals(new Mibemex.DataAccess.Office.VisitAMADecision.clsVisitAMADecisionData { VisitID = "v1", SelfLimited = 2 }));
+        }
+
+        [Fact]
         public void SavingAnUnchangedDocumentWithAnEmptyVisitKeepsItsRevision()
         {
             var row = new OfficeServer.Documents { DocumentID = "d1", DocumentName = "Scan", VisitID = "", OfficeID = "O1", Visible = true, Revision = 3, RevisionDate = new DateTime(2024, 3, 1) };

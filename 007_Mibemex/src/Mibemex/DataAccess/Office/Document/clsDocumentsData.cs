@@ -370,7 +370,10 @@ namespace Mibemex.DataAccess.Office.Document
 
             if(temp != null)
             {
-                return this == temp;
+                return DocumentID == temp.DocumentID && DocumentParentID == temp.DocumentParentID && DocumentName == temp.DocumentName
+                    && VisitID == temp.VisitID && Visible == temp.Visible && OfficeID == temp.OfficeID && DocumentSecondaryID == temp.DocumentSecondaryID
+                    && Revision == temp.Revision && RevisionDate.Date == temp.RevisionDate.Date
+                    && (Pages == temp.Pages || Pages != null && temp.Pages != null && Pages.SequenceEqual(temp.Pages));
             }
 
             return false;
@@ -378,7 +381,7 @@ namespace Mibemex.DataAccess.Office.Document
 
         /// <summary>
         /// Reads the backing fields, so changing a property changes the hash. Revision and
-        /// RevisionDate are left out. The page list is hashed by reference, not by content.
+        /// RevisionDate are left out, and so are the pages, which Equals compares by content.
         /// </summary>
         public override int GetHashCode()
         {
@@ -390,7 +393,6 @@ namespace Mibemex.DataAccess.Office.Document
             hashCode = hashCode * -1521134295 + blnVisible.GetHashCode();
             hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(strOfficeID);
             hashCode = hashCode * -1521134295 + intDocumentSecondaryID.GetHashCode();
-            hashCode = hashCode * -1521134295 + EqualityComparer<List<clsPagesData>>.Default.GetHashCode(lstPages);
             return hashCode;
         }
 

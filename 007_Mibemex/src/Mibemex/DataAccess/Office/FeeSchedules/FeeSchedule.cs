@@ -275,15 +275,14 @@ namespace Mibemex.DataAccess.Office.FeeSchedules
         }
 
         /// <summary>
-        /// Returns true if both objects are the same instance.
+        /// Returns true if both objects hold the same six fields the hash code reads.
         /// </summary>
         /// <returns></returns>
         public override bool Equals(object obj)
         {
             clsFeeScheduleWithoutXMLData obj2 = obj as clsFeeScheduleWithoutXMLData;
-            // The == operator used here compares contents field by field, with dates compared by
-            // day.
-            return (obj2 != null) && (obj2 == this);
+            return (obj2 != null) && obj2.FeeScheduleID == FeeScheduleID && obj2.OfficeID == OfficeID && obj2.FeeScheduleName == FeeScheduleName
+                && obj2.Revision == Revision && obj2.RevisionDate == RevisionDate && obj2.Archive == Archive;
         }
 
         public override int GetHashCode()

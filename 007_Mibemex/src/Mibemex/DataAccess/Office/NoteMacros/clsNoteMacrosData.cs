@@ -645,7 +645,9 @@ namespace Mibemex.DataAccess.Office.NoteMacros
             if ((Object)p2 == null)
                 return false;
 
-            return (Object)p2 == this;
+            return p2.NoteMacroID == NoteMacroID && p2.OfficeID == OfficeID && p2.MacroTypeID == MacroTypeID && p2.MacroName == MacroName
+                && p2.MacroContents == MacroContents && p2.MacroPointValue == MacroPointValue && p2.Revision == Revision
+                && p2.RevisionDate == RevisionDate && p2.Archive == Archive;
         }
 
         /// <summary>

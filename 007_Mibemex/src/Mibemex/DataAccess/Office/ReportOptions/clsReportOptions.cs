@@ -897,7 +897,14 @@ namespace Mibemex.DataAccess.Office.ReportOptions
         public override bool Equals(object obj)
         {
             clsReportOptionsData inst = obj as clsReportOptionsData;
-            return inst != null && inst == this;
+            return inst != null && inst.ReportOptionsID == ReportOptionsID && inst.UserID == UserID && inst.OfficeID == OfficeID && inst.VisitSummaryXML == VisitSummaryXML
+                && inst.HistoryLevel == HistoryLevel && inst.ExamLevel == ExamLevel && inst.DecisionLevel == DecisionLevel && inst.Notes == Notes
+                && inst.ProviderMod == ProviderMod && inst.ReviewerMod == ReviewerMod && inst.ReviewerDx == ReviewerDx && inst.ProviderDx == ProviderDx
+                && inst.ProviderProcedure == ProviderProcedure && inst.ReviewerProcedure == ReviewerProcedure
+                && inst.ProviderProcedureModifiers == ProviderProcedureModifiers && inst.ReviewerProcedureModifiers == ReviewerProcedureModifiers
+                && inst.ReportOptionsName == ReportOptionsName && inst.Status == Status && inst.Variance == Variance && inst.BilledEM == BilledEM
+                && inst.Attending == Attending && inst.Requesting == Requesting && inst.Specialty == Specialty && inst.Service == Service
+                && inst.SubService == SubService && inst.NoteMacro == NoteMacro && inst.Reviewer == Reviewer;
         }
         /// <summary>
         /// Hashes the same fields as operator ==, also leaving out ADUserSID, so equal objects hash

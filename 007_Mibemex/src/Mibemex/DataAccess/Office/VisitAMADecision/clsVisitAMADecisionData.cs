@@ -312,7 +312,14 @@ namespace Mibemex.DataAccess.Office.VisitAMADecision
         {
             clsVisitAMADecisionData instance = obj as clsVisitAMADecisionData;
             if (instance == null) return false;
-            return instance == this;
+            return instance.VisitID == VisitID && instance.SelfLimited == SelfLimited && instance.StableChronic == StableChronic
+                && instance.AcuteUncomplicated == AcuteUncomplicated && instance.ChronicExacerbated == ChronicExacerbated && instance.UndiagnosedNew == UndiagnosedNew
+                && instance.AcuteSystemic == AcuteSystemic && instance.AcuteComplicated == AcuteComplicated && instance.ChronicSevere == ChronicSevere
+                && instance.AcuteThreat == AcuteThreat && instance.NoteReview == NoteReview && instance.TestReview == TestReview && instance.TestOrder == TestOrder
+                && instance.Historian == Historian && instance.Interpretation == Interpretation && instance.Discussion == Discussion
+                && instance.ProblemLevel == ProblemLevel && instance.DataLevel == DataLevel && instance.RiskLevel == RiskLevel && instance.StableAcute == StableAcute
+                && instance.AcuteUncomplicatedHospital == AcuteUncomplicatedHospital && instance.MultipleMorbidities == MultipleMorbidities
+                && CompareGZIPFields(instance.Risk, Risk);
         }
 
         /// <summary>
@@ -325,7 +332,6 @@ namespace Mibemex.DataAccess.Office.VisitAMADecision
             const int baseline = 274461405;
             int hashCode = baseline;
             hashCode = hashCode * prime1 + EqualityComparer<string>.Default.GetHashCode(VisitID);
-            hashCode = hashCode * prime1 + EqualityComparer<byte[]>.Default.GetHashCode(Risk);
             hashCode = hashCode * prime1 + SelfLimited.GetHashCode();
             hashCode = hashCode * prime1 + StableChronic.GetHashCode();
             hashCode = hashCode * prime1 + AcuteUncomplicated.GetHashCode();
