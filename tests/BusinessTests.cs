@@ -560,6 +560,46 @@ namespace Mibemex.Tests
             }
         }
 
+        /// <summary>The office's one note macro, its contents holding a CDATA end.</summary>
+        class OfficeNoteMacro : DbCommandInterceptor
+        {
+            public override void ReaderExecuting(DbCommand command, DbCommandInterceptionContext<DbDataReader> interceptionContext)
+            {
+                var answer = new DataTable();
+                foreach (Match column in Regex.Matches(command.CommandText.Substring(0, command.CommandText.IndexOf("FROM")), @"AS \[(\w+)\]"))
+                {
+                    Type type = typeof(OfficeServer.NoteMacros).GetProperty(column.Groups[1].Value).PropertyType;
+                    answer.Columns.Add(column.Groups[1].Value, Nullable.GetUnderlyingType(type) ?? type);
+                }
+                answer.Rows.Add(answer.Columns.Cast<DataColumn>().Select(o => o.ColumnName == "MacroContents" ? "Check a[i]]> 0" : o.DataType == typeof(string) ? "M-1" : Activator.CreateInstance(o.DataType)).ToArray());
+                interceptionContext.Result = answer.CreateDataReader();
+            }
+        }
+
+        [Fact]
+        public void TheNoteMacrosOfAListReadBackAsStored()
+        {
+            OfficeSession();
+            var connection = (IDbConnectionInterceptor)new OfficeConnection().GetTransparentProxy();
+            var macro = new OfficeNoteMacro();
+            DbInterception.Add(connection);
+            DbInterception.Add(macro);
+            try
+            {
+                XDocument xml = new DataAccess.Office.NoteMacros.NoteMacros().GetNoteMacrosXML(new List<string> { "M-1" });
+                Assert.Equal("Check a[i]]> 0", xml.Root.Element("row").Element("macroContents").Value);
+                // The visit summaries' note macro cells write the same text the same way.
+                var stored = new DataAccess.Office.NoteMacros.clsNoteMacrosData { MacroName = "Plan ]]>", MacroContents = "Check a[i]]> 0" };
+                XElement row = XElement.Parse(DataAccess.Office.VisitSummaries.clsVisitSummaries.makeXML(new List<DataAccess.Office.NoteMacros.clsNoteMacrosData> { stored })).Element("row");
+                Assert.Equal(new[] { "Plan ]]>", "Check a[i]]> 0" }, new[] { row.Element("macroName").Value, row.Element("macroContents").Value });
+            }
+            finally
+            {
+                DbInterception.Remove(connection);
+                DbInterception.Remove(macro);
+            }
+        }
+
         [Fact]
         public void TheEncounterDetailReportOfTheVisitSummariesGridReadsEachSelectedVisit()
         {

@@ -309,7 +309,7 @@ namespace Mibemex.DataAccess.Office.NoteMacros
                     var select = ef.NoteMacros.Where(p => p.NoteMacroID == id).FirstOrDefault();
                     if (select != null)
                     {
-                        sReturn += "<row><NoteMacroID><![CDATA[" + select.NoteMacroID + "]]></NoteMacroID><macroName><![CDATA[" + select.MacroName + "]]></macroName><macroContents><![CDATA[" + select.MacroContents + "]]></macroContents></row>";
+                        sReturn += "<row><NoteMacroID><![CDATA[" + select.NoteMacroID + "]]></NoteMacroID><macroName><![CDATA[" + select.MacroName.Replace("]]>", "]]]]><![CDATA[>") + "]]></macroName><macroContents><![CDATA[" + (select.MacroContents ?? "").Replace("]]>", "]]]]><![CDATA[>") + "]]></macroContents></row>";
                     }
                 }
                 sReturn += "</table>";

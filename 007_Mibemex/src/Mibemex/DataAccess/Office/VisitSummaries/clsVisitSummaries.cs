@@ -85,11 +85,12 @@ namespace Mibemex.DataAccess.Office.VisitSummaries
 
         /// <summary>
         /// Regex.Replace throws ArgumentNullException on null input, so a null macro name or body
-        /// stops makeXML.
+        /// stops makeXML. A "]]>" in the text is split across two CDATA sections, so it cannot end
+        /// the one makeXML opens.
         /// </summary>
         private static string escapeForXML(string input)
         {
-            return ampersReg.Replace(input, "&amp;");
+            return ampersReg.Replace(input, "&amp;").Replace("]]>", "]]]]><![CDATA[>");
         }
 
         /// <summary>
