@@ -2,16 +2,20 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
+using System.Data.Common;
+using System.Data.Entity.Infrastructure.Interception;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using Mibemex.Business.Management;
+using Mibemex.Dialog;
 using Mibemex.DataAccess.Office.Audit_Trail;
 using Mibemex.DataAccess.Office.Patient;
 using Mibemex.DataAccess.FlatFile;
 using Mibemex.DataAccess.Office.Office;
+using Mibemex.DataAccess.Office.Specialties;
 using Xunit;
 
 namespace Mibemex.Tests
@@ -151,6 +155,52 @@ namespace Mibemex.Tests
             Assert.Equal((int)LogArea.AttendingProvider, sent.AreaID);
             Assert.Contains("O2", sent.OfficeXML.Descendants("OfficeID").Select(e => e.Value));
             clsManagement.ClearManagementLog();
+        }
+
+        // The office tables, read through EF's ordered list, whose outer columns are its inner query's.
+        class OrderedOfficeTables : OfficeTables
+        {
+            public override void ReaderExecuting(DbCommand command, DbCommandInterceptionContext<DbDataReader> context)
+            {
+                command.CommandText = command.CommandText.Replace("[Project1]", "[Extent1]");
+                base.ReaderExecuting(command, context);
+            }
+        }
+
+        [Fact]
+        public void ClosingTheOverwriteQuestionWhileSendingLeavesNoLogForTheNextSave()
+        {
+            Program.SetSessionValues();
+            foreach (string key in new[] { "OfficePath", "OfficeDatabase", "OfficeUsername", "OfficePassword" })
+                MibemexVariables.SetData(key, "localhost");
+            MibemexVariables.SetData("IsWindowsAuthentication", true);
+            var office = new OrderedOfficeTables();
+            foreach (string number in new[] { "1", "2" })
+                office.Insert("Specialties", new Dictionary<string, object> { ["SpecialtyID"] = "S" + number, ["OfficeID"] = "O2", ["Specialty"] = "Old " + number, ["SpecialtyNumber"] = number, ["Revision"] = 1, ["RevisionDate"] = DBNull.Value });
+            var sent = new[] { "1", "2" }.Select(n => new clsSpecialtiesData { SpecialtyID = "N" + n, OfficeID = "O1", Specialty = "New " + n, SpecialtyNumber = n }).ToArray();
+            var connection = new OfficeConnection();
+            DbInterception.Add(office);
+            try
+            {
+                clsManagement.ClearManagementLog();
+                // Yes overwrites the first specialty; the question about the second is closed.
+                var asked = new List<frmError>();
+                StartTests.WhileShown<frmError>(() => new clsManagement(null, null, null).SendSpecialties(new[] { "O2" }, sent), question =>
+                {
+                    if (asked.Contains(question)) return;
+                    asked.Add(question);
+                    if (asked.Count == 1) ((Button)question.AcceptButton).PerformClick(); else question.Close();
+                });
+                Assert.Equal(2, asked.Count);
+                Assert.Equal("New 1", office.Table("Specialties")[0]["Specialty"]);
+                Assert.Empty(clsManagement.MakeManagementLogRow(null, "Edited", "Specialty", null).PrimaryIds.Descendants("UID"));
+            }
+            finally
+            {
+                DbInterception.Remove(office);
+                DbInterception.Remove(connection);
+                clsManagement.ClearManagementLog();
+            }
         }
 
         [Fact]

@@ -435,6 +435,8 @@ namespace Mibemex.Business.Management
                                     skipConflicts = true;
                                     break;
                                 case DialogResult.Cancel:
+                                    ClearManagementLog();
+                                    cls_LoadingImage.CloseWorkingImage();
                                     return;
                                 default:
                                     break;

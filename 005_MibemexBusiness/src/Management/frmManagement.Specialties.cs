@@ -292,6 +292,7 @@ namespace Mibemex.Business.Management
                                             // finally block still closes the working image, but
                                             // SaveChanges for the current source office is not
                                             // reached.
+                                            clsManagement.ClearManagementLog();
                                             return;
                                         }
                                     }
@@ -563,6 +564,7 @@ namespace Mibemex.Business.Management
                                 if (this.frm_Main_PollTimer != null)
                                     this.frm_Main_PollTimer.Start();
 
+                                clsManagement.ClearManagementLog();
                                 return;
                             }
 
