@@ -298,6 +298,16 @@ namespace Mibemex.Tests
         }
 
         [Fact]
+        public void ClearingATwoStateQuestionStoresTheNoItShows()
+        {
+            var data = new DataAccess.Office.VisitOtherQuestions.clsVisitOtherQuestionsData { Continue = true };
+            var question = new ctrlPatientQuestion { NoBehaviour = Business.Patient.ButtonState.TwoState, QuestionNumber = 1, Data = data };
+            question.ClearQuestion("V-2");
+            Assert.True(question.IsNo);
+            Assert.False(data.Continue);
+        }
+
+        [Fact]
         public void PreferencesAreKeptForTheNextVisit()
         {
             MibemexVariables.SetData<IEnumerable<clsExamTypesData>>("ExamTypes", new List<clsExamTypesData>

@@ -299,11 +299,11 @@ namespace Mibemex.Business.Patient
         }
         public void ClearQuestion(string visitID)
         {
-            if (NoBehaviour == ButtonState.TwoState) { IsNo = true; }
-            else { isNull = true; }
             // _Data must already be set, because it is dereferenced here unconditionally.
             _Data.VisitID = visitID;
             _Data.Continue = null;
+            if (NoBehaviour == ButtonState.TwoState) { IsNo = true; }
+            else { isNull = true; }
         }
         private void ResizeWrap()
         {
