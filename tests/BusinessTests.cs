@@ -485,8 +485,9 @@ namespace Mibemex.Tests
                 var summary = new clsVisitSummary(clsVisitSummary.SummaryType.VisitSummary, ann, new OfficeServer.efOffice("data source=localhost"));
                 typeof(frmVisitSummaries).GetField("cls_VisitSummary", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(screen, summary);
                 summary.SetControls(screen.Controls);
-                // As LoadFilterSettings leaves it for a user without the permission to view other users' visits.
-                typeof(clsVisitSummary).GetField("bool_CanViewOtherVisits", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(summary, false);
+                // No filters saved yet; ann has no permission to view other users' visits.
+                summary.ClearAllFilters();
+                summary.LoadFilterSettings(screen.Controls["pnlFilters"]);
                 summary.dt_Visits = SummaryVisits();
                 summary.FilterVisits(loadGrid: false);
                 Assert.Equal(new[] { "P1", "P3" }, ((DataGridView)screen.Controls["grdVisits"]).Rows.Cast<DataGridViewRow>().Select(r => r.Cells["Pat. ID"].Value));

@@ -428,6 +428,8 @@ namespace Mibemex.Business.Visit_Summary
                 this.config = new MibemexConfiguration();
             }
             XElement xelm_Filter = this.config.GetXML("Filters", false);
+            // A missing user is treated as allowed to view other reviewers' visits.
+            bool_CanViewOtherVisits = this.user?.HasPermission(PermissionTypes.Access_Other_Users_Visits) ?? true;
 
             if (xelm_Filter == null)
             {
@@ -436,9 +438,6 @@ namespace Mibemex.Business.Visit_Summary
             }
             if (xelm_Filter.Value != null)
             {
-                // A missing user is treated as allowed to view other reviewers' visits.
-                bool_CanViewOtherVisits = this.user?.HasPermission(PermissionTypes.Access_Other_Users_Visits) ?? true;
-
                 foreach (XElement xelm_Element in xelm_Filter.Elements())
                 {
                     if (this.ht_Controls.ContainsKey(xelm_Element.Name.ToString()))
