@@ -384,6 +384,15 @@ namespace Mibemex.Tests
             }
         }
 
+        // The summary that the screen works through, given to the screen as its own and bound to its controls.
+        static clsVisitSummary SummaryOn(frmVisitSummaries screen, DataAccess.Office.User.iLoginUser user)
+        {
+            var summary = new clsVisitSummary(clsVisitSummary.SummaryType.VisitSummary, user, new OfficeServer.efOffice("data source=localhost"));
+            typeof(frmVisitSummaries).GetField("cls_VisitSummary", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(screen, summary);
+            summary.SetControls(screen.Controls);
+            return summary;
+        }
+
         // Three visits as the grid of visit summaries lists them, by reviewers ann, bob and ann.
         static DataTable SummaryVisits()
         {
@@ -415,9 +424,7 @@ namespace Mibemex.Tests
             {
                 using (var screen = new frmVisitSummaries(null, null))
                 {
-                    var summary = new clsVisitSummary(clsVisitSummary.SummaryType.VisitSummary, null, new OfficeServer.efOffice("data source=localhost"));
-                    typeof(frmVisitSummaries).GetField("cls_VisitSummary", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(screen, summary);
-                    summary.SetControls(screen.Controls);
+                    clsVisitSummary summary = SummaryOn(screen, null);
                     var grid = (DataGridView)screen.Controls["grdVisits"];
                     summary.LoadGridLayout();
                     summary.LoadFilterSettings(screen.Controls["pnlFilters"]);
@@ -454,9 +461,7 @@ namespace Mibemex.Tests
             {
                 using (var screen = new frmVisitSummaries(null, null))
                 {
-                    var summary = new clsVisitSummary(clsVisitSummary.SummaryType.VisitSummary, null, new OfficeServer.efOffice("data source=localhost"));
-                    typeof(frmVisitSummaries).GetField("cls_VisitSummary", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(screen, summary);
-                    summary.SetControls(screen.Controls);
+                    clsVisitSummary summary = SummaryOn(screen, null);
                     summary.LoadGridLayout();
                     summary.LoadFilterSettings(screen.Controls["pnlFilters"]);
                     summary.dt_Visits = SummaryVisits();
@@ -482,9 +487,7 @@ namespace Mibemex.Tests
             var ann = new DataAccess.Office.User.clsUsersData { UserID = "ann" };
             using (var screen = new frmVisitSummaries(null, null))
             {
-                var summary = new clsVisitSummary(clsVisitSummary.SummaryType.VisitSummary, ann, new OfficeServer.efOffice("data source=localhost"));
-                typeof(frmVisitSummaries).GetField("cls_VisitSummary", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(screen, summary);
-                summary.SetControls(screen.Controls);
+                clsVisitSummary summary = SummaryOn(screen, ann);
                 // No filters saved yet; ann has no permission to view other users' visits.
                 summary.ClearAllFilters();
                 summary.LoadFilterSettings(screen.Controls["pnlFilters"]);
