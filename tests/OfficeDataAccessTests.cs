@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data.Entity.Infrastructure.Interception;
 using System.Linq;
 using Mibemex.DataAccess.Office;
 using Mibemex.DataAccess.Office.Audit_Trail;
@@ -27,6 +28,29 @@ namespace Mibemex.Tests
             Assert.Null(link.Office);
             // A local risk element with no Archive value is active, as on the server.
             Assert.False(((clsRiskElementsData)new OfficeServerSqlite.RiskElements { RiskElementID = "R1", OfficeID = "O1", Archive = null }).Archive);
+        }
+
+        [Fact]
+        public void AUserLinkedToTwoOfficesIsListedWithBoth()
+        {
+            foreach (var key in new[] { "OfficePath", "OfficeDatabase", "OfficeUsername", "OfficePassword" })
+                MibemexVariables.SetData(key, "localhost");
+            MibemexVariables.SetData("IsWindowsAuthentication", true);
+            var office = new OfficeTables();
+            foreach (string officeID in new[] { "O1", "O2" })
+                office.Insert("UserOffices", new Dictionary<string, object> { ["UserID"] = "ann", ["OfficeID"] = officeID, ["Visible"] = true, ["LastSeen"] = DBNull.Value, ["LoggedIn"] = false });
+            var connection = new OfficeConnection();
+            DbInterception.Add(office);
+            try
+            {
+                Assert.Equal(new[] { "O1", "O2" }, new UserOffices().GetUserOffices().Values.Select(o => o.OfficeID));
+            }
+            finally
+            {
+                DbInterception.Remove(office);
+                DbInterception.Remove(connection);
+                connection.Dispose();
+            }
         }
 
         [Fact]

@@ -64,8 +64,9 @@ namespace Mibemex.DataAccess.Office.UserOffices
             }
         }
         /// <summary>
-        /// Keyed by UserID, so a user linked to more than one office makes Dictionary.Add throw.
-        /// With no rows the result is null, not an empty dictionary.
+        /// Keyed by UserID followed by OfficeID, one entry per link, so a user linked to more than
+        /// one office is listed once per office. With no rows the result is null, not an empty
+        /// dictionary.
         /// </summary>
         public Dictionary<string,clsUserOfficesData> GetUserOffices()
         {
@@ -77,7 +78,7 @@ namespace Mibemex.DataAccess.Office.UserOffices
                 if (lstUO.Count > 0)
                 {
                     foreach(var UO in lstUO)
-                        dict.Add(UO.UserID, (clsUserOfficesData)UO);
+                        dict.Add(UO.UserID + UO.OfficeID, (clsUserOfficesData)UO);
                     return dict;
                 }
                 else
