@@ -1,10 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.Data.Entity.Core.Metadata.Edm;
 using System.Data.Entity.Infrastructure;
+using System.Data.Entity.Infrastructure.Interception;
 using System.Linq;
 using Mibemex.DataAccess.Provided;
 using Mibemex.DataAccess.Provided.QuestionValidation;
 using Mibemex.DataAccess.Provided.ServiceTypes;
+using Mibemex.DataAccess.Provided.SubServiceTypes;
 using Xunit;
 
 namespace Mibemex.Tests
@@ -31,6 +34,31 @@ namespace Mibemex.Tests
                 Assert.Contains("[dbo].[ExamElements]", sql);
                 Assert.Contains("[dbo].[ExamTypes]", sql);
                 Assert.Contains("[dbo].[ConsultQuestions]", ef.ConsultQuestions.ToString());
+            }
+        }
+
+        [Fact]
+        public void UpdatingASubServiceTypeChangesTheRowOfItsOwnYear()
+        {
+            foreach (var key in new[] { "ProvidedPath", "ProvidedDatabase", "ProvidedUsername", "ProvidedPassword" })
+                MibemexVariables.SetData(key, "localhost");
+            MibemexVariables.SetData("IsWindowsAuthentication", true);
+            var provided = new OfficeTables();
+            foreach (int year in new[] { 2023, 2024 })
+                provided.Insert("SubServiceTypes", new Dictionary<string, object> { ["MasterID"] = "M" + year, ["TypeID"] = 1, ["Type"] = "New patient", ["HelpText"] = "Old",
+                    ["BeginDate"] = new DateTime(year, 1, 1), ["EndDate"] = new DateTime(year, 12, 31), ["ID"] = 7, ["HistoryScreenID"] = 0 });
+            var connection = new OfficeConnection();
+            DbInterception.Add(provided);
+            try
+            {
+                new SubServiceTypes().UpdateSubService_Types(new clsSubServiceTypesData { ID = 7, TypeID = 1, Type = "New patient", HelpText = "Changed", BeginDate = new DateTime(2024, 1, 1), EndDate = new DateTime(2024, 12, 31) });
+                Assert.Equal(new object[] { "Old", "Changed" }, provided.Table("SubServiceTypes").Select(r => r["HelpText"]));
+            }
+            finally
+            {
+                DbInterception.Remove(provided);
+                DbInterception.Remove(connection);
+                connection.Dispose();
             }
         }
 

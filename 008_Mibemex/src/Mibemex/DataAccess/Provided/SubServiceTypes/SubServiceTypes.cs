@@ -27,7 +27,7 @@ namespace Mibemex.DataAccess.Provided.SubServiceTypes
             clsSubServiceTypes.AddSubService_Types(SSTData);
         }
         /// <summary>
-        /// Throws if no row matches SSTData.ID.
+        /// Throws if no row matches SSTData.ID and SSTData.BeginDate.
         /// </summary>
         public void UpdateSubService_Types(clsSubServiceTypesData SSTData)
         {

@@ -50,14 +50,16 @@ namespace Mibemex.DataAccess.Provided.SubServiceTypes
         }
 
         /// <summary>
-        /// Throws InvalidOperationException when no row has this ID, because First() is used. Every
-        /// property with a matching name is overwritten, including the key and dates.
+        /// The row is the one of this ID whose period begins on SSTData.BeginDate, as IDs repeat
+        /// across yearly date ranges. Throws InvalidOperationException when no row matches, because
+        /// First() is used. Every property with a matching name is overwritten, including the key
+        /// and dates.
         /// </summary>
         public void UpdateSubService_Types(clsSubServiceTypesData SSTData)
         {
             using (efProvided ent = cls_Provided.GetEntity())
             {
-                ProvidedServer.SubServiceTypes SST = ent.SubServiceTypes.Where(p => p.ID == SSTData.ID).First();
+                ProvidedServer.SubServiceTypes SST = ent.SubServiceTypes.Where(p => p.ID == SSTData.ID && p.BeginDate == SSTData.BeginDate).First();
 
                 Type TEntity = SST.GetType();
                 Type TEntityData = SSTData.GetType();
