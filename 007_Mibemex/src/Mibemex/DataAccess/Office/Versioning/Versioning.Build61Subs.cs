@@ -64,8 +64,8 @@ namespace Mibemex.DataAccess.Office.Versioning
                 // is altered, inside the same transaction. With VisitIDs set it only hands off to
                 // getAuditLogByVisitID, and with VisitIDs empty or null it runs its own query that
                 // reads vwAuditLogMasterCrossOffice. The office filter keeps rows whose OfficeXML
-                // has no OfficeID, and otherwise matches the first OfficeID the view returns for
-                // the log against the temp table of requested offices. The OPENXML call reads
+                // has no OfficeID, and otherwise matches every OfficeID the view returns for the
+                // log against the temp table of requested offices. The OPENXML call reads
                 // officeID as an element because of flag 2, so @officeID must be shaped like
                 // table/row/officeID. A UserID of '' and an actionID or areaID of -1 each mean no
                 // filter on that column. Both date bounds are exclusive.
@@ -127,7 +127,7 @@ namespace Mibemex.DataAccess.Office.Versioning
                                             and (@areaID=-1 or AreaID=@areaID) 
                                             and (OfficeXML.value('(table/row[1]/OfficeID[1]/text())[1]','nvarchar(50)') is null
                                                     --Query against the temp table and AuditLog-OfficeID view to find logs that belong to the queried offices.
-                                                    or Exists(SELECT 1 FROM #tmpOffices WHERE officeID = (SELECT TOP 1 OfficeID FROM vwAuditLogMasterCrossOffice vwo WHERE vwo.LogMasterID = AT.LogMasterID))
+                                                    or Exists(SELECT 1 FROM #tmpOffices WHERE officeID IN (SELECT OfficeID FROM vwAuditLogMasterCrossOffice vwo WHERE vwo.LogMasterID = AT.LogMasterID))
                                                 )
                                             and (@VisitIDs='' or @VisitIDs is null or AT.LogMasterID in (Select LogMasterID from vwAuditLogMasterCrossVisit where VisitID in (Select * from SplitStrings_CTE(@VisitIDs,','))))
                                             and[timestamp]>@beginDate and [timestamp]<@endDate 

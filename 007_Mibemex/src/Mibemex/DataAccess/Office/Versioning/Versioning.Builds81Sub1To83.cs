@@ -264,7 +264,7 @@ namespace Mibemex.DataAccess.Office.Versioning
 					where 
 					(OX.N.value('(text())[1]','nvarchar(50)') is null 
 					--Query against the temp table and AuditLog-OfficeID view to find logs that belong to the queried offices.
-					or Exists(SELECT 1 FROM @officeID WHERE item = (SELECT TOP 1 OfficeID FROM vwAuditLogMasterCrossOffice vwo WHERE vwo.LogMasterID = AT.LogMasterID))
+					or Exists(SELECT 1 FROM @officeID WHERE item IN (SELECT OfficeID FROM vwAuditLogMasterCrossOffice vwo WHERE vwo.LogMasterID = AT.LogMasterID))
 					)
 					and (@HasVisits = 0 or EXISTS (SELECT LogMasterID FROM vwAuditLogMasterCrossVisit vcv WHERE EXISTS ( SELECT 1 FROM #tmpVisitIDs WHERE item = vcv.VisitID) AND vcv.LogMasterID = AT.LogMasterID))
 
@@ -440,7 +440,7 @@ namespace Mibemex.DataAccess.Office.Versioning
 							and (@areaID=-1 or AreaID=@areaID) 
 							and (OX.N.value('(text())[1]','nvarchar(50)') is null 
 										--Query against the temp table and AuditLog-OfficeID view to find logs that belong to the queried offices.
-										or Exists(SELECT 1 FROM @officeID WHERE item = (SELECT TOP 1 OfficeID FROM vwAuditLogMasterCrossOffice vwo WHERE vwo.LogMasterID = AT.LogMasterID))
+										or Exists(SELECT 1 FROM @officeID WHERE item IN (SELECT OfficeID FROM vwAuditLogMasterCrossOffice vwo WHERE vwo.LogMasterID = AT.LogMasterID))
 								)
 							and [timestamp]>@beginDate and [timestamp]<@endDate 
 						END");
