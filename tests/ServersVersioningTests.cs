@@ -78,6 +78,13 @@ namespace Mibemex.Tests
         }
 
         [Fact]
+        public void FailingStatementReachesTheCallerInsteadOfZeroRows()
+        {
+            // No connection is open, so the statement fails.
+            Assert.Throws<InvalidOperationException>(() => new SQLServer().ExecuteSQL("DELETE FROM Users"));
+        }
+
+        [Fact]
         public void WhatsNewNoticeShowsOnlyWhileTheStoredVersionIsOlder()
         {
             Program.SetSessionValues();

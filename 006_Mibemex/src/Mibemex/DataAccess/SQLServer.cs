@@ -120,8 +120,8 @@ namespace Mibemex.DataAccess
         }
 
         /// <summary>
-        /// Returns the number of rows affected, or -1 for statements without a row count. Any
-        /// failure also returns 0, so 0 does not prove the statement ran.
+        /// Returns the number of rows affected, or -1 for statements without a row count. A
+        /// failure reaches the caller.
         /// </summary>
         public long ExecuteSQL(string str_SQLStatement)
         {
@@ -132,7 +132,7 @@ namespace Mibemex.DataAccess
             }
             catch
             {
-                return 0;
+                throw;
             }
         }
 
@@ -157,12 +157,12 @@ namespace Mibemex.DataAccess
                 Console.WriteLine(exp.Message);
                 Console.WriteLine(exp.InnerException);
                 Console.WriteLine(exp.StackTrace);
-                return 0;
+                throw;
             }
         }
 
         /// <summary>
-        /// Unlike ExecuteSQL, this lets exceptions reach the caller. It returns null when the query
+        /// Like ExecuteSQL, this lets exceptions reach the caller. It returns null when the query
         /// yields no rows.
         /// </summary>
         public object ExecuteScalar(string str_SQLStatement)
