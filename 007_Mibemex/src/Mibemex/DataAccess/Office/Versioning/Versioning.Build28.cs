@@ -33,8 +33,9 @@ namespace Mibemex.DataAccess.Office.Versioning
             t.IsBackground = true;
             t.Start();
             ready.WaitOne();
-            // When VisitExamElements is empty, no data is moved and only the returned SQL remains.
-            var cmd = this.getCommand("select count(*) as max from VisitExamElements;", connection);
+            // When VisitPreventiveSplitVisit no longer has its compressed PreventiveSplitVisit
+            // column, no data is moved and only the returned SQL remains.
+            var cmd = this.getCommand("select case when COLUMNPROPERTY( OBJECT_ID('dbo.VisitPreventiveSplitVisit'),'PreventiveSplitVisit','ColumnId') is null then 0 else 1 end as max;", connection);
             var rdr = cmd.ExecuteReader();
             rdr.Read();
             int max = int.Parse(rdr["max"].ToString());
