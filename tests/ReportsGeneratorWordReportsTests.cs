@@ -307,20 +307,24 @@ namespace Mibemex.Tests
                 Assert.Contains(value, text);
         }
 
-        // With no columns chosen, the default page heading names ten fee columns and four
-        // requesting provider columns; each row carries a value under every one of them.
+        // With no columns chosen, the default page heading names ten fee columns, four
+        // requesting provider and six attending provider columns; each row carries a value
+        // under every one of them.
         [Fact]
         public void ListReport_DefaultRowHasAValueUnderEveryHeading()
         {
             XElement Hidden(XElement row) { foreach (var o in row.Descendants("Visible")) o.Value = "False"; return row; }
-            string fees = TempFile(".docx"), requesters = TempFile(".docx");
+            string fees = TempFile(".docx"), requesters = TempFile(".docx"), attendings = TempFile(".docx");
             new FeeScheduleReport().CreatePackage(fees, Load<FeeScheduleData>(d => d.LoadData(Report("Fee Schedule", new[] { Hidden(
                 Row(("Code", "99213"), ("FacilityFee", "50.5"), ("NonFacilityFee", "75"), ("WorkRVU", "1.3"), ("FacilityPERVU", "0.5"),
                     ("FacilityTotalRVU", "1.9"), ("NonFacilityPERVU", "1"), ("NonFacilityTotalRVU", "2.4"), ("MalpracticeRVU", "0.1"), ("Modifier", "26"))) }), Prefs)));
             new RequestingProviderReport().CreatePackage(requesters, Load<RequestingProviderData>(d => d.LoadData(Report("Requesting Providers", new[] { Hidden(
                 Row(("ProviderID", "RP-4"), ("FirstName", "Eve"), ("LastName", "Gray"), ("Specialty", "Neurology"), ("Archived", "False"))) }), Prefs)));
+            new AttendingProviderReport().CreatePackage(attendings, Load<AttendingProvidersData>(d => d.LoadData(Report("Attending Providers", new[] { Hidden(
+                Row(("ProviderID", "AP-3"), ("FirstName", "Dee"), ("LastName", "Able"), ("Specialty", "Cardiology"), ("DefaultExamType", "1997"),
+                    ("DefaultFeeSchedule", "Medicare 2024"), ("Archived", "True"))) }), Prefs)));
 
-            foreach (var (path, count, last) in new[] { (fees, 10, "26"), (requesters, 4, "False") })
+            foreach (var (path, count, last) in new[] { (fees, 10, "26"), (requesters, 4, "False"), (attendings, 6, "True") })
                 using (var doc = WordprocessingDocument.Open(path, false))
                 {
                     var cells = doc.MainDocumentPart.Document.Body.Elements<Table>().First().Descendants<TableCell>().ToList();

@@ -161,6 +161,7 @@ namespace ReportsGenerator.WordReports
                     providerValues.Add(new WordHeaders.HeaderValues(attendingProvider.specialty.ToString(), (float)16.3));
                     providerValues.Add(new WordHeaders.HeaderValues(attendingProvider.defaultExamType.ToString(), (float)24.9));
                     providerValues.Add(new WordHeaders.HeaderValues(attendingProvider.defaultFeeSchedule.ToString(), (float)17.4));
+                    providerValues.Add(new WordHeaders.HeaderValues(attendingProvider.archived.ToString(), (float)5));
 
                     body.Append(WordTables.GenerateVisitDataTable(providerValues, 18));
                 }
