@@ -81,15 +81,16 @@ namespace Mibemex.Business.Reports
                 fileLocation = location;
             }
 
-            // The loader is shown only after any save dialog has closed. A cancelled dialog
-            // therefore returns without ever showing it.
-            _loader.ShowWorkingImage(false);
-
             //check if the file is open in another program and inform user if it is
             if (CheckFileIsOpen(fileLocation, frmParent))
             {
                 return null;
             }
+
+            // The loader is shown only after any save dialog has closed and the file has passed
+            // the lock check. A cancelled dialog or a locked file therefore returns without ever
+            // showing it.
+            _loader.ShowWorkingImage(false);
 
             #endregion
 
