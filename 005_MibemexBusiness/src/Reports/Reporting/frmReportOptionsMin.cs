@@ -633,8 +633,8 @@ namespace Mibemex.Business.Reports.Reporting
                         }
                         catch (Exception ex)
                         {
-                            // Only exception messages containing "found" produce a dialog. Any
-                            // other failure ends with no message.
+                            // Messages containing "found" get the save location dialog. Any other
+                            // failure gets a general one with the error's details.
                             if (ex.Message.ToString().Contains("found"))
                             {
                                 var dlgbox = new frmError(new DialogInfo
@@ -646,6 +646,16 @@ namespace Mibemex.Business.Reports.Reporting
                                 });
                                 cls_LoadingImage.CloseWorkingImage();
                                 dlgbox.ShowDialog(this);
+                            }
+                            else
+                            {
+                                cls_LoadingImage.CloseWorkingImage();
+                                frmError.ShowErrorDialog(new DialogInfo
+                                {
+                                    DlgButtons = DialogButtons.OK,
+                                    DlgTitle = "Problem Saving File.",
+                                    DlgMessage = "The report could not be saved as an Excel file."
+                                }, ex, this);
                             }
                         }
                         break;
