@@ -175,6 +175,16 @@ namespace Mibemex.Tests
         }
 
         [Fact]
+        public void MultiDropDownWithNoSelectionCommittedReturnsNoValues()
+        {
+            using (var mdd = new MultiDropDown.MultiDropDown())
+            {
+                Assert.Empty(mdd.GetSelectedValues<int>());
+                Assert.Empty(mdd.GetSelectedDisplays<string>());
+            }
+        }
+
+        [Fact]
         public void InputBoxReturnsTheTypedLine()
         {
             var timer = new System.Windows.Forms.Timer { Interval = 50 };

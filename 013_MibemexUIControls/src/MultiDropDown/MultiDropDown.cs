@@ -428,12 +428,12 @@ namespace MultiDropDown
         public List<T> GetSelectedValues<T>()
         {
             // Cast<T> unboxes, so T must be the exact column type. For example, an int column read
-            // with T = long throws.
-            return SelectedItems.Select(o => ((DataRowView)o)[ValueMember]).Cast<T>().ToList();
+            // with T = long throws. Before any selection is committed the list is empty.
+            return (SelectedItems ?? new List<Object>()).Select(o => ((DataRowView)o)[ValueMember]).Cast<T>().ToList();
         }
         public List<T> GetSelectedDisplays<T>()
         {
-            return SelectedItems.Select(o => ((DataRowView)o)[DisplayMember]).Cast<T>().ToList();
+            return (SelectedItems ?? new List<Object>()).Select(o => ((DataRowView)o)[DisplayMember]).Cast<T>().ToList();
         }
         public void SetSelectedItems<T>(string SelectField, IEnumerable<T> SelectValues)
         {
