@@ -481,6 +481,17 @@ namespace Mibemex.Tests
         }
 
         [Fact]
+        public void VisitSummariesWithNoUserListNoOffices()
+        {
+            OfficeSession();
+            using (var screen = new frmVisitSummaries(null, null))
+            {
+                SummaryOn(screen, null).LoadOffices();
+                Assert.Empty(((ListBox)screen.Controls.Find("lbxVisitMasterOffices", true).Single()).Items);
+            }
+        }
+
+        [Fact]
         public void AReviewerWhoMayNotViewOthersVisitsSeesOnlyTheirOwnWithNoReviewerChosen()
         {
             OfficeSession();

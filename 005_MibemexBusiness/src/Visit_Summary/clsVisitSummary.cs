@@ -1244,7 +1244,7 @@ namespace Mibemex.Business.Visit_Summary
         }
         public void LoadOffices()
         {
-            IEnumerable<iLoginUserOffice> user_Offices = null;
+            IEnumerable<iLoginUserOffice> user_Offices = Enumerable.Empty<iLoginUserOffice>();
             if(this.user != null)
             {
                 user_Offices = this.user.UserOfficeSet;
@@ -1261,10 +1261,13 @@ namespace Mibemex.Business.Visit_Summary
             lbxOffices.DataSource = lstResult;
 
             // This expects the current OfficeID to be among the visible offices. If it is not,
-            // First throws.
+            // First throws. With no user the list is empty and nothing is selected.
             var match = lbxOffices.Items.Cast<clsOfficesData>().Where(o => o.OfficeID == MibemexVariables.GetData<string>("OfficeID"));
             lbxOffices.SelectedItems.Clear();
-            lbxOffices.SelectedItems.Add(match.First());
+            if (lstResult.Count > 0)
+            {
+                lbxOffices.SelectedItems.Add(match.First());
+            }
 
         }
         public void GetVisitMaster(bool isVisitDate, DateTime dtBegin, DateTime dtEnd, Dictionary<string, string> ADLookup)
