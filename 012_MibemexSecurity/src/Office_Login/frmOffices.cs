@@ -419,9 +419,10 @@ namespace Mibemex.Security.Office_Login
         /// <param name="e"></param>
         private void lbxOffices_DoubleClick(object sender, EventArgs e)
         {
-            // IndexFromPoint returns -1 for a double-click below the last item. Such clicks are
-            // ignored.
-            if (lbxOffices.IndexFromPoint((e as MouseEventArgs).Location) >= 0)
+            // IndexFromPoint returns -1, or 65535 from the Windows list box, for a double-click
+            // below the last item. Such clicks are ignored.
+            int index = lbxOffices.IndexFromPoint((e as MouseEventArgs).Location);
+            if (index >= 0 && index < lbxOffices.Items.Count)
             {
                 HandleSelection(sender, e);
             }
