@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data.Entity.Infrastructure.Interception;
 using System.Linq;
 using Mibemex.DataAccess.Office;
 using Mibemex.DataAccess.Office.Audit_Trail;
@@ -39,18 +38,7 @@ namespace Mibemex.Tests
             var office = new OfficeTables();
             foreach (string officeID in new[] { "O1", "O2" })
                 office.Insert("UserOffices", new Dictionary<string, object> { ["UserID"] = "ann", ["OfficeID"] = officeID, ["Visible"] = true, ["LastSeen"] = DBNull.Value, ["LoggedIn"] = false });
-            var connection = new OfficeConnection();
-            DbInterception.Add(office);
-            try
-            {
-                Assert.Equal(new[] { "O1", "O2" }, new UserOffices().GetUserOffices().Values.Select(o => o.OfficeID));
-            }
-            finally
-            {
-                DbInterception.Remove(office);
-                DbInterception.Remove(connection);
-                connection.Dispose();
-            }
+            office.Answer(() => Assert.Equal(new[] { "O1", "O2" }, new UserOffices().GetUserOffices().Values.Select(o => o.OfficeID)));
         }
 
         [Fact]

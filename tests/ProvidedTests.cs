@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data.Entity.Core.Metadata.Edm;
 using System.Data.Entity.Infrastructure;
-using System.Data.Entity.Infrastructure.Interception;
 using System.Linq;
 using Mibemex.DataAccess.Provided;
 using Mibemex.DataAccess.Provided.QuestionValidation;
@@ -47,19 +46,11 @@ namespace Mibemex.Tests
             foreach (int year in new[] { 2023, 2024 })
                 provided.Insert("SubServiceTypes", new Dictionary<string, object> { ["MasterID"] = "M" + year, ["TypeID"] = 1, ["Type"] = "New patient", ["HelpText"] = "Old",
                     ["BeginDate"] = new DateTime(year, 1, 1), ["EndDate"] = new DateTime(year, 12, 31), ["ID"] = 7, ["HistoryScreenID"] = 0 });
-            var connection = new OfficeConnection();
-            DbInterception.Add(provided);
-            try
+            provided.Answer(() =>
             {
                 new SubServiceTypes().UpdateSubService_Types(new clsSubServiceTypesData { ID = 7, TypeID = 1, Type = "New patient", HelpText = "Changed", BeginDate = new DateTime(2024, 1, 1), EndDate = new DateTime(2024, 12, 31) });
                 Assert.Equal(new object[] { "Old", "Changed" }, provided.Table("SubServiceTypes").Select(r => r["HelpText"]));
-            }
-            finally
-            {
-                DbInterception.Remove(provided);
-                DbInterception.Remove(connection);
-                connection.Dispose();
-            }
+            });
         }
 
         [Fact]

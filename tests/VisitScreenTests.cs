@@ -356,11 +356,7 @@ namespace Mibemex.Tests
             var office = new OfficeTables();
             office.Insert("NoteMacros", new Dictionary<string, object> { ["NoteMacroID"] = "macro", ["OfficeID"] = "office", ["MacroName"] = "Smoking", ["MacroContents"] = "Counseled", ["MacroTypeID"] = 1, ["Revision"] = 1, ["Archive"] = false });
             office.Insert("Offices", new Dictionary<string, object> { ["OfficeID"] = "office", ["Name"] = "Office", ["RVUFacility"] = false, ["Revision"] = 1 });
-            // The connection's stand-in is an EF6 transaction handler, which adds itself to the interception.
-            var connection = new OfficeConnection();
-            DbInterception.Add(office);
-            try
-            {
+            office.Answer(() =>
                 WithVisitScreen(main =>
                 {
                     DetailedHistory(main);
@@ -407,14 +403,7 @@ namespace Mibemex.Tests
                     Assert.Equal("1", final.Variance);
                     tabs.SelectedTab = tabs.TabPages["tabEnd"];
                     Assert.Equal("99215", ((clsCPTCodeData)providerCodes.SelectedItem).Code);
-                });
-            }
-            finally
-            {
-                DbInterception.Remove(office);
-                DbInterception.Remove(connection);
-                connection.Dispose();
-            }
+                }));
         }
     }
 
@@ -428,6 +417,24 @@ namespace Mibemex.Tests
         int identity;
 
         public void Insert(string table, Dictionary<string, object> row) => Table(table).Add(row);
+
+        /// <summary>Runs the action with these tables answering the database's commands.</summary>
+        public void Answer(Action action)
+        {
+            // The connection's stand-in is an EF6 transaction handler, which adds itself to the interception.
+            var connection = new OfficeConnection();
+            DbInterception.Add(this);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                DbInterception.Remove(this);
+                DbInterception.Remove(connection);
+                connection.Dispose();
+            }
+        }
 
         public List<Dictionary<string, object>> Table(string name) => tables.TryGetValue(name, out var rows) ? rows : tables[name] = new List<Dictionary<string, object>>();
 
