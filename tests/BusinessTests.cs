@@ -567,6 +567,35 @@ namespace Mibemex.Tests
                 return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
             }
         }
+
+        /// <summary>An empty table with the columns, of the entity's types, that the command's SELECT names.</summary>
+        static DataTable SelectedColumns(Type entity, DbCommand command)
+        {
+            var answer = new DataTable();
+            foreach (Match column in Regex.Matches(command.CommandText.Substring(0, command.CommandText.IndexOf("FROM")), @"AS \[(\w+)\]"))
+            {
+                Type type = entity.GetProperty(column.Groups[1].Value).PropertyType;
+                answer.Columns.Add(column.Groups[1].Value, Nullable.GetUnderlyingType(type) ?? type);
+            }
+            return answer;
+        }
+
+        /// <summary>Runs the action with the office connection open at the EF boundary and the interceptor answering its queries.</summary>
+        static void Answering(DbCommandInterceptor answer, Action action)
+        {
+            var connection = (IDbConnectionInterceptor)new OfficeConnection().GetTransparentProxy();
+            DbInterception.Add(connection);
+            DbInterception.Add(answer);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                DbInterception.Remove(connection);
+                DbInterception.Remove(answer);
+            }
+        }
         class OfficeVisit : DbCommandInterceptor
         {
             public override void ReaderExecuting(DbCommand command, DbCommandInterceptionContext<DbDataReader> interceptionContext)
@@ -574,11 +603,7 @@ namespace Mibemex.Tests
                 var answer = new DataTable();
                 if (command.CommandText.Contains("FROM [dbo].[VisitMaster]") && command.Parameters.Cast<DbParameter>().Any(o => "V-1".Equals(o.Value)))
                 {
-                    foreach (Match column in Regex.Matches(command.CommandText.Substring(0, command.CommandText.IndexOf("FROM")), @"AS \[(\w+)\]"))
-                    {
-                        Type type = typeof(OfficeServer.VisitMaster).GetProperty(column.Groups[1].Value).PropertyType;
-                        answer.Columns.Add(column.Groups[1].Value, Nullable.GetUnderlyingType(type) ?? type);
-                    }
+                    answer = SelectedColumns(typeof(OfficeServer.VisitMaster), command);
                     answer.Rows.Add(answer.Columns.Cast<DataColumn>().Select(o => o.ColumnName == "VisitID" ? "V-1" : o.DataType.IsValueType ? Activator.CreateInstance(o.DataType) : (object)DBNull.Value).ToArray());
                 }
                 interceptionContext.Result = answer.CreateDataReader();
@@ -590,12 +615,7 @@ namespace Mibemex.Tests
         {
             public override void ReaderExecuting(DbCommand command, DbCommandInterceptionContext<DbDataReader> interceptionContext)
             {
-                var answer = new DataTable();
-                foreach (Match column in Regex.Matches(command.CommandText.Substring(0, command.CommandText.IndexOf("FROM")), @"AS \[(\w+)\]"))
-                {
-                    Type type = typeof(OfficeServer.NoteMacros).GetProperty(column.Groups[1].Value).PropertyType;
-                    answer.Columns.Add(column.Groups[1].Value, Nullable.GetUnderlyingType(type) ?? type);
-                }
+                var answer = SelectedColumns(typeof(OfficeServer.NoteMacros), command);
                 answer.Rows.Add(answer.Columns.Cast<DataColumn>().Select(o => o.ColumnName == "MacroContents" ? "Check a[i]]> 0" : o.DataType == typeof(string) ? "M-1" : Activator.CreateInstance(o.DataType)).ToArray());
                 interceptionContext.Result = answer.CreateDataReader();
             }
@@ -605,11 +625,7 @@ namespace Mibemex.Tests
         public void TheNoteMacrosOfAListReadBackAsStored()
         {
             OfficeSession();
-            var connection = (IDbConnectionInterceptor)new OfficeConnection().GetTransparentProxy();
-            var macro = new OfficeNoteMacro();
-            DbInterception.Add(connection);
-            DbInterception.Add(macro);
-            try
+            Answering(new OfficeNoteMacro(), () =>
             {
                 XDocument xml = new DataAccess.Office.NoteMacros.NoteMacros().GetNoteMacrosXML(new List<string> { "M-1" });
                 Assert.Equal("Check a[i]]> 0", xml.Root.Element("row").Element("macroContents").Value);
@@ -617,12 +633,7 @@ namespace Mibemex.Tests
                 var stored = new DataAccess.Office.NoteMacros.clsNoteMacrosData { MacroName = "Plan ]]>", MacroContents = "Check a[i]]> 0" };
                 XElement row = XElement.Parse(DataAccess.Office.VisitSummaries.clsVisitSummaries.makeXML(new List<DataAccess.Office.NoteMacros.clsNoteMacrosData> { stored })).Element("row");
                 Assert.Equal(new[] { "Plan ]]>", "Check a[i]]> 0" }, new[] { row.Element("macroName").Value, row.Element("macroContents").Value });
-            }
-            finally
-            {
-                DbInterception.Remove(connection);
-                DbInterception.Remove(macro);
-            }
+            });
         }
 
         [Fact]
@@ -635,11 +646,7 @@ namespace Mibemex.Tests
             visits.Columns.Add("Data", typeof(clsVisitMasterData));
             visits.Rows.Add("P-1", "", "V-1", "", "");
             OfficeSession();
-            var connection = (IDbConnectionInterceptor)new OfficeConnection().GetTransparentProxy();
-            var visit = new OfficeVisit();
-            DbInterception.Add(connection);
-            DbInterception.Add(visit);
-            try
+            Answering(new OfficeVisit(), () =>
             {
                 using (var form = new Form())
                 using (var grid = new DataGridView { DataSource = visits })
@@ -649,12 +656,7 @@ namespace Mibemex.Tests
                     grid.Rows[0].Selected = true;
                     new frmReportOptionsMin(grid, "Encounter Detail Report", null).Dispose();
                 }
-            }
-            finally
-            {
-                DbInterception.Remove(connection);
-                DbInterception.Remove(visit);
-            }
+            });
             Assert.Equal("V-1", ((clsVisitMasterData)visits.Rows[0]["Data"]).VisitID);
         }
 
